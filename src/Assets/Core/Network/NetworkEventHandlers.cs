@@ -1,0 +1,17 @@
+using CProto;
+
+namespace Assets.Core.Network
+{
+    /// <summary>
+    /// 连接结果处理
+    /// </summary>
+    public delegate void ConnectEventHandler(NetworkConnectResult result);
+    /// <summary>
+    /// 断开连接处理
+    /// </summary>
+    public delegate void DisconnectEventHandler();
+    /// <summary>
+    /// 收到协议包处理
+    /// </summary>
+    public delegate void PkgMsgEventHandler(command cmdID, PackSC pack);
+}

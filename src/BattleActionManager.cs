@@ -1,0 +1,6 @@
+public class BattleActionManager
+{
+    public BattleActionManager()
+    {
+    }
+}

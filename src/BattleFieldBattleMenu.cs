@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+using GameLayer;
+
+public class BattleFieldBattleMenu : UITipBase
+{
+	public Action battleEvent;
+
+	public UIFollowTarget followTarget;	
+
+	private void Awake ()
+	{
+		hideType = HideType.TimeOut;
+	}
+
+	public new void Show (bool show)
+	{
+		base.Show (show);
+	}
+	
+	public void OnBattle()
+	{
+		// With no handler assigned, pressing the button does nothing.
+		if (battleEvent != null) 
+		{
+			battleEvent();
+		}
+	}
+	
+	/// <summary>
+	/// Empty: this menu sets no position itself.
+	/// </summary>
+	protected override void LocatePosition ()
+	{
+	}
+}

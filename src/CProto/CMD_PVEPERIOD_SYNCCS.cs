@@ -1,0 +1,39 @@
+namespace CProto
+{
+	/// <summary>
+	/// Sync request for the timed bounty and honour modes. Its body is one reserve byte.
+	/// </summary>
+	public class CMD_PVEPERIOD_SYNCCS : ProtocolHead
+	{
+		public byte m_bReserve;
+
+		public CMD_PVEPERIOD_SYNCCS()
+		{
+		}
+
+		public override void Encode(ref byte[] buffer, ref int buffersize, int startIndex)
+		{
+			Protocol.TPackBuffer tPackBuffer = new Protocol.TPackBuffer(ref buffer, buffersize, startIndex + 13);
+			// The reserve byte keeps the body from being empty; its value is not read by anything
+			// shown here.
+			tPackBuffer.PackByte(this.m_bReserve);
+			buffersize = tPackBuffer.GetSize();
+			// Len is the body size plus the 13-byte header.
+			base.Len = (ushort)(buffersize + 13);
+			int num = 13;
+			buffersize += 13;
+			base.Encode(ref buffer, ref num, 0);
+		}
+
+		public override int Decode(ref byte[] buffer, int startIndex, int tailIndex)
+		{
+			Protocol.TUnpackBuffer tUnpackBuffer = new Protocol.TUnpackBuffer(ref buffer, startIndex + 13, tailIndex);
+			this.m_bReserve = tUnpackBuffer.UnPackByte();
+			int size = tUnpackBuffer.GetSize();
+			base.Len = (ushort)(size + 13);
+			int num = 13;
+			base.Decode(ref buffer, 0, num);
+			return size;
+		}
+	}
+}

@@ -1,0 +1,43 @@
+namespace CProto
+{
+    /// <summary>
+    /// Random shop purchase reply: a success value sent as an int, and the item index.
+    /// </summary>
+    public class CMD_RANDSHOP_BUYSC : ProtocolHead
+    {
+        public int m_bSuc;
+
+        public uint m_uIndex;
+
+        public CMD_RANDSHOP_BUYSC()
+        {
+        }
+
+        public override void Encode(ref byte[] buffer, ref int buffersize, int startIndex)
+        {
+            Protocol.TPackBuffer tPackBuffer = new Protocol.TPackBuffer(ref buffer, buffersize, startIndex + 13);
+            // The success value takes a full int on the wire, even though its name suggests a
+            // byte.
+            tPackBuffer.PackInt(this.m_bSuc);
+            tPackBuffer.PackInt((int)this.m_uIndex);
+            buffersize = tPackBuffer.GetSize();
+            // Len is the body plus the 13-byte header.
+            this.Len = (ushort)(buffersize + 13);
+            int num = 13;
+            buffersize += 13;
+            base.Encode(ref buffer, ref num, 0);
+        }
+
+        public override int Decode(ref byte[] buffer, int startIndex, int tailIndex)
+        {
+            Protocol.TUnpackBuffer tUnpackBuffer = new Protocol.TUnpackBuffer(ref buffer, startIndex + 13, tailIndex);
+            this.m_bSuc = tUnpackBuffer.UnPackInt();
+            this.m_uIndex = (uint)tUnpackBuffer.UnPackInt();
+            int size = tUnpackBuffer.GetSize();
+            this.Len = (ushort)(size + 13);
+            int num = 13;
+            base.Decode(ref buffer, 0, num);
+            return size;
+        }
+    }
+}

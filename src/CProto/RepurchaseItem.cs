@@ -1,0 +1,38 @@
+namespace CProto
+{
+    /// <summary>
+    /// Buyback entry: a two-byte id then a four-byte count, six bytes in all.
+    /// </summary>
+    public class RepurchaseItem
+    {
+        public System.UInt16 m_wItemID;		// ID
+        public System.UInt32 m_dwCount;		// 数量
+
+        public RepurchaseItem()
+        {
+        }
+
+        public void Encode(ref System.Byte[] buffer, ref System.Int32 buffersize, System.Int32 startIndex)
+        {
+            Protocol.TPackBuffer pack_buffer = new Protocol.TPackBuffer(ref buffer, buffersize, startIndex);
+
+            // Cast to short and back to ushort on decode, so the full 0..65535 range survives.
+            pack_buffer.PackShort((short)m_wItemID);		// ID
+            pack_buffer.PackInt((int)m_dwCount);		// 数量
+
+            buffersize = pack_buffer.GetSize();
+        }
+
+        public System.Int32 Decode(ref System.Byte[] buffer, System.Int32 startIndex, System.Int32 tailIndex)
+        {
+            Protocol.TUnpackBuffer unpack_buffer = new Protocol.TUnpackBuffer(ref buffer, startIndex, tailIndex);
+
+            m_wItemID = (ushort)unpack_buffer.UnPackShort();		// ID
+            m_dwCount = (uint)unpack_buffer.UnPackInt();		// 数量
+
+            System.Int32 n_pointoffset = unpack_buffer.GetSize();
+
+            return n_pointoffset;
+        }
+    }
+}

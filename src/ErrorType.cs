@@ -1,0 +1,10 @@
+/// <summary>
+/// SystemError is 0, so an unset ErrorType equals SystemError.
+/// </summary>
+public enum ErrorType
+{
+	SystemError,
+	ClientError,
+	NetError,
+	ConfigError
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// OpenNewGrid is 0, so an unset ExceedDeal equals OpenNewGrid.
+/// </summary>
+public enum ExceedDeal
+{
+	OpenNewGrid,
+	DecomposeCurrent,
+	DecomposeOther
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using LuaInterface;
+
+/// <summary>
+/// Lua连接器。
+/// </summary>
+public class LuaConnector : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start ()
+    {
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Implicit values; reordering changes their numbers.
+/// </summary>
+public enum PreviewTriggerScene {
+    Camp,
+    Map,
+    BarMerListUI,
+    BarMerActionUI,
+}

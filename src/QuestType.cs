@@ -1,0 +1,13 @@
+//任务类型
+public enum QuestType
+{
+    /// <summary>
+    /// NONE is 0; real quest types start at 1.
+    /// </summary>
+    NONE = 0,
+    DEFINITE = 1,//主线
+    OPTIONAL = 2,//支线
+    DAILY = 3,//日常
+    SHOPBAR = 4,//vip
+    BUILDING = 5,//成长 
+}

@@ -1,0 +1,22 @@
+using Assets.GameLogic.Data;
+using Assets.Scripts.GameLogic.Data_Type;
+using Assets.Core;
+
+public class RoleQuest
+{
+	public int questID;
+
+    public QuestData questData {
+        get; 
+        private set;
+    }
+
+    public int questAttr;
+    public int questStat;
+    public int questRecord;
+
+	public virtual void Reset()
+    {
+        questData = GameLayer.QuestSystem.GetQuestData(questID);
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Assets.GameLogic.Data;
+using Assets.GameLogic.DataMgr;
+
+/// <summary>
+/// Help popup with no data of its own.
+/// </summary>
+public class SignInfoBox : UIBoxBase
+{
+
+    public void Show()
+    {
+        this.Show(true);
+    }
+}
