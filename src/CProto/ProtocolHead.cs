@@ -8,7 +8,13 @@ namespace CProto
 	/// </summary>
 	public class ProtocolHead
 	{
-		public UInt16 Len; public UInt16 ProtoVer; public Protocol.command Cmd; public UInt16 ErrCode; public UInt32 MsgCount; public byte Crypted;
+		public const int HeadLen = 13;
+		public UInt16 Len; public UInt16 ProtoVer; public command Cmd; public UInt16 ErrCode; public UInt32 MsgCount; public byte Crypted;
+
+		public int GetHeadLength()
+		{
+			return HeadLen;
+		}
 
 		virtual public void Encode(ref byte[] buffer, ref int buffersize, int startIndex)
 		{  
@@ -29,7 +35,7 @@ namespace CProto
 			Len = (UInt16)d.UnPackShort();
 			ProtoVer = (UInt16)d.UnPackShort();
 			// Cmd is read as a signed short and cast, so values must fit in 16 bits.
-			Cmd = (Protocol.command)d.UnPackShort();
+			Cmd = (command)d.UnPackShort();
 			ErrCode = (UInt16)d.UnPackShort();
 			MsgCount = (UInt32)d.UnPackInt();
 			Crypted = (byte)d.UnPackByte();

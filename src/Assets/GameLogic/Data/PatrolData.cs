@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Assets.Core.DataManager;
+
+namespace Assets.GameLogic.Data
+{
+	/// <summary>
+	/// Patrol of a cleared level: its action-point cost and the item groups of the normal and the hard drop table.
+	/// Read order is the field order below; arrays are inlined with a fixed length.
+	/// </summary>
+	public class PatrolData : DataBase
+	{
+		public int ID;
+		public string name;
+		public int actionpoint;
+		public int[] itemgroup = new int[5];
+		public int[] itemgroupex = new int[5];
+
+		public int Key()
+		{
+			return ID;
+		}
+
+		public void Decode(MemoryStream s)
+		{
+			byte[] buff2 = new byte[2];
+			byte[] buff4 = new byte[4];
+			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
+			Func<string> readString = () =>
+			{
+				s.Read(buff2, 0, 2);
+				byte[] text = new byte[BitConverter.ToInt16(buff2, 0) * 2];
+				s.Read(text, 0, text.Length);
+				return System.Text.Encoding.GetEncoding("unicode").GetString(text);
+			};
+			ID = readInt();
+			name = readString();
+			actionpoint = readInt();
+			for (int i = 0; i < itemgroup.Length; i++)
+				itemgroup[i] = readInt();
+			for (int i = 0; i < itemgroupex.Length; i++)
+				itemgroupex[i] = readInt();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Assets.Core.DataManager;
+
+namespace Assets.GameLogic.Data
+{
+	/// <summary>
+	/// Player (leadership) level row: the experience to the next level and the action-point cap and restore speed at this level.
+	/// Read order is the field order below; arrays are inlined with a fixed length.
+	/// </summary>
+	public class PlayerLvlExpData : DataBase
+	{
+		public int ID;
+		public int exp;
+		public int actionpointMax;
+		public int restoreSpd;
+
+		public int Key()
+		{
+			return ID;
+		}
+
+		public void Decode(MemoryStream s)
+		{
+			byte[] buff4 = new byte[4];
+			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
+			ID = readInt();
+			exp = readInt();
+			actionpointMax = readInt();
+			restoreSpd = readInt();
+		}
+	}
+}
