@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using _Account;
 using Assets.Core.Helper;
 
 

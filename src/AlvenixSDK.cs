@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
-using GameLayer;
 
 public class AlvenixSDK : MonoBehaviour
 {

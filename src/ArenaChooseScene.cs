@@ -1,5 +1,4 @@
 using Assets.Core.Helper;
-using GameData;
 using System;
 using System.Collections;
 using System.Collections.Generic;

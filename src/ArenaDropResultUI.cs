@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Core.UI;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
-using Assets.Core.Misc;
 using CProto;
 
 /// <summary>

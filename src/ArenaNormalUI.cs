@@ -1,5 +1,4 @@
 using Assets.Core.Helper;
-using Assets.Core.Manager;
 using CProto;
 using UnityEngine;
 

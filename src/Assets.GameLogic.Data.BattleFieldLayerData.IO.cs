@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using SimpleTree;
 using System.Linq;
 using Assets.GameLogic.Data;
-using GamePlayerInfo = Assets.GameLogic.GamePlayerInfo;
 
 public static class BattleFieldHelper
 {    

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.GameLogic.Combat;
 using System.Collections.Generic;
 using Assets.GameLogic.Data;
 public class BattleAtt

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameLayer;
 
 public class BattleFieldBattleMenu : UITipBase
 {

@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-using ConfigData;
 using CProto;
 using Assets.Core.Helper;
 using System.Text;
 using Assets.GameLogic.Data;
 
-using Assets.Scripts.GameLogic.HeroCardLogic;
 
 public class BattleFieldLevelInfoUI : UIBoxBase
 {

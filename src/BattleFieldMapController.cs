@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using ConfigData;
 using CProto;
 using Assets.Core.Helper;
-using uTools;
-using Assets.GameLogic.Utils;
-using Assets.Utils;
 using BattleFieldMapper;
 using SimpleTree;
 

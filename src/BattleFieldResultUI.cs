@@ -1,7 +1,4 @@
 using CProto;
-using CSProtocol;
-using GameLogic.Module;
-using GameLogic.NetworkImp;
 using UnityEngine;
 
 public class BattleFieldResultUI : UIBoxBase

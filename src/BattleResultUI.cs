@@ -4,9 +4,6 @@ using CProto;
 using System.Collections.Generic;
 using Assets.GameLogic.Data;
 using System;
-using Plugins.FileTransfer;
-using Assets.GameLogic.System;
-using ConfigData.Data;
 
 public class BattleResultUI : UIBoxBase
 {

@@ -1,5 +1,4 @@
 using CProto;
-using GameLogic.Common;
 using UnityEngine;
 
 public class BattleZoneLevel : MonoBehaviour

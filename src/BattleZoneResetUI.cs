@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameLayer;
+using static GameLayer;
 
 public class BattleZoneResetUI: UIBoxBase
 {

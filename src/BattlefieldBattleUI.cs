@@ -1,8 +1,5 @@
-using CSProtocol;
-using GameLogic.Module;
 using UnityEngine;
 using CProto;
-using GameLogic.NetworkImp;
 
 public class BattlefieldBattleUI : UIBoxBase
 {

@@ -1,5 +1,4 @@
 using Assets.Core.Helper;
-using CustomData;
 using UnityEngine;
 using System.Collections;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.GameLogic.Data;
-using LuaInterface;
 using _Skill;
 
 /// <summary>

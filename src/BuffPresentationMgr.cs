@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.GameLogic.Data;
-using Assets.Script.Common;
 using UnityEngine;
 
 /// <summary>

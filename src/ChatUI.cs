@@ -1,7 +1,6 @@
 using UnityEngine;
 using CProto;
 using Assets.Core.Helper;
-using LuaInterface;
 using System;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CProto;
-using GameLayer;
+using static GameLayer;
 
 
 /// <summary>

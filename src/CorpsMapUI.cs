@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using Cfg;
 using CProto;
-using Assets.Core.UI;
 using Assets.Core.Helper;
 ///兵团地图主界面UI
 public class CorpsMapUI : MonoBehaviour {

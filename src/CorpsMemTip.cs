@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Core.UI;
 using CProto;
 
 /// <summary>

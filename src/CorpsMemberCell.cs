@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using Assets.Core.UI;
 using Assets.Core.Helper;
 using CProto;
-using Cfg;
 using Assets.GameLogic.Data;
 
 /// <summary>

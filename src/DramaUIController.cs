@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.GameLogic.ManagedObjects;
 using Assets.GameLogic.Data;
 using Assets.Core.Helper;
 

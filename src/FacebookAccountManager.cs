@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Core.Helper;
-using FacebookFullULP;
 using Assets.GameLogic.Data;
 using CProto;
 using Assets.Core.Network;

@@ -1,6 +1,5 @@
 using CProto;
 using Assets.GameLogic.Data;
-using GameLayer;
 
 /// <summary>
 /// Result flags for one hit. All of them start false.

@@ -1,6 +1,5 @@
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Init;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using CProto;
-using GameLogic.NetworkImp;
 using UnityEngine;
 
 public class GainBuffUI : UIBoxBase

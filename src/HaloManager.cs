@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.GameLogic.Script.Battle;
 
 /// <summary>
 /// Passive aura buffs on one actor, keyed by buff ID. Each ID holds at most one aura.

@@ -1,4 +1,3 @@
-using Assets.GameLogic.Environments;
 using UnityEngine;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;

@@ -1,4 +1,3 @@
-using Assets.Script;
 using CProto;
 using Assets.Core.DataManager;
 

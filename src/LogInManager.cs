@@ -1,11 +1,8 @@
 using System;
-using Assets.Core.Event;
-using Assets.Core.Interface;
 using Assets.Core.Network;
 using Assets.GameLogic.Data;
-using Holoville.HOTween.Core;
 using UnityEngine;
-using GameLayer;
+using static GameLayer;
 using Assets.Core.Helper;
 using CProto;
 using System.Text;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 
 /// <summary>
 /// Lua连接器。

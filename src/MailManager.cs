@@ -1,5 +1,3 @@
-using Assets.Core.Interface;
-using GameLayer;
 using System.Collections.Generic;
 using Assets.GameLogic.Data;
 using CProto;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Data;
 using Assets.GameLogic.Data;
 using Assets.Core.DataManager;
 using Assets.Core.Helper;

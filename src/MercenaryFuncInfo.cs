@@ -1,9 +1,7 @@
 using Assets.Core;
 using Assets.Core.Helper;
 using Assets.GameLogic;
-using Assets.GameLogic.Config;
 using Assets.GameLogic.Data;
-using LuaSharp;
 using UnityEngine;
 
 public class MercenaryFuncInfo : MercenaryFuncBase, IMercenaryDataRefresher

@@ -5,7 +5,6 @@ using Assets.Core;
 using Assets.Core.Helper;
 using Assets.GameLogic;
 using Assets.GameLogic.Data;
-using LuaSharp;
 using UnityEngine;
 
 public class MercenaryFuncItem : MercenaryFuncBase

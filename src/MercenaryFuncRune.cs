@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Core;
 using Assets.Core.Helper;
 using Assets.GameLogic;
-using LuaSharp;
 using UnityEngine;
 
 public class MercenaryFuncRune : MercenaryFuncBase, IMercenaryDataRefresher, IRoleInfoRefresher

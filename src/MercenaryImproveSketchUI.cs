@@ -1,4 +1,3 @@
-using Assets.GameLogic.Event;
 using UnityEngine;
 using Assets.GameLogic.Data;
 using Assets.Core.Helper;

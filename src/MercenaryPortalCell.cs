@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Event;
 using UnityEngine;
 using Assets.Core.Helper;
 using GLEnum;

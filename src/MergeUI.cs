@@ -1,6 +1,5 @@
 using UnityEngine;
 using CProto;
-using Assets.GameLogic.Event;
 using Assets.Core.Helper;
 using System.Linq;
 using System;

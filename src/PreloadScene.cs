@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.GameCore.Data;
 public class PreloadScene : MonoBehaviour
 {
     void Start()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// One carousel cell. It scales with distance from the centre and shows its highlight and lock

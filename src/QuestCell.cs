@@ -3,14 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SoltaNo.Utils;
 
-using Assets.Scripts;
-using Assets.GameLogic.System;
-using Assets.GameLogic.Interface;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Logic;
 
 using CProto;
 

@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.GameLogic.Criteria;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Actions;
 using CProto;
-using Assets.GameLogic.DataMgr;
-using Assets.Core.DataMgr;
 
 /// <summary>
 /// Quest panel with main, daily and activity tabs; ItemType holds the open tab id, and the activity

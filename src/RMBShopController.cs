@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.CustomData;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using Assets.GameLogic.DataMgr;
 using Assets.GameLogic.Data;
 using CProto;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
-using cmd;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Assets.Core.Helper;
 using CProto;
-using Assets.Scripts.GameLogic.AssetManager;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.GameLogic.Data;
 using CProto;
-using Assets.CustomData;
 using Assets.Core.Helper;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.UI;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
 

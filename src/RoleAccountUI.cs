@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CProto;
 using UnityEngine;
 using Assets.Core.Helper;
-using CustomData;
 
 public class RoleAccountCell : MonoBehaviour {
 	public Action<RoleAccountCell> OnClickEvent;

@@ -1,5 +1,4 @@
 using Assets.GameLogic.Data;
-using Assets.Scripts.GameLogic.Data_Type;
 using Assets.Core;
 
 public class RoleQuest

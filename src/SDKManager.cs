@@ -1,7 +1,6 @@
 using System;
 using Facebook.MiniJSON;
 using UnityEngine;
-using GameLayer;
 using UnityEngine;
 
 public class SDKManager : MonoBehaviour

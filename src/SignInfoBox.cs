@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.DataMgr;
 
 /// <summary>
 /// Help popup with no data of its own.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.GameLogic.DataMgr;
 using Assets.GameLogic.Data;
 using CProto;
 using Assets.Core.Helper;

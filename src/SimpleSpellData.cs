@@ -1,4 +1,3 @@
-using Assets.CustomLib.Utility;
 using CProto;
 
 /// <summary>

@@ -1,10 +1,6 @@
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Script.Battle;
 using CProto;
-using SqlCipher4Unity3D;
-using ZenriRa;
-using GameLayer;
-using ZenriRa.ActorSystem;
+using static GameLayer;
 
 public class SkillCaster
 {

@@ -1,5 +1,4 @@
 using Assets.GameLogic.Data;
-using GameLayer;
 
 /// <summary>
 /// State for one cast, passed to every effect of that skill.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sequence = DG.Tweening.Sequence;
-using DG.Tweening;
 using System;
 
 /// <summary>

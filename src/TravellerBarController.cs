@@ -1,8 +1,6 @@
 //聚宝屋相关的
 using System;
 using Assets.Core.Helper;
-using DeviceStats.UI;
-using SGNetwork;
 using UnityEngine;
 using CProto;
 

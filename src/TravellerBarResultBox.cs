@@ -1,6 +1,5 @@
 using System;
 using Assets.Core.Helper;
-using SGNetwork;
 using UnityEngine;
 using CProto;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using CProto;
 using System.Collections.Generic;
 using Assets.Core.Helper;
-using Assets.GameLogic.Helper;
 using Assets.GameLogic.Data;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Core.UI;
 using Assets.GameLogic.Data;
 using CProto;
 using Assets.Core.Helper;

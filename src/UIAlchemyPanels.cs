@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Data.Config;
-using Assets.GameLogic.LoadManager;
 using Assets.Core.Helper;
 using Assets.Core;
 using CProto;

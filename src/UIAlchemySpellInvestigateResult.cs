@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Core.Helper;
-using Assets.Core.UI;
 using CProto;
 using UnityEngine;
 using Assets.GameLogic.Data;

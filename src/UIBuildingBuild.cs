@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.GameLogic.Data;
 using Assets.Core.Helper;
-using Game.UI;
 
 /// <summary>
 /// Build or upgrade dialog for the selected camp building. It lists the next level's costs and

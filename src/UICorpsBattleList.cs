@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.GameLogic.GameFSM;
 using Assets.GameLogic.Data;
-using Assets.GameLogic.DataConversionHelper;
-using Assets.GameLogic.LogicUtils;
 using Assets.Core.Helper;
 
 public class UICorpsBattleList : UIBoxBase

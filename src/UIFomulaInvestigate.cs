@@ -1,7 +1,5 @@
-using Assets.Core.UI;
 using UnityEngine;
 using Assets.GameLogic.Data;
-using Assets.Core.Manager;
 
 /// <summary>
 /// Slider box for choosing how many formulas to research and showing the resource cost.

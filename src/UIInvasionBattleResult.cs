@@ -1,7 +1,5 @@
 using UnityEngine;
 using CProto;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
 
 public class UIInvasionBattleResult : UIBoxBase
 {

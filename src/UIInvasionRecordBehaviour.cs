@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Core.Helper;
-using Assets.Core.Sound;
 using UnityEngine.Events;
 
 /// <summary>

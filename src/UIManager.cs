@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using CProto;
 using Assets.Core.Helper;
-using GameLayer;
+using static GameLayer;
 using Assets.GameLogic.Data;
 
 /// <summary>

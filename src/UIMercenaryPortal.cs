@@ -3,9 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using GameUtils;
 using Assets.Core.Helper;
-using Assets.Scripts.Common.Util;
 
 /// <summary>
 /// Hiring hall screen. Owned heroes sit above not-yet-owned ones, and both lists are filtered by

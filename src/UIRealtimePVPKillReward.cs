@@ -1,6 +1,5 @@
 using CProto;
 using Assets.Core.Helper;
-using Assets.Scripts.GameLogic.AssetManager;
 using UnityEngine;
 using Assets.GameLogic.Data;
 

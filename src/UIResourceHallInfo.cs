@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Core.GameLogicBase;
 using Assets.GameLogic.Data;
 using System.Collections.Generic;
 using Assets.Core.Helper;

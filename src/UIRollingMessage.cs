@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using CProto;
 using System;
 using Assets.Core.Helper;
-using LitJson;
-using NetLib.GameUtils;
 
 //公告滚动界面
 

@@ -4,10 +4,7 @@ using Assets.Core.Helper;
 using Assets.GameLogic.Data;
 using System;
 using CProto;
-using Assets.CustomType;
-using Fast;
 using System.Linq;
-using Assets.Scripts.Model;
 
 public class SpecificationItem : MonoBehaviour
 {

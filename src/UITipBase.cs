@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fast;
 using System.Collections.Generic;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;

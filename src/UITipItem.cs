@@ -1,10 +1,8 @@
 using UnityEngine;
-using Fast;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
 using System.Text;
 using CProto;
-using Assets.CustomType;
 
 public class UITipItem : UITipBase
 {

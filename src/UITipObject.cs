@@ -1,9 +1,7 @@
 using UnityEngine;
-using Fast;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
 using CProto;
-using Assets.CustomType;
 
 public class UITextTip : UITipBase
 {

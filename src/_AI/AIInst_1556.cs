@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 1556: uses three rage tiers. Above 5 it casts the second skill on an ally, above 3

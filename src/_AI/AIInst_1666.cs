@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 1666: picks the lowest-attribute enemy and returns priority 10 with no skill list,

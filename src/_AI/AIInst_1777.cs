@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 1777: targets an enemy of job 1 first, falling back to the enemy highest in

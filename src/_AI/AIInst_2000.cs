@@ -1,4 +1,3 @@
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 2000 only sets up the actor at birth; GetTarget always reports no action.

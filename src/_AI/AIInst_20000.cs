@@ -1,4 +1,3 @@
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20000 registers only the first skill and always returns priority 0 from GetTarget.

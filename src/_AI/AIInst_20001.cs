@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20001 runs a fixed sequence by attack count. At count 2 it casts the third skill on

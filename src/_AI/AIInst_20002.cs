@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20002 aims only at enemy ID 503, casting the second skill when the attack count is 1

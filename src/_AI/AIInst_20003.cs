@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20003 aims at different enemy IDs by attack count: ID 501 with the second skill at

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20004 starts with rage 6. While rage is above 1 it casts the second skill on an

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 20006 picks the enemy highest in attribute 0 and returns priority 10 with no skill

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 2111 targets an enemy of job 2 first, falling back to the enemy highest in attribute

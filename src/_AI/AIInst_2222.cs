@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 2222: on a qualifying attack count with rage above 1, casts the second skill on an

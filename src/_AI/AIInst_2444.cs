@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 2444: with rage above 1 it casts the second skill on itself, otherwise the first

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _GameData;
 namespace _AI {
     /// <summary>
     /// Profile 2777 checks three tiers in order: the count modulo 3 casts the third skill on an

@@ -6,7 +6,6 @@ using System.Linq;
 using Battle.Data;
 using Assets.GameLogic.Data;
 using Assets.Core.DataManager;
-using _FormationSkill;
 
 namespace _Alchemy
 {

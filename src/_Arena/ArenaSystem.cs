@@ -1,9 +1,7 @@
-using Arena;
 using CProto;
 using Assets.Core.Helper;
 using System;
 using System.Collections.Generic;
-using GameData;
 
 namespace _Arena
 {

@@ -1,5 +1,4 @@
 using _ErrorDispatcher;
-using Assets.Core.Battle;
 using Assets.Core.Crc32;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;

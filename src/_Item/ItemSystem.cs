@@ -13,11 +13,9 @@ using _ErrorDispatcher;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;
 
-using Loxodon.Framework.Asynchronous;
 
 using UnityEngine;
 
-using UnityUtility;
 
 namespace _Item
 {

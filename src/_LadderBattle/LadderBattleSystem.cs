@@ -7,7 +7,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using UnityUtility;
 
 using EnemyData = CProto.LadderBattleEnemyData;
 using FightRecord = CProto.LadderFightRecordData;

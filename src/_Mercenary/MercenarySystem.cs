@@ -5,12 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.DataManager;
-using Assets.Core.Literacy;
 using Assets.GameLogic.Data;
 using CProto;
 using Assets.Core;
 using Assets.Core.Helper;
-using UI;
 using System.Text;
 using _ErrorDispatcher;
 

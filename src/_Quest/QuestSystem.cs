@@ -2,7 +2,6 @@ using CProto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NetMessage.CommandDispatcher;
 using Assets.GameLogic.Data;
 
 

@@ -1,6 +1,6 @@
 using System;
 using CProto;
-using GameLayer;
+using static GameLayer;
 
 namespace _RollingMessage
 {

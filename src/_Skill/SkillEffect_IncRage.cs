@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CProto;
 using Assets.GameLogic.Data;
-using GameLayer;
 
 namespace _Skill
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CProto;
 using Assets.GameLogic.Data;
-using GameLayer;
 
 namespace _Skill
 {

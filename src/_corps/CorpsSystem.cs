@@ -6,7 +6,6 @@ using System;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;
 using Battle.Data;
-using Assets.Core.Sound;
 using Assets.Core.Helper;
 using CProto;
 using Assets.Core.Crc32;

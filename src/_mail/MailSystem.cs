@@ -1,5 +1,3 @@
-using Assets.Core.Interface;
-using GameLayer;
 using CProto;
 using Assets.Core.Network;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ namespace _travellerBar
     using _ErrorDispatcher;
     using Assets.Core.DataManager;
     using Assets.GameLogic.Data;
-    using Assets.GameLogic.Data.Utils;
     using CProto;
     using System;
     using System.Runtime.CompilerServices;

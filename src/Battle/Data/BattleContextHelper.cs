@@ -1,22 +1,5 @@
 using Assets.GameLogic.Data;
-using Assets.GameLogic.Manager;
-using Battle.Engine;
-using Battle.Engine.Commands;
-using Battle.Engine.Commands.Hurts;
-using Battle.Engine.Commands.Results;
-using Battle.Engine.Diagnostics;
-using Battle.Engine.Loaders;
-using Battle.Engine.Mathematics;
-using Battle.Launcher.Info;
-using Battle.Launcher.Utils;
-using CProtocol.CProtoPVP;
-using Proto;
-using ResData.MercenaryData;
-using ResData.Spell;
-using ResData.Text;
-using ResData.Weapon;
 using System.Collections.Generic;
-using UnityUtility;
 using Enumerable = System.Linq.Enumerable;
 namespace Battle.Data
 {
