@@ -34,7 +34,7 @@ public interface INetCmdSystem : IDisposable {
 	/// lockTime defaults to one second; the response goes to msgHandler and completion to
 	/// ccHandler.
 	/// </summary>
-	bool ExcuteCmd(ProtocolHead cmd, NetMsgHandler msgHandler, OnCmdComplete ccHandler, float lockTime = 1f);
+	bool ExcuteCmd(ProtocolHead cmd, NetMsgHandler msgHandler, OnCmdComplete ccHandler = null, float lockTime = 1f);
 
     /// <summary>
     /// Async form of ExcuteCmd that yields the server pack, with the same one-second default lock.

@@ -161,7 +161,7 @@ public class LoginManager
         string ip = serverIP.TrimStart('.');
         int port = BootScript.Instance.bootConfig.serverPort;
 
-        Assets.Core.Helper.VersionDRAVEVAN clientVersion = ResourceMgr.Instance.localGameCfg.version;
+        VersionDRAVEVAN clientVersion = ResourceMgr.Instance.localGameCfg.version;
         GameLayer.NetCmdSystem.InitAccountInfo(clientVersion.ToString());
         GameLayer.NetCmdSystem.InitNetwork(ip, port);
         GameLayer.NetCmdSystem.RegisterNetResponse(OnNetResHandler);
@@ -271,11 +271,11 @@ public class LoginManager
             case NetResCode.srvErr:
                 GameLayer.ErrorDisplaySystem.ShowServerError(errCode, cmd);
                 break;
-            case Assets.Core.Network.NetResCode.missMsg:
+            case NetResCode.missMsg:
                 GameLayer.RoleSystem.RequestRoleInfo();
                 GameLayer.ErrorDisplaySystem.ShowError(command.CMD_CAMP_SYNC, ErrorCodeDef.CONSTANT.GAME_RECONNECT);
                 break;
-            case Assets.Core.Network.NetResCode.reConnSuc:
+            case NetResCode.reConnSuc:
                 if (errCode != 0)
                 {
                     NotifyOffline();

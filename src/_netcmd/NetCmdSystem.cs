@@ -165,7 +165,7 @@ namespace _netcmd
             return _persistentMsgs.Remove(cmd);
         }
 
-        public bool ExcuteCmd(ProtocolHead cmd, NetMsgHandler msgHandler, OnCmdComplete ccHandler, float lockTime = 1f)
+        public bool ExcuteCmd(ProtocolHead cmd, NetMsgHandler msgHandler, OnCmdComplete ccHandler = null, float lockTime = 1f)
         {
             if (_connecting)
             {

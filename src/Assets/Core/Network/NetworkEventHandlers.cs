@@ -14,4 +14,8 @@ namespace Assets.Core.Network
     /// 收到协议包处理
     /// </summary>
     public delegate void PkgMsgEventHandler(command cmdID, PackSC pack);
+    /// <summary>
+    /// 连接完成处理(bRetry: 失败后是否重试)
+    /// </summary>
+    public delegate void ConnectCompleteHandler(bool bSuc, bool bRetry);
 }

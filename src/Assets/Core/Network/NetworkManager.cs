@@ -1,0 +1,6 @@
+namespace Assets.Core.Network
+{
+    public class NetworkManager
+    {
+    }
+}
