@@ -45,7 +45,7 @@ public class ActorBase
         this._actorId = baseId;
         this._job = baseData.job;
         this._atkSpd = attrData.atkspd;
-        this._team = playerTeam ? ActorController.Team.Player : ActorController.Team.Monster;
+        this._team = playerTeam ? ActorController.Team.Player : ActorController.Team.Enemy;
         this.AtkCount = 1;
     }
 

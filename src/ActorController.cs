@@ -704,9 +704,9 @@ public class ActorController
     {
         // Stun, frozen and sealing only delay the turn by 1 second with a hit animation;
         // ActionFobidden delays it by 2 seconds and makes OnTriggerBuffFinished skip the turn.
-        var controlled = this.battleAtt.CheckBuffStatus(BuffStatusType.Stun) ||
-                         this.battleAtt.CheckBuffStatus(BuffStatusType.Forzen) ||
-                         this.battleAtt.CheckBuffStatus(BuffStatusType.Sealing);
+        var controlled = this.battleAtt.CheckBuffStatus((int)BuffStatusType.Stunned) ||
+                         this.battleAtt.CheckBuffStatus((int)BuffStatusType.Frozen) ||
+                         this.battleAtt.CheckBuffStatus((int)BuffStatusType.Silent);
 
         var hit = false;
 
@@ -815,7 +815,7 @@ public class ActorController
         }
         if (skill.isSpec != 0 && battleAtt.NonCost > 0 && SkillList[skillIdx].id != battleAtt.NonCost)
         {
-            this.BuffManager.StopBuffByEffect(BuffEffectType.FORBIDDEN_RAGE, 0);
+            this.BuffManager.StopBuffByEffect((int)_EffectType.DoNotConsume, 0);
             return true;
         }
         if (rageManager.Rage >= skill.rage)
@@ -881,7 +881,7 @@ public class ActorController
     /// </summary>
     /// <param name="type"></param>
     /// <param name="num"></param>
-    public void ShowNumerialInfo(NumerialInfo.Type type, int num)
+    public void ShowNumerialInfo(NumerialInfo.Type type, int num = 0)
     {
         this._numerialInfo.SetInfo(type, num);
     }
@@ -915,7 +915,7 @@ public class ActorController
         // Status buffs are cleared one frame later.
         BootScript.Instance.DelayActionForFrames(() =>
         {
-            BuffManager.StopBuffType(BuffTypeEnum.STATUS);
+            BuffManager.StopBuffType((int)BuffTypeEnum.STATUS);
         }, 1);
         ResetSkill();
         this._target = null;

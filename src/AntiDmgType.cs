@@ -6,4 +6,6 @@ public enum AntiDmgType
     Physic = 1,
     Magic = 2,
     Vjue = 4,
+    Critical = 8,
+    MagicCritical = 16,
 }

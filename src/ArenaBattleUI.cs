@@ -152,7 +152,7 @@ public class ArenaBattleUI : UIBoxBase
 		
 		GameLayer.BattleSystem.currentLevelID = GlobalConf.GetValue(CProto.CONSTANT.PLAYERATT_SKILLPOINTS);
 		GameLayer.BattleSystem.SetFightEnemyMer(GameLayer.ArenaSystem.enemyMers, null);
-		GameLayer.BattleSystem.battleType = SceneManager.BATTLE_TYPE.ARENA;
+		GameLayer.BattleSystem.battleType = BattleType.ArenaAttack;
 		GameLayer.BattleSystem.SetFightingMercenaryList(battleList, null, false);
 		GameLayer.BattleSystem.BattleStart();
 	}

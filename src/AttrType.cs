@@ -11,8 +11,12 @@ public enum AttrType
     Dodge,
     CriHit,
     CriDmg,
+    // 只在技能上下文中使用的临时加成
+    PDur,
+    MDur,
+    Enhanced,
     /// <summary>
-    /// AttrCount must stay last, where it equals the number of attributes, 10.
+    /// AttrCount must stay last, where it equals the number of attributes, 13.
     /// </summary>
     AttrCount,
 }

@@ -52,12 +52,12 @@ public class BattleAtt
     public float Dodge { get { return GetAttr(AttrType.Dodge); } set { SetAttr(AttrType.Dodge, value); } }
     public float CriHit { get { return GetAttr(AttrType.CriHit); } set { SetAttr(AttrType.CriHit, value); } }
     public float CriDmg { get { return GetAttr(AttrType.CriDmg); } set { SetAttr(AttrType.CriDmg, value); } }
-    public bool Burned { get { return CheckBuffStatus((int)BuffStatusType.StatusBurn); } set { SetBuffStatus((int)BuffStatusType.StatusBurn, value); } }
-    public bool Stunned { get { return CheckBuffStatus((int)BuffStatusType.StatusDizziness); } set { SetBuffStatus((int)BuffStatusType.StatusDizziness, value); } }
-    public bool Silent { get { return CheckBuffStatus((int)BuffStatusType.StatusSilence); } set { SetBuffStatus((int)BuffStatusType.StatusSilence, value); } }
-    public bool Chaos { get { return CheckBuffStatus((int)BuffStatusType.StatusHunLuan); } set { SetBuffStatus((int)BuffStatusType.StatusHunLuan, value); } }
-    public bool Frozen { get { return CheckBuffStatus((int)BuffStatusType.StatusFrozen); } set { SetBuffStatus((int)BuffStatusType.StatusFrozen, value); } }
-    public bool Taunt { get { return CheckBuffStatus((int)BuffStatusType.StatusTaunt); } set { SetBuffStatus((int)BuffStatusType.StatusTaunt, value); } }
+    public bool Burned { get { return CheckBuffStatus((int)BuffStatusType.Burned); } set { SetBuffStatus((int)BuffStatusType.Burned, value); } }
+    public bool Stunned { get { return CheckBuffStatus((int)BuffStatusType.Stunned); } set { SetBuffStatus((int)BuffStatusType.Stunned, value); } }
+    public bool Silent { get { return CheckBuffStatus((int)BuffStatusType.Silent); } set { SetBuffStatus((int)BuffStatusType.Silent, value); } }
+    public bool Chaos { get { return CheckBuffStatus((int)BuffStatusType.Chaos); } set { SetBuffStatus((int)BuffStatusType.Chaos, value); } }
+    public bool Frozen { get { return CheckBuffStatus((int)BuffStatusType.Frozen); } set { SetBuffStatus((int)BuffStatusType.Frozen, value); } }
+    public bool Taunt { get { return CheckBuffStatus((int)BuffStatusType.Taunt); } set { SetBuffStatus((int)BuffStatusType.Taunt, value); } }
     /// <summary>
     /// Stun and freeze block all actions. isControlled also covers silence, chaos and taunt.
     /// </summary>
@@ -91,7 +91,7 @@ public class BattleAtt
         m_attrOrigin[(int)AttrType.CriHit] = src.GetAttr(15) / TEN_THOUSAND_FACTOR;
         m_attrOrigin[(int)AttrType.CriDmg] = src.GetAttr(16) / TEN_THOUSAND_FACTOR;
 
-        for (int i = 0; i < (int)AttrType.Count; ++i)
+        for (int i = 0; i < (int)AttrType.AttrCount; ++i)
         {
             m_attr[i] = m_attrOrigin[i];
         }
@@ -115,7 +115,7 @@ public class BattleAtt
         m_attrOrigin[(int)AttrType.Dodge] = src.dodge / TEN_THOUSAND_FACTOR;
         m_attrOrigin[(int)AttrType.CriHit] = src.critical / TEN_THOUSAND_FACTOR;
 
-        for (int i = 0; i < (int)AttrType.Count; ++i)
+        for (int i = 0; i < (int)AttrType.AttrCount; ++i)
         {
             m_attr[i] = m_attrOrigin[i];
         }
@@ -130,7 +130,7 @@ public class BattleAtt
     {
         // Shield status comes from the shield data, not the bitmask, so it can only change through
         // SetShieldAttr and UnsetShieldAttr.
-        if ((int)BuffStatusType.StatusShield == nType)
+        if ((int)BuffStatusType.Shield == nType)
             return Shielded;
 
         // nType is a bit flag. With several bits set, any single match returns true.
@@ -140,7 +140,7 @@ public class BattleAtt
     public bool CheckAntiBuffStatus( int nType )
     {
         // No fighter is ever immune to shields.
-        if ((int)BuffStatusType.StatusShield == nType)
+        if ((int)BuffStatusType.Shield == nType)
             return false;
 
         return (_antiBuffStatus & nType) > 0;
@@ -148,7 +148,7 @@ public class BattleAtt
 
     public void SetBuffStatus(int nType, bool bAdd)
     {
-        if ((int)BuffStatusType.StatusShield == nType)
+        if ((int)BuffStatusType.Shield == nType)
             return;
 
         if (bAdd)
@@ -167,7 +167,7 @@ public class BattleAtt
 
     public void SetAntiBuffStatus(int nType, bool bAdd)
     {
-        if ((int)BuffStatusType.StatusShield == nType)
+        if ((int)BuffStatusType.Shield == nType)
             return;
 
         if (bAdd)
@@ -196,7 +196,7 @@ public class BattleAtt
     /// </summary>
     public float GetAttr(AttrType attr)
     {
-        if ((int)attr >= (int)AttrType.Count)
+        if ((int)attr >= (int)AttrType.AttrCount)
         {
             return 0;
         }
@@ -211,7 +211,7 @@ public class BattleAtt
 
     public void SetAttr(AttrType attr, float val)
     {
-        if ((int)attr >= (int)AttrType.Count)
+        if ((int)attr >= (int)AttrType.AttrCount)
         {
             return;
         }
@@ -230,7 +230,7 @@ public class BattleAtt
 
     public float GetAttrOrigin(AttrType attr)
     {
-        if ((int)attr >= (int)AttrType.Count)
+        if ((int)attr >= (int)AttrType.AttrCount)
         {
             return 0;
         }
@@ -244,7 +244,7 @@ public class BattleAtt
     /// </summary>
     public void AddTmpAttr(int attr, float val)
     {
-        if (attr >= (int)AttrType.Count)
+        if (attr >= (int)AttrType.AttrCount)
         {
             return;
         }
@@ -308,8 +308,8 @@ public class BattleAtt
     public bool Guard { get { return _hasGuard; } set { _hasGuard = value; } }
     public float GuardRate { get { return _guardRate; } set { _guardRate = value; } }
 
-    float [] m_attr = new float[(int)AttrType.Count];
-    float [] m_attrOrigin = new float[(int)AttrType.Count];
+    float [] m_attr = new float[(int)AttrType.AttrCount];
+    float [] m_attrOrigin = new float[(int)AttrType.AttrCount];
 
     Dictionary<int, float> m_tmpAttr = new Dictionary<int, float>();
     float _hp;

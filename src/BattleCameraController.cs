@@ -1,6 +1,16 @@
 using UnityEngine;
 
 public class BattleCameraController : MonoBehaviour {
+	/// <summary>
+	/// A player fighter's slot in its team (positionInTeam).
+	/// </summary>
+	public enum CameraPos
+	{
+		Left,
+		Mid,
+		Right
+	}
+
 	private enum State
 	{
 		Default,

@@ -8,6 +8,7 @@ using Battle.Data;
 using Assets.GameLogic.Data;
 using Assets.Core;
 using Assets.Core.Helper;
+using SkillData = Assets.GameLogic.Data.SkillData;
 
 /// <summary>
 /// 战斗总控
@@ -128,7 +129,7 @@ public class BattleController : MonoBehaviour
     {
         get
         {
-            return context.battleType == (int)CBattleType.CBT_NEWBIE;
+            return context.battleType == (int)BattleType.FirstBattleShow;
         }
     }
 
@@ -148,7 +149,7 @@ public class BattleController : MonoBehaviour
     {
         get
         {
-            return context.battleType == (int)CBattleType.CBT_MULTI_USER;
+            return context.battleType == (int)BattleType.RealtimePVP;
         }
     }
 
@@ -575,7 +576,7 @@ public class BattleController : MonoBehaviour
                 AtkStart();
             }
         };
-        if (context.battleType == (int)CBattleType.CBT_CORPS_BATTLE)
+        if (context.battleType == (int)BattleType.CorpsBattle)
         {
             // The interactive timer is started once per 5-second window. Further rounds inside the
             // window only keep hasAtkRound set, so progress is sent at most once per window.
@@ -1033,7 +1034,7 @@ public class BattleController : MonoBehaviour
                 }
             }
 
-            GameLayer.DramaSystem.TriggerDramaSystem((int)CEventCategory.CA_BATTLE, () =>
+            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.BATTLE_SCENE, () =>
             {
                 if (autoBattle)
                 {
@@ -1146,7 +1147,7 @@ public class BattleController : MonoBehaviour
         }
         else
         {
-            GameLayer.DramaSystem.TriggerDramaSystem((int)CEventCategory.CA_BATTLE, () =>
+            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.BATTLE_SCENE, () =>
             {
                 if (isFirstBattleShow)
                 {
@@ -1369,7 +1370,7 @@ public class BattleController : MonoBehaviour
         {
             return;
         }
-        List<ItemObj> itemObjList = GameLayer.ItemSystem.GetItemSingleListOfType((int)CPackType.CPACK_TYPE_SPELL, (int)CSpellCategory.SPELL_BOOK);
+        List<ItemObj> itemObjList = GameLayer.ItemSystem.GetItemSingleListOfType((int)CONSTANT.ITEM_TYPE_SPELL, (int)CSpellCategory.SPELL_BOOK);
         var spellDataList = new List<SpellData>();
         foreach (ItemObj itemObj in itemObjList)
         {
@@ -1512,12 +1513,12 @@ public class BattleController : MonoBehaviour
         if (!context.replay)
         {
             // 联盟boss
-            if (context.battleType == (int)CBattleType.CBT_CORPS_BATTLE)
+            if (context.battleType == (int)BattleType.CorpsBattle)
             {
                 StartCoroutine("CorpsBattleTimeOut");
             }
             // 侵略战
-            if (context.battleType == (int)CBattleType.CBT_STRIKE)
+            if (context.battleType == (int)BattleType.Invade)
             {
                 float timerLeft = (float)(context.invasionStartTime.AddSeconds(480d) - DateTime.Now).TotalSeconds;
                 // The invasion window is 480 seconds from its start time. A negative remainder
@@ -1576,7 +1577,7 @@ public class BattleController : MonoBehaviour
 
     private void CheckCorpsBattleEndVerify()
     {
-        if (context.battleType == (int)CBattleType.CBT_CORPS_BATTLE)
+        if (context.battleType == (int)BattleType.CorpsBattle)
         {
             if (isCorpsBattleFinish == false)
             {
@@ -1757,7 +1758,7 @@ public class BattleController : MonoBehaviour
 
     private ActorController InitActor(List<ActorController> actorList, BattleSelectionData data, ActorController.Team team, int index)
     {
-        var enableBasicAttrCorrectionCoef = context.battleType == (int)CBattleType.CBT_BATTLE_FIELD;
+        var enableBasicAttrCorrectionCoef = context.battleType == (int)BattleType.BattleField;
         ActorController actor = new ActorController();
         actor.Init(this, data, team, index, enableBasicAttrCorrectionCoef);
         actorList.Add(actor);
@@ -2036,7 +2037,7 @@ public class BattleController : MonoBehaviour
             {
                 _curBattleRec.m_skillActions[i] = GameLayer.BattleSystem.cloneSkillActionInfo(_skillActionList[i]);
             }
-            if(context.battleType == (int)CBattleType.CBT_BATTLE_FIELD)
+            if(context.battleType == (int)BattleType.BattleField)
             {
                 SetBattleFieldBattleResultData();
             }
@@ -2045,7 +2046,7 @@ public class BattleController : MonoBehaviour
         }
 
 
-        if (context.battleType == (int)CBattleType.CBT_STRIKE)
+        if (context.battleType == (int)BattleType.Invade)
         {
             // The invasion reward share is in units of 1/10000. For example, an expected gold of
             // 50000 with a percentage of 2500 gives 12500.
@@ -2065,7 +2066,7 @@ public class BattleController : MonoBehaviour
 
 		yield return StartCoroutine(new CoroutineOperation(delegate(Action ac)
 		{
-			GameLayer.DramaSystem.TriggerDramaSystem((int)CEventCategory.CA_BATTLE, ac);
+			GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.BATTLE_SCENE, ac);
 		}));
 
         // This is the controller's battleEnd property, not a local variable. A won wave continues

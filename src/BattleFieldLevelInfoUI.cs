@@ -162,7 +162,7 @@ public class BattleFieldLevelInfoUI : UIBoxBase
 
 	public void OnBattle()
 	{
-		GameLayer.BattleSystem.battleType = (int)BattleSystem.BATTLE_TYPE.PVP_FIGHT;
+		GameLayer.BattleSystem.battleType = BattleType.BattleField;
 		// The chosen point is stored on the system before the battle starts, and its map level ID
 		// supplies the battle's level.
 		GameLayer.BattleFieldSystem.currentBattlePointData = pointData;

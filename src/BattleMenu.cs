@@ -35,7 +35,7 @@ public class BattleMenu : UITipBase
     {
         var levelInfo = GameLayer.MapSystem.GetLevelDataByID(levelPoint.levelID);
         // Once-map levels never open this menu from here.
-        if (levelInfo.subtype == (int)LevelType.OnceMap)
+        if (levelInfo.subtype == (int)LevelSubType.OnceMap)
         {
             return;
         }
@@ -190,11 +190,11 @@ public class BattleMenu : UITipBase
             this._activePoses.Clear();
             if (data.type == (int)MapLevelDataType.Common)
             {
-                if (data.subtype == (int)LevelType.OnceMap)
+                if (data.subtype == (int)LevelSubType.OnceMap)
                 {
                     this.OncePoint();
                 }
-                else if (data.subtype == (int)LevelType.RepeatedLevel)
+                else if (data.subtype == (int)LevelSubType.RepeatedLevel)
                 {
                     this.RepeatPoint();
                 }

@@ -331,11 +331,11 @@ public class BattleResultUI : UIBoxBase
         }
 
         ShowRewardItem(itemList);
-        refightButton.Enable(data.subtype == (int)LevelType.Elite);
+        refightButton.Enable(data.subtype == (int)LevelSubType.RepeatedLevel);
         // Upgrade popups start 2.5 seconds in, and only once the role level-up window has closed.
         BootScript.Instance.DelayAction(() => StartCoroutine(YieldWaitRoleUP(ShowLevelUp)), 2.5f, false);
         _presentation.SetWidgets(winPanel.transform, lostPanel.transform);
-        if(data.subtype == (int)LevelType.Elite) {
+        if(data.subtype == (int)LevelSubType.RepeatedLevel) {
             // In elite levels the star rating is shown, and the last flag is false only on the
             // difficult setting.
             _presentation.ShowWin(true, star, battle.difficulty != (int)EliteLevelType.Difficult);
@@ -371,8 +371,8 @@ public class BattleResultUI : UIBoxBase
 
         // Retry is offered after a defeat only for test battles, elite levels, daily levels still
         // marked available, and contest maps whose resource status is not 1.
-        if(battle.battleType == (byte)BattleType.TestLevel || data.subtype == (int)LevelType.Elite
-            || (data.subtype == (int)LevelType.Daily && battle.currentLevelPoint != null && battle.currentLevelPoint.m_bAvail == 1)
+        if(battle.battleType == (byte)BattleType.TestLevel || data.subtype == (int)LevelSubType.RepeatedLevel
+            || (data.subtype == (int)LevelSubType.Daily && battle.currentLevelPoint != null && battle.currentLevelPoint.m_bAvail == 1)
             || (data.type == (int)MapType.ContestMap && battle.currentLevelPoint != null && ((battle.currentLevelPoint as DynamicResMapLevelData).m_bResStatus != 1))) {
             loseRefightButton.Enable(true);
         }
@@ -405,13 +405,13 @@ public class BattleResultUI : UIBoxBase
         var btype = GameLayer.BattleSystem.battleType;
         // Trail and test battles return to camp, while tower and legion battles return to their
         // own scenes. Every other battle goes back to the map and moves focus to the next level.
-        if(btype == (int)BattleType.TrailMap || btype == (int)BattleType.TestLevel) {
+        if(btype == (int)BattleType.PVEPERIOD || btype == (int)BattleType.TestLevel) {
             SceneLoading.inst.LoadScene("CampScene", true);
             return;
-        } else if(btype == (int)BattleType.Tower) {
+        } else if(btype == (int)BattleType.BattleField) {
             SceneLoading.inst.LoadScene("BattleFieldScene", true);
             return;
-        } else if(btype == (int)BattleType.Legion) { 
+        } else if(btype == (int)BattleType.CorpsBattle) { 
             SceneLoading.inst.LoadScene("CorpsBattleScene", true);
             return;
         }

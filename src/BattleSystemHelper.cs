@@ -210,13 +210,13 @@ public static class BattleSystemHelper {
     /// </summary>
     public static string GenerateReplayMsgToShare(byte battleType, string roleName, uint guid, uint replayContextId) {
         string battletypeStr = string.Empty;
-        if (battleType == (byte)BattleType.BE_Guild) {
+        if (battleType == (byte)BattleType.CorpsBattle) {
             battletypeStr = Localization.Get("share_battletype_guild");
-        } else if (battleType == (byte)BattleType.BE_Invade) {
+        } else if (battleType == (byte)BattleType.Invade) {
             battletypeStr = Localization.Get("share_battletype_invade");
-        } else if (battleType == (byte)BattleType.BE_Ladder) {
+        } else if (battleType == (byte)BattleType.LadderBattle) {
             battletypeStr = Localization.Get("share_battletype_ladder");
-        } else if (battleType == (byte)BattleType.BE_PVP) {
+        } else if (battleType == (byte)BattleType.RealtimePVP) {
             battletypeStr = Localization.Get("share_battletype_pvp");
         } else {
             Debug.LogError("wrong battletype:" + battleType);

@@ -879,9 +879,8 @@ public class BattleUI : MonoBehaviour
     public void OnReplayAccelerateClick()
     {
         BattleTime battleTime = _battleController.battleTime;
-        // Cycles the speed: the initial scale goes to Scale2, Scale2 goes to Scale1. Scale1 itself
-        // is left unchanged by this method.
-        if (battleTime.currentScale == BattleTime.Scale.ScaleInit)
+        // Toggles the speed between Scale1, the initial scale, and Scale2.
+        if (battleTime.currentScale == BattleTime.Scale.Scale1)
         {
             battleTime.Switch(BattleTime.Scale.Scale2, false);
         }

@@ -96,7 +96,7 @@ public class BattleZoneLevel : MonoBehaviour
     public bool isLevel
     {
         // _pointData must be set through ResetLevelData before this is read, or it throws.
-        get { return Assets.GameLogic.Module.BattleFieldHelper.IsFightPoint(_fightPointData.m_nId); }
+        get { return BattleFieldHelper.IsFightPoint(_fightPointData.m_nId); }
     }
 
     CProto.BattleFieldFightPointData _fightPointData

@@ -115,7 +115,7 @@ public class BossTowerLevel : MonoBehaviour {
     public void OnBattle() {
         UIManager.ShowPopupUI<LevelInfoUI>("UIPrefabs/LevelInfoUI",
             (ui) => {
-                ui.Show(this._dynamicMapLevelData, (byte)LevelType.HardMap);
+                ui.Show(this._dynamicMapLevelData, (byte)LevelSubType.HardMap);
             });
 
         this.GetComponentInParent<BossTowerUI>().OnClose();

@@ -62,7 +62,7 @@ public class Buff
     public bool IsEnd { get; private set; }
     public Buff hostBuff { get; private set; }
     public int multiplicity { get { return _multiplicity; } }
-    public Buff(ActorController caster, ActorController target, IBuffEffect effect, BuffData data, int level, float value, Buff ftBuff)
+    public Buff(ActorController caster, ActorController target, IBuffEffect effect, BuffData data, int level, float value = 0, Buff ftBuff = null)
     {
         _caster = caster;
         _target = target;

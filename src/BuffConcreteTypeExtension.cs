@@ -92,7 +92,7 @@ public static class BuffConcreteTypeExtension
         }
     }
 
-    public static IEnumerable<Buff> OfType(IEnumerable<Buff> buffs, BuffConcreteType type)
+    public static IEnumerable<Buff> OfType(this IEnumerable<Buff> buffs, BuffConcreteType type)
     {
         // Filters lazily, so the buffs are rechecked each time the result is enumerated.
         return buffs.Where(buff => IsTypeOf(buff, type));
@@ -103,27 +103,27 @@ public static class BuffConcreteTypeExtension
     /// effectType matches. It needs one element for the hurt, status and special-attribute checks
     /// and three for AttrChange. A category with no branch here returns false.
     /// </summary>
-    public static bool IsTypeOf(Buff buff, BuffConcreteType type)
+    public static bool IsTypeOf(this Buff buff, BuffConcreteType type)
     {
         if (type == BuffConcreteType.Poisoning)
         {
             // Infect and DOT share the hurt code in param[0]. Poison, bleed and fire differ only
             // in that value.
-            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)_HurtType._POISON)
+            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)BuffStatusType.Poison)
             {
                 return true;
             }
         }
         else if (type == BuffConcreteType.Bleeding)
         {
-            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)_HurtType._BLEED)
+            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)BuffStatusType.Bleeding)
             {
                 return true;
             }
         }
         else if (type == BuffConcreteType.Burning)
         {
-            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)_HurtType._FIRE)
+            if ((buff.data.effectType == (int)_EffectType.Infect || buff.data.effectType == (int)_EffectType.DOT) && buff.data.param[0] == (int)BuffStatusType.Burned)
             {
                 return true;
             }
@@ -169,28 +169,28 @@ public static class BuffConcreteTypeExtension
         else if (type == BuffConcreteType.Silent)
         {
             // Silent means the canNotNormalAttack state.
-            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)_BuffState.canNotNormalAttack)
+            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)BuffStatusType.Silent)
             {
                 return true;
             }
         }
         else if (type == BuffConcreteType.Frozen)
         {
-            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)_BuffState.Frost)
+            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)BuffStatusType.Frozen)
             {
                 return true;
             }
         }
         else if (type == BuffConcreteType.Stunned)
         {
-            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)_BuffState.Forbidden)
+            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)BuffStatusType.Stunned)
             {
                 return true;
             }
         }
         else if (type == BuffConcreteType.Chaos)
         {
-            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)_BuffState.Confused)
+            if (buff.data.effectType == (int)_EffectType.StatusAbnormal && buff.data.param[0] == (int)BuffStatusType.Chaos)
             {
                 return true;
             }

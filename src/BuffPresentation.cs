@@ -13,7 +13,7 @@ public class BuffPresentation : MonoBehaviour
     public EffectAnchor _anchor = EffectAnchor.Chest;
     public float _autoDestroyTime = 0.50f;
 
-    public void Mount(Character character, bool autoDestroy)
+    public void Mount(Character character, bool autoDestroy = false)
     {
         var tsf = transform;
         tsf.parent = GetAnchorTransform(character, _anchor);

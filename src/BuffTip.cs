@@ -92,7 +92,7 @@ public class BuffTip : UITipBase
 															maxBuff = buff;
 														}										
 													}
-													return new pf<Buff,BuffConcreteType>(maxBuff,type);
+													return new { buff = maxBuff, type };
 										}).Where(buff => buff.buff != null && buff.buff.IsBuffWorking());
 										       
 		foreach(var buff in controlBuf)
@@ -121,12 +121,12 @@ public class BuffTip : UITipBase
 			
 			int param = 0;
 			
-			if(buff.data.effectType == (int)BuffEffectType.AttrChange)
+			if(buff.data.effectType == (int)_EffectType.AttrChange)
 			{
 				factor = buff.data.param[1];
 				param = buff.data.param[2];
 			}
-			else if(buff.data.effectType == (int)BuffEffectType.PercentAttrChange)
+			else if(buff.data.effectType == (int)_EffectType.AttrChangev2)
 			{
 				factor = buff.data.param[2];
 			}
@@ -150,7 +150,7 @@ public class BuffTip : UITipBase
 		var badConcreteTypes = BuffConcreteTypeExtension.hpBuffTypes.Where(type => type != BuffConcreteType.HOT);
 
 
-		var queryBuffSource = badConcreteTypes.SelectMany(type => buffs.OfType(type).Where(b => b.IsBuffWorking()).Select(buff => new pf<Buff,BuffConcreteType>(buff,type)));
+		var queryBuffSource = badConcreteTypes.SelectMany(type => buffs.OfType(type).Where(b => b.IsBuffWorking()).Select(buff => new { buff, type }));
 		
 		foreach(var item in queryBuffSource)
 		{
@@ -169,18 +169,18 @@ public class BuffTip : UITipBase
 			
 			string dmgSrcText = string.Empty;
 			
-			if(linkedBuff.data.effectType == (int)BuffEffectType.SetDamage)
+			if(linkedBuff.data.effectType == (int)_EffectType.SetDamage)
 			{
 		
 				dmgSrcText = Localization.Get("dmg_physical");
 				
 			}
-			else if(linkedBuff.data.effectType == (int)BuffEffectType.SetMagicDamage)
+			else if(linkedBuff.data.effectType == (int)_EffectType.SetMagicDamage)
 			{
 		
 				dmgSrcText = Localization.Get("dmg_magical");
 			}
-			else if(linkedBuff.data.effectType == (int)BuffEffectType.SetFakeDamage)
+			else if(linkedBuff.data.effectType == (int)_EffectType.SetFakeDamage)
 			{
 		
 				dmgSrcText = Localization.Get("dmg_real");
@@ -204,7 +204,7 @@ public class BuffTip : UITipBase
 		}
 		
 		
-		var buff38sSource = buffs.Where(buff => buff.data.effectType == (int)BuffEffectType.ChangeAttr);
+		var buff38sSource = buffs.Where(buff => buff.data.effectType == (int)_EffectType.SetAttrChange);
 		
 		foreach(var item in buff38sSource)
 		{
@@ -241,13 +241,13 @@ public class BuffTip : UITipBase
 			
 			int factor = 0;
 			int param = 0;
-			if(buff.data.effectType == (int)BuffEffectType.AttrChange)
+			if(buff.data.effectType == (int)_EffectType.AttrChange)
 			{
 				factor = buff.data.param[1];
 				
 				param = buff.data.param[2];
 			}
-			else if(buff.data.effectType == (int)BuffEffectType.PercentAttrChange)
+			else if(buff.data.effectType == (int)_EffectType.AttrChangev2)
 			{
 				factor = (int)buff.data.param[2];
 			}
@@ -366,7 +366,7 @@ public class BuffTip : UITipBase
 			goodBuffText.Append(buffcontext).Append("\n");						
 		}
 
-		var suckSource = buffs.Where(buff => buff.data.effectType == (int)BuffEffectType.HPSucked);
+		var suckSource = buffs.Where(buff => buff.data.effectType == (int)_EffectType.HPSucked);
 
 		foreach(var item in suckSource)
 		{

@@ -3,6 +3,7 @@ using UnityEngine;
 using Assets.Core.Helper;
 using System;
 using Assets.GameLogic.Data;
+using ActivityData = CProto.ActivityData;
 
 /// <summary>
 /// One reward tier row: progress text, state (in progress, reachable, claimed) and up to the number

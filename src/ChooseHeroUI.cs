@@ -47,7 +47,7 @@ public class ChooseHeroUI : UIBoxBase
 
         // Raid fights and levels of type 11 count as PVE, whose play data carries a hero
         // constraint.
-        bool isPVEBattle = battleSystem.battleType == SceneManager.BATTLE_TYPE.RAID || battleSystem.currentLevelData.type == 11;
+        bool isPVEBattle = battleSystem.battleType == BattleType.PVEPERIOD || battleSystem.currentLevelData.type == 11;
         PVEPlayData pvePlayData = null;
         if (isPVEBattle)
         {

@@ -17,7 +17,7 @@ public class CorpsBattleLevelInfo : UIBoxBase
     public GameObject attrPrefab;
 
     private BattleLevelItem _levelItem;
-    private CorpsBattlePointData _pointData
+    private CProto.CorpsBattlePointData _pointData
     {
         get { return _levelItem.BattlePointData;}
     }

@@ -105,7 +105,7 @@ public class Doorgod : MonoBehaviour, IDoorgod
         {
             VersionDRAVEVAN loaclVer = ResourceMgr.Instance.localGameCfg.version;
             var serverVers = from ver in json.GetField("pkgverlist").list
-                             select new mp<VersionDRAVEVAN, bool>(new VersionDRAVEVAN(ver[0].str), ver[1].n == 1);
+                             select new { ver = new VersionDRAVEVAN(ver[0].str), forceUpdate = ver[1].n == 1 };
             updateAvailable = false;
             forceUpdate = false;
             foreach (var server_ver in serverVers)

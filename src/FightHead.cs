@@ -27,11 +27,11 @@ public class FightHead : MonoBehaviour
 
 	private void Awake()
 	{
-		spriteDic.Add((int)BuffStatusType.EBST_INVOME,"icon_buff_stunned");
-		spriteDic.Add((int)BuffStatusType.EBST_FROZEN,"icon_buff_frozen");
-		spriteDic.Add((int)BuffStatusType.EBST_CONFUSE,"icon_buff_chaos");	
-		spriteDic.Add((int)BuffStatusType.EBST_TAUNT,"icon_buff_taunt");
-		spriteDic.Add((int)BuffStatusType.EBST_SILENT,"icon_buff_silent");
+		spriteDic.Add((int)BuffStatusType.Stunned,"icon_buff_stunned");
+		spriteDic.Add((int)BuffStatusType.Frozen,"icon_buff_frozen");
+		spriteDic.Add((int)BuffStatusType.Chaos,"icon_buff_chaos");	
+		spriteDic.Add((int)BuffStatusType.Taunt,"icon_buff_taunt");
+		spriteDic.Add((int)BuffStatusType.Silent,"icon_buff_silent");
 	}
 
 	private bool _currentActor
@@ -128,15 +128,15 @@ public class FightHead : MonoBehaviour
 	{
 		get
 		{
-			yield return (int)BuffStatusType.EBST_INVOME;
+			yield return (int)BuffStatusType.Stunned;
 			
-			yield return (int)BuffStatusType.EBST_FROZEN;
+			yield return (int)BuffStatusType.Frozen;
 
-			yield return (int)BuffStatusType.EBST_CONFUSE;
+			yield return (int)BuffStatusType.Chaos;
 			
-			yield return (int)BuffStatusType.EBST_TAUNT;
+			yield return (int)BuffStatusType.Taunt;
 			
-			yield return (int)BuffStatusType.EBST_SILENT;
+			yield return (int)BuffStatusType.Silent;
 		}
 	}
 
@@ -170,7 +170,7 @@ public class FightHead : MonoBehaviour
 
 				if(buff.effect is _Skill.BuffEffect_Taunt)
 				{
-					type = (int)BuffStatusType.EBST_TAUNT;
+					type = (int)BuffStatusType.Taunt;
 
 					if(!buffMap.ContainsKey(type))
 					{

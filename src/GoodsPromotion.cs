@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Core.Helper;
+using CProto;
 using System;
 
 /// <summary>

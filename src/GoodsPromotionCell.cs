@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.Core.Helper;
 using Assets.GameLogic.Data;
+using CProto;
 using System;
 
 /// <summary>

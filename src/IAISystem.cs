@@ -16,9 +16,9 @@ public interface IAISystem
 
 	/// <summary>
 	/// Each selector pairs with the param that follows it. Omitting selector2 or selector3 passes
-	/// NOUSE with a param of 0.
+	/// NONE with a param of 0.
 	/// </summary>
-	ActorController SelectTarget(List<ActorController> listSelect, _AI.ESelectTarget selector1, int param1, _AI.ESelectTarget selector2 = _AI.ESelectTarget.NOUSE, int param2 = 0, _AI.ESelectTarget selector3 = _AI.ESelectTarget.NOUSE, int param3 = 0);
+	ActorController SelectTarget(List<ActorController> listSelect, _AI.ESelectTarget selector1, int param1, _AI.ESelectTarget selector2 = _AI.ESelectTarget.NONE, int param2 = 0, _AI.ESelectTarget selector3 = _AI.ESelectTarget.NONE, int param3 = 0);
 
 	ActorController GetDefaultTarget(ActorController actor);
 

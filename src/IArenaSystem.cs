@@ -81,4 +81,30 @@ public interface IArenaSystem : IDisposable
 	void ArenaOver(ArenaResult result);
 
 	void ArenaRewardComplete();
+
+	Dictionary<int, MercenaryData> chooseMers
+	{
+		get;
+	}
+
+	Dictionary<int, MercenaryData> battleMers
+	{
+		get;
+	}
+
+	void addChooseMers(int baseId, MercenaryData data);
+
+	void delChooseMers(int baseId);
+
+	void clearChooseMers();
+
+	void ArenaChooseMers();
+
+	void addBattleMers(int baseId, MercenaryData data);
+
+	void delBattleMers(int baseId);
+
+	void clearBattleMers();
+
+	List<MercenaryData> GetBattleList();
 }

@@ -177,7 +177,9 @@ public interface IBattleSystem : IDisposable
 
 	void ClearBattleFieldMercenaryList();
 
-	void SetFightEnemyMer(IEnumerable<MercenaryData> onStage, IEnumerable<MercenaryData> assist);
+	void SetFightEnemyMer(IEnumerable<MercenaryData> onStage, IEnumerable<MercenaryData> assist = null);
+
+	void SetFightingMercenaryList(List<MercenaryData> onStage, List<MercenaryData> assist, bool save = false);
 
 	void SetFightEnemyMonster(int[] monID);
 

@@ -125,9 +125,9 @@ public interface ICampSystem : IDisposable
 
 	bool BuildingUpgradable(int buildingID);
 
-	IEnumerator<IAsync> BuildingUpgrade(int buildingID, OnCmdComplete handler);
+	IEnumerator<IAsync> BuildingUpgrade(int buildingID, OnCmdComplete handler = null);
 
-	int GetBuildingParam(int buildingId, int paramIndex);
+	int GetBuildingParam(int buildingId, int paramIndex = 0);
 
 	List<CampBuildingLevelData> GetBuildingLevelDatasOrderedByLeadership(int buildingId);
 

@@ -185,7 +185,7 @@ public interface ICorpsSystem : IDisposable
 
 	void UpdateCorpsBaseInfo(int corpsIconId, CONSTANT joinCon, CONSTANT joinLimit, string corpsDesc, OnCmdComplete handler);
 
-	void UpdateCorpsPos(int guid, CONSTANT affairType, CONSTANT affairSub, OnCmdComplete handler);
+	void UpdateCorpsPos(int guid, CONSTANT affairType, CONSTANT affairSub, OnCmdComplete handler = null);
 
 	void GetCorpsBaseInfo(OnCmdComplete handler = null);
 

@@ -2,22 +2,19 @@ using UnityEngine;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;
 
-public enum MapFocusType
-{
-    None,
-    LinkNextLevel,
-    LinkToLevel,
-    Refight,
-    Invasion,
-    Linkfight,
-    RealtimePvp
-}
-
 /// <summary>
 /// 每一个可被挑战的据点，对应一个战斗关卡
 /// </summary>
 public abstract class DynamicMapLevelData
 {
+    // m_bAvail 的取值；通关后开启困难模式
+    public enum AvailStatus
+    {
+        CLOSED,
+        OPEN,
+        DIFFICULT,
+    }
+
     public int m_nLevelID { get; protected set; }
     /// <summary>
     /// Read as 0 closed, 1 open, 2 cleared.

@@ -24,7 +24,7 @@ public interface IRandShopSystem : IDisposable {
     /// <summary>
     /// byHand is an int flag rather than a bool.
     /// </summary>
-    void RefreshShopInfo(int byHand, OnCmdComplete handler = null);
+    void RefreshShopInfo(int byHand = 0, OnCmdComplete handler = null);
 
     int GetItemsCount();
 

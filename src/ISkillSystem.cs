@@ -2,6 +2,7 @@ using Assets.GameLogic.Data;
 using System.Collections.Generic;
 using Assets.Core.DataManager;
 using CProto;
+using SkillData = Assets.GameLogic.Data.SkillData;
 
 /// <summary>
 /// Handler for one skill effect type; skill effect handlers are kept by effect id in

@@ -68,6 +68,24 @@ public class IconCell : UIWidgetContainer {
         }
     }
 
+    /// <summary>
+    /// Assigning replaces every listener added before.
+    /// </summary>
+    public Action<IconCell> onLongPressEvent
+    {
+        set
+        {
+            if (_onLongPressEvent != null)
+            {
+                RemoveLongPressEventListener(_onLongPressEvent);
+            }
+            if (value != null)
+            {
+                AddLongPressEventListener(value);
+            }
+        }
+    }
+
     public void AddLongPressEventListener(Action<IconCell> callBack)
     {
         _onLongPressEvent += callBack;

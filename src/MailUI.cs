@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Assets.Core.Helper;
+using Assets.GameLogic.Data;
 using CProto ;
 
 public class MailUI : UIBoxBase {

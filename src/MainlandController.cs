@@ -6,14 +6,6 @@ using Assets.GameLogic.Data;
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum PointType
-{
-    NONE = 0,
-    COMMON = 1,
-    DIFFICULT = 2,
-    RESOURCE = 3,
-}
-
 public class MainlandController : MonoBehaviour
 {
     /// <summary>

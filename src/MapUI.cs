@@ -124,7 +124,7 @@ public partial class MapUI : MonoBehaviour
 
         _playerFunctionInstance = NGUITools.AddChild(gameObject, _playerFunction.gameObject).GetComponent<PlayerFunctionBehaviour>();
         RefreshUI();
-        EnterMap();
+        EnterMapAsync().Start();
     }
 
     private void RefreshUI()
@@ -470,7 +470,7 @@ public partial class MapUI : MonoBehaviour
             // callback.
             if (guideData.condDramaFinished == 1)
             {
-                GameLayer.DramaSystem.TriggerDramaPlotID(GameLayer.MapSystem.mainlandShowing ? PlotSceneID.PLOTSCENEID_WORLDMAP : PlotSceneID.PLOTSCENEID_MAINLAND, guideData.dramaID, () =>
+                GameLayer.DramaSystem.TriggerDramaPlotID(GameLayer.MapSystem.mainlandShowing ? PlotSceneID.WORLD_MAP : PlotSceneID.MAINLAND_MAP, guideData.dramaID, () =>
                     {
                         ShowGuide();
                     });
@@ -536,7 +536,7 @@ public partial class MapUI : MonoBehaviour
         {
             // The mainland-showing flag selects the world map scene ID, which is the same mapping
             // TriggerGuide uses.
-            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.PLOTSCENEID_WORLDMAP, () =>
+            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.WORLD_MAP, () =>
                 {
                     GameLayer.GamePreviewSystem.TriggerPromptScene(PreviewTriggerScene.Map, null);
                     onDramaFinished();
@@ -544,7 +544,7 @@ public partial class MapUI : MonoBehaviour
         }
         else
         {
-            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.PLOTSCENEID_MAINLAND, onDramaFinished);
+            GameLayer.DramaSystem.TriggerDramaSystem((int)PlotSceneID.MAINLAND_MAP, onDramaFinished);
         }
     }
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using Assets.Core;
 using Assets.Core.Helper;
+using Assets.GameLogic.Data;
 using Assets.GameLogic;
 using UnityEngine;
 

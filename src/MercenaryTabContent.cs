@@ -3,14 +3,7 @@ using System.Collections;
 using GLEnum;
 using UnityEngine;
 using Assets.GameLogic.Data;
-
-/// <summary>
-/// Implemented by panels that must redraw when the current hero's data changes.
-/// </summary>
-public interface IMercenaryDataRefresher
-{
-    void Refresh();
-}
+using CProto;
 
 /// <summary>
 /// Tabbed hero detail view with info, skill, item and rune panels. Tabs can be hidden by feature

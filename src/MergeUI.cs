@@ -135,7 +135,7 @@ public class MergeUI : MonoBehaviour
                     {
                         // An ingredient id of 0 or less marks an empty slot, so the cell is
                         // blanked and its label hidden.
-                        cell.Reset(null);
+                        cell.Reset((ItemObj)null);
                         cell.BGSprite.enabled = false;
                         label.enabled = false;
                     }

@@ -33,7 +33,7 @@ public class NaviRoam : MonoBehaviour
 
     void OnEnable()
     {
-        if (pattern == NpcPattern.MER)
+        if (pattern == NpcPattern.WORKMER)
         {
             StartNavigation();
         }

@@ -46,7 +46,7 @@ public class Npc : MonoBehaviour
 
     private void OnEnable()
     {
-        if (pattern == NpcPattern.MER)
+        if (pattern == NpcPattern.WORKMER)
         {
             StartDialog();
             StartCoroutine(MerBrain());
@@ -55,7 +55,7 @@ public class Npc : MonoBehaviour
 
     private void OnDisable()
     {
-        if (pattern == NpcPattern.MER)
+        if (pattern == NpcPattern.WORKMER)
         {
             StopDialog();
             StopCoroutine(MerBrain());
@@ -97,7 +97,7 @@ public class Npc : MonoBehaviour
 
         if (dialog == null)
         {
-            if (pattern == NpcPattern.MER)
+            if (pattern == NpcPattern.WORKMER)
             {
                 mute = true;
                 npcData = GameLayer.CampSystem.GetNpcInteractionData(GetComponent<MerWorker>().merId);
@@ -111,7 +111,7 @@ public class Npc : MonoBehaviour
             _interval = npcData.intervaTime;
             UIFollowTarget follow = dialog.gameObject.GetComponentInChildren<UIFollowTarget>();
 
-            if (pattern == NpcPattern.MER)
+            if (pattern == NpcPattern.WORKMER)
             {
                 var offset = follow.offset;
                 offset.y = 70f;
@@ -126,7 +126,7 @@ public class Npc : MonoBehaviour
             dialog.gameObject.SetActive(!mute);
         }
 
-        if (pattern == NpcPattern.MER)
+        if (pattern == NpcPattern.WORKMER)
         {
             var workingBubble = GetComponent<MerWorker>().workBubble;
             dialog.follow.enabled = !mute;

@@ -191,7 +191,7 @@ public class PVEPeriodLevelChoosingBox : UIBoxBase
 		var system = GameLayer.PVEPeriodSystem;
 		// Tiers are sent 1-based; idx indexes pvePlayData.level from zero.
 		system.levelChosen = (byte) (idx + 1);
-		GameLayer.BattleSystem.battleType = BATTLE_TYPE.BATTLE_TYPE_PVEPLAY;
+		GameLayer.BattleSystem.battleType = BattleType.PVEPERIOD;
 	    var pvePlayData = system.playingBountyQuest ? system.bountyQuestPlayData : system.honorChallengePlayData;
 
 			// The cost label is parsed back with spaces removed, so it must stay a plain number.

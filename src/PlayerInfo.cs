@@ -81,7 +81,7 @@ public class PlayerInfo:MonoBehaviour
         });
         var evt = new System.Collections.Generic.Dictionary<string, object>();
         evt.Add("leadership", GameLayer.RoleSystem.leaderShip.ToString());
-        Assets.Core.Helper.PlatformMonitorTool.OnEvent("ClickAddAP", evt);
+        PlatformMonitorTool.OnEvent("ClickAddAP", evt);
     }
 
     public void AddCrystal()
@@ -90,7 +90,7 @@ public class PlayerInfo:MonoBehaviour
         UIManager.ShowRechargeShopBox();
         var evt = new System.Collections.Generic.Dictionary<string, object>();
         evt.Add("leadership", GameLayer.RoleSystem.leaderShip.ToString());
-        Assets.Core.Helper.PlatformMonitorTool.OnEvent("ClickAddCrystal", evt);
+        PlatformMonitorTool.OnEvent("ClickAddCrystal", evt);
     }
 
     public void OnAddBuildingRes()
@@ -104,7 +104,7 @@ public class PlayerInfo:MonoBehaviour
         UIManager.TogglePopupUI("UIPrefabs/PlayerSettingUI", null);
         var evt = new System.Collections.Generic.Dictionary<string, object>();
         evt.Add("leadership", GameLayer.RoleSystem.leaderShip.ToString());
-        Assets.Core.Helper.PlatformMonitorTool.OnEvent("ClickPlayerSet", evt);
+        PlatformMonitorTool.OnEvent("ClickPlayerSet", evt);
     }
 
     void RefreshRoleInfo()

@@ -123,7 +123,7 @@ public class PlayerSetting:UIBoxBase
             });
         var evt = new System.Collections.Generic.Dictionary<string, object>();
         evt.Add("leadership", GameLayer.RoleSystem.leaderShip.ToString());
-        Assets.Core.Helper.PlatformMonitorTool.OnEvent("ClickChangeIcon", evt);
+        PlatformMonitorTool.OnEvent("ClickChangeIcon", evt);
     }
 
     public void OnSwitchVolume()

@@ -10,4 +10,6 @@ public enum QuestType
     DAILY = 3,//日常
     SHOPBAR = 4,//vip
     BUILDING = 5,//成长 
+    // 特殊任务（海盗）：任务表 type 5，QuestCell.SetQuestType 中没有按钮动作
+    QUEST_TYPE_SPECIAL = 5,
 }

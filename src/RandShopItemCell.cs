@@ -129,7 +129,7 @@ public class RandShopItemCell : ItemCell
     /// When Mask is true the slot is drawn as locked; this needs unlockingBuildingLevelData to be
     /// set first.
     /// </summary>
-    public void Reset(RandShopItemObj randItem, bool Mask)
+    public void Reset(RandShopItemObj randItem, bool Mask = false)
     {
         itemObj = randItem;
         _locked = Mask;

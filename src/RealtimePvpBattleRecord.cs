@@ -58,7 +58,7 @@ public class RealtimePvpBattleRecord : MonoBehaviour
         // Sharing needs guild membership, because the message goes to the guild chat.
         if (GameLayer.CorpsSystem.obtainCorps)
         {
-            var shareMsg = BattleSystemHelper.GenerateReplayMsgToShare((int) BattleSystem.Mode.PVP_REALTIME,
+            var shareMsg = BattleSystemHelper.GenerateReplayMsgToShare(BattleType.RealtimePVP,
                                                                        GameLayer.RoleSystem.roleName,
                                                                        GameLayer.RoleSystem.guid, _record.m_uId);
             GameLayer.ChatSystem.SendChatMsg(shareMsg, delegate()

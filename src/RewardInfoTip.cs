@@ -41,7 +41,7 @@ public class RewardInfoTip : UITipBase
             for (int i = 0; i < nRewaredCount; i++)
             {
                 var cell = _grid.GetChild(i).GetComponent<ItemCell>();
-                cell.Reset(null);
+                cell.Reset((ItemObj)null);
                 cell.showTips = false;
                 cell.selectable = false;
                 BlackItemCell(cell);

@@ -1,6 +1,7 @@
 using Assets.GameLogic.Data;
 using CProto;
 using static GameLayer;
+using SkillData = Assets.GameLogic.Data.SkillData;
 
 public class SkillCaster
 {

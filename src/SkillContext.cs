@@ -9,7 +9,7 @@ public class SkillContext
     /// Temporary attribute deltas indexed by AttrType. They start at 0 and are discarded with the
     /// context.
     /// </summary>
-    private float[] _tmpAttr = new float[(int)AttrType.AttrMax];
+    private float[] _tmpAttr = new float[(int)AttrType.AttrCount];
     public int SkillID { get; set; }
     public int SkillLvl { get; set; }
     public ActorController User { get; set; }
@@ -23,7 +23,7 @@ public class SkillContext
     public float getTmpAttr(int attr)
     {
         // An out-of-range index reads as 0, so callers can pass raw config values.
-        if(attr < 0 || attr >= (int)AttrType.AttrMax)
+        if(attr < 0 || attr >= (int)AttrType.AttrCount)
         {
             return 0;
         }
@@ -34,7 +34,7 @@ public class SkillContext
     public void setTmpAttr(int attr, float val)
     {
         // Out-of-range writes are ignored without any error.
-        if(attr < 0 || attr >= (int)AttrType.AttrMax)
+        if(attr < 0 || attr >= (int)AttrType.AttrCount)
         {
             return;
         }

@@ -1,5 +1,6 @@
 using System;
 using Assets.Core.Helper;
+using Assets.GameLogic.Data;
 using UnityEngine;
 using CProto;
 

@@ -51,7 +51,7 @@ public class UIBoxBase : MonoBehaviour
 	/// When the box is already in the requested state, both callbacks still run at once, so callers
 	/// can always rely on them being called.
 	/// </summary>
-	public void Show(bool show, Action action = null, Action callBackInstant = null)
+	public void Show(bool show = true, Action action = null, Action callBackInstant = null)
 	{
 		if (_showing == show)
 		{

@@ -12,6 +12,12 @@ using Assets.GameLogic.Data;
 /// </summary>
 public class UIManager : MonoBehaviour
 {
+    // Cast to a guide id: MercenaryInfo is 0, which cancels whichever guide is showing.
+    public enum State
+    {
+        MercenaryInfo,
+    }
+
     public bool _useIPV6Net;
 
     /// <summary>
@@ -181,7 +187,7 @@ public class UIManager : MonoBehaviour
     }
 
     //是否显示交互屏蔽界面
-    public static void ShowInteractionBlock(bool show)
+    public static void ShowInteractionBlock(bool show = true)
     {
         if (Inst.interactionBlock.activeSelf != show)
         {
@@ -652,7 +658,7 @@ public class UIManager : MonoBehaviour
         return _lockRequest;
     }
 
-    public static LockScreenRequest ShowGamecenterRequest(Action action)
+    public static LockScreenRequest ShowGamecenterRequest(Action action = null)
     {
         if (!_lockRequest)
         {
@@ -700,7 +706,7 @@ public class UIManager : MonoBehaviour
                     UIConfirmBox.OnConfirmBoxResult onConfirmBoxResult = null,
                     UIConfirmBox.ResultID closeWhenClickBtn = UIConfirmBox.ResultID.All,
                     bool isModal = false,
-                    string yesBtnTxt = null,
+                    string btnLabel = null,
                    string noBtnTxt = null)
     {
         if (!_confirmBox)
@@ -715,11 +721,11 @@ public class UIManager : MonoBehaviour
         // queued with AddCallBack rather than overwriting the one being shown.
         if (box.isAniOpened)
         {
-            box.AddCallBack(() => box.ShowMsg(msg, btnType, onConfirmBoxResult, closeWhenClickBtn, isModal, yesBtnTxt, noBtnTxt));
+            box.AddCallBack(() => box.ShowMsg(msg, btnType, onConfirmBoxResult, closeWhenClickBtn, isModal, btnLabel, noBtnTxt));
         }
         else
         {
-            box.ShowMsg(msg, btnType, onConfirmBoxResult, closeWhenClickBtn, isModal, yesBtnTxt, noBtnTxt);
+            box.ShowMsg(msg, btnType, onConfirmBoxResult, closeWhenClickBtn, isModal, btnLabel, noBtnTxt);
         }
 
         return box;
@@ -913,7 +919,7 @@ public class UIManager : MonoBehaviour
         rewardTip.ShowRewardInfo(zoneLevel);
     }
 
-    public static void ShowSpellTip(Transform target, SpellData spellData, float offset)
+    public static void ShowSpellTip(Transform target, SpellData spellData, float offset = 0f)
     {
         if (!_spellTip)
         {
@@ -1044,24 +1050,29 @@ public class UIManager : MonoBehaviour
         return LoadUIPrefab(parent, path).GetComponent<T>();
     }
 
-    public static void ShowBubbleWidget(string text, Color color, int fontSize = 20, HUDText dt = null)
+    public static void ShowBubbleWidget(string text)
+    {
+        ShowBubbleWidget(text, Color.white);
+    }
+
+    public static void ShowBubbleWidget(string text, Color color, int fontSize = 20, HUDText relatedEffect = null)
     {
         if (!_bubbleWidget)
         {
             const string path = "UIPrefabs/WarningUI/BubbleWidget";
             _bubbleWidget = LoadUIPrefab<HUDText>(Inst.warningUIRoot, path);
-            // The shared bubble widget is activated once, when it is loaded. If dt is given,
-            // bubbles go to dt instead.
+            // The shared bubble widget is activated once, when it is loaded. If relatedEffect is given,
+            // bubbles go to it instead.
             _bubbleWidget.gameObject.SetActive(true);
         }
 
-        if (dt == null)
+        if (relatedEffect == null)
         {
             DRAVEVANHelper.AddBubble(_bubbleWidget, text, color, fontSize);
         }
         else
         {
-            DRAVEVANHelper.AddBubble(dt, text, color, fontSize);
+            DRAVEVANHelper.AddBubble(relatedEffect, text, color, fontSize);
         }
     }
 

@@ -122,7 +122,7 @@ public class UIMercenaryInfo : MonoBehaviour, IUIMercenaryController
         };
 		// An honor upgrade also floats its first attribute text. attrList must then hold at least
 		// one entry.
-		if(upgradeType == UpgradeType.UpgradeHonor)
+		if(upgradeType == UpgradeType.RuneUp)
 		{
             _hudText.gameObject.SetActive(true);
             _hudText.Add(attrList[0]);

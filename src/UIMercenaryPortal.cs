@@ -320,7 +320,7 @@ public class UIMercenaryPortal : MonoBehaviour
 		MercenaryHall.Instance.Quit();
 		gameObject.SetActive(false);
 		// The return screen depends on MercenaryHall.scene.
-		if (MercenaryHall.scene == MercenaryHall.Scene.Camp) {
+		if (MercenaryHall.scene == MercenaryHall.BackScene.CAMP) {
 			UIManager.ShowFullScreenUI("UIPrefabs/FullScreenUI/UICampPortal");
 		} else {
 			UIManager.ShowFullScreenUI("UIPrefabs/FullScreenUI/MapUI");

@@ -77,7 +77,7 @@ public class UIRealtimePvpMatching : UIBoxBase
     /// </summary>
     IEnumerator WaitMatchingCoroutine()
     {
-        var time = GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_PVP_MATCH_WAITING_TIME);
+        float time = GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_PVP_MATCH_WAITING_TIME);
         var lastUpdateTime = time;
         int index = 0;
         const int labelCount = 4;

@@ -454,11 +454,11 @@ public class UIRealtimePvpPortalNew : MonoBehaviour
             var group = tabTrans.GetComponent<RealtimePvpHeroGroup>();
             if (firstStage)
             {
-                group.SetFirst(null);
+                group.SetFirst((MercenaryData)null);
             }
             else
             {
-                group.SetSecond(null);
+                group.SetSecond((MercenaryData)null);
             }
             return true;
         }

@@ -210,7 +210,7 @@ namespace BattleFieldMapper
                 if (index > _pointToNodeData.Count - 1)
                 {
                     // Pads the list with nulls so the index exists; unset cells read as free.
-                    _pointToNodeData.AddRange(Enumerable.Repeat(item: (NodeData)null, 
+                    _pointToNodeData.AddRange(Enumerable.Repeat(element: (NodeData)null, 
                                                                 count: index + 1 - _pointToNodeData.Count));
                 }
                 _pointToNodeData[index] = nodeData;

@@ -180,7 +180,11 @@ namespace CProto
 		CMD_HEROGUIDE_GET = 30001,
 		CMD_HEROGUIDE_ADD,
 		CMD_HEROGUIDE_LIKE,
-		CMD_HEROGUIDE_RELEASE
+		CMD_HEROGUIDE_RELEASE,
+		/// <summary>
+		/// Not a request: the realtime PvP action type of a spell (CONSTANT.OPF_USE_SCROLL).
+		/// </summary>
+		BATTLE_SPELL_START = 1
 	}
 }
 namespace ErrorCodeDef

@@ -5,7 +5,7 @@ namespace _AI
     /// and must call InitSkillNormalList. GetTarget returns a priority (0 means nothing to do), and
     /// its out values are meaningful only when the priority is nonzero.
     /// </summary>
-    public abstract class AIInst
+    public abstract class AIInst : IAIInst
     {
         protected AIInst()
         {

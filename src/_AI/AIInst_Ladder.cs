@@ -2,6 +2,7 @@ namespace _AI
 {
     using System;
     using System.Collections.Generic;
+    using Assets.GameLogic.Data;
 
     /// <summary>
     /// AI script 5000: at birth it registers every skill as a normal skill and adds halo 0x1612 at
@@ -541,11 +542,11 @@ namespace _AI
                     // Only skills whose target type is friendly or self, whose rage cost fits the
                     // current rage, and whose use type is ACTIVE are candidates.
                     if (data.targetType == (int)ESelectTarget.ATTR_LOWEST ||
-                        data.targetType == (int)ESelectTarget.SELF_TEAM ||
-                        data.targetType == (int)ESelectTarget.SELF ||
+                        data.targetType == (int)_Skill.SkillTarget.SelfTeam ||
+                        data.targetType == (int)_Skill.SkillTarget.SelfOnly ||
                         data.targetType == (int)ESelectTarget.HPRATE_LO_THAN)
                     {
-                        if (data.rage <= rage && data.useType == (int)ESkillUseType.ACTIVE)
+                        if (data.rage <= rage && data.useType == (int)ESkillUseType.STT_ACTIVE)
                         {
                             skillIndexList.Add(i);
                         }
@@ -559,7 +560,7 @@ namespace _AI
                     int rand = skillIndexList[BattleRandom.Range(0, skillIndexList.Count - 1)];
                     SkillData skill = ss.GetSkillDataByID(actor.SkillList[rand].id);
                     skillList[0] = skill.ID;
-                    if (skill.targetType == (int)ESelectTarget.SELF )
+                    if (skill.targetType == (int)_Skill.SkillTarget.SelfOnly )
                     {
                         target = actor;
                     }

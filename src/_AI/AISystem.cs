@@ -68,7 +68,7 @@ namespace _AI
         /// </summary>
         public void BeforeAttack(ActorController actor)
         {
-            if (actor.actorTeam == Team.Team_1)
+            if (actor.actorTeam == ActorController.Team.Player)
             {
                 return;
             }
@@ -234,7 +234,7 @@ namespace _AI
         /// and 3, including None, are skipped. An unregistered selector1 returns null.
         /// </summary>
         public ActorController SelectTarget(List<ActorController> listSelect, ESelectTarget selector1, int param1, 
-            ESelectTarget selector2 = ESelectTarget.None, int param2 = 0, ESelectTarget selector3 = ESelectTarget.None, int param3 = 0)
+            ESelectTarget selector2 = ESelectTarget.NONE, int param2 = 0, ESelectTarget selector3 = ESelectTarget.NONE, int param3 = 0)
         {
 			if (_dicTarSelects.ContainsKey((int)selector1) == false)
             {
@@ -529,18 +529,18 @@ namespace _AI
         void RegisterTargetSelector()
         {
             _dicTarSelects.Add((int)ESelectTarget.ID, new Select_ID());
-            _dicTarSelects.Add((int)ESelectTarget.Job, new Select_Job());
-            _dicTarSelects.Add((int)ESelectTarget.Race, new Select_Race());
-            _dicTarSelects.Add((int)ESelectTarget.HighestAttr, new Select_AttrHighest());
-            _dicTarSelects.Add((int)ESelectTarget.LowestAttr, new Select_AttrLowest());
-            _dicTarSelects.Add((int)ESelectTarget.HPHiThan, new Select_HPRateHiThan());
-            _dicTarSelects.Add((int)ESelectTarget.HPLoThan, new Select_HPRateLoThan());
-            _dicTarSelects.Add((int)ESelectTarget.AvgMaxRageHiThan, new Select_RageHighest());
-            _dicTarSelects.Add((int)ESelectTarget.AvgMaxRageLoThan, new Select_RageLowest());
-            _dicTarSelects.Add((int)ESelectTarget.RageHiThan, new Select_RageHiThan());
-            _dicTarSelects.Add((int)ESelectTarget.RageLoThan, new Select_RageLoThan());
-            _dicTarSelects.Add((int)ESelectTarget.BuffStatus, new Select_BuffStatus());
-            _dicTarSelects.Add((int)ESelectTarget.SkillUsed, new Select_SkillUsed());
+            _dicTarSelects.Add((int)ESelectTarget.JOB, new Select_Job());
+            _dicTarSelects.Add((int)ESelectTarget.RACE, new Select_Race());
+            _dicTarSelects.Add((int)ESelectTarget.ATTR_HIGHEST, new Select_AttrHighest());
+            _dicTarSelects.Add((int)ESelectTarget.ATTR_LOWEST, new Select_AttrLowest());
+            _dicTarSelects.Add((int)ESelectTarget.HPRATE_HI_THAN, new Select_HPRateHiThan());
+            _dicTarSelects.Add((int)ESelectTarget.HPRATE_LO_THAN, new Select_HPRateLoThan());
+            _dicTarSelects.Add((int)ESelectTarget.RAGE_HIGHEST, new Select_RageHighest());
+            _dicTarSelects.Add((int)ESelectTarget.RAGE_LOWEST, new Select_RageLowest());
+            _dicTarSelects.Add((int)ESelectTarget.RAGE_HI_THAN, new Select_RageHiThan());
+            _dicTarSelects.Add((int)ESelectTarget.RAGE_LO_THAN, new Select_RageLoThan());
+            _dicTarSelects.Add((int)ESelectTarget.BUFF_STATUS, new Select_BuffStatus());
+            _dicTarSelects.Add((int)ESelectTarget.SKILL_USED, new Select_SkillUsed());
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using System.Linq;
 using Battle.Data;
 using Assets.GameLogic.Data;
 using Assets.Core.DataManager;
+using SkillData = Assets.GameLogic.Data.SkillData;
 
 namespace _Alchemy
 {
@@ -755,7 +756,7 @@ namespace _Alchemy
                 }
                 ExcuteEffectEx(context, spell, atkList, extarget, triggerInfo);
                 target.AIData.AddDmg((int)context.TotalDmg);
-                target.TriggerBuffManager(BuffManager.TriggerType.Hitted);
+                target.TriggerBuffManager((int)_BuffTrigger.TRIGGER_ON_RECEIVE);
                 // isDead was sampled before any effect ran. Dead is therefore flagged only when
                 // this spell did the kill, not when the target was already dead.
                 if (target.IsDead && !isDead)
@@ -1031,14 +1032,14 @@ namespace _Alchemy
             if (UseSpell(caster, currentUseSpell, channel))
             {
                 Battle.Data.BattleContext battleContext = GameLayer.BattleSystem.battleContext;
-                if (battleContext.battleType == Battle.CustomBattleType.AI_REALTIMEPVP)
+                if (battleContext.battleType == BattleType.RealtimePVP)
                 {
                     // In AI realtime PvP the acting side records a spell-start status. The other
                     // side must verify its status first, and if verification fails the channel is
                     // not played and the spell is not marked used.
                     if (battleContext.realtimePvpAiEnemy || (caster == null || caster.IsPlayerTeam))
                     {
-                        battleContext.RecordRealtimePvpStatus(CProto.command.BATTLE_SPELL_START, caster == null || caster.IsPlayerTeam);
+                        battleContext.RecordRealtimePvpStatus((int)CProto.command.BATTLE_SPELL_START, caster == null || caster.IsPlayerTeam);
                     }
                     else if (!battleContext.VerifyRealtimePvpActionStatus())
                     {

@@ -17,7 +17,13 @@ namespace _Arena
         private List<MercenaryData> _enemyMers = new List<MercenaryData>();
         private List<ArenaRewardItem> _rewardItems = new List<ArenaRewardItem>();
 
+        // 选中的佣兵，以 BaseId 为键
+        private Dictionary<int, MercenaryData> _chooseMers = new Dictionary<int, MercenaryData>();
+        private Dictionary<int, MercenaryData> _battleMers = new Dictionary<int, MercenaryData>();
+
         public List<MercenaryData> enemyMers { get { return _enemyMers; } }
+        public Dictionary<int, MercenaryData> chooseMers { get { return _chooseMers; } }
+        public Dictionary<int, MercenaryData> battleMers { get { return _battleMers; } }
         public List<ArenaRewardItem> rewardItems { get { return _rewardItems; } }
 
         public string enemyName { get { return _enemyName; } }
@@ -241,6 +247,69 @@ namespace _Arena
             ShowArenaUi();
         }
 
+        public void addChooseMers(int baseId, MercenaryData data)
+        {
+            _chooseMers[baseId] = data;
+        }
+
+        public void delChooseMers(int baseId)
+        {
+            _chooseMers.Remove(baseId);
+        }
+
+        public void clearChooseMers()
+        {
+            _chooseMers.Clear();
+        }
+
+        /// <summary>
+        /// Sends the chosen base ids; the reply is the team, stored like a join.
+        /// </summary>
+        public void ArenaChooseMers()
+        {
+            CMD_ARENA_CHOOSE_MERSCS csMsg = new CMD_ARENA_CHOOSE_MERSCS();
+            csMsg.Cmd = command.CMD_ARENA_CHOOSE_MERS;
+            csMsg.m_nChooseId = new List<int>(_chooseMers.Keys).ToArray();
+            csMsg.m_nChooseId_arraylen = (short)csMsg.m_nChooseId.Length;
+
+            GameLayer.NetCmdSystem.ExcuteCmd(csMsg, OnArenaChooseMers);
+        }
+
+        private void OnArenaChooseMers(PackSC pack)
+        {
+            CMD_ARENA_CHOOSE_MERSSC recvMsg = pack.scCMD_ARENA_CHOOSE_MERS;
+
+            _roleArena.arenaStat = (int)ErrorCodeDef.AreneStat.STAT_NORMAL;
+            _roleArena.chooseMers = new MercenaryData[recvMsg.m_listMers_arraylen];
+            for (int idx = 0; idx < recvMsg.m_listMers_arraylen; idx++)
+            {
+                _roleArena.chooseMers[idx] = new MercenaryData(recvMsg.m_listMers[idx]);
+            }
+            _roleArena.chooseMersLen = recvMsg.m_listMers_arraylen;
+
+            ShowArenaUi();
+        }
+
+        public void addBattleMers(int baseId, MercenaryData data)
+        {
+            _battleMers[baseId] = data;
+        }
+
+        public void delBattleMers(int baseId)
+        {
+            _battleMers.Remove(baseId);
+        }
+
+        public void clearBattleMers()
+        {
+            _battleMers.Clear();
+        }
+
+        public List<MercenaryData> GetBattleList()
+        {
+            return new List<MercenaryData>(_battleMers.Values);
+        }
+
         public void ArenaBattleStart()
         {
             CMD_ARENA_FIGHT_INTOCS csMsg = new CMD_ARENA_FIGHT_INTOCS();
@@ -270,7 +339,7 @@ namespace _Arena
             _enemyBaseId = (int)recvMsg.m_dwBaseID;
 
             // Start Battle
-            GameLayer.BattleSystem.battleType = (int)ErrorCodeDef.BattleType.BTTLE_TYPE_ARENA;
+            GameLayer.BattleSystem.battleType = BattleType.ArenaAttack;
             GameLayer.BattleSystem.currentLevelID = GlobalConf.GetValue(CONSTANT.PLAYERATT_SKILLPOINTS);
             // Enemy list, battle type and level must all be set before BattleStart.
             GameLayer.BattleSystem.SetFightEnemyMer(GameLayer.ArenaSystem.enemyMers);

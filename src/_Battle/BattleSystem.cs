@@ -705,7 +705,7 @@ namespace _Battle
                         BattleUI.Instance.controlWidget.ShowBattleFieldResult(win, result);
 					}, null);
 				}
-                else if (this.battleType == (byte)BattleType.LevelTest)
+                else if (this.battleType == (byte)BattleType.TestLevel)
 				{
 					BattleUI.Instance.controlWidget.ShowLevelFinishButton(win, null);
                     GameLayer.AlchemySystem.SaveSpellData();
@@ -833,7 +833,21 @@ namespace _Battle
 			this._battleFormations[7].ClearOnstageList();
 		}
 
-		public void SetFightEnemyMer(IEnumerable<MercenaryData> onStage, IEnumerable<MercenaryData> assist)
+		/// <summary>
+		/// The line-up goes into the formation of the current battleType, so set that first; save
+		/// stores it as that formation's saved line-up.
+		/// </summary>
+		public void SetFightingMercenaryList(List<MercenaryData> onStage, List<MercenaryData> assist, bool save = false)
+		{
+			BattleFormation.SetMercenarySelectionList(this.fightingOnstageList, onStage);
+			BattleFormation.SetMercenarySelectionList(this._assistMercenaryList, assist);
+			if (save)
+			{
+				this._battleFormations[this.battleType].SetOnstageList(this.fightingOnstageList);
+			}
+		}
+
+		public void SetFightEnemyMer(IEnumerable<MercenaryData> onStage, IEnumerable<MercenaryData> assist = null)
 		{
 			BattleFormation.SetMercenarySelectionList(this._enemyOnstageList, onStage);
 			List<MercenaryData> enemyList = new List<MercenaryData>();

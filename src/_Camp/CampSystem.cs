@@ -732,7 +732,7 @@ public static class InvasionDmgLevelExtension
     /// Maps the damage band to its configured repair cost. CheckDmgLevel always returns one of the
     /// three bands, so the final 0 is never reached.
     /// </summary>
-    public static int ResRequiredToRepair(int dmg)
+    public static int ResRequiredToRepair(this int dmg)
     {
         InvasionDmgLevel level = CheckDmgLevel(dmg);
         if (level == InvasionDmgLevel.Light) return GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_INVASION_REPAIR_1);
@@ -744,7 +744,7 @@ public static class InvasionDmgLevelExtension
     /// <summary>
     /// Maps the damage band to the configured resource loss for that damage.
     /// </summary>
-    public static int ResPercentageLostForDmg(int dmg)
+    public static int ResPercentageLostForDmg(this int dmg)
     {
         InvasionDmgLevel level = CheckDmgLevel(dmg);
         if (level == InvasionDmgLevel.Light) return GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_INVASION_MAX_RS_1);
@@ -759,7 +759,7 @@ public static class InvasionDmgLevelExtension
     /// and RS_GET_13=3000 and a count of 3, the indices get 5000, 3000 and 2000. With a count of 2
     /// they get 5000 and 5000. With a count of 1, index 0 gets 10000.
     /// </summary>
-    public static int ResPercentageForTeamIndex(int index, int count)
+    public static int ResPercentageForTeamIndex(this int index, int count)
     {
         int percentage = 0;
         // An index at or beyond count gets 0. Indices above 2 that are not the last also get 0.

@@ -68,7 +68,7 @@ namespace _Item
         public void InitSystem(CProto.RoleSyncData data)
         {
             Reset(data.m_nBagSize, true);
-            data.m_stItemList.ForEach(item => UpdateItem(item, false));
+            Array.ForEach(data.m_stItemList, item => UpdateItem(item, false));
             FireItemChangedEvent();
         }
 

@@ -803,6 +803,17 @@ namespace _Map
 
         }
 
+        /// <summary>
+        /// The map sync carries every mainland, so the world map uses the same command.
+        /// </summary>
+        public void RequestSyncWorldMap(OnCmdComplete handler)
+        {
+            CProto.CMD_MAP_SYNC_INFOCS cmd = new CProto.CMD_MAP_SYNC_INFOCS();
+            cmd.Cmd = CProto.command.CMD_MAP_SYNC_INFO;
+
+            GameLayer.NetCmdSystem.ExcuteCmd(cmd, OnSyncMapInfo, handler);
+        }
+
         private void OnSyncMapInfo(CProto.PackSC pack)
         {
             CMD_MAP_SYNC_INFOSC cmdSC = pack.scCMD_MAP_SYNC_INFO;

@@ -237,7 +237,7 @@ public class RandShopSystem: IDisposable, _ErrorDispatcher.IErrorDispatcher,IRan
         CMD_COMMON_SHOP_BUYSC sc = pack.scCMD_COMMON_SHOP_BUY;
     }
 
-    public void RefreshShopInfo(int byHand, OnCmdComplete handler = null)
+    public void RefreshShopInfo(int byHand = 0, OnCmdComplete handler = null)
     {
         CMD_RANDSHOP_REQ_INFOCS cs = new CMD_RANDSHOP_REQ_INFOCS();
         cs.Cmd = command.CMD_RANDSHOP_REQ_INFO;

@@ -741,7 +741,7 @@ namespace _RealtimePVP
 			lastBattleFromCamp = CampController.Instance != null;
 			
 			IBattleSystem battleSystem = GameLayer.BattleSystem;
-			battleSystem.battleType = (int)(BattleType.RealtimePvp);
+			battleSystem.battleType = (int)(BattleType.RealtimePVP);
 			battleSystem.currentLevelID = GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_PVP_LEVEL_ID);
 			battleSystem.SetRealtimePvpOnstageList(onstageList);
 			battleSystem.SetFightEnemyMer(enemyList);

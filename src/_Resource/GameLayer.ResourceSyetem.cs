@@ -163,7 +163,7 @@ namespace _Resource
             }
         }
 
-        private void SettleResLevelResources(UInt64 updateTime, _Resource.DynamicResMapLevelData levelPoint)
+        private void SettleResLevelResources(UInt64 updateTime, DynamicResMapLevelData levelPoint)
         {
             MapLevelData data = GameLayer.MapSystem.GetLevelDataByID(levelPoint.m_nLevelID);
             int buildingID = ResLevelTypeToBuildingID(data.subtype);

@@ -55,7 +55,7 @@ namespace _Skill
                 return;
             }
 
-            bool bAntiMDmg = target.battleAtt.CheckAntiDmg((int)AntiDmg.AntiMDmg);
+            bool bAntiMDmg = target.battleAtt.CheckAntiDmg((int)AntiDmgType.Magic);
             if (bAntiMDmg)
             {
                 target.ShowBuffText(BuffConcreteType.AntiMDmg, AttrType.PhyAtk);
@@ -385,7 +385,7 @@ namespace _Skill
                 return;
             }
 
-            bool bAntiPDmg = target.battleAtt.CheckAntiDmg((int)AntiDmg.AntiPDmg);
+            bool bAntiPDmg = target.battleAtt.CheckAntiDmg((int)AntiDmgType.Physic);
             if (bAntiPDmg)
             {
                 target.ShowBuffText(BuffConcreteType.AntiPDmg, AttrType.PhyAtk);

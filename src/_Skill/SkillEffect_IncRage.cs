@@ -30,7 +30,7 @@ namespace _Skill
             desc = new List<string>();
             float val = effectData.param[0];
             float adjVal = 0.0f;
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref adjVal,
                 ref val);
             // Zero or negative gains are left out of the tooltip.

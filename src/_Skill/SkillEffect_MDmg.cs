@@ -18,7 +18,7 @@ namespace _Skill
 
             // Immunity is checked before any calculation. The target gets an immune popup and its
             // HP is untouched.
-            if (target.battleAtt.CheckAntiDmg((int)BipDamageType.MAGICAL))
+            if (target.battleAtt.CheckAntiDmg((int)AntiDmgType.Magic))
             {
                 SkillPlayer.Command immuneCommand = SkillSystem.CreateSkillPlayerDmgCommand(context, SkillPlayer.CommandType.ImmuneMagical, 0, target);
                 context.PlayChannel.AddCommand(immuneCommand);
@@ -29,13 +29,13 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
             // Adds the bonus left by earlier ModAttrTmp effects in this cast. For example, 1.5
             // plus 0.2 gives 1.7.
             radio += context.getTmpAttr((int)AttrType.MDur);
-            float dmg = SkillSystem.CalcMagicDmg(context.User, target, radio, adjVal, context.CriticalHit);
+            float dmg = GameLayer.SkillSystem.CalcMagicDmg(context.User, target, radio, adjVal, context.CriticalHit);
             float oldHp = target.battleAtt.HP;
             target.battleAtt.HP -= dmg;
             target.battleAtt.CheckDead(context);
@@ -44,7 +44,7 @@ namespace _Skill
             int displayDmg = UnityEngine.Mathf.Abs((int)dmg);
             
             SkillPlayer.CommandType cType = (context.CriticalHit)?
-                SkillPlayer.CommandType.CriticalMagicalDamage : SkillPlayer.CommandType.MagicalDamage;
+                SkillPlayer.CommandType.MagicalDamage_Critical : SkillPlayer.CommandType.MagicalDamage;
             SkillPlayer.Command command = SkillSystem.CreateSkillPlayerDmgCommand(context, cType, displayDmg, target);
             command.hp = target.battleAtt.HP;
             context.PlayChannel.AddCommand(command);
@@ -63,7 +63,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
             if(radio > 0)

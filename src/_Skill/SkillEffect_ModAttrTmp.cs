@@ -19,7 +19,7 @@ namespace _Skill
             float radio = effectData.param[1] / 10000f;
             float adjVal = effectData.param[2];
 
-            SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 
@@ -37,7 +37,7 @@ namespace _Skill
             desc = new List<string>();
             float radio = effectData.param[1] / 10000f;
             float adjVal = effectData.param[2];
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
             if (radio > 0)

@@ -18,7 +18,7 @@ namespace _Skill
 
             // Immunity is checked before any calculation. The target gets an immune popup and its
             // HP is untouched.
-            if (target.battleAtt.CheckAntiDmg((int)BipDamageType.PHYSICAL))
+            if (target.battleAtt.CheckAntiDmg((int)AntiDmgType.Physic))
             {
                 SkillPlayer.Command immuneCommand = SkillSystem.CreateSkillPlayerDmgCommand(context, SkillPlayer.CommandType.ImmunePhysical, 0, target);
                 context.PlayChannel.AddCommand(immuneCommand);
@@ -29,13 +29,13 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
             // Adds the bonus left by earlier ModAttrTmp effects in this cast. For example, 1.2
             // plus 0.3 gives 1.5.
             radio += context.getTmpAttr((int)AttrType.PDur);
-            float dmg = SkillSystem.CalcPhyDmg(context.User, target, radio, adjVal, context.CriticalHit);
+            float dmg = GameLayer.SkillSystem.CalcPhyDmg(context.User, target, radio, adjVal, context.CriticalHit);
             float oldHp = target.battleAtt.HP;
             target.battleAtt.HP -= dmg;
             target.battleAtt.CheckDead(context);
@@ -44,7 +44,7 @@ namespace _Skill
             int displayDmg = UnityEngine.Mathf.Abs((int)dmg);
             
             SkillPlayer.CommandType cType = (context.CriticalHit)? 
-                SkillPlayer.CommandType.CriticalPhysicalDamage : SkillPlayer.CommandType.PhysicalDamage;
+                SkillPlayer.CommandType.PhysicalDamage_Critical : SkillPlayer.CommandType.PhysicalDamage;
             SkillPlayer.Command command = SkillSystem.CreateSkillPlayerDmgCommand(context, cType, displayDmg, target);
             command.hp = target.battleAtt.HP;
             context.PlayChannel.AddCommand(command);
@@ -62,7 +62,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
             if(radio > 0)

@@ -20,7 +20,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 
@@ -32,7 +32,7 @@ namespace _Skill
 
             // A critical hit changes only the popup type. The damage itself is not scaled here.
             SkillPlayer.CommandType cType = (context.CriticalHit)?
-                SkillPlayer.CommandType.CriticalRateDamage : SkillPlayer.CommandType.RateDamage;
+                SkillPlayer.CommandType.RateDamage_Critical : SkillPlayer.CommandType.RateDamage;
             int displayDmg = UnityEngine.Mathf.Abs((int)dmg);
             SkillPlayer.Command command = SkillSystem.CreateSkillPlayerDmgCommand(context, cType, displayDmg, target);
             command.hp = target.battleAtt.HP;
@@ -52,7 +52,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = effectData.param[1];
 
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 

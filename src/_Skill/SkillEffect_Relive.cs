@@ -20,7 +20,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = 0;
 
-            SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 
@@ -34,7 +34,7 @@ namespace _Skill
             float radio = effectData.param[0] / 10000f;
             float adjVal = 0;
 
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CProto;
 using Assets.GameLogic.Data;
+using SkillData = Assets.GameLogic.Data.SkillData;
 
 namespace _Skill
 {
@@ -12,7 +13,7 @@ namespace _Skill
         public string cast { get; set; }
         public float Process(SkillContext context, SkillEffectData effectData, ActorController target)
         {
-            SkillData skillData = SkillSystem.GetSkillDataByID(effectData.param[0]);
+            SkillData skillData = GameLayer.SkillSystem.GetSkillDataByID(effectData.param[0]);
             if (skillData == null)
             {
                 return 0.0F;
@@ -30,7 +31,7 @@ namespace _Skill
                 }
             }
 
-            SkillData userSkillData = SkillSystem.GetSkillDataByID(context.SkillID);
+            SkillData userSkillData = GameLayer.SkillSystem.GetSkillDataByID(context.SkillID);
             bool clearRage = true;
             // Immediate battle skills that trigger nothing else leave the user's rage intact when
             // the chain fires.
@@ -42,7 +43,7 @@ namespace _Skill
             // When param[1] is zero or less, no cast is queued.
             for (int i = 0; i < effectData.param[1]; ++i)
             {
-                SkillSystem.AddSkillCache(context.User, target, skillData, skillLvl, clearRage);
+                GameLayer.SkillSystem.AddSkillCache(context.User, target, skillData, skillLvl, clearRage);
             }
 
             return 0.0F;
@@ -53,7 +54,7 @@ namespace _Skill
             desc = null;
             // Skips the skill whose tooltip is being built right now, so a skill that chains
             // itself does not recurse.
-            if(SkillSystem.curSkilldescId == effectData.param[0])
+            if(GameLayer.SkillSystem.curSkilldescId == effectData.param[0])
             {
                 return false;
             }

@@ -25,7 +25,7 @@ namespace _Skill
             // param[0]/10000 of MaxHP. With MaxHP 10000 and param[0] 2000, the target must have
             // 2000 HP or less.
             if (!target.battleAtt.Shielded &&
-                (!target.battleAtt.CheckAntiDmg((int)BipDamageType.JUE))
+                (!target.battleAtt.CheckAntiDmg((int)AntiDmgType.Vjue))
                 && oldHp <= (maxHp * (effectData.param[0] / 10000.0f)))
             {
                 target.battleAtt.HP = 0;
@@ -40,7 +40,7 @@ namespace _Skill
             else
             {
                 // Physical immunity returns early, so no team buff is given.
-                if (target.battleAtt.CheckAntiDmg((int)BipDamageType.PHYSICAL))
+                if (target.battleAtt.CheckAntiDmg((int)AntiDmgType.Physic))
                 {
                     SkillPlayer.Command immuneCommand = SkillSystem.CreateSkillPlayerDmgCommand(context, SkillPlayer.CommandType.ImmunePhysical, 0, target);
                     context.PlayChannel.AddCommand(immuneCommand);
@@ -51,17 +51,17 @@ namespace _Skill
                 // temporary PDur bonus as PDmg.
                 float radio = effectData.param[1] / 10000f;
                 float adjVal = 0;
-                SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+                GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
                     effectData.levelAddVal, ref radio,
                     ref adjVal);
                 radio += context.getTmpAttr((int)AttrType.PDur);
-                oldVal = SkillSystem.CalcPhyDmg(context.User, target, radio, 0.0f, context.CriticalHit);
+                oldVal = GameLayer.SkillSystem.CalcPhyDmg(context.User, target, radio, 0.0f, context.CriticalHit);
                 target.battleAtt.HP -= oldVal;
                 target.battleAtt.CheckDead(context);
 
                 int displayDmg = UnityEngine.Mathf.Abs((int)oldVal);
                 SkillPlayer.CommandType cType = (context.CriticalHit) ?
-                    SkillPlayer.CommandType.CriticalPhysicalDamage : SkillPlayer.CommandType.PhysicalDamage;
+                    SkillPlayer.CommandType.PhysicalDamage_Critical : SkillPlayer.CommandType.PhysicalDamage;
                 SkillPlayer.Command command = SkillSystem.CreateSkillPlayerDmgCommand(context, cType, displayDmg, target);
                 command.hp = target.battleAtt.HP;
                 context.PlayChannel.AddCommand(command);
@@ -110,7 +110,7 @@ namespace _Skill
             int buffId = effectData.param[2];
             float adjVal = 0;
 
-            SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
+            GameLayer.SkillSystem.AddEffectLevelVal(level, effectData.levelAddType,
                 effectData.levelAddVal, ref radio,
                 ref adjVal);
 
@@ -124,7 +124,7 @@ namespace _Skill
             }
             if(buffId>0)
             {
-                List<string> buffDesc = SkillSystem.GetSkillDescParams(buffId, level, false);
+                List<string> buffDesc = GameLayer.SkillSystem.GetSkillDescParams(buffId, level, false);
                 if (buffDesc.Count > 0)
                 {
                     foreach (string d in buffDesc)

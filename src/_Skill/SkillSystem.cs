@@ -512,8 +512,8 @@ namespace _Skill
 
             // A target immune to critical hits of the matching type (physical or magical) blocks
             // the crit before any roll is made.
-            if (skillData.skillType == (int)SkillType.PhyAtk && context.Target.battleAtt.CheckAntiDmg( AntiDmgType.Critical) ||
-                skillData.skillType == (int)SkillType.MagicAtk && context.Target.battleAtt.CheckAntiDmg( AntiDmgType.MagicCritical)
+            if (skillData.skillType == (int)SkillType.PhyAtk && context.Target.battleAtt.CheckAntiDmg((int)AntiDmgType.Critical) ||
+                skillData.skillType == (int)SkillType.MagicAtk && context.Target.battleAtt.CheckAntiDmg((int)AntiDmgType.MagicCritical)
                )
             {
                 return false;
@@ -722,7 +722,7 @@ namespace _Skill
                 command.type = SkillPlayer.CommandType.Skill;
                 command.actorID = (byte)caster.index;
                 command.teamID = (byte)caster.actorTeam;
-                command.number = (uint)skillData.ID;
+                command.number = skillData.ID;
                 foreach (ActorController item in listAtk)
                 {
                     // This uses the same encoding as CreateSkillPlayerDmgCommand: player index as
@@ -867,7 +867,7 @@ namespace _Skill
 
             target.AIData.AddDmg((int)context.TotalDmg);
 
-            target.TriggerBuffManager(BuffTriggerType.DmgEnd);
+            target.TriggerBuffManager((int)_BuffTrigger.TRIGGER_ON_RECEIVE);
 
             // 统计技能是否杀死目标
             if (target.IsDead && !orgTargetDead)
@@ -1704,7 +1704,7 @@ namespace _Skill
                 type = type,
                 teamID = (byte)context.User.actorTeam,
                 actorID = (byte)context.User.index,
-                number = (uint)dmg,
+                number = dmg,
             };
 
             // When the user is also the target and is already dead, the command is moved to the

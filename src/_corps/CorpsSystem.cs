@@ -23,8 +23,8 @@ namespace _corps
         private IDictionary<int, CorpsData> _corpsDatas = new Dictionary<int, CorpsData>();
         private DataManager<CorpsJoinCondData> _corpsJoinCondDatas = new DataManager<CorpsJoinCondData>();
         private DataManager<CorpsBattleAreaData> _corpsBattleAreaDatas = new DataManager<CorpsBattleAreaData>();
-        private DataManager<CorpsBattlePointData> _corpsBattlePointDatas = new DataManager<CorpsBattlePointData>();
-        private Dictionary<int, List<CorpsBattlePointData>> _areaBattlePointDic = new Dictionary<int, List<CorpsBattlePointData>>();
+        private DataManager<Assets.GameLogic.Data.CorpsBattlePointData> _corpsBattlePointDatas = new DataManager<Assets.GameLogic.Data.CorpsBattlePointData>();
+        private Dictionary<int, List<Assets.GameLogic.Data.CorpsBattlePointData>> _areaBattlePointDic = new Dictionary<int, List<Assets.GameLogic.Data.CorpsBattlePointData>>();
         private int _lastPost = 0;
         private List<CorpsJoinCondData> _corpsJoinCondList;
 
@@ -131,7 +131,7 @@ namespace _corps
             }
         }
         public int curBattlePointId { get; set; }
-        public CorpsBattlePointData curBattlePointData
+        public CProto.CorpsBattlePointData curBattlePointData
         {
             get
             {
@@ -152,14 +152,14 @@ namespace _corps
                 // Positions are ordered numerically. Values up to REQMEMBER count as pending or
                 // none, and values above it count as real membership, so the same post never
                 // satisfies both belongCorps and obtainCorps.
-                return currentCorps != null && corpsPost <= (int)CONSTANT.CORPS_POS.REQMEMBER;
+                return currentCorps != null && corpsPost <= (int)CORPS_POS.REQMEMBER;
             }
         }
         public bool obtainCorps
         {
             get
             {
-                return currentCorps != null && corpsPost > (int)CONSTANT.CORPS_POS.REQMEMBER;
+                return currentCorps != null && corpsPost > (int)CORPS_POS.REQMEMBER;
             }
         }
         public bool corpsBattleStart
@@ -174,7 +174,7 @@ namespace _corps
 
         }
         public int openAreaId  {  get { return battleFightData.m_nAreaId; } }
-        public Dictionary<int, List<CorpsBattlePointData>> AreaBattlePointDic
+        public Dictionary<int, List<Assets.GameLogic.Data.CorpsBattlePointData>> AreaBattlePointDic
         {
             get
             {
@@ -203,7 +203,7 @@ namespace _corps
         {
             foreach (int areaId in _corpsBattleAreaDatas.Data.Keys)
             {
-                List<CorpsBattlePointData> areaPointList = new List<CorpsBattlePointData>();
+                List<Assets.GameLogic.Data.CorpsBattlePointData> areaPointList = new List<Assets.GameLogic.Data.CorpsBattlePointData>();
                 foreach (var pointData in _corpsBattlePointDatas.Data.Values)
                 {
                     if (pointData.areaId == areaId)
@@ -228,7 +228,7 @@ namespace _corps
             return null;
         }
             
-        public List<CorpsBattlePointData> GetCorpsBattlePointDatasByAreaId(int areaId)
+        public List<Assets.GameLogic.Data.CorpsBattlePointData> GetCorpsBattlePointDatasByAreaId(int areaId)
         {
             if (_areaBattlePointDic.ContainsKey(areaId))
             {
@@ -249,7 +249,7 @@ namespace _corps
         void OnCorpsInfoChange(PackSC pack)
         {
             CMD_CORPS_INFO_CHANGESC data = pack.scCMD_CORPS_INFO_CHANGE;
-            if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.BELONGTO)
+            if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.BELONGTO)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_BELONG");
                 if (data.m_szCorpsName_arraylen == 0)
@@ -261,13 +261,13 @@ namespace _corps
                     // By this point currentCorps is null, so corpsPost reads 0. Whether this was a
                     // kick or a rejection is decided only from _lastPost, the post held before the
                     // change.
-                    if (_lastPost != corpsPost && _lastPost >= (int)CONSTANT.CORPS_POS.MEMBER)
+                    if (_lastPost != corpsPost && _lastPost >= (int)CORPS_POS.MEMBER)
                     {
                         FireCorpsKickOutEvent();
                     }
                     // A pending request that ends without a guild counts as a rejection, unless
                     // this client withdrew the request itself through UpdateCorpsPos.
-                    if (_lastPost != corpsPost && _lastPost <= (int)CONSTANT.CORPS_POS.REQMEMBER && !cancelBySelf)
+                    if (_lastPost != corpsPost && _lastPost <= (int)CORPS_POS.REQMEMBER && !cancelBySelf)
                     {
                         FireJoinRejectEvent();
                     }
@@ -286,14 +286,14 @@ namespace _corps
                             {
                                 // A join is reported only when the post moves to MEMBER. Moving
                                 // from NONE to any other post only updates _lastPost.
-                                if (_lastPost == (int)CONSTANT.CORPS_POS.NONE)
+                                if (_lastPost == (int)CORPS_POS.NONE)
                                 {
-                                    if (corpsPost == (int)CONSTANT.CORPS_POS.MEMBER)
+                                    if (corpsPost == (int)CORPS_POS.MEMBER)
                                     {
                                         FireCorpsJoinAgreeEvent();
                                     }
                                 }
-                                else if (corpsPost == (int)CONSTANT.CORPS_POS.MEMBER)
+                                else if (corpsPost == (int)CORPS_POS.MEMBER)
                                 {
                                     FireCorpsJoinAgreeEvent();
                                 }
@@ -302,20 +302,20 @@ namespace _corps
                         });
                 }
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.BASE)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.BASE)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_BASE");
                 GetCorpsBaseInfo();
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.MEMBER)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.MEMBER)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_MEMBER");
                 GetCorpsMemberInfo(delegate()
                     {
                         // Here _lastPost is updated only when a join is reported, so other rank
                         // changes leave it holding the older post.
-                        if ((_lastPost == (int)CONSTANT.CORPS_POS.REQMEMBER || _lastPost == (int)CONSTANT.CORPS_POS.NONE) 
-                            && corpsPost == (int)CONSTANT.CORPS_POS.MEMBER)
+                        if ((_lastPost == (int)CORPS_POS.REQMEMBER || _lastPost == (int)CORPS_POS.NONE) 
+                            && corpsPost == (int)CORPS_POS.MEMBER)
                         {
                             FireCorpsJoinAgreeEvent();
                             _lastPost = corpsPost;
@@ -323,17 +323,17 @@ namespace _corps
                     });
 
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.BATTLE)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.BATTLE)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_BATTLE");
                 GetCorpsBattleInfo();
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.ALLINFO)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.ALLINFO)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_ALL");
                 GetCorpsAllInfo();
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.CHAT)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.CHAT)
             {
                 Debug.LogWarning("CORPS_INFO_CHANGE_CHAT");
                 // A chat change triggers a full refresh, and the chat event fires only after the
@@ -346,7 +346,7 @@ namespace _corps
                         }
                     });
             }
-            else if (data.m_nChangeFlag == (int)CONSTANT.CORPS_CHANGE_FLAG.OPENNOW_ALLINFO)
+            else if (data.m_nChangeFlag == (int)CORPS_CHANGE_FLAG.OPENNOW_ALLINFO)
             {
                 Debug.LogWarning("CORPS_INFO_BATTLE_OPEN");
                 GetCorpsAllInfo();
@@ -400,7 +400,7 @@ namespace _corps
             // This only triggers when the server still shows this player holding a point as
             // OCCUPYING and a battle context is still present locally. In that case the fight is
             // reported as a loss, with isOver = 1, so the point is released.
-            if (point != null && point.m_nPointStat == (int)CONSTANT.CORPS_POINT.OCCUPYING && GameLayer.BattleSystem.battleContext!= null)
+            if (point != null && point.m_nPointStat == (int)CORPS_POINT.OCCUPYING && GameLayer.BattleSystem.battleContext!= null)
             {
                 VerifyBattleRequest request = new VerifyBattleRequest();
                 request.m_bWin = 0;
@@ -497,7 +497,7 @@ namespace _corps
         private void OnCreateCorps(PackSC packSc)
         {
             CMD_CORPS_CREATESC msgSc = packSc.scCMD_CORPS_CREATE;
-            if (msgSc.m_bResult == (int)CONSTANT.CORPS_CREATERESULT.OK)
+            if (msgSc.m_bResult == (int)CORPS_CREATERESULT.OK)
             {
                 // The guild object is reused if one exists. A failed create leaves currentCorps
                 // untouched.
@@ -506,7 +506,7 @@ namespace _corps
                 currentCorps.corpsBaseData = msgSc.m_bsCorpsBaseInfo;
                 currentCorps.AddCorpsMember(new CorpsMembersData[] { msgSc.m_meCorpsMem }, true);
             }
-            else if (msgSc.m_bResult == (int)CONSTANT.CORPS_CREATERESULT.INVALIDNAME)
+            else if (msgSc.m_bResult == (int)CORPS_CREATERESULT.INVALIDNAME)
             {
                 UIManager.ShowConfirmBox(Localization.Get("corps_corpsname_invalied_desc"));
             }
@@ -619,13 +619,13 @@ namespace _corps
         private void OnUpdateCorpsBaseInfo(PackSC packSc)
         {
             CMD_CORPS_BASE_CHANGESC msgSc = packSc.scCMD_CORPS_BASE_CHANGE;
-            if (msgSc.m_bResult != (int)CONSTANT.CORPS_RESULT.OK)
+            if (msgSc.m_bResult != (int)CORPS_RESULT.OK)
             {
                 Debug.LogError("update baseinfo error");
             }
         }
 
-        public void UpdateCorpsPos(int guid, CONSTANT affairType, CONSTANT affairSub, OnCmdComplete handler)
+        public void UpdateCorpsPos(int guid, CONSTANT affairType, CONSTANT affairSub, OnCmdComplete handler = null)
         {
             CMD_CORPS_POS_CHANGECS msg = new CMD_CORPS_POS_CHANGECS();
             msg.Cmd = command.CMD_CORPS_POS_CHANGE;
@@ -640,7 +640,7 @@ namespace _corps
                                              {
                 cancelBySelf = false;
                                                           CMD_CORPS_POS_CHANGESC msgSc = packSc.scCMD_CORPS_POS_CHANGE;
-                                                            if (msgSc.m_bResult == (int)CONSTANT.CORPS_RESULT.OK)
+                                                            if (msgSc.m_bResult == (int)CORPS_RESULT.OK)
                                                             {
                                                               if (affairType == CONSTANT.OBJMERCENARY) //if kicked out
                                                               {
@@ -692,7 +692,7 @@ namespace _corps
             GameLayer.NetCmdSystem.ExcuteCmd(msg, delegate(PackSC packSc)
                                              {
                 CMD_CORPS_JOINSC msgSc = packSc.scCMD_CORPS_JOIN;
-                if (msgSc.m_bResult != (int)CONSTANT.CORPS_JOINRESULT.OK)
+                if (msgSc.m_bResult != (int)CORPS_JOINRESULT.OK)
                 {
                     Debug.LogError("join corps error");
                 }
@@ -718,7 +718,7 @@ namespace _corps
 
         public int CorpsMember(int roleId, string corpsName)
         {
-            int result = (int)CONSTANT.CORPS_POS.NONE;
+            int result = (int)CORPS_POS.NONE;
             // Requires a prior SearchCorps, because corpsSearchList is only assigned there. Names
             // are matched as decoded strings.
             CorpsSearchData corpsData = corpsSearchList.Find(corps => DRAVEVANHelper.ConvertToString(corps.m_bsCorpsBaseInfo.m_szCorpsName) == corpsName);
@@ -766,7 +766,7 @@ namespace _corps
             GameLayer.NetCmdSystem.ExcuteCmd(msg, delegate(PackSC packSc)
                 {
                 CMD_CORPS_BATTLE_OPENSC msgSc = packSc.scCMD_CORPS_BATTLE_OPEN;
-                    if (msgSc.m_bResult == (int)CONSTANT.CORPS_BATTLE_OPEN.OK)
+                    if (msgSc.m_bResult == (int)CORPS_BATTLE_OPEN.OK)
                     {
                         currentCorps.mapAreaData = msgSc.m_szAreaHis;
                         FireCorpsBattleOpenEvent();
@@ -833,7 +833,7 @@ namespace _corps
         }
 
         //战斗回合改变
-        public void OnCorpsFightChange(VerifyBattleRequest verifyBattleRequest, CorpsBattleEnemyData[] enemyDatas, OnCmdComplete handler, int isOver = (int)CONSTANT.BOOL.NO)
+        public void OnCorpsFightChange(VerifyBattleRequest verifyBattleRequest, CorpsBattleEnemyData[] enemyDatas, OnCmdComplete handler, int isOver = (int)BOOL.NO)
         {
             CMD_CORPS_BATTLE_FIGHT_CHANGECS msg = new CMD_CORPS_BATTLE_FIGHT_CHANGECS();
             msg.Cmd = command.CMD_CORPS_BATTLE_FIGHT_CHANGE;
@@ -866,21 +866,21 @@ namespace _corps
                     // The reply's replay ID is stamped onto the packed context before it is kept
                     // for later replay.
                     battleContextPack.m_uId = msgSc.m_uReplayContextId;
-                    GameLayer.BattleSystem.RetainBattleContextData(0, (int)CONSTANT.BATTLE_TYPE.ME_CORPS_PVP, battleContextPack,false);
+                    GameLayer.BattleSystem.RetainBattleContextData(0, BattleType.CorpsBattle, battleContextPack,false);
                 }
 
             }
             , handler);
         }
             
-        public CorpsBattlePointData GetCorpsBattlePointDataById(int id)
+        public Assets.GameLogic.Data.CorpsBattlePointData GetCorpsBattlePointDataById(int id)
         {
-            return _corpsBattlePointDatas.GetData(id) as CorpsBattlePointData;
+            return _corpsBattlePointDatas.GetData(id) as Assets.GameLogic.Data.CorpsBattlePointData;
         }
 
         public void OnCorpsBattlePrepare(OnCmdComplete handler)
         {
-            CorpsBattlePointData point = currentCorps.corpsBattlePointList.Find(p => p.m_nPointId == curBattlePointId);
+            CProto.CorpsBattlePointData point = currentCorps.corpsBattlePointList.Find(p => p.m_nPointId == curBattlePointId);
             int[] monIds = new int[point.m_szEnemyInfo_arraylen];
             int index = 0;
             // This assumes m_szEnemyInfo has exactly m_szEnemyInfo_arraylen entries, since monIds

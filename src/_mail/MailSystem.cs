@@ -108,7 +108,7 @@ namespace _mail
             }
 
             HasNewMail = false;
-            GameLayer.RoleSystem.ReleaseDailyChangeFlag((uint)ManualDailyTaskUpdateType.RequestMail);
+            GameLayer.RoleSystem.ReleaseDailyChangeFlag((int)ManualDailyTaskUpdateType.RequestMail);
             SortMailList();
 
             if (MailChangeEvent != null)

@@ -408,8 +408,8 @@ namespace Battle.Data {
                 _assistFightOnStageList.AddRange(fightingOnstageList);
                 // Only these two battle types add level assists. All others show the player's
                 // picks as chosen.
-                if (battleType == BattleConst.BattleType.Camp_MainTask ||
-                    battleType == BattleConst.BattleType.PVE_BATTLE) {
+                if (battleType == BattleType.PVEPERIOD ||
+                    battleType == BattleType.PVE_BATTLE) {
                     CalculateOnStage(_assistFightOnStageList);
                 }
 
@@ -419,8 +419,8 @@ namespace Battle.Data {
 
         public int assistCnt {
             get {
-                if (battleType == BattleConst.BattleType.PVE_BATTLE ||
-                    battleType == BattleConst.BattleType.Camp_MainTask) {
+                if (battleType == BattleType.PVE_BATTLE ||
+                    battleType == BattleType.PVEPERIOD) {
                     return _assistMercenaryDataList.Count;
                 } else {
                     return 0;
@@ -434,11 +434,11 @@ namespace Battle.Data {
         /// </summary>
         public int BattleRoundLimit {
             get {
-                if (battleType == BattleConst.BattleType.Corps_PVE) {
+                if (battleType == BattleType.CorpsBattle) {
                     return GameLayer.CorpsSystem.GetCorpsBattlePointDataById(currentCorpsBattlePointId).roundLimit;
-                } else if (battleType == BattleConst.BattleType.Battlefield_Point) {
+                } else if (battleType == BattleType.BattleField) {
                     return GameLayer.BattleFieldSystem.GetFieldMathData(currentBattleFieldPointId).roundLimit;
-                } else if (battleType == BattleConst.BattleType.PVE_BATTLE) {
+                } else if (battleType == BattleType.PVE_BATTLE) {
                     if (difficulty == 0) {
                         return currentLevelData.roundLimit;
                     } else {
@@ -449,7 +449,7 @@ namespace Battle.Data {
                             return currentLevelData.roundLimit;
                         }
                     }
-                } else if (battleType == BattleConst.BattleType.Realtime_PVP) {
+                } else if (battleType == BattleType.RealtimePVP) {
                     return 100000;
                 } else {
                     return currentLevelData.roundLimit;
@@ -464,12 +464,12 @@ namespace Battle.Data {
         public int maxBattleCount {
             get {
                 if (battleType == 3 ||
-                    battleType == BattleConst.BattleType.Ladder ||
+                    battleType == BattleType.LadderBattle ||
                     battleType == 1 ||
-                    battleType == BattleConst.BattleType.Battlefield_Point ||
-                    battleType == BattleConst.BattleType.Corps_PVE) {
+                    battleType == BattleType.BattleField ||
+                    battleType == BattleType.CorpsBattle) {
                     return 0;
-                } else if (battleType == BattleConst.BattleType.TEAM_PVP) {
+                } else if (battleType == BattleType.Invade) {
                     if (invasionEnemyMercenaries != null && invasionEnemyMercenaries.Length > 0) {
                         // This is ceiling division: the number of waves needed to field every
                         // invasion enemy in groups of BATTLE_SCENE_TEAM_COUNT. For example, 7
@@ -502,10 +502,10 @@ namespace Battle.Data {
             get {
                 int maxSpots = GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_ALCHEMY_SPELL_SPOT_MAX);
 
-                if (battleType == BattleConst.BattleType.Corps_PVE ||
-                    battleType == BattleConst.BattleType.Battlefield_Point ||
-                    battleType == BattleConst.BattleType.Realtime_PVP) {
-                    if (battleType == BattleConst.BattleType.Corps_PVE) {
+                if (battleType == BattleType.CorpsBattle ||
+                    battleType == BattleType.BattleField ||
+                    battleType == BattleType.RealtimePVP) {
+                    if (battleType == BattleType.CorpsBattle) {
                         bool couldSpell = GameLayer.CorpsSystem.GetCorpsBattlePointDataById(currentCorpsBattlePointId)
                                               .useSpot != 0;
 
@@ -514,7 +514,7 @@ namespace Battle.Data {
                         }
 
                         return 0;
-                    } else if (battleType == BattleConst.BattleType.Battlefield_Point) {
+                    } else if (battleType == BattleType.BattleField) {
                         bool couldSpell =
                             GameLayer.BattleFieldSystem.GetFieldMathData(currentBattleFieldPointId).useSpot != 0;
 
@@ -529,7 +529,7 @@ namespace Battle.Data {
                 } else {
                     bool couldSpell = false;
 
-                    if (battleType == BattleConst.BattleType.PVE_BATTLE) {
+                    if (battleType == BattleType.PVE_BATTLE) {
                         if (difficulty == 0) {
                             couldSpell = currentLevelData.useSpot != 0;
                         } else {
@@ -599,7 +599,7 @@ namespace Battle.Data {
         public bool realtimePvpAiEnemy { get; set; }
 
         public bool substitutionFuncOpen {
-            get { return battleType == BattleConst.BattleType.Realtime_PVP; }
+            get { return battleType == BattleType.RealtimePVP; }
         }
 
 #region Battle Lifetime
@@ -608,8 +608,8 @@ namespace Battle.Data {
             // Assists come from the level, or from its hard level when difficulty is not 0. A
             // replay keeps the assist list restored by Unpack.
             if (replay == false) {
-                if (battleType == BattleConst.BattleType.PVE_BATTLE ||
-                    battleType == BattleConst.BattleType.Camp_MainTask) {
+                if (battleType == BattleType.PVE_BATTLE ||
+                    battleType == BattleType.PVEPERIOD) {
                     if (difficulty == 0) {
                         _assistMercenaryDataList = GameLayer.MercenarySystem.GetAssistMercenaryDataById(currentLevelID);
                     } else {
@@ -626,7 +626,7 @@ namespace Battle.Data {
             MapLevelData levelDat = currentLevelData;
             // Hard difficulty uses the hard level's battles when one exists, and the normal
             // level's otherwise.
-            if (battleType == BattleConst.BattleType.PVE_BATTLE &&
+            if (battleType == BattleType.PVE_BATTLE &&
                 difficulty == 1) {
                 int hardLevelID = currentLevelData.hardLevel;
                 MapLevelData hardLevelData = GameLayer.MapSystem.GetLevelDataByID(hardLevelID);
@@ -663,7 +663,7 @@ namespace Battle.Data {
 
             // On a battlefield point, enemies that are already dead, or whose state value is 1,
             // are left out of this fight.
-            if (battleType == BattleConst.BattleType.Battlefield_Point) {
+            if (battleType == BattleType.BattleField) {
                 // This loop requires battleFieldEnemyStateChangeDatas to be set for this battle
                 // type.
                 foreach (var merDat in battleFieldEnemyStateChangeDatas) {
@@ -678,7 +678,7 @@ namespace Battle.Data {
 
             // The sync listener added here is removed in OnStop. Scores are stored now, so the end
             // screen can show the change.
-            if (battleType == BattleConst.BattleType.Realtime_PVP) {
+            if (battleType == BattleType.RealtimePVP) {
                 EventManager.Instance.AddListener<RealtimePvpFightSyncEvent>(OnRealtimePvpFightSync);
 
                 // These are working copies. UpdateAlternateTeam changes them during the fight
@@ -707,8 +707,8 @@ namespace Battle.Data {
 
             BattleInstruction instruction = new BattleInstruction() {
                 type = battleController.IsSkillUse
-                    ? (BattleInstructionType) (BattleConst.InstructionType.UseSkill)
-                    : (BattleInstructionType) (BattleConst.InstructionType.UseSpell),
+                    ? BattleInstructionType.Skill
+                    : BattleInstructionType.Spell,
                 casterIndex = actor.index,
                 targetTeam = target.actorTeam,
                 targetIndex = target.index,
@@ -811,7 +811,7 @@ namespace Battle.Data {
                 return;
             enemyOnstageList.Clear();
 
-            if (battleType == BattleConst.BattleType.TEAM_PVP) {
+            if (battleType == BattleType.Invade) {
                 // This is the zero-based index of the last wave. For example, 7 enemies in groups
                 // of 3 gives (7 - 1) / 3 = 2, so waves 0 to 2 are filled.
                 int battleCnt = (invasionEnemyMercenaries.Length - 1) / BattleConst.BATTLE_SCENE_TEAM_COUNT;
@@ -876,7 +876,7 @@ namespace Battle.Data {
 
         public void OnQuitClick() {
             if (replay == false) {
-                if (battleType == BattleConst.BattleType.TEAM_PVP) {
+                if (battleType == BattleType.Invade) {
                     UIManager.ShowConfirmBox(
                         Localization.Get("invasion_battle_quit"),
                         UIConfirmBox.ButtonType.YESNO,
@@ -894,7 +894,7 @@ namespace Battle.Data {
                         GameLayer.ArenaSystem.arenaResult = false;
                         GameLayer.ArenaSystem.RequestArenaSync(null);
                         GameLayer.ArenaSystem.ShowArenaUi();
-                    } else if (battleType == BattleConst.BattleType.Ladder) {
+                    } else if (battleType == BattleType.LadderBattle) {
                         if (battleController.gameStarted) {
                             // A ladder quit after the game has started is reported as a loss with
                             // the count of living player actors.
@@ -904,12 +904,12 @@ namespace Battle.Data {
                         GameLayer.LadderBattleSystem.RequestLadderBattleSync(null);
                         GameLayer.CampSystem.focus = CampFocusType.Ladder;
                         SceneLoading.inst.LoadScene("CampScene", true);
-                    } else if (battleType == BattleConst.BattleType.Camp_MainTask) {
+                    } else if (battleType == BattleType.PVEPERIOD) {
                         GameLayer.CampSystem.focus = CampFocusType.PVE;
                         SceneLoading.inst.LoadScene("CampScene", true);
                     } else if (battleType == 6) {
                         SceneLoading.inst.LoadScene("CampScene", true);
-                    } else if (battleType == BattleConst.BattleType.Battlefield_Point) {
+                    } else if (battleType == BattleType.BattleField) {
                         UIManager.ShowConfirmBox(
                             Localization.Get("warning_battlefield_quit"),
                             UIConfirmBox.ButtonType.YESNO,
@@ -926,11 +926,11 @@ namespace Battle.Data {
                                 }
                             },
                             UIConfirmBox.ResultID.All, false, Localization.Get("label_btn_battlefield_giveup"));
-                    } else if (battleType == BattleConst.BattleType.Corps_PVE) {
+                    } else if (battleType == BattleType.CorpsBattle) {
                         SendCorpsBattleProgressToServer(() => {
                             SceneLoading.inst.LoadScene("CorpsBattleScene", true);
                         }, false, 1);
-                    } else if (battleType == BattleConst.BattleType.Realtime_PVP) {
+                    } else if (battleType == BattleType.RealtimePVP) {
                         UIManager.ShowConfirmBox(
                             Localization.Get("warning_realtimepvp_giveup"),
                             UIConfirmBox.ButtonType.YESNO,
@@ -972,7 +972,7 @@ namespace Battle.Data {
                 GameLayer.BattleSystem.battleContext = null;
             }
 
-            if (battleType == BattleConst.BattleType.Realtime_PVP) {
+            if (battleType == BattleType.RealtimePVP) {
                 EventManager.Instance.RemoveListener<RealtimePvpFightSyncEvent>(OnRealtimePvpFightSync);
                 StopPing();
             }
@@ -1036,7 +1036,7 @@ namespace Battle.Data {
                     VerifyBattleRequest request = new VerifyBattleRequest();
                     request.m_bWin = (byte) ((win) ? (1) : (0));
                     request.m_nLevel = currentCorpsBattlePointId;
-                    request.m_bBattleType = BattleConst.BattleType.Corps_PVE;
+                    request.m_bBattleType = BattleType.CorpsBattle;
                     // m_szBattleData is a zero-filled block of 2048 bytes. It still goes into the
                     // checksum after the attributes.
                     request.m_szBattleData_arraylen = 2048;
@@ -1075,7 +1075,7 @@ namespace Battle.Data {
 
                     // The CRC covers exactly the bytes written so far. The server can only match
                     // it if it builds the same sequence in the same order.
-                    request.m_Crc32Chk = Crc32.CRC.crc32(0, bytes, offset);
+                    request.m_Crc32Chk = Assets.Core.Crc32.CRC.crc32(0, bytes, offset);
                     return request;
                 };
 
@@ -1312,7 +1312,7 @@ namespace Battle.Data {
                     // For an opponent Assist, the pack's self status describes the opponent's
                     // team, which is the local EnemyTeam. Its enemy status holds the opponent's
                     // alternates, as written by RecordRealtimePvpStatus.
-                    if (_realtimePvpActionPack.m_uStatus == CProto.CONSTANT.PVP_STATUS_FIGHTING &&
+                    if (_realtimePvpActionPack.m_uStatus == (uint)CProto.CONSTANT.PVP_STATUS_FIGHTING &&
                         _realtimePvpActionPack.m_uActType == BattleConst.RealtimePvpFightActionType.Assist) {
                         for (int i = 0; i < BattleConst.TEAM_MER_COUNT; ++i) {
                             PvpMerStatus selfMer = _realtimePvpActionPack.m_selfStatus[i];
@@ -1608,15 +1608,15 @@ namespace Battle.Data {
                 return;
             }
 
-            if (e.status == CONSTANT.PVP_STATUS_FIGHTING) {
-                if (e.actType == CONSTANT.PVP_FIGHT_ACT_TIMEOUT) {
+            if (e.status == (uint)CONSTANT.PVP_STATUS_FIGHTING) {
+                if (e.actType == (uint)CONSTANT.PVP_FIGHT_ACT_TIMEOUT) {
                     OnRealtimePvpEnemyActionTimeout();
                 } else if (RealtimePvpHelper.IsFightActionType(e.actType)) {
                     ExecuteRealtimePvpEnemyAction();
-                } else if (e.actType == CONSTANT.PVP_FIGHT_ACT_CHAT) {
+                } else if (e.actType == (uint)CONSTANT.PVP_FIGHT_ACT_CHAT) {
                     EventManager.Instance.TriggerEvent(new RealtimePvpChatEvent(e.chatItemIndex, false));
                 }
-            } else if (e.status == CONSTANT.PVP_STATUS_FIGHT_ENDING) {
+            } else if (e.status == (uint)CONSTANT.PVP_STATUS_FIGHT_ENDING) {
                 // In the ending status, actType carries the winner's GUID: the player, the enemy,
                 // or 0 for a draw. Any other value leaves the earlier result.
                 if (e.actType == playerGuid) {
@@ -1637,14 +1637,14 @@ namespace Battle.Data {
                     battleController.EndBattle(_realtimePvpBattleResult == BattleResult.Win,
                         _realtimePvpBattleResult == BattleResult.Draw);
                 }
-            } else if (e.status == CONSTANT.PVP_STATUS_PRE_START) {
+            } else if (e.status == (uint)CONSTANT.PVP_STATUS_PRE_START) {
                 battleController.RealtimePVPReadyToGo();
-            } else if (e.status == CONSTANT.PVP_STATUS_ENDED) {
+            } else if (e.status == (uint)CONSTANT.PVP_STATUS_ENDED) {
                 // Once set, OnFinished and SendRealtimePvpVerificationInfo send no more
                 // verification.
                 _realtimePvpTotallyEnded = true;
                 OnRealtimePvpBattleEnd(e.actType);
-            } else if (e.status == CONSTANT.PVP_STATUS_QUICK_FIGHT) {
+            } else if (e.status == (uint)CONSTANT.PVP_STATUS_QUICK_FIGHT) {
                 // Restarting the clock here makes realtimePvpBattleRemainingTime count the
                 // quick-fight period from now.
                 quickFight = true;
@@ -1658,7 +1658,7 @@ namespace Battle.Data {
 
             // A cheat or fled ending closes the battle as a draw, shows a notice, and leaves the
             // battle.
-            if (endReason == CONSTANT.PVP_ENDREASON_ATTACKER_CHEAT) {
+            if (endReason == (uint)CONSTANT.PVP_ENDREASON_ATTACKER_CHEAT) {
                 if (battleController.battleEnd == false) {
                     battleController.EndBattle(false, true);
                 }
@@ -1667,7 +1667,7 @@ namespace Battle.Data {
                     Localization.Get("warning_realtimepvp_enemy_cheat"),
                     UIConfirmBox.ButtonType.YES,
                     result => { QuitRealtimePvp(); });
-            } else if (endReason == CONSTANT.PVP_ENDREASON_FLED) {
+            } else if (endReason == (uint)CONSTANT.PVP_ENDREASON_FLED) {
                 if (battleController.battleEnd == false) {
                     battleController.EndBattle(false, true);
                 }
@@ -1686,10 +1686,10 @@ namespace Battle.Data {
                 int seasonScoreChange = GameLayer.RealtimePVPSystem.seasonScore - _realtimePvpOriginSeasonScore;
                 int killScoreChange = battleController.realtimePvpPlayerKillScore;
 
-                if (endReason == CONSTANT.PVP_ENDREASON_SELF_DEAD) {
+                if (endReason == (uint)CONSTANT.PVP_ENDREASON_SELF_DEAD) {
                     ShowRealtimePvpBattleResult(_realtimePvpBattleResult, seasonScoreChange,
                         killScoreChange);
-                } else if (endReason == CONSTANT.PVP_ENDREASON_GIVE_UP) {
+                } else if (endReason == (uint)CONSTANT.PVP_ENDREASON_GIVE_UP) {
                     if (_realtimePvpBattleResult == BattleResult.Win) {
                         BattleUI.Instance.ShowEnemyGiveUp();
                         // On an opponent give-up, the give-up notice shows first, and the result
@@ -1703,7 +1703,7 @@ namespace Battle.Data {
                         ShowRealtimePvpBattleResult(_realtimePvpBattleResult, seasonScoreChange,
                             killScoreChange, true);
                     }
-                } else if (endReason == CONSTANT.PVP_ENDREASON_TIMEOUT) {
+                } else if (endReason == (uint)CONSTANT.PVP_ENDREASON_TIMEOUT) {
                     ShowRealtimePvpBattleResult(_realtimePvpBattleResult,
                         seasonScoreChange, killScoreChange);
                 }

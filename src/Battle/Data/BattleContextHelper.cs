@@ -26,7 +26,7 @@ namespace Battle.Data
 
             // Only these four battle types fill enemy identity; any other type leaves the enemy
             // fields at their defaults.
-            if(battleContext.battleType == CProto.BATTLE_TYPE.PVC_CORPS_BIG_WAR)
+            if(battleContext.battleType == BattleType.CorpsBattle)
             {
                 // Corps battles have no single opposing role, so id and level are zero and a fixed
                 // display name is used.
@@ -34,19 +34,19 @@ namespace Battle.Data
                 battleContext.enemyLv = 0;
                 battleContext.enemyName = "Corps Battle";
             }
-            else if (battleContext.battleType == CProto.BATTLE_TYPE.PVC_PVP_RUNE)
+            else if (battleContext.battleType == BattleType.LadderBattle)
             {
                 battleContext.enemyBaseID = (int)GameLayer.LadderBattleSystem.ladderBattleEnemyData.m_dwBaseID;
                 battleContext.enemyLv = (int)GameLayer.LadderBattleSystem.ladderBattleEnemyData.m_dwLevel;
                 battleContext.enemyName = Assets.Core.Helper.DRAVEVANHelper.ConvertToString(GameLayer.LadderBattleSystem.ladderBattleEnemyData.m_szName);
             }
-            else if (battleContext.battleType == CProto.BATTLE_TYPE.PVC_WORLD_INVADE)
+            else if (battleContext.battleType == BattleType.Invade)
             {
                 battleContext.enemyBaseID = (int)GameLayer.BattleSystem.currentInvasionEnemyInfo.m_nBaseid;
                 battleContext.enemyLv = GameLayer.BattleSystem.currentInvasionEnemyInfo.m_nLeadership;
                 battleContext.enemyName = Assets.Core.Helper.DRAVEVANHelper.ConvertToString(GameLayer.BattleSystem.currentInvasionEnemyInfo.m_szName);
             }
-            else if (battleContext.battleType == CProto.BATTLE_TYPE.CHAN_ZHENG_FIGHT)
+            else if (battleContext.battleType == BattleType.RealtimePVP)
             {
                 battleContext.enemyGuid = realtimePVPSystem.enemyData.m_uGuid;
                 battleContext.enemyBaseID = (int)realtimePVPSystem.enemyData.m_uBaseId;
@@ -57,7 +57,7 @@ namespace Battle.Data
             // Default spell list for every battle type; realtime PVP overwrites it below.
             battleContext.fightingSpellDataList = alchemySystem.lastFightingSpellDataList;
 
-            if (battleContext.battleType == CProto.BATTLE_TYPE.CHAN_ZHENG_FIGHT)
+            if (battleContext.battleType == BattleType.RealtimePVP)
             {
                 battleContext.enemyCorpsName = Assets.Core.Helper.DRAVEVANHelper.ConvertToString(realtimePVPSystem.enemyData.m_szGuildName);
                 battleContext.enemyCorpsIconId = realtimePVPSystem.enemyData.m_uCorpsIconID;
@@ -161,7 +161,7 @@ namespace Battle.Data
 
             BattleContext battleContext = new BattleContext();
 
-            battleContext.battleType = CProto.BATTLE_TYPE.CHAN_ZHENG_FIGHT;
+            battleContext.battleType = BattleType.RealtimePVP;
 
             battleContext.playerGuid = playerData.m_uGuid;
             battleContext.roleBaseID = (int)playerData.m_uBaseId;

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine: Social (Game Center); the local user is never signed in.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static ILocalUser localUser { get; } = new LocalUser();
+
+        sealed class LocalUser : ILocalUser
+        {
+            public string id => "0";
+            public string userName => "";
+            public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface IUserProfile
+    {
+        string id { get; }
+        string userName { get; }
+    }
+
+    public interface ILocalUser : IUserProfile
+    {
+        void Authenticate(Action<bool> callback);
+    }
+}
