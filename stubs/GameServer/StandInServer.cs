@@ -183,7 +183,8 @@ namespace GameServer
 				try
 				{
 					var reader = new StreamReader(stream, Encoding.ASCII);
-					string line;
+					string line = reader.ReadLine();
+					Console.WriteLine("doorgod " + line);
 					while (!string.IsNullOrEmpty(line = reader.ReadLine()))
 					{
 					}
