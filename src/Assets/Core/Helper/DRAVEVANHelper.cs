@@ -104,14 +104,13 @@ namespace Assets.Core.Helper
         /// </summary>
         public static string LocalTimeString(ulong seconds)
         {
-            TimeSpan span = TimeSpan.FromSeconds(seconds);
-            if (span.Days > 0)
-                return span.Days + Localization.Get("corps_battlerecord_timeunitday");
-            if (span.Hours > 0)
-                return span.Hours + Localization.Get("corps_battlerecord_timeunithour");
-            if (span.Minutes > 0)
-                return span.Minutes + Localization.Get("corps_battlerecord_timeunitminute");
-            return span.Seconds + Localization.Get("corps_battlerecord_timeunitsecond");
+            if (seconds >= 86400)
+                return seconds / 86400 + Localization.Get("corps_battlerecord_timeunitday");
+            if (seconds >= 3600)
+                return seconds / 3600 + Localization.Get("corps_battlerecord_timeunithour");
+            if (seconds >= 60)
+                return seconds / 60 + Localization.Get("corps_battlerecord_timeunitminute");
+            return seconds + Localization.Get("corps_battlerecord_timeunitsecond");
         }
 
         /// <summary>
