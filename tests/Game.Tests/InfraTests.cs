@@ -19,7 +19,7 @@ namespace Game.Tests
 	{
 		static readonly FieldInfo NetField = typeof(GameLayer).GetField("_netcmdSystem", BindingFlags.NonPublic | BindingFlags.Static);
 		readonly List<string> _got = new List<string>();
-		readonly object _net = NetField.GetValue(null);
+		object _net = NetField.GetValue(null);
 
 		public void Dispose()
 		{
@@ -271,6 +271,7 @@ namespace Game.Tests
 		{
 			new GameObject("res").AddComponent<ResourceMgr>();
 			GameLayer.Spawn();
+			_net = NetField.GetValue(null);
 			var net = DispatchProxy.Create<INetCmdSystem, SentCmds>();
 			NetField.SetValue(null, net);
 			var arena = new _Arena.ArenaSystem();
