@@ -55,6 +55,14 @@ namespace Host
 		}
 	}
 
+	/// <summary>The scene's first object: its Awake runs before any other object of the scene wakes, after the placeholders are in.</summary>
+	public class SceneAwake : MonoBehaviour
+	{
+		public Action awake;
+
+		void Awake() { awake(); }
+	}
+
 	/// <summary>What each scene holds: its root objects and the fields set on them in the scene.</summary>
 	public static class Scenes
 	{
@@ -68,11 +76,11 @@ namespace Host
 				["CampScene"] = Camp,
 				["MapScene"] = Map,
 				["ArenaChooseScene"] = Arena,
-				["BattleFieldScene"] = BattleField,
-				["CorpsBattleScene"] = () => Root<CorpsMapController>("CorpsMap"),
+				["BattleFieldScene"] = () => Described("BattleFieldScene"),
+				["CorpsBattleScene"] = () => Described("CorpsBattleScene"),
 				["DramaScene"] = () => Root<DramaTrigger>("DramaTrigger"),
-				["MercenaryScene"] = () => Root<MercenaryHall>("MercenaryHall"),
-				["AltarScene"] = () => Root<AltarScene>("AltarScene"),
+				["MercenaryScene"] = () => Described("MercenaryScene"),
+				["AltarScene"] = () => Described("AltarScene"),
 			};
 			var battleScenes = SceneNames<MapLevelData>(r => r.sceneName)
 				.Concat(SceneNames<BattlefieldMatchData>(r => r.sceneName))
@@ -139,9 +147,20 @@ namespace Host
 			manager.guideUIRoot = Layer("GuideUI");
 			manager.warningUIRoot = Layer("WarningUI");
 			manager.rollingMsgRoot = Layer("RollingMsg");
+			var notices = Child(manager.rollingMsgRoot, "RollingMessage");
+			notices.AddComponent<UILabel>();
+			notices.AddComponent<UIRollingMessage>().speed = 100;
+			manager.rollingMsgRoot.SetActive(false);
 			manager.flyRoot = Layer("FlyRoot");
 			manager.spriteFlyRoot = Layer("SpriteFlyRoot");
 			manager.interactionBlock = Layer("InteractionBlock");
+			// The pool of flying reward icons that ResFlyManager takes from these two roots.
+			var flyIcon = Resources.Load<GameObject>("Prefabs/UI/ResFlyItem");
+			for (int i = 0; i < 8; i++)
+			{
+				NGUITools.AddChild(manager.flyRoot, flyIcon);
+				NGUITools.AddChild(manager.spriteFlyRoot, flyIcon);
+			}
 			manager.interactionBlock.SetActive(false);
 
 			var boot = Child(root, "Boot");
@@ -164,6 +183,7 @@ namespace Host
 
 		static void Camp()
 		{
+			var unset = Root<SceneAwake>("SceneAwake");
 			var camp = new GameObject("Camp");
 			var buildings = Child(camp, "Buildings");
 			for (int id = 1; id <= 12; id++)
@@ -172,11 +192,33 @@ namespace Host
 			camera.AddComponent<Camera>();
 			camera.AddComponent<Animator>();
 			camera.AddComponent<CameraController>();
-			camp.AddComponent<CampController>().buildingRoot = buildings.transform;
+			var controller = camp.AddComponent<CampController>();
+			controller.buildingRoot = buildings.transform;
+
+			// Resource balls drop on three points; one ball prefab stands for the three kinds.
+			var drop = Child(camp, "ResDrop").AddComponent<RandomResDrop>();
+			drop.root = Child(drop.gameObject, "DropPoints").transform;
+			Anchors(drop.root.gameObject, "DropPoint", 3, 0);
+			drop.resDropCoinPrefab = drop.resDropAPPrefab = drop.resDropCrystalPrefab = Resources.Load<GameObject>("Prefabs/Camp/ResBall");
+			controller.resDropRoot = drop;
+
+			// One idle mercenary roaming the camp, and the worker shown while it works at the mine (building 8).
+			var mercenary = Child(camp, "WorkMercenary1");
+			mercenary.AddComponent<NavMeshAgent>();
+			mercenary.AddComponent<Animator>();
+			mercenary.AddComponent<Npc>().pattern = NpcPattern.WORKMER;
+			var roam = mercenary.AddComponent<NaviRoam>();
+			roam.pattern = NpcPattern.WORKMER;
+			roam.NavMeshTransforms = new List<Transform> { buildings.transform };
+			var worker = Child(camp, "WorkNpc8");
+			worker.AddComponent<Animator>();
+			worker.AddComponent<WorkNpc>().buildingId = 8;
 
 			var workers = Root<WorkingMerManage>("WorkingMerManage");
-			workers.workers = new List<WorkNpc>();
-			workers.merWorks = new MerWorker[0];
+			workers.workers = new List<WorkNpc> { worker.GetComponent<WorkNpc>() };
+			workers.merWorks = new[] { mercenary.AddComponent<MerWorker>() };
+			workers.merWorks[0].merId = 1;
+			unset.awake = () => workers.merWorks[0].workBubble = null;
 		}
 
 		// Anchors in a row along z, at x.
@@ -197,23 +239,25 @@ namespace Host
 			var camera = Child(battle, "Main Camera");
 			camera.AddComponent<Camera>();
 			var controller = battle.AddComponent<BattleController>();
+			battle.AddComponent<PerlinShake>();
 			controller.battleCameraController = camera.AddComponent<BattleCameraController>();
 			controller._playerPos = Anchors(battle, "PlayerPos", 5, -5);
 			controller._enemyPos = Anchors(battle, "EnemyPos", 5, 5);
+			controller.dropedItemRoot = Child(battle, "DropedItems");
+			controller.characterBarRoot = Child(battle, "CharacterBars");
 		}
 
 		static void Arena()
 		{
 			var arena = Root<ArenaChooseScene>("ArenaChooseScene");
+			arena.mercenaryCamera = Child(arena.gameObject, "Main Camera").AddComponent<Camera>();
 			arena.resIndicator = Array.ConvertAll(Anchors(arena.gameObject, "ResIndicator", 6, 0), t => t.gameObject);
 		}
 
-		static void BattleField()
+		// A scene whose objects are described in src/Resources/Scenes/<name>.prefab.
+		static void Described(string name)
 		{
-			var map = Root<BattleFieldMapController>("BattleFieldMap");
-			map.nodeAnchorRoots = new CellTable[3];
-			for (int i = 0; i < 3; i++)
-				map.nodeAnchorRoots[i] = Child(map.gameObject, "NodeAnchorRoot" + i).AddComponent<CellTable>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + name));
 		}
 
 		static void Map()

@@ -224,25 +224,26 @@ public enum EQuestAttr
 }
 
 /// <summary>
-/// Quest state as GetQuestStat returns it: the server's QUEST_STAT_* for a held quest, None or
-/// Complate for one that is not held.
+/// Quest state as GetQuestStat returns it: the stat of a held quest, None or Complate for one that
+/// is not held. Over is the state whose reward can be taken: QuestCell offers the reward from
+/// QuestStatus.FINISH (2) on and QuestUI lists QUEST_FINISH quests apart as done.
 /// </summary>
 public enum EQuestStat
 {
     None = 0,
-    Over = 1,
-    Complate = 2,
+    Over = 2,
+    Complate = 3,
 }
 
 public enum eQuest
 {
-    Ok = 1,
+    Ok = 2,
 }
 
 public enum QuestStat
 {
     QUEST_ACCEPTTED = 1,
-    QUEST_FINISH = 2,
+    QUEST_FINISH = 3,
 }
 
 public enum QuestAttr

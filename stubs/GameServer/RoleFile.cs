@@ -12,8 +12,10 @@ namespace GameServer
 {
 	/// <summary>
 	/// The role file (JSON) read as overlays on reply classes: each readable key names a path in
-	/// one command's reply; "replies" gives any reply's fields by command name; "after" lists the
-	/// pushes sent after a command's reply; "doorgod" is served as is. Later keys win.
+	/// one command's reply; "replies" gives any reply's fields by command name (or a list of
+	/// { "when", "fields" } entries, each applied to the requests it matches); "after" lists the
+	/// pushes sent after a command's reply and "before" those sent ahead of it (as a server sends the
+	/// attribute changes a command makes); "doorgod" is served as is. Later keys win.
 	/// </summary>
 	public class RoleFile
 	{
@@ -41,6 +43,7 @@ namespace GameServer
 
 		readonly List<(command cmd, string[] path, JsonElement value)> _overlays = new List<(command, string[], JsonElement)>();
 		readonly Dictionary<command, List<JsonElement>> _after = new Dictionary<command, List<JsonElement>>();
+		readonly Dictionary<command, List<JsonElement>> _before = new Dictionary<command, List<JsonElement>>();
 
 		public string DoorgodJson { get; private set; } = "{}";
 
@@ -57,9 +60,9 @@ namespace GameServer
 				else if (p.Name == "replies")
 					foreach (JsonProperty r in p.Value.EnumerateObject())
 						role._overlays.Add((Enum.Parse<command>(r.Name), new string[0], r.Value));
-				else if (p.Name == "after")
+				else if (p.Name == "after" || p.Name == "before")
 					foreach (JsonProperty r in p.Value.EnumerateObject())
-						role._after[Enum.Parse<command>(r.Name)] = r.Value.EnumerateArray().ToList();
+						(p.Name == "after" ? role._after : role._before)[Enum.Parse<command>(r.Name)] = r.Value.EnumerateArray().ToList();
 				else if (alias != null)
 					role._overlays.Add((Enum.Parse<command>(alias[1]), alias[2].Split('.', StringSplitOptions.RemoveEmptyEntries), p.Value));
 				else
@@ -89,7 +92,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The CMD_XSC packet for cmd (null when the command has none): empty, then the fields that
-		/// the role's sync data and the request hold under the same name, then the role file's overlays.
+		/// the role's sync data (for a corps command also its corps data) and the request hold under the same
+		/// name, then the role file's overlays.
 		/// </summary>
 		public ProtocolHead Build(command cmd, ProtocolHead request)
 		{
@@ -104,10 +108,16 @@ namespace GameServer
 				foreach (FieldInfo f in Fields(typeof(RoleSyncData)).Where(f => IsStruct(f.FieldType)))
 					CopyByName(f.GetValue(state), packet);
 			}
+			if (cmd != command.CMD_CORPS_ALL_INFO_GET && cmd.ToString().StartsWith("CMD_CORPS_"))
+				CopyByName(Build(command.CMD_CORPS_ALL_INFO_GET, null), packet);
 			if (request != null)
 				CopyByName(request, packet);
 			foreach (var o in _overlays.Where(o => o.cmd == cmd))
-				Apply(packet, o.path, o.value);
+				if (o.path.Length > 0 || o.value.ValueKind != JsonValueKind.Array)
+					Apply(packet, o.path, o.value);
+				else
+					foreach (JsonElement entry in o.value.EnumerateArray().Where(e => Matches(e, request)))
+						Apply(packet, o.path, entry.GetProperty("fields"));
 			if (packet is CMD_ROLE_INFOSC info && info.m_stMasterData.m_stBaseData.m_awRoleAttr.Length < (int)CONSTANT.PLAYERATT_COUNT)
 			{
 				RoleBase role = info.m_stMasterData.m_stBaseData;
@@ -118,18 +128,30 @@ namespace GameServer
 			return packet;
 		}
 
-		/// <summary>The pushes the role file lists after cmd, each built like a reply to the same request.</summary>
-		public IEnumerable<ProtocolHead> After(command cmd, ProtocolHead request)
+		/// <summary>
+		/// The pushes the role file lists after (or before) cmd, each built like a reply to the same request;
+		/// an entry with "when" is sent only for requests that match it.
+		/// </summary>
+		public IEnumerable<ProtocolHead> After(command cmd, ProtocolHead request, bool before = false)
 		{
-			if (!_after.TryGetValue(cmd, out List<JsonElement> list))
+			if (!(before ? _before : _after).TryGetValue(cmd, out List<JsonElement> list))
 				yield break;
 			foreach (JsonElement entry in list)
 			{
+				if (!Matches(entry, request))
+					continue;
 				ProtocolHead push = Build(Enum.Parse<command>(entry.GetProperty("cmd").GetString()), request);
 				if (entry.TryGetProperty("fields", out JsonElement fields))
 					Apply(push, new string[0], fields);
 				yield return push;
 			}
+		}
+
+		/// <summary>False when the entry has a "when" (request field -> number) that the request does not match.</summary>
+		static bool Matches(JsonElement entry, ProtocolHead request)
+		{
+			return !entry.TryGetProperty("when", out JsonElement when) || when.EnumerateObject().All(w =>
+				request != null && System.Convert.ToDecimal(Field(request.GetType(), w.Name).GetValue(request)) == w.Value.GetDecimal());
 		}
 
 		/// <summary>Sets the fields a JSON object names on target, at the given field path.</summary>

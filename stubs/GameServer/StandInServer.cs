@@ -150,6 +150,8 @@ namespace GameServer
 			if (reply is CMD_ALOGINSC login)
 				Login(session, (CMD_ALOGINCS)request, login);
 
+			foreach (ProtocolHead push in _role.After(cmd, request, true))
+				session.Send(push);
 			session.Send(reply);
 			if (reply is CMD_ALOGINSC sent && sent.m_szKey.Length == 16 && sent.m_szIV.Length == 16)
 				session.SetKey(sent.m_szKey, sent.m_szIV);

@@ -17,6 +17,7 @@ namespace UnityEngine
         }
     }
 
+    [System.Serializable]
     public class AnimationCurve
     {
         readonly List<Keyframe> _keys = new List<Keyframe>();

@@ -14,9 +14,24 @@ namespace UnityEngine
     // No controller asset exists here. A trigger or Play names the state it leads to ("Base Layer.<name>");
     // a trigger takes one frame of transition, the state's clip ends at once, and the animator then goes
     // back through a transition to its rest state "Base Layer.Ready" (the state the game's characters rest in).
+    // The clip's end-frame animation event reaches the object the next frame as the message OnAnimationFinished.
     public sealed class Animator : Behaviour
     {
         static readonly int rest = StringToHash("Base Layer.Ready");
+        static readonly List<Animator> ending = new List<Animator>();
+        int _endFrame;
+
+        void Ending() { if (!ending.Contains(this)) ending.Add(this); _endFrame = Time.frameCount; }
+
+        internal static void SendEndEvents()
+        {
+            foreach (var a in ending.ToArray())
+                if (!a || a._endFrame < Time.frameCount)
+                {
+                    ending.Remove(a);
+                    if (a && a.gameObject.activeInHierarchy) a.gameObject.SendMessage("OnAnimationFinished", SendMessageOptions.DontRequireReceiver);
+                }
+        }
 
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         int _current = rest, _next, _age, _frame;
@@ -53,7 +68,7 @@ namespace UnityEngine
 
         void BeginTransition(int hash) { Sync(); _next = hash; _age = 0; }
 
-        public void SetTrigger(string name) { parameters[name] = true; BeginTransition(StringToHash(FullPath(name))); }
+        public void SetTrigger(string name) { parameters[name] = true; BeginTransition(StringToHash(FullPath(name))); Ending(); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) { parameters[name] = value; }
@@ -62,6 +77,7 @@ namespace UnityEngine
         {
             Sync();
             _current = stateNameHash; _next = 0; _age = 0;
+            Ending();
         }
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(FullPath(stateName)), layer, normalizedTime);
         public void StopPlayback() { }

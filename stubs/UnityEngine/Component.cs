@@ -23,6 +23,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(List<T> result) { _gameObject.GetComponentsInChildren<T>(false, result); }
+        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
     }

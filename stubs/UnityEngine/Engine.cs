@@ -65,6 +65,7 @@ namespace UnityEngine
                 Broadcast(m => m.FixedUpdate, null, true);
             Time.inFixedStep = false;
             Broadcast(m => m.Update, null, true);
+            Animator.SendEndEvents();
             RunInvokes();
             RunCoroutines(false);
             Broadcast(m => m.LateUpdate, null, true);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Social (Game Center); the local user is never signed in.
+// Stand-in for the Unity engine: Social (Game Center); the local user is never signed in and no sign-in callback ever comes.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -12,7 +12,7 @@ namespace UnityEngine
         {
             public string id => "0";
             public string userName => "";
-            public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+            public void Authenticate(Action<bool> callback) { }
         }
     }
 }

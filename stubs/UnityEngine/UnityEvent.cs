@@ -5,12 +5,14 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    [System.Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<UnityAction> listeners = new List<UnityAction>();
         public void RemoveAllListeners() { listeners.Clear(); }
     }
 
+    [System.Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }

@@ -50,7 +50,7 @@ namespace Battle.Data
         /// selfSaved tells whose point of view the instruction was recorded from; when false,
         /// Player and Enemy are swapped so the same message resolves correctly on the other side.
         /// </summary>
-        public static InstructionData FromInstruction(BattleInstruction instruction, BattleContext battleContext, bool selfSaved = false)
+        public static InstructionData FromInstruction(BattleInstruction instruction, BattleContext battleContext, bool selfSaved = true)
         {
             InstructionData data = new InstructionData();
             data.type = instruction.type;

@@ -196,6 +196,7 @@ public class UICenterOnChild : MonoBehaviour
 	public SpringPanel.OnFinished onFinished;
 
 	GameObject mCenteredObject;
+	UIScrollView mScrollView;
 
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
@@ -206,6 +207,11 @@ public class UICenterOnChild : MonoBehaviour
 	{
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
 		if (sv == null) return;
+		if (mScrollView != sv)
+		{
+			mScrollView = sv;
+			sv.onDragFinished += () => { if (enabled) Recenter(); };
+		}
 		Vector3[] corners = sv.panel.worldCorners;
 		Vector3 center = (corners[0] + corners[2]) * 0.5f;
 		Transform closest = null;

@@ -216,7 +216,8 @@ namespace Assets.Core.Helper
         }
 
         /// <summary>
-        /// Leaves count children, adding copies of prefab or destroying the last ones, and places
+        /// Leaves count children, adding active copies of prefab (often an inactive template, woken
+        /// once parented) or destroying the last ones, and places
         /// child i at i * spacing in direction dir.
         /// </summary>
         public static void ResetListCount(this Transform parent, GameObject prefab, float spacing, int count, ListDirection dir = ListDirection.DOWN, bool immediate = false)
@@ -224,7 +225,7 @@ namespace Assets.Core.Helper
             for (int i = parent.childCount - 1; i >= count; --i)
                 DestroyObject(parent.GetChild(i).gameObject, immediate);
             for (int i = parent.childCount; i < count; ++i)
-                NGUITools.AddChild(parent.gameObject, prefab);
+                NGUITools.AddChild(parent.gameObject, prefab).SetActive(true);
 
             Vector3 step = dir == ListDirection.DOWN ? Vector3.down : dir == ListDirection.LEFT ? Vector3.left : Vector3.right;
             for (int i = 0; i < count; ++i)
