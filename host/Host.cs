@@ -130,9 +130,6 @@ namespace Host
 			var root = Root<NotDestroyObject>("NotDestroyObject").gameObject;
 			var ui = Child(root, "UIRoot");
 			ui.AddComponent<UIRoot>();
-			var uiCamera = Child(ui, "UICamera");
-			uiCamera.AddComponent<Camera>();
-			uiCamera.AddComponent<UICamera>();
 			var manager = ui.AddComponent<UIManager>();
 			GameObject Layer(string name)
 			{

@@ -635,7 +635,7 @@ namespace _corps
 
             // The flag is raised before the request so that a BELONGTO change pushed during the
             // request is not reported as a rejection. It is cleared when the response arrives.
-            cancelBySelf = false;
+            cancelBySelf = affairType == CONSTANT.OBJMERCENARY;
             GameLayer.NetCmdSystem.ExcuteCmd(msg, delegate(PackSC packSc)
                                              {
                 cancelBySelf = false;
