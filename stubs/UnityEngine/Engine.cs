@@ -13,6 +13,7 @@
 //   bool hasQuit { get; }                           the host stops stepping once it is set
 //   Action<Exception> onException                   also told of every exception the game's messages throw (they are logged)
 //   void Reset()                                    destroys every object in the scene, clears time and schedules (not scenes)
+//   void AdvanceRealtime(float seconds)             moves Time.realtimeSinceStartup ahead, as time passing with no frames
 // Start:  Engine.RegisterScene("BootScene", () => new GameObject("Boot").AddComponent<BootScript>());
 //         Application.LoadLevel("BootScene");  while (!Engine.hasQuit) { Engine.Step(1f / 30); Thread.Sleep(33); }
 using System;
@@ -51,6 +52,7 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+        public static void AdvanceRealtime(float seconds) { Time.realtimeAhead += seconds; }
 
         public static void Step(float deltaTime)
         {
@@ -370,6 +372,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+        internal static float realtimeAhead;
+        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds + realtimeAhead; } }
     }
 }

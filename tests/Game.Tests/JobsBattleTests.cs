@@ -1,0 +1,512 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Battle.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// World map and PvE battles (J13-J20, J70, J74). How to run a battle in a test:
+	/// <code>
+	/// game.Boot();                                   // GameSession: the camp
+	/// ... start the fight the way the job does ...   // e.g. JobsBattleTests.OpenMap(game); ClickLevel(2); LevelInfoUI.OnBattleBtnClick()
+	/// JobsBattleTests.Lineup(game, 3);               // waits for the battle scene's BattleUI, picks 3 heroes, BattleUI.StartGame()
+	/// JobsBattleTests.Fight(game, () => ...);        // auto battle on, frames of 0.1 s engine time until the condition
+	/// </code>
+	/// The battle scene is the host's (host/Host.cs Battle: BattleController, its camera and anchors); BattleUI and
+	/// what it opens, the characters (Character/Monster, Character/Mercenary) and the skill presentation
+	/// (SkillPresentation/SkillTest) are prefabs in src/Resources. A fight of the sample role takes a few seconds.
+	/// </summary>
+	public class JobsBattleTests
+	{
+		/// <summary>Steps frames of 0.1 s (engine time runs ahead of real time) until the condition holds.</summary>
+		internal static void Frames(GameSession game, Func<bool> until, int max = 3000)
+		{
+			for (int i = 0; i < max && !until(); i++)
+			{
+				Engine.Step(0.1f);
+				Thread.Sleep(1);
+			}
+			Assert.True(until(), "not reached; the game threw: " + string.Join("\n", game.Exceptions));
+		}
+
+		/// <summary>Steps frames for so long in real time, so replies that would come have come.</summary>
+		static void StepFor(GameSession game, int milliseconds)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			game.StepUntil(() => clock.ElapsedMilliseconds > milliseconds);
+		}
+
+		internal static void OpenMap(GameSession game)
+		{
+			MainUI.Instance.OnBattle();
+			game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
+		}
+
+		/// <summary>A tap on the level point's HUD.</summary>
+		internal static void ClickLevel(int levelId)
+		{
+			MainlandController.Ins.GetLevelPointById(levelId).HUD.gameObject.SendMessage("OnClick");
+		}
+
+		internal static T Popup<T>(GameSession game) where T : UIBoxBase
+		{
+			game.StepUntil(() => UIManager.currentPopupUI is T);
+			return (T)UIManager.currentPopupUI;
+		}
+
+		/// <summary>Waits for the battle screen, taps heroes of its table (the last lineup is kept) up to the count and the start button.</summary>
+		internal static void Lineup(GameSession game, int heroes)
+		{
+			game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
+			Frames(game, () => BattleUI.Instance._heroTable.GetComponentsInChildren<HeroCell>().Length > 0, 100);
+			var cells = BattleUI.Instance._heroTable.GetComponentsInChildren<HeroCell>();
+			foreach (var cell in cells.Where(c => !c.selected).Take(heroes - cells.Count(c => c.selected)))
+				cell.gameObject.SendMessage("OnClick");
+			BattleUI.Instance.StartGame();
+			Frames(game, () => BattleController.Instance.battleStarted, 100);
+		}
+
+		internal static void Fight(GameSession game, Func<bool> until)
+		{
+			BattleUI.Instance.controlWidget.OnAutoBtn();
+			Frames(game, until);
+		}
+
+		static T Hud<T>(int levelId) where T : LevelPointHUD
+		{
+			return Assert.IsType<T>(MainlandController.Ins.GetLevelPointById(levelId).HUD);
+		}
+
+		static BattleMenu Menu()
+		{
+			return UIManager.HUDRoot.GetComponentInChildren<BattleMenu>();
+		}
+
+		[Fact]
+		public void WorldMapShowsTheSyncedLevelsAndTheLostResourceLevels()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				var map = GameLayer.MapSystem;
+				Assert.Equal(1, MainlandController.Ins.mainlandID);
+				Assert.Equal(2, map.availableMainLevel);
+				Assert.Same(Hud<LevelPointHUD>(2), LevelPointSign.target);
+				Hud<LevelPointRepeatHUD>(1);
+				Hud<LevelPointResHUD>(4);
+				Hud<LevelPointInvasionHUD>(6);
+				Hud<LevelPointBossTowerHUD>(7);
+				// The tactic branch of level 1 is built by the client, open as level 1 is cleared.
+				Assert.Equal(1, Hud<LevelPointTacticHUD>(3).target.dynData.m_bAvail);
+				Assert.Equal("1/2", MapUI.Instance.lostLevelsLabel.text);
+
+				MapUI.Instance.OnShowLostLevelList();
+				var lost = Popup<UIResLevelsOccupied>(game);
+				Assert.Equal(4, lost.resLevelRoot.GetComponentInChildren<UIResLevelOccupiedItem>().levelID);
+				lost.OnClose();
+
+				ClickLevel(5);
+				Menu().OnResInfo();
+				Assert.Equal(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName.text);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void PveLevelIsFoughtToAWinThatTheServerVerifiesAndTheMapShows()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(2);
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				var battle = BattleController.Instance;
+				Assert.Equal(new[] { 201, 202 }, battle.EnemyTeam.Select(a => a.actorID));
+				Assert.Single(GameLayer.BattleSystem.itemMonsterDroped[0]);
+
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.True(battle.EnemyTeam.All(a => a.IsDead));
+				Assert.Equal(1, BattleUI.Instance.dropBoxNum);
+				Assert.Equal(2, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
+				Assert.Equal(1, GameLayer.MapSystem.GetDynamicMapLevel(9).m_bAvail);
+
+				((BattleResultUI)UIManager.currentPopupUI).OnBackClick();
+				game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
+				Frames(game, () => MainlandController.Ins.GetLevelPointById(9).HUD, 100);
+				Frames(game, () => !UIManager.Inst.interactionBlock.activeSelf, 100);
+				Assert.Same(MainlandController.Ins.GetLevelPointById(9).HUD, LevelPointSign.target);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void HardLevelFightsTheMonstersOfItsHardLevel()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(1);
+				Menu().OnHardBattle();
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Assert.Equal(1, BattleController.Instance.context.difficulty);
+				Assert.Equal(new[] { 203, 201 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.True(BattleController.Instance.EnemyTeam.All(a => a.IsDead));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void LostPveBattleSendsNoVerifyAndLeavesTheMapAsItWas()
+		{
+			using (var game = new GameSession(role =>
+			{
+				foreach (var mer in role["mercenaries"].AsArray())
+					mer["m_awRoleAttr"]["LIFEATT_HP"] = 20;
+			}))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(2);
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.True(BattleController.Instance.PlayerTeam.All(a => a.IsDead));
+				Assert.False(((BattleResultUI)UIManager.currentPopupUI).loseRefightButton.isEnabled);
+				StepFor(game, 500);
+				Assert.Equal(1, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
+				Assert.Null(GameLayer.MapSystem.GetDynamicMapLevel(9));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void LevelWithoutEnoughActionPointsOffersToBuyThemAndStaysOnTheMap()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_ACTIONPOINT"] = 5))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(2);
+				var info = Popup<LevelInfoUI>(game);
+				info.OnBattleBtnClick();
+				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
+				StepFor(game, 500);
+				Assert.Same(info, UIManager.currentPopupUI);
+				Assert.True(MapUI.Instance && !SceneLoading.inst.isLoading);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void OccupiedResourceLevelIsTakenBackFromTheEnemyLineup()
+		{
+			using (var game = new GameSession(role => role["replies"]["CMD_LEVEL_BATTLE_VERIFY"]["m_updateLevelPoint"] = JsonNode.Parse(
+				"[ { \"m_nLevelID\": 4, \"m_bAvail\": 2, \"m_szStar\": [ 0, 0, 0 ], \"m_bResStatus\": 1, \"m_enemyTime\": 4000000000 } ]")))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(4);
+				Menu().OnBattle();
+				Popup<BattleInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Assert.Equal(1, BattleController.Instance.context.battleType);
+				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.Equal(1, ((DynamicResMapLevelData)GameLayer.MapSystem.GetDynamicMapLevel(4)).m_bResStatus);
+				Assert.Contains(4, GameLayer.MapSystem.resourceLevelListCaptured);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void PatrolOnceListsTheServersDropAndTenTimesIsForVipOne()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(1);
+				Menu().OnPatrol();
+				var patrol = Popup<PatrolUI>(game);
+				Assert.False(patrol.tentimeslDis.gameObject.activeSelf);
+				patrol.OnPatrolOnce();
+				Frames(game, () => patrol.backDis.isEnabled && patrol.table.GetComponentsInChildren<PatrolContentItem>().Length == 1, 100);
+				Assert.Equal("50", patrol.table.GetComponentInChildren<PatrolContentItem>()._coinLabel.text);
+				Assert.Empty(game.Exceptions);
+			}
+			using (var game = new GameSession(role => role["role"]["m_stConsumeInfo"] = new JsonObject { ["m_nVipLV"] = 1 }))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(1);
+				Menu().OnPatrol();
+				var patrol = Popup<PatrolUI>(game);
+				Assert.True(patrol.tentimeslDis.gameObject.activeSelf);
+				patrol.OnPatrolTentimes();
+				Frames(game, () => patrol.backDis.isEnabled && patrol.table.GetComponentsInChildren<PatrolContentItem>().Length == 10, 200);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void BossTowerStageFightsItsHardLevelAndTheTacticLevelOpensItsInfo()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				Hud<LevelPointTacticHUD>(3).OnTacticClick();
+				Assert.Equal(Localization.Get("level_name_3"), Popup<LevelInfoUI>(game).nameLabel.text);
+				UIManager.currentPopupUI.OnClose();
+
+				Hud<LevelPointBossTowerHUD>(7).OnTowerClick();
+				var stage = Popup<BossTowerUI>(game).GetComponentInChildren<BossTowerLevel>();
+				stage.OnBattle();
+				var info = UIManager.Inst.popupUIRoot.GetComponentInChildren<LevelInfoUI>();
+				Assert.Equal(Localization.Get("level_name_171"), info.nameLabel.text);
+				info.OnBattleBtnClick();
+				Lineup(game, 3);
+				Assert.Equal(new[] { 204 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.True(BattleController.Instance.EnemyTeam.All(a => a.IsDead));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void InvasionFightsTheEnemyBaseAndItsResultScoresAndResetsTheLevel()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				int score = GameLayer.LadderBattleSystem.ladderBattle.score;
+				ClickLevel(6);
+				Menu().OnInvasionAtk();
+				var info = Popup<UIInvasionEnemyInfo>(game);
+				Assert.Equal("Marauder", info._nameLabel.text);
+				info.OnBattleBtnClick();
+				Lineup(game, 3);
+				Assert.Equal(10, BattleController.Instance.context.battleType);
+				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
+				Assert.Equal(0u, ((DynamicInvasionMapLevelData)GameLayer.MapSystem.GetDynamicMapLevel(6)).m_uEnemyGUID);
+				Assert.Equal(score + 15, GameLayer.LadderBattleSystem.ladderBattle.score);
+				Assert.Contains(GameLayer.CampSystem.invasionFightRecords, r => r.m_uReplayContextId == 77);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ChangingTheInvasionEnemyIsFreeAfterTheRefreshTimeAndCostsCrystalsBefore()
+		{
+			using (var game = new GameSession(role => role["map"]["m_rgMainlandStruct"][0]["m_stInvLevels"][0]["m_uRefreshTime"] = 1800))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(6);
+				Menu().OnInvasionRefresh();
+				var box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
+				// Half of the 3600 s cooldown left costs half of its 100 crystals.
+				Assert.Contains("50", box.GetComponentInChildren<UILabel>().text);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		static bool PlayerTurn()
+		{
+			var battle = BattleController.Instance;
+			return battle.IsTargeting && battle.currentPreparingActor != null && battle.currentPreparingActor.IsPlayerTeam;
+		}
+
+		[Fact]
+		public void BattleControlsTakeASpellAndASkillToTheTappedEnemySpeedUpAndQuitToTheMap()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(1);
+				Menu().OnBattle();
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
+				Frames(game, () => BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>(), 100);
+				var spellItem = BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>();
+				spellItem.gameObject.SendMessage("OnClick");
+				Assert.Equal(19, Assert.Single(BattleController.Instance.SpellDataList).ID);
+				Lineup(game, 3);
+				var battle = BattleController.Instance;
+				var controls = BattleUI.Instance.controlWidget;
+				var speed = battle.battleTime.currentScale;
+				controls.OnAccelerateBtn();
+				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
+				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
+
+				Frames(game, PlayerTurn);
+				var enemy = battle.EnemyTeam.First(e => !e.IsDead);
+				float hp = enemy.battleAtt.HP;
+				controls.spellList[0].OnClick();
+				enemy.character.gameObject.SendMessage("OnClick");
+				Frames(game, () => enemy.battleAtt.HP < hp && PlayerTurn());
+				Assert.Single(GameLayer.AlchemySystem.usedSpellList);
+
+				var actor = battle.currentPreparingActor;
+				hp = enemy.battleAtt.HP;
+				controls.playerIcon.GetSkillButton(0).OnClick();
+				enemy.character.gameObject.SendMessage("OnClick");
+				Frames(game, () => enemy.battleAtt.HP < hp && battle.currentPreparingActor != actor);
+
+				BattleUI.Instance.OnQuickClick();
+				game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
+				Assert.Equal(MapFocusType.LinkNextLevel, GameLayer.MapSystem.focus);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void TestBattleFromTheGMPadIsFoughtLocallyAndRefightsFromItsResult()
+		{
+			using (var game = new GameSession(role =>
+			{
+				foreach (var mer in role["mercenaries"].AsArray())
+					mer["m_awRoleAttr"]["LIFEATT_HP"] = 20;
+			}))
+			{
+				game.Boot();
+				var pad = new GameObject("GMPad").AddComponent<GMPad>();
+				pad.input = pad.gameObject.AddComponent<UIInput>();
+				pad.buffer = pad.gameObject.AddComponent<UILabel>();
+				pad.input.value = "tb 2";
+				pad.SubmitGM();
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Assert.Equal(6, BattleController.Instance.context.battleType);
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				var result = (BattleResultUI)UIManager.currentPopupUI;
+				// A lost test battle offers the refight, which a lost once-level does not.
+				Assert.True(result.loseRefightButton.isEnabled);
+
+				result.OnRefightClick();
+				Assert.Equal(Localization.Get("level_name_2"), Popup<LevelInfoUI>(game).nameLabel.text);
+				Assert.Equal(6, GameLayer.BattleSystem.battleType);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		/// <summary>Every fighter's team, id and hit points.</summary>
+		static string Outcome()
+		{
+			var battle = BattleController.Instance;
+			return string.Join(",", battle.PlayerTeam.Concat(battle.EnemyTeam).Select(a => a.actorTeam + ":" + a.actorID + ":" + a.battleAtt.HP));
+		}
+
+		/// <summary>A CProto value as the role file writes it: public fields but the array lengths.</summary>
+		static JsonNode RoleJson(object value)
+		{
+			if (value is Array array)
+			{
+				var items = new JsonArray();
+				foreach (var item in array)
+					items.Add(RoleJson(item));
+				return items;
+			}
+			if (value.GetType().IsPrimitive)
+				return JsonValue.Create(Convert.ToDecimal(value));
+			var fields = new JsonObject();
+			foreach (var field in value.GetType().GetFields())
+				if (!field.Name.EndsWith("_arraylen") && field.GetValue(value) != null)
+					fields[field.Name] = RoleJson(field.GetValue(value));
+			return fields;
+		}
+
+		[Fact]
+		public void RecordedInvasionReplaysToTheSameOutcomeFromTheCacheAndFromTheServer()
+		{
+			string outcome;
+			JsonNode pack;
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(6);
+				Menu().OnInvasionAtk();
+				Popup<UIInvasionEnemyInfo>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
+				outcome = Outcome();
+				// Packed as the invasion's end packed it, under the id the server gave the record.
+				pack = RoleJson(BattleContextHelper.PackIntoData(BattleController.Instance.context));
+				pack["m_uId"] = 77;
+				((UIInvasionBattleResult)UIManager.currentPopupUI).OnBack();
+				game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
+
+				GameLayer.CampSystem.InvasionBattleReplay(GameLayer.CampSystem.invasionFightRecords.Single(r => r.m_uReplayContextId == 77));
+				Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
+				Assert.True(BattleController.Instance.context.replay);
+				Assert.Equal(outcome, Outcome());
+				Assert.Empty(game.Exceptions);
+			}
+			using (var game = new GameSession(role => role["replies"]["CMD_BATTLE_CONTEXT_GET"].AsArray().Add(new JsonObject
+			{
+				["when"] = new JsonObject { ["m_nBattleType"] = 10, ["m_uReplayContextId"] = 77 },
+				["fields"] = new JsonObject { ["m_stBattleContext"] = new JsonArray(pack) },
+			})))
+			{
+				game.Boot();
+				GameLayer.CampSystem.InvasionBattleReplay(new CProto.InvFightRec { m_uReplayContextId = 77 });
+				Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
+				Assert.Equal(outcome, Outcome());
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void MineSettlementEverySixtySecondsCreditsTheHallAndReportsTheExpiredMineAsLost()
+		{
+			using (var game = new GameSession(role => role["resources"]["m_ulLastUpdateTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600))
+			{
+				game.Boot();
+				var map = GameLayer.MapSystem;
+				int stock = GameLayer.ResourceSystem.GetNumberOfRes(8);
+				Engine.AdvanceRealtime(61);
+				game.StepUntil(() => map.allLostResourceLevelList.Count == 2);
+				// An hour of the level 1 hall's 100 an hour.
+				Assert.InRange(GameLayer.ResourceSystem.GetNumberOfRes(8) - stock, 99, 101);
+				Assert.Equal(2, ((DynamicResMapLevelData)map.GetDynamicMapLevel(5)).m_bResStatus);
+				Assert.DoesNotContain(5, map.resourceLevelListCaptured);
+				Assert.Equal("Thief", map.QueryEnemyName(20004));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void SettlementDueDuringABattleWaitsForTheBattleSceneToClose()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(2);
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				Engine.AdvanceRealtime(61);
+				StepFor(game, 500);
+				Assert.Single(GameLayer.MapSystem.allLostResourceLevelList);
+
+				BattleUI.Instance.OnQuickClick();
+				game.StepUntil(() => GameLayer.MapSystem.allLostResourceLevelList.Count == 2);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+	}
+}

@@ -1,0 +1,423 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using CProto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Camp (issue 12: J21-J26), alchemy (J43-J47) and the daily challenge (J48), from the start against the server stand-in.
+	public class JobsCampTests
+	{
+		static T Popup<T>(GameSession game) where T : Component
+		{
+			T ui = null;
+			game.StepUntil(() => (ui = UIManager.Inst.popupUIRoot.GetComponentInChildren<T>()) != null && ui.gameObject.activeInHierarchy);
+			return ui;
+		}
+
+		static T Front<T>(GameSession game) where T : Component
+		{
+			T ui = null;
+			game.StepUntil(() => (ui = UIManager.Inst.frontUIRoot.GetComponentInChildren<T>()) != null && ui.gameObject.activeInHierarchy);
+			return ui;
+		}
+
+		static void Yes()
+		{
+			UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().OnYes();
+		}
+
+		static UIAlchemy OpenAlchemy(GameSession game)
+		{
+			Click(12);
+			UIBuildingFunction.Inst.ShowInfo();
+			return Popup<UIAlchemy>(game);
+		}
+
+		static FormulaCell Cell(UIAlchemy alchemy, int index)
+		{
+			return alchemy._alchemyGridTrans.GetChild(index).GetComponent<FormulaCell>();
+		}
+
+		/// <summary>Waits for the reply to a request sent now, and so for the replies to every request sent before it.</summary>
+		static void Settle(GameSession game)
+		{
+			bool answered = false;
+			GameLayer.CampSystem.onInvasionScoreChangeEvent += () => answered = true;
+			GameLayer.CampSystem.RequestInvasionScore();
+			game.StepUntil(() => answered);
+		}
+
+		static void Reply(JsonObject role, string cmd, string fields)
+		{
+			role["replies"][cmd] = JsonNode.Parse(fields);
+		}
+
+		static void Click(int building)
+		{
+			CampController.Instance.GetBuildingUnit(building).TriggerClick();
+		}
+
+		[Fact]
+		public void J21UpgradingABuildingFromItsMenuRaisesItsLevelAndPlaysTheParticle()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				Click(1);
+				Assert.True(UIBuildingFunction.Inst.gameObject.activeSelf);
+				UIBuildingFunction.Inst.ShowUpgrade();
+				var build = Popup<UIBuildingBuild>(game);
+				Assert.True(build.buildBtn.gameObject.activeSelf);
+				build.BuildBuilding();
+				game.StepUntil(() => CampController.Instance.upgrading);
+				Assert.Equal(2, GameLayer.CampSystem.GetBuildingLevel(1));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AnEmptyPlotOpensTheBuildBoxWithTheOutputOfItsFirstLevel()
+		{
+			using (var game = new GameSession(role =>
+			{
+				var ids = role["buildings"]["m_szBuildingIDs"].AsArray().Select(n => (int)n).ToList();
+				role["buildings"]["m_szBuildingLevels"][ids.IndexOf(8)] = 0;
+				Reply(role, "CMD_CAMP_BUILD", "{ \"m_nBuildingLevel\": 1 }");
+			}))
+			{
+				game.Boot();
+				Click(8);
+				var build = Popup<UIBuildingBuild>(game);
+				Assert.Equal("0", build.levelLabel.text);
+				Assert.True(build.resourceBuildingUnlock.activeSelf);
+				Assert.Contains("100", build.buildingProductivityLabel.text);
+				build.BuildBuilding();
+				game.StepUntil(() => GameLayer.CampSystem.GetBuildingLevel(8) == 1);
+				Assert.Equal(new[] { 8 }, GameLayer.CampSystem.buildingIds);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J22TheResourceBuildingsInfoButtonOpensItsPanel()
+		{
+			using (var game = new GameSession(role => role.Remove("resources")))
+			{
+				game.Boot();
+				Click(8);
+				UIBuildingFunction.Inst.ShowInfo();
+				var info = Popup<UIResourceHallInfo>(game);
+				Assert.Equal("100", info.rateLabel.text);
+				var captured = info.resLevelListRoot.GetComponentsInChildren<ResItem>();
+				Assert.Equal(GameLayer.MapSystem.GetCapturedLevelList(8).Count, captured.Length);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J23ClickingAFullResourceBuildingGathersItsOutput()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var mine = CampController.Instance.GetBuildingUnit(8);
+				game.StepUntil(() => mine.ShouldGatherRes);
+				Assert.Equal(50, GameLayer.ResourceSystem.GetNumberOfRes(8));
+				mine.TriggerClick();
+				game.StepUntil(() => GameLayer.RoleSystem.coin == 100050);
+				Assert.Equal(0, GameLayer.ResourceSystem.GetNumberOfRes(8));
+				Assert.False(mine.ShouldGatherRes);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J24ANewBallDropsInTheCampAndPickingItUpCreditsTheRole()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				game.Server.Push(command.CMD_BALL_NEW, p =>
+				{
+					var push = (CMD_BALL_NEWSC)p;
+					push.m_data = new[] { new BallInfo { m_nId = 7, m_nType = 101, m_nNum = 20 } };
+					push.m_data_arraylen = 1;
+				});
+				var drop = CampController.Instance.resDropRoot;
+				RandomDropItem ball = null;
+				game.StepUntil(() => (ball = drop.GetComponentInChildren<RandomDropItem>()) != null);
+				ball.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => GameLayer.RoleSystem.coin == 100020);
+				Assert.Empty(GameLayer.CampSystem.ballList);
+				Assert.False(ball.gameObject.activeSelf);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J25AnIdleMercenaryWalksToTheMineFromItsBubbleAndStartsWork()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var mercenary = WorkingMerManage.Ins.merWorks[0];
+				game.StepUntil(() => mercenary.workBubble != null && !mercenary.workBubble.gameObject.activeSelf);
+				mercenary.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var bubble = mercenary.workBubble.cellTable.GetCell(0).GetComponent<BubbleItem>();
+				Assert.Equal(8, bubble.buildingId);
+				bubble.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var worker = WorkingMerManage.Ins.workers[0];
+				game.StepUntil(() => worker.gameObject.activeSelf && worker.timeUI != null);
+				Assert.False(mercenary.gameObject.activeSelf);
+				Assert.Equal(1, GameLayer.CampSystem.GetMercenaryWorkData(8).m_nMerID);
+				Assert.Empty(GameLayer.CampSystem.buildingIds);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J26TheInvasionWarningOpensTheRecordsThenTheRewardATeamAndTheRepairReachTheServer()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				Assert.True(GameLayer.CampSystem.invasionWarning);
+				MainUI.Instance.OnInvasionWarningClick();
+				var defence = Popup<UIInvasionDefence>(game);
+				Assert.False(GameLayer.CampSystem.invasionWarning);
+
+				var record = defence._recordTable.GetComponentInChildren<UIInvasionRecordBehaviour>();
+				Assert.True(record._getBtn.activeSelf);
+				record.OnRewardClick();
+				game.StepUntil(() => !record._getBtn.activeSelf);
+				Assert.Equal(1, GameLayer.CampSystem.invasionFightRecords[0].m_nRewardGetted);
+
+				defence.OnSwitchContent();
+				var second = defence._teamTable.GetCell(1).GetComponent<UIInvasionDefTeamBehaviour>();
+				defence.OnEditClick(second);
+				var hero = defence._heroTable.GetComponentsInChildren<HeroCell>().First(c => c.Data.BaseId == 4);
+				hero.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				defence.OnSaveClick();
+				game.StepUntil(() => GameLayer.CampSystem.invasionDefenceMercenaries.Contains(4));
+				Assert.Equal(new[] { 1, 2, 3, 4, 0, 0 }, GameLayer.CampSystem.invasionDefenceMercenaries.Take(6));
+
+				defence.OnRepair();
+				Yes();
+				game.StepUntil(() => GameLayer.CampSystem.invasionDmgRate == 0);
+				Assert.False(defence._repairBtn.isEnabled);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J43UpgradingTheAlchemyBuildingRaisesTheAlchemyLevel()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				Click(12);
+				UIBuildingFunction.Inst.ShowUpgrade();
+				var mention = Front<AlchemyUpgradeMention>(game);
+				Assert.Equal("100", mention._res1Label.text);
+				mention.OnUpgradeAlchemy();
+				game.StepUntil(() => CampController.Instance.upgrading);
+				Assert.Equal(2, GameLayer.AlchemySystem.alchemyLv);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J44ResearchingFormulasAddsTheNewFormulaAndFliesItIntoItsSlot()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var alchemy = OpenAlchemy(game);
+				alchemy.OnInvestigateFomula();
+				Front<UIFomulaInvestigate>(game).OnInvestigateFormula();
+				game.StepUntil(() => GameLayer.AlchemySystem.formula.Length == 2);
+				Assert.Equal(2, GameLayer.AlchemySystem.curFormulaDevelopList[0].m_nFormulaID);
+				game.StepUntil(() => !alchemy._button.isEnabled);
+				// The research particle plays, then the new formula flies into its slot.
+				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() != null);
+				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() == null);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J45DecomposingAFormulaFromItsDetailEmptiesItsSlot()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var alchemy = OpenAlchemy(game);
+				Assert.True(Cell(alchemy, 0)._formulaContainer.activeSelf);
+				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Front<AlchemyFormulaDetail>(game).OnFormulaDecompose();
+				Yes();
+				game.StepUntil(() => !Cell(alchemy, 0)._formulaContainer.activeSelf);
+				Assert.Empty(GameLayer.AlchemySystem.formula);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J46TheFirstLockedSlotOpensForItsCost()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var alchemy = OpenAlchemy(game);
+				Cell(alchemy, 3).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Yes();
+				game.StepUntil(() => GameLayer.AlchemySystem.gridNum == 3 && UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>() != null);
+				Yes();
+				game.StepUntil(() => Cell(alchemy, 3).isAvailable && !Cell(alchemy, 3)._tweener.gameObject.activeSelf);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J47CraftingScrollsFromAFormulaShowsTheResultAndAddsTheScrolls()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var alchemy = OpenAlchemy(game);
+				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Front<AlchemyFormulaDetail>(game).OnSpellInvestigate();
+				Front<AlchemySpellInvestigate>(game).OnSpellInvestigate();
+				var result = Front<UIAlchemySpellInvestigateResult>(game);
+				Assert.Equal("x2", result._sucNumLabel.text);
+				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 4);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J48TheDailyChallengesCooldownIsResetThenATierIsFoughtAndVerified()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				Click(6);
+				UIBuildingFunction.Inst.ShowInfo();
+				var period = Popup<PVEPeriodUI>(game);
+				// The bounty quest is cooling down, so the carousel springs to the honor challenge.
+				game.StepUntil(() => period._scrollView.transform.localPosition.x == -period.cellWidth);
+				period.OnActivityClick(period._grid.GetChild(0).gameObject);
+				var box = Popup<PVEPeriodLevelChoosingBox>(game);
+				var battle = box.buttonTable.GetCell(0).GetComponent<PveButton>().battleBtn;
+				game.StepUntil(() => box.refreshCd.isEnabled && !battle.isEnabled);
+
+				box.OnRefreshCD();
+				Yes();
+				game.StepUntil(() => battle.isEnabled);
+				Assert.Equal(0u, GameLayer.PVEPeriodSystem.BQNextTime);
+
+				battle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsBattleTests.Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				JobsBattleTests.Lineup(game, 3);
+				Assert.Equal(2, GameLayer.PVEPeriodSystem.bountyQuestRemainTimes);
+				Assert.Equal(4000000000u, GameLayer.PVEPeriodSystem.BQNextTime);
+				JobsBattleTests.Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.Equal(1, GameLayer.PVEPeriodSystem.bountyQuestRecord[0]);
+				Assert.Equal(CampFocusType.PVE, GameLayer.CampSystem.focus);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AnUpgradeReplyForAnotherBuildingLeavesTheLevelAsItWas()
+		{
+			using (var game = new GameSession(role => Reply(role, "CMD_CAMP_BUILD", "{ \"m_nBuildingID\": 2, \"m_nBuildingLevel\": 2 }")))
+			{
+				game.Boot();
+				int upgraded = 0;
+				GameLayer.CampSystem.onBuildingUpgradeEvent += id => upgraded = id;
+				GameLayer.CampSystem.BuildingUpgrade(1).Start();
+				Settle(game);
+				Assert.Equal(1, GameLayer.CampSystem.GetBuildingLevel(1));
+				Assert.Equal(1, GameLayer.CampSystem.GetBuildingLevel(2));
+				Assert.Equal(0, upgraded);
+			}
+		}
+
+		[Fact]
+		public void WithoutTheCoinTheBuildButtonIsDisabled()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_COIN"] = 1999))
+			{
+				game.Boot();
+				Click(1);
+				UIBuildingFunction.Inst.ShowUpgrade();
+				var build = Popup<UIBuildingBuild>(game);
+				Assert.True(build.buildBtn.gameObject.activeSelf);
+				Assert.False(build.buildBtn.isEnabled);
+				Assert.False(GameLayer.CampSystem.BuildingUpgradable(1));
+			}
+		}
+
+		[Fact]
+		public void OutputAccruesByTheHourCarriesItsFractionAndStopsAtTheLimit()
+		{
+			ulong now = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			foreach (var (hours, stock) in new[] { (1.0, 150), (1.5, 200), (20.0, 1000) })
+				using (var game = new GameSession(role => role["resources"]["m_ulLastUpdateTime"] = now - (ulong)(hours * 3600)))
+				{
+					game.Boot();
+					GameLayer.MapSystem.UpdateResLevels();
+					Assert.Equal(stock, GameLayer.ResourceSystem.GetNumberOfRes(8));
+				}
+		}
+
+		[Fact]
+		public void DamageBandsSetTheRepairCostTheLossAndTheTeamShares()
+		{
+			Assert.Equal(new[] { 100, 100, 200, 200, 300 }, new[] { 0, 20, 21, 40, 41 }.Select(d => d.ResRequiredToRepair()));
+			Assert.Equal(6000, 30.ResPercentageLostForDmg());
+			Assert.Equal(new[] { 5000, 3000, 2000, 0 }, new[] { 0, 1, 2, 3 }.Select(i => i.ResPercentageForTeamIndex(3)));
+			Assert.Equal(new[] { 5000, 5000 }, new[] { 0, 1 }.Select(i => i.ResPercentageForTeamIndex(2)));
+			Assert.Equal(10000, 0.ResPercentageForTeamIndex(1));
+		}
+
+		[Fact]
+		public void WithoutBuildingMaterialTheAlchemyLevelStaysAndNoRequestGoesOut()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_BUILDING_MATERIAL"] = 99))
+			{
+				game.Boot();
+				var alchemy = OpenAlchemy(game);
+				alchemy.OnAlchemyLvUp();
+				Front<AlchemyUpgradeMention>(game).OnUpgradeAlchemy();
+				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
+				Settle(game);
+				Assert.Equal(1, GameLayer.AlchemySystem.alchemyLv);
+			}
+		}
+
+		[Fact]
+		public void WithoutActionPointsATierOffersActionPointsInsteadOfItsBattle()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_ACTIONPOINT"] = 5))
+			{
+				game.Boot();
+				Click(6);
+				UIBuildingFunction.Inst.ShowInfo();
+				var period = Popup<PVEPeriodUI>(game);
+				game.StepUntil(() => period._scrollView.transform.localPosition.x == -period.cellWidth);
+				period.OnActivityClick(period._grid.GetChild(1).gameObject);
+				var box = Popup<PVEPeriodLevelChoosingBox>(game);
+				var battle = box.buttonTable.GetCell(0).GetComponent<PveButton>().battleBtn;
+				game.StepUntil(() => battle.isEnabled);
+				Assert.False(GameLayer.PVEPeriodSystem.playingBountyQuest);
+				battle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
+				Assert.Same(box, UIManager.currentPopupUI);
+			}
+		}
+	}
+}

@@ -1,0 +1,325 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Corps (J57-J62), from the camp's guild button, against the server stand-in; the sample role leads the corps Testers.
+	public class JobsCorpsTests
+	{
+		static T Popup<T>() where T : Component
+		{
+			return UIManager.Inst.popupUIRoot.GetComponentsInChildren<T>(true).FirstOrDefault(c => c.gameObject.activeInHierarchy);
+		}
+
+		// Steps until the shared confirm box shows the text of key, then answers it.
+		static void Answer(GameSession game, string key)
+		{
+			UIConfirmBox box = null;
+			game.StepUntil(() => (box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>()) != null && box.showing
+				&& !box.isAniOpened && box.msgLabel.text.StartsWith(Localization.Get(key).Split('{')[0]), 5);
+			box.OnYes();
+		}
+
+		static void NoCorps(JsonObject role)
+		{
+			role["corpsName"] = "";
+		}
+
+		// The role has no corps yet (or only applied to one); the server's corps data is the Wanderers', with the role at pos.
+		static void Wanderers(JsonObject role, string corpsName, int pos)
+		{
+			role["corpsName"] = corpsName;
+			role["corps"]["m_bsCorpsBaseInfo"]["m_szCorpsName"] = "Wanderers";
+			role["corps"]["m_meCorpsMem"] = new JsonArray(
+				new JsonObject { ["m_dwGUID"] = 20001, ["m_nRoleBaseId"] = 2, ["m_nRolePos"] = 4, ["m_szRoleName"] = "Wanda" },
+				new JsonObject { ["m_dwGUID"] = 10001, ["m_nRoleBaseId"] = 1, ["m_nRolePos"] = pos, ["m_szRoleName"] = "Tester" });
+		}
+
+		// The guild button without a corps: navigation -> search -> the first corps found, shown in the corps screen.
+		static CorpsManageUI ViewFoundCorps(GameSession game)
+		{
+			OpenNavigation(game).OnSearchCorps();
+			SearchCropsUI search = null;
+			game.StepUntil(() => (search = Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
+			search._cellTable.GetCell(0).gameObject.SendMessage("OnClick");
+			CorpsManageUI manage = null;
+			game.StepUntil(() => (manage = Popup<CorpsManageUI>()) != null, 5);
+			return manage;
+		}
+
+		// The camp's guild button with the sample role, in its corps: the corps screen.
+		static CorpsManageUI OpenCorpsScreen(GameSession game)
+		{
+			game.Boot(() => GameSession.InCamp && GameLayer.CorpsSystem.obtainCorps);
+			MainUI.Instance.ShowCorps();
+			game.StepUntil(() => Popup<CorpsManageUI>() != null, 5);
+			return Popup<CorpsManageUI>();
+		}
+
+		// The corps screen's battle button: the corps map.
+		static void OpenCorpsMap(GameSession game)
+		{
+			OpenCorpsScreen(game).OnCorpsBattle();
+			game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
+		}
+
+		// A tap on a point of the battle list, then its info popup.
+		static CorpsBattleLevelInfo OpenBattlePoint(GameSession game, int id)
+		{
+			BattleLevelItem point = null;
+			game.StepUntil(() => (point = CorpsMapController.Instance.battlePanel.GetComponentsInChildren<BattleLevelItem>().FirstOrDefault(i => i.LevelData.ID == id)) != null, 5);
+			point.gameObject.SendMessage("OnClick");
+			game.StepUntil(() => Popup<CorpsBattleLevelInfo>() != null, 5);
+			return Popup<CorpsBattleLevelInfo>();
+		}
+
+		static CorpsNavigationUI OpenNavigation(GameSession game)
+		{
+			game.Boot();
+			MainUI.Instance.ShowCorps();
+			game.StepUntil(() => Popup<CorpsNavigationUI>() != null, 5);
+			return Popup<CorpsNavigationUI>();
+		}
+
+		[Fact]
+		public void SearchAndRankList()
+		{
+			using (var game = new GameSession(NoCorps))
+			{
+				CorpsManageUI manage = ViewFoundCorps(game);
+				Assert.Equal("Wanderers", manage.baseUI._corpsNameLabel.text);
+				Assert.True(manage.memberUI.applyBtn.gameObject.activeSelf);
+				manage.OnCorpsRank();
+				game.StepUntil(() => manage.rankTable.transform.childCount == 2, 5);
+				Assert.Equal("Wanderers", manage.rankTable.transform.GetChild(1).GetComponent<CorpsRankCell>().corpsNameLabel.text);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void CreateCorps()
+		{
+			using (var game = new GameSession(NoCorps))
+			{
+				OpenNavigation(game).OnCreateCorps();
+				CreateCorpsUI create = null;
+				game.StepUntil(() => (create = Popup<CreateCorpsUI>()) != null, 5);
+				create._corpsNameLabel.value = "Testers";
+				create._corpsDescLabel.value = "A corps of testers";
+				create.OnCreateOrEdit();
+				Answer(game, "corps_createconfirm_desc");
+				Answer(game, "corps_createsuccess_desc");
+				game.StepUntil(() => Popup<CorpsManageUI>() != null && GameLayer.RoleSystem.corpsName == "Testers", 5);
+				Assert.True(GameLayer.CorpsSystem.obtainCorps);
+				Assert.Equal(4, GameLayer.CorpsSystem.corpsPost);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void EditCorps()
+		{
+			using (var game = new GameSession())
+			{
+				OpenCorpsScreen(game).OnEditCorps();
+				CreateCorpsUI edit = null;
+				game.StepUntil(() => (edit = Popup<CreateCorpsUI>()) != null, 5);
+				Assert.Equal("A corps of testers", edit._corpsDescLabel.value);
+				edit._corpsDescLabel.value = "Testers test";
+				edit.OnCreateOrEdit();
+				Answer(game, "corps_modifysuccess_desc");
+				Assert.Equal("Testers test", Assets.Core.Helper.DRAVEVANHelper.ConvertToString(GameLayer.CorpsSystem.currentCorps.corpsBaseData.m_szCorpsDes));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void JoinAndQuit()
+		{
+			using (var game = new GameSession(role => Wanderers(role, "", 2)))
+			{
+				game.Boot();
+				CorpsManageUI manage = ViewFoundCorps(game);
+				manage.OnJoinCorps();
+				Answer(game, "corps_joinsuccess_desc");
+				game.StepUntil(() => Popup<CorpsManageUI>() != null, 5);
+				Assert.True(GameLayer.CorpsSystem.obtainCorps);
+				Assert.Equal("Wanderers", GameLayer.RoleSystem.corpsName);
+
+				Popup<CorpsManageUI>().OnQuitCorps();
+				Answer(game, "corps_quitCorps_desc");
+				Answer(game, "corps_quitsuccess_desc");
+				game.StepUntil(() => Popup<CorpsNavigationUI>() != null, 5);
+				Assert.Null(GameLayer.CorpsSystem.currentCorps);
+				Assert.Equal("", GameLayer.RoleSystem.corpsName);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void WithdrawnApplicationIsNotReportedAsRejected()
+		{
+			using (var game = new GameSession(role => Wanderers(role, "Wanderers", 1)))
+			{
+				game.Boot(() => GameSession.InCamp && GameLayer.CorpsSystem.belongCorps);
+				CorpsManageUI manage = ViewFoundCorps(game);
+				Assert.True(manage.memberUI.cancelJoinBtn.activeSelf);
+				bool rejected = false;
+				GameLayer.CorpsSystem.corpsJoinRejectEvent += () => rejected = true;
+				manage.OnCancelJoinCorps();
+				game.StepUntil(() => manage.memberUI.applyBtn.gameObject.activeSelf, 5);
+				Assert.False(GameLayer.CorpsSystem.belongCorps);
+				Assert.False(rejected);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void PromoteAMember()
+		{
+			using (var game = new GameSession(role =>
+			{
+				var members = role["corps"]["m_meCorpsMem"].DeepClone();
+				members[1]["m_nRolePos"] = 3;
+				role["replies"]["CMD_CORPS_MEMBERS_GET"] = new JsonObject { ["m_meCorpsMem"] = members };
+			}))
+			{
+				CorpsManageUI manage = OpenCorpsScreen(game);
+				manage.OnCorpsManage();
+				CorpsMemberCell Ann() => manage.memberUI._cellTable.GetComponentsInChildren<CorpsMemberCell>().Single(c => c._data.m_dwGUID == 10002);
+				Ann().gameObject.SendMessage("OnClick");
+				Assert.True(manage.memberUI.memTip.gameObject.activeSelf);
+				manage.memberUI.memTip.RecommandDeputy();
+				Answer(game, "warning_guild_promote_deputy");
+				game.StepUntil(() => Ann()._data.m_nRolePos == 3, 5);
+				Assert.Equal("post_deputy", Ann().postSprite.spriteName);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void OpenABattleArea()
+		{
+			using (var game = new GameSession(role => role["corps"]["m_foFightInfo"]["m_nEndTIme"] = 0))
+			{
+				OpenCorpsMap(game);
+				Assert.False(CorpsMapController.Instance.battlePanel.showing);
+				bool opened = false, refreshed = false;
+				GameLayer.CorpsSystem.corpsBattleOpenEvent += () => opened = true;
+				GameLayer.CorpsSystem.corpsAllChangeEvent += () => refreshed = opened;
+				CorpsMapController.Instance.mapAreaRoot.transform.GetChild(0).gameObject.SendMessage("OnClick");
+				Answer(game, "corps_areaopen_desc");
+				Answer(game, "corpsbattleopensuccess_desc");
+				game.StepUntil(() => refreshed, 5);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void FightABattlePoint()
+		{
+			using (var game = new GameSession())
+			{
+				OpenCorpsMap(game);
+				Assert.True(GameLayer.CorpsSystem.challengeAvailable);
+				OpenBattlePoint(game, 101).OnBattle();
+				JobsBattleTests.Lineup(game, 3);
+				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				JobsBattleTests.Fight(game, () => Popup<CorpsBattleResultUI>() != null);
+				// The final report carries the enemies' HP as the fight left it.
+				Assert.All(GameLayer.CorpsSystem.curBattlePointData.m_szEnemyInfo, e => Assert.True(e.m_nEnemyHP <= 0));
+				Popup<CorpsBattleResultUI>().OnClose();
+				game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
+				Assert.False(GameLayer.CorpsSystem.challengeAvailable);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void WatchABattleReplay()
+		{
+			using (var game = new GameSession())
+			{
+				OpenCorpsMap(game);
+				CorpsBattleRecordCell record = null;
+				game.StepUntil(() => (record = CorpsMapUI.Instance.corpsBattleInfo.cellTable.GetComponentInChildren<CorpsBattleRecordCell>()) != null, 5);
+				record.OnReplayClick();
+				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
+				Assert.True(BattleController.Instance.context.replay);
+				Assert.Equal("Ann", BattleController.Instance.context.roleName);
+				JobsBattleTests.Frames(game, () => Popup<BattleReplayResultUI>() != null);
+				Popup<BattleReplayResultUI>().OnQuitClick();
+				game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void CreatingNeedsANameAndEnoughCrystals()
+		{
+			using (var game = new GameSession(role => { NoCorps(role); role["attributes"]["PLAYERATT_TOKENCOIN"] = 100; }))
+			{
+				OpenNavigation(game).OnCreateCorps();
+				CreateCorpsUI create = null;
+				game.StepUntil(() => (create = Popup<CreateCorpsUI>()) != null, 5);
+				create._corpsDescLabel.value = "A corps of testers";
+				create.OnCreateOrEdit();
+				Answer(game, "corps_namenull_desc");
+				create._corpsNameLabel.value = "Testers";
+				create.OnCreateOrEdit();
+				Answer(game, "corps_createconfirm_desc");
+				Answer(game, "warning_crystal_notenough");
+				Assert.Null(GameLayer.CorpsSystem.currentCorps);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void TheLeaderCannotQuit()
+		{
+			using (var game = new GameSession())
+			{
+				OpenCorpsScreen(game).OnQuitCorps();
+				Answer(game, "corps_captainQuit_desc");
+				Assert.True(GameLayer.CorpsSystem.obtainCorps);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AnAreaNeedsEnoughTicketsToOpen()
+		{
+			using (var game = new GameSession(role =>
+			{
+				role["corps"]["m_foFightInfo"]["m_nEndTIme"] = 0;
+				role["corps"]["m_bsAssetsInfo"]["m_uCorpsTickers"] = 5;
+			}))
+			{
+				OpenCorpsMap(game);
+				bool opened = false;
+				GameLayer.CorpsSystem.corpsBattleOpenEvent += () => opened = true;
+				CorpsMapController.Instance.mapAreaRoot.transform.GetChild(0).gameObject.SendMessage("OnClick");
+				Answer(game, "corps_areaopen_desc");
+				Answer(game, "corps_ticketnotenough_desc");
+				Assert.False(opened);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AMemberWhoFoughtThisRoundCannotChallengeAgain()
+		{
+			using (var game = new GameSession(role => role["corps"]["m_szFightHis"][0]["m_szChallenger"]["m_nGUID"] = 10001))
+			{
+				OpenCorpsMap(game);
+				Assert.False(GameLayer.CorpsSystem.challengeAvailable);
+				OpenBattlePoint(game, 101).OnBattle();
+				Answer(game, "corps_batteuseout_desc");
+				Assert.Equal(0, GameLayer.CorpsSystem.curBattlePointId);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+	}
+}

@@ -1,0 +1,193 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobsMercenaryTests;
+
+namespace Game.Tests
+{
+	// The item and shop jobs (J36-J42) against the sample role: the bag, the shops, the tavern and the purchases.
+	public class JobsItemsShopsTests
+	{
+		// A camp building's function bar, as a tap on the building shows it.
+		static UIBuildingFunction TapBuilding(GameSession game, int id)
+		{
+			CampController.Instance.GetBuildingUnit(id).TriggerClick();
+			game.StepUntil(() => UIBuildingFunction.Inst && UIBuildingFunction.Inst.gameObject.activeSelf);
+			return UIBuildingFunction.Inst;
+		}
+
+		static T Open<T>(GameSession game) where T : Component
+		{
+			T ui = null;
+			game.StepUntil(() => (ui = Ui<T>()) != null);
+			return ui;
+		}
+
+		[Fact]
+		public void J36ViewTheBagAndSellAnItem()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				TapBuilding(game, 3).ShowInfo();
+				var bag = Open<ItemPkgUI>(game);
+				ItemCell cell = null;
+				game.StepUntil(() => (cell = bag.GetComponentsInChildren<ItemCell>().FirstOrDefault(c => c.itemObj != null && c.itemObj.itemID == 1)) != null);
+
+				cell.gameObject.SendMessage("OnClick");
+				Open<UIItemMsgBox>(game).OnBuyOrSale();
+				var sale = Open<UISaleUseMsgBox>(game);
+				Assert.Equal("10", sale.harvestLabel.text);
+				sale.btn.button.gameObject.SendMessage("OnClick");
+				game.StepUntil(() => GameLayer.RoleSystem.coin == 100010 && !sale.showing);
+				Assert.Equal("9", cell.CountLabel.text);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J37RandomShopUnlockBuyAndRefresh()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				TapBuilding(game, 2).ShowInfo();
+				var shop = Open<RandShopController>(game);
+				var cells = shop.GetComponentsInChildren<RandShopItemCell>();
+				Assert.Equal(8, cells.Length);
+
+				cells[6].gameObject.SendMessage("OnClick");
+				Confirm();
+				game.StepUntil(() => GameLayer.RandShopSystem.GetItemsCount() == 7 && GameLayer.RoleSystem.coin == 98000);
+
+				cells[1].gameObject.SendMessage("OnClick");
+				Open<UIItemMsgBox>(game).OnBuyOrSale();
+				game.StepUntil(() => GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
+				Assert.False(cells[1].buyContainer.activeSelf);
+
+				shop.onRefreshBtn();
+				Confirm();
+				game.StepUntil(() => !GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
+				Assert.Equal(1u, GameLayer.RandShopSystem.GetRefreshToday());
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J38BuyInACommonShop()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				TapBuilding(game, 6).OpenShop();
+				var shop = Open<CommonShopUI>(game);
+				Assert.Equal("50", shop.CoinNUM.text);
+
+				shop.GetComponentInChildren<CommonShopItemCell>().gameObject.SendMessage("OnClick");
+				Open<UIItemMsgBox>(game).OnBuyOrSale();
+				game.StepUntil(() => shop.CoinNUM.text == "40");
+				Assert.Equal(6, GameLayer.ItemSystem.GetItemObjNum(2702));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J39DrawForFreeInTheTavern()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				TapBuilding(game, 4).ShowInfo();
+				var bar = Open<TravellerBarController>(game);
+				game.StepUntil(() => bar.Coin1.text == "1000");
+				Assert.True(bar.coinFreeLable.enabled);
+
+				bar.OnCoinOne();
+				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && GameLayer.TravellerSystem._coinFreeLeftNum == 2, 10);
+				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
+				game.StepUntil(() => bar.QuickSummonCoin.activeSelf);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J40SpendCrystalsOnActionPoints()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				PlayerInfo.Inst.AddActionPoint();
+				var box = Open<BoughtMentionUI>(game);
+				Assert.Equal("50", box.costLabel.text);
+
+				box.OnBuy();
+				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
+				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
+				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J41BuyingCrystalsWithMoneyCreditsNothing()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				PlayerInfo.Inst.AddCrystal();
+				var shop = Open<RMBShopController>(game);
+				RechargeCell cell = null;
+				game.StepUntil(() => (cell = shop.GetComponentsInChildren<RechargeCell>().FirstOrDefault(c => c.chargeData.ID == 2701)) != null);
+
+				cell.OnBuy();
+				Assert.True(Ui<LockScreenRequest>().showing);
+				// The store never answers here; were its callbacks to come, the server's verify says unpaid.
+				var sdk = GameObject.Find("SDKManager");
+				sdk.SendMessage("SetSignature", "signature", SendMessageOptions.RequireReceiver);
+				sdk.SendMessage("SetProductID", "crystal_60", SendMessageOptions.RequireReceiver);
+				sdk.SendMessage("VerifySignData", "data&&order", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => GoogleAccountManager.orderID == "order");
+				Assert.Equal(5000, GameLayer.RoleSystem.tokenCoin);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void J42BuyAPromotionPackWithCrystalsButNotWithMoney()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				Ui<MainUI>().OnActivityClick();
+				var detail = Open<PromotionDetailUI>(game);
+				detail.OnBuyPromotion();
+				Confirm();
+				game.StepUntil(() => GameLayer.PaySystem.goodPromotionList[0].m_nShowType == 1 && !detail.showing);
+				Assert.Equal(4900, GameLayer.RoleSystem.tokenCoin);
+				Assert.Equal(10, GameLayer.ItemSystem.GetItemObjNum(2702));
+
+				PlayerInfo.Inst.AddCrystal();
+				GoodsPromotionCell pack = null;
+				game.StepUntil(() => (pack = Ui<GoodsPromotionCell>()) != null);
+				pack.OnBuyPromotion();
+				Assert.True(Ui<LockScreenRequest>().showing);
+				Assert.Equal(4900, GameLayer.RoleSystem.tokenCoin);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void CrystalCostsGrowPastTheTableAndStopAtTheDailyLimit()
+		{
+			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"][1] = 6))
+			{
+				game.Boot();
+				PlayerInfo.Inst.AddActionPoint();
+				var box = Open<BoughtMentionUI>(game);
+				Assert.Equal("3200", box.costLabel.text);
+				Assert.Equal("0", box.timesLabel.text);
+				Assert.False(box.buyBtn.isEnabled);
+			}
+		}
+	}
+}

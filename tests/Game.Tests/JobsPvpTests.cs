@@ -1,0 +1,382 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using CProto;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Arena (J49-J51), ladder (J52, J53) and realtime PvP (J54, J55) from the camp of the sample role. The arena
+	/// and the ladder open from the camp's PVP building (PVPPlayUI; the ladder's panels are part of that prefab);
+	/// realtime PvP from the camp's function bar. Fights use the battle of JobsBattleTests.
+	/// </summary>
+	public class JobsPvpTests
+	{
+		static T Popup<T>() where T : Component
+		{
+			return UIManager.Inst.popupUIRoot.GetComponentsInChildren<T>().FirstOrDefault();
+		}
+
+		static T FullScreen<T>(GameSession game) where T : Component
+		{
+			T ui = null;
+			game.StepUntil(() => (ui = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<T>()) != null && !SceneLoading.inst.isLoading);
+			return ui;
+		}
+
+		/// <summary>Lets the screen just opened start, as a player's next tap comes frames later.</summary>
+		static void NextFrames(GameSession game)
+		{
+			int frame = Time.frameCount;
+			game.StepUntil(() => Time.frameCount > frame + 2);
+		}
+
+		static UIConfirmBox ConfirmBox()
+		{
+			return UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
+		}
+
+		/// <summary>A role in the middle of an arena run: its six (at level 7) as the team, and the score so far.</summary>
+		static void InArena(JsonObject role, int wins, int losses)
+		{
+			var team = role["mercenaries"].DeepClone().AsArray();
+			foreach (var mer in team)
+				mer["m_awRoleAttr"]["LIFEATT_LEVEL"] = 7;
+			role["role"]["m_stArenaData"] = new JsonObject { ["m_nStat"] = 2, ["m_nWinNum"] = wins, ["m_nLoseNum"] = losses, ["m_listChooseMers"] = team };
+		}
+
+		/// <summary>A tap on the camp's PVP building and on the info button of its menu, which opens PVPPlayUI after the ladder sync.</summary>
+		static PVPPlayUI OpenPvpBuilding(GameSession game)
+		{
+			CampController.Instance.GetBuildingUnit((int)EArtificeIndex.EAI_ARENA).TriggerClick();
+			game.StepUntil(() => UIBuildingFunction.Inst && UIBuildingFunction.Inst.gameObject.activeSelf);
+			UIBuildingFunction.Inst.ShowInfo();
+			game.StepUntil(() => PVPPlayUI.Instance && PVPPlayUI.Instance.showing && GameLayer.LadderBattleSystem.ladderBattle.enemys != null);
+			NextFrames(game);
+			return PVPPlayUI.Instance;
+		}
+
+		static void OpenArena(GameSession game)
+		{
+			OpenPvpBuilding(game).grid.GetChild(0).gameObject.SendMessage("OnClick");
+		}
+
+		static LadderBattleUI OpenLadder(GameSession game)
+		{
+			var ladder = OpenPvpBuilding(game).GetComponentsInChildren<LadderBattleUI>(true)[0];
+			ladder.Show();
+			return ladder;
+		}
+
+		static UIRealtimePvpPortalNew OpenRealtimePvp(GameSession game)
+		{
+			MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().OnRealtimePvpClick();
+			var portal = FullScreen<UIRealtimePvpPortalNew>(game);
+			NextFrames(game);
+			return portal;
+		}
+
+		[Fact]
+		public void ArenaJoinWithCoinLoadsTheChosenTeam()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenArena(game);
+				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
+				ArenaJoinUI.Instance.OnTicketCoin();
+				ConfirmBox().OnYes();
+
+				var normal = FullScreen<ArenaNormalUI>(game);
+				game.StepUntil(() => normal.heros[5].Data != null);
+				Assert.Equal("ArenaChooseScene", Application.loadedLevelName);
+				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_NORMAL, GameLayer.ArenaSystem.arenaStat);
+				Assert.Equal(6, GameLayer.ArenaSystem.roleArena.chooseMers.Length);
+				Assert.Equal(GameLayer.ArenaSystem.roleArena.chooseMers, normal.heros.Select(h => h.Data));
+				Assert.Equal(99000, GameLayer.RoleSystem.coin);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ArenaTeamFromTheRunFightsAWinTheServerCounts()
+		{
+			using (var game = new GameSession(role => InArena(role, 0, 0)))
+			{
+				game.Boot();
+				OpenArena(game);
+				FullScreen<ArenaNormalUI>(game).OnBattle();
+				JobsBattleTests.Lineup(game, 3);
+				Assert.All(BattleController.Instance.PlayerTeam, a => Assert.Equal(7, a.merData.Level));
+				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Assert.Equal("Gladiator", GameLayer.ArenaSystem.enemyName);
+
+				JobsBattleTests.Fight(game, () => UIManager.currentPopupUI is ArenaBattleResultUI);
+				Assert.True(GameLayer.ArenaSystem.arenaResult);
+				Assert.Equal(1, GameLayer.ArenaSystem.roleArena.winNum);
+				((ArenaBattleResultUI)UIManager.currentPopupUI).OnBack();
+				FullScreen<ArenaNormalUI>(game);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ArenaGiveUpEndsTheRunAndItsRewardBoxesCreditTheItems()
+		{
+			using (var game = new GameSession(role => InArena(role, 3, 0)))
+			{
+				game.Boot();
+				OpenArena(game);
+				FullScreen<ArenaNormalUI>(game).OnReject();
+				ConfirmBox().OnYes();
+				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
+				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_OVER, GameLayer.ArenaSystem.arenaStat);
+
+				var boxes = ArenaDropResultUI.Instance.GetComponentsInChildren<ArenaAwardAnimation>();
+				Assert.Equal(2, boxes.Length);
+				foreach (var box in boxes)
+				{
+					box.gameObject.SendMessage("OnClick");
+					box.gameObject.SendMessage("OnAnimationEnd");   // the box's opening animation event
+				}
+				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_NULL, GameLayer.ArenaSystem.arenaStat);
+				Assert.Equal(13, GameLayer.ItemSystem.GetItemObjNum(1));
+				ArenaDropResultUI.Instance.OnClose();
+				game.StepUntil(() => GameSession.InCamp);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ArenaRunWithALossGoesStraightToItsReward()
+		{
+			using (var game = new GameSession(role => InArena(role, 2, 1)))
+			{
+				game.Boot();
+				Assert.True(GameLayer.ArenaSystem.isOver);
+				OpenArena(game);
+				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
+				Assert.Equal(2, GameLayer.ArenaSystem.rewardItems.Count);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void LadderRefreshesEnemiesAndResetsTheCooldown()
+		{
+			using (var game = new GameSession(role =>
+			{
+				role["replies"]["CMD_LADDER_BATTLE_INFO_SYNC"]["m_nFightCD"] = 600;
+				role["role"]["m_stConsumeInfo"] = new JsonObject { ["m_nVipLV"] = 2 };
+			}))
+			{
+				game.Boot();
+				var ladder = OpenLadder(game);
+				uint[] Enemies() => ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>().Select(c => c.Guid).ToArray();
+				Assert.Equal(new uint[] { 20011, 20012, 20013 }, Enemies());
+				Assert.Equal("5/5", ladder.fightNum.text);
+				Assert.False(ladder.battleButton.isEnabled);
+
+				ladder.OnRefreshEnemy();
+				game.StepUntil(() => Enemies()[0] == 20021);
+				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
+				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
+
+				ladder.OnResetCD();
+				ConfirmBox().OnYes();
+				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
+				Assert.Equal(99980, GameLayer.RoleSystem.coin);
+				game.StepUntil(() => ladder.battleButton.isEnabled);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void LadderFightIsVerifiedThenReplayedFromTheRecords()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var ladder = OpenLadder(game);
+				int syncs = 0;
+				GameLayer.LadderBattleSystem.LadderChangedEvent += () => syncs++;
+				ladder.OnBattle();
+				JobsBattleTests.Lineup(game, 3);
+				Assert.Equal(20011u, GameLayer.LadderBattleSystem.enemyGuID);
+				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Assert.Equal(4, GameLayer.LadderBattleSystem.ladderBattle.leftNum);
+
+				JobsBattleTests.Fight(game, () => BattleController.Instance.battleEnd && syncs > 0);
+				BattleUI.Instance.OnQuickClick();
+				game.StepUntil(() => GameSession.InCamp && PVPPlayUI.Instance && PVPPlayUI.Instance.showing);
+
+				var records = PVPPlayUI.Instance.GetComponentsInChildren<LadderBattleRecordUI>(true)[0];
+				records.Show();
+				var record = records.GetComponentsInChildren<FightRecordCell>().Single();
+				Assert.Equal(7u, record.recordData.m_uReplayContextId);
+				record.OnReplayClick();
+				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
+				Assert.True(BattleController.Instance.context.replay);
+				JobsBattleTests.Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
+				((BattleReplayResultUI)UIManager.currentPopupUI).OnQuitClick();
+				game.StepUntil(() => GameSession.InCamp && PVPPlayUI.Instance && PVPPlayUI.Instance.showing);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void RealtimePvpFormationIsSavedAndAMatchIsCancelled()
+		{
+			using (var game = new GameSession(role => role["after"].AsObject().Remove("CMD_PVP_MATCH_REQ")))
+			{
+				game.Boot();
+				var portal = OpenRealtimePvp(game);
+				portal.OnEditClick();
+				var heroes = portal._choicePanel.GetComponentsInChildren<HeroCell>();
+				Assert.Equal(6, heroes.Length);
+				foreach (int id in new[] { 1, 4, 4, 1 })   // out of both stages, then 4 first and 1 second
+					heroes.First(c => c.Data.BaseId == id).gameObject.SendMessage("OnClick");
+				portal._choicePanel.OnConfirmClick();
+				var first = new List<int>();
+				var second = new List<int>();
+				game.StepUntil(() => { GameLayer.RealtimePVPSystem.GetFirstStageFormation(0, first); return first[0] == 4; });
+				GameLayer.RealtimePVPSystem.GetSecondStageFormation(0, second);
+				Assert.Equal(new[] { 4, 2, 3 }, first);
+				Assert.Equal(new[] { 1, 5, 6 }, second);
+
+				portal.OnMatchClick();
+				UIRealtimePvpMatching matching = null;
+				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null);
+				matching.OnCancelClick();
+				game.StepUntil(() => !matching.gameObject.activeSelf);
+				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void RealtimePvpMatchFightsInLockStepUntilGivenUpAndVerified()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var pvp = GameLayer.RealtimePVPSystem;
+				OpenRealtimePvp(game).OnMatchClick();
+				game.StepUntil(() => BattleController.Instance && BattleController.Instance.battleStarted);
+				Assert.True(pvp.isAiBattle);
+				Assert.Equal(12345, pvp.randomSeed);
+				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+
+				JobsBattleTests.Fight(game, () => BattleController.Instance.EnemyTeam.Any(a => a.battleAtt.HP < a.battleAtt.MaxHP));
+				BattleUI.Instance.OnQuickClick();
+				ConfirmBox().OnYes();
+				game.StepUntil(() => UIManager.currentPopupUI is UIRealtimePvpBattleResult);
+				Assert.Equal(1485, pvp.seasonScore);
+				Assert.Equal(2, pvp.battleHistory.Count);
+
+				UIManager.currentPopupUI.OnClose();
+				FullScreen<UIRealtimePvpPortalNew>(game);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void RealtimePvpDailyRewardRankSeasonRewardAndHistory()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var pvp = GameLayer.RealtimePVPSystem;
+				var portal = OpenRealtimePvp(game);
+				portal.OnDailyRewardBoxClick(portal.transform);
+				UIRealtimePvpKillReward kill = null;
+				game.StepUntil(() => (kill = Popup<UIRealtimePvpKillReward>()) != null);
+				Assert.Equal(0, pvp.killScore);
+				Assert.Equal(1, pvp.timesOfDailyRewardGot);
+				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
+				kill.OnClose();
+
+				portal.OnRankClick();
+				UIRealtimePvpRank rank = null;
+				game.StepUntil(() => (rank = Popup<UIRealtimePvpRank>()) != null);
+				Assert.Equal(2, rank._uigrid.transform.childCount);
+				Assert.Equal("Champion", rank._top3RoleNameList[0].text);
+				rank.RequestLastSeasonRank();
+				game.StepUntil(() => Popup<UIRealtimePvpLastSeasonRank>() != null);
+				Assert.Equal(2, Popup<UIRealtimePvpLastSeasonRank>()._uigrid.transform.childCount);
+				Popup<UIRealtimePvpLastSeasonRank>().OnClose();
+
+				portal.OnHistoryClick();
+				UIRealtimePvpBattleHistory history = null;
+				game.StepUntil(() => (history = Popup<UIRealtimePvpBattleHistory>()) != null);
+				Assert.Single(history._table.GetComponentsInChildren<RealtimePvpBattleRecord>());
+
+				game.Server.Push(command.CMD_PVP_NEW_SEASON, p => ((CMD_PVP_NEW_SEASONSC)p).m_rewardLv = 3);
+				UIRealtimePvpSeasonReward season = null;
+				game.StepUntil(() => (season = Popup<UIRealtimePvpSeasonReward>()) != null);
+				season.OnRewardBtnClick();
+				game.StepUntil(() => season.itemContain.transform.childCount == 2);
+				season.OnFinish();
+				Assert.False(pvp.seasonRewardRemained);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void PvpCostsAndPrivilegesTheRoleLacksAreRefused()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_COIN"] = 500))
+			{
+				game.Boot();
+				var ladder = OpenLadder(game);
+				ladder.OnResetCD();   // VIP 0: the privilege box instead of the cost box
+				Assert.Equal(Localization.Format("vip_privilegelimit_desc", 2), ConfirmBox().msgLabel.text);
+				ConfirmBox().OnYes();
+
+				PVPPlayUI.Instance.grid.GetChild(0).gameObject.SendMessage("OnClick");
+				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
+				ArenaJoinUI.Instance.OnTicketCoin();
+				ConfirmBox().OnYes();
+				Assert.Equal(Localization.Get("warning_coin_notenough"), ConfirmBox().msgLabel.text);
+				game.StepUntil(() => Time.frameCount > 30);
+				Assert.Equal(0, GameLayer.ArenaSystem.arenaStat);
+				Assert.Equal(0, GameLayer.LadderBattleSystem.ladderBattle.fightCD);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void RealtimePvpRefusesAMatchBelowItsLeadership()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_LEADERSHIP"] = 1))
+			{
+				game.Boot();
+				OpenRealtimePvp(game).OnMatchClick();
+				Assert.Equal(Localization.Format("warning_realtimePvp_not_open", 5), ConfirmBox().msgLabel.text);
+				game.StepUntil(() => Time.frameCount > 30);
+				Assert.Null(Popup<UIRealtimePvpMatching>());
+				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ReplayOfARecordTheServerNoLongerHasIsReported()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				OpenPvpBuilding(game);
+				var records = PVPPlayUI.Instance.GetComponentsInChildren<LadderBattleRecordUI>(true)[0];
+				records.Show();
+				records.GetComponentsInChildren<FightRecordCell>().Single().OnReplayClick();
+				game.StepUntil(() => ConfirmBox() && ConfirmBox().showing);
+				Assert.Equal(Localization.Get("warning_battle_replay_data_not_exist"), ConfirmBox().msgLabel.text);
+				Assert.Equal("CampScene", Application.loadedLevelName);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+	}
+}
