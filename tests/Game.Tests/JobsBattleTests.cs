@@ -308,7 +308,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ChangingTheInvasionEnemyIsFreeAfterTheRefreshTimeAndCostsCrystalsBefore()
+		public void ChangingTheInvasionEnemyBeforeItsRefreshTimeCostsCrystalsForTheTimeLeft()
 		{
 			using (var game = new GameSession(role => role["map"]["m_rgMainlandStruct"][0]["m_stInvLevels"][0]["m_uRefreshTime"] = 1800))
 			{
