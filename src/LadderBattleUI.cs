@@ -69,9 +69,8 @@ public class LadderBattleUI : UIBoxBase
             for (int i = 0; i < 3; i++)
             {
                 LadderEnemyCell component = this.cellTable.GetCell(i).GetComponent<LadderEnemyCell>();
-                // Indices up to enemysLen inclusive read enemys[i]. Cells past that are reset with
-                // null data.
-                if (i <= GameLayer.LadderBattleSystem.ladderBattle.enemysLen)
+                // Indices below enemysLen read enemys[i]. Cells past that are reset with null data.
+                if (i < GameLayer.LadderBattleSystem.ladderBattle.enemysLen)
                 {
                     LadderBattleEnemyData data = GameLayer.LadderBattleSystem.ladderBattle.enemys[i];
                     component.Reset(data);
