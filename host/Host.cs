@@ -130,6 +130,9 @@ namespace Host
 			var root = Root<NotDestroyObject>("NotDestroyObject").gameObject;
 			var ui = Child(root, "UIRoot");
 			ui.AddComponent<UIRoot>();
+			var uiCamera = Child(ui, "UICamera");
+			uiCamera.AddComponent<Camera>().cullingMask = 1 << CF.LAYER_UI;
+			uiCamera.AddComponent<UICamera>();
 			var manager = ui.AddComponent<UIManager>();
 			GameObject Layer(string name)
 			{
@@ -162,6 +165,7 @@ namespace Host
 				NGUITools.AddChild(manager.spriteFlyRoot, flyIcon);
 			}
 			manager.interactionBlock.SetActive(false);
+			NGUITools.SetLayer(ui, CF.LAYER_UI);
 
 			var boot = Child(root, "Boot");
 			var config = boot.AddComponent<BootConfig>();

@@ -14,20 +14,13 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
 
         // Unity's main camera carries the MainCamera tag, which its default object "Main Camera" has;
-        // without tags here that name is preferred, then any enabled camera on an active object.
+        // without tags here that name stands for the tag (a UI camera is never the main one).
         public static Camera main
         {
             get
             {
                 all.RemoveAll(c => !c);
-                Camera first = null;
-                foreach (var c in all)
-                {
-                    if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
-                    if (c.name == "Main Camera") return c;
-                    if (first == null) first = c;
-                }
-                return first;
+                return all.Find(c => c.enabled && c.gameObject.activeInHierarchy && c.name == "Main Camera");
             }
         }
 

@@ -272,7 +272,7 @@ namespace Game.Tests
 				Hud<LevelPointBossTowerHUD>(7).OnTowerClick();
 				var stage = Popup<BossTowerUI>(game).GetComponentInChildren<BossTowerLevel>();
 				stage.OnBattle();
-				var info = UIManager.Inst.popupUIRoot.GetComponentInChildren<LevelInfoUI>();
+				var info = Popup<LevelInfoUI>(game);
 				Assert.Equal(Localization.Get("level_name_171"), info.nameLabel.text);
 				info.OnBattleBtnClick();
 				Lineup(game, 3);

@@ -297,6 +297,8 @@ namespace Game.Tests
 				Assert.Equal(1, pvp.timesOfDailyRewardGot);
 				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
 				kill.OnClose();
+				portal.OnDailyRewardBoxClick(portal.transform);
+				Assert.Equal(Localization.Get("warning_dailyreward_label"), UIManager.Inst.tipRoot.GetComponentInChildren<UITextTip>().textLabel.text);
 
 				portal.OnRankClick();
 				UIRealtimePvpRank rank = null;
