@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -24,16 +23,14 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			ID = readInt();
+			ID = s.ReadInt();
 			for (int i = 0; i < hcItem.Length; i++)
-				hcItem[i] = readInt();
-			hcRewardType = readInt();
+				hcItem[i] = s.ReadInt();
+			hcRewardType = s.ReadInt();
 			for (int i = 0; i < bqItem.Length; i++)
-				bqItem[i] = readInt();
-			bqRewardType = readInt();
-			runeColor = readInt();
+				bqItem[i] = s.ReadInt();
+			bqRewardType = s.ReadInt();
+			runeColor = s.ReadInt();
 		}
 	}
 }

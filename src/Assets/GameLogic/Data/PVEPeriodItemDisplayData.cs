@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -23,15 +22,13 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			ID = readInt();
-			dayOfWeek = readInt();
-			level = readInt();
+			ID = s.ReadInt();
+			dayOfWeek = s.ReadInt();
+			level = s.ReadInt();
 			for (int i = 0; i < hcItemLevel.Length; i++)
-				hcItemLevel[i] = readInt();
+				hcItemLevel[i] = s.ReadInt();
 			for (int i = 0; i < bqItemLevel.Length; i++)
-				bqItemLevel[i] = readInt();
+				bqItemLevel[i] = s.ReadInt();
 		}
 	}
 }

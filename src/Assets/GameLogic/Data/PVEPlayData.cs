@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -25,24 +24,14 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff2 = new byte[2];
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			Func<string> readString = () =>
-			{
-				s.Read(buff2, 0, 2);
-				byte[] text = new byte[BitConverter.ToInt16(buff2, 0) * 2];
-				s.Read(text, 0, text.Length);
-				return System.Text.Encoding.GetEncoding("unicode").GetString(text);
-			};
-			ID = readInt();
-			name = readString();
-			desc = readString();
-			ActivityIcon = readString();
-			constraint = readInt();
-			moreThanOnce = readInt();
+			ID = s.ReadInt();
+			name = s.ReadText();
+			desc = s.ReadText();
+			ActivityIcon = s.ReadText();
+			constraint = s.ReadInt();
+			moreThanOnce = s.ReadInt();
 			for (int i = 0; i < level.Length; i++)
-				level[i] = readInt();
+				level[i] = s.ReadInt();
 		}
 	}
 }

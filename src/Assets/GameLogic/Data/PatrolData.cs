@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -23,23 +22,13 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff2 = new byte[2];
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			Func<string> readString = () =>
-			{
-				s.Read(buff2, 0, 2);
-				byte[] text = new byte[BitConverter.ToInt16(buff2, 0) * 2];
-				s.Read(text, 0, text.Length);
-				return System.Text.Encoding.GetEncoding("unicode").GetString(text);
-			};
-			ID = readInt();
-			name = readString();
-			actionpoint = readInt();
+			ID = s.ReadInt();
+			name = s.ReadText();
+			actionpoint = s.ReadInt();
 			for (int i = 0; i < itemgroup.Length; i++)
-				itemgroup[i] = readInt();
+				itemgroup[i] = s.ReadInt();
 			for (int i = 0; i < itemgroupex.Length; i++)
-				itemgroupex[i] = readInt();
+				itemgroupex[i] = s.ReadInt();
 		}
 	}
 }

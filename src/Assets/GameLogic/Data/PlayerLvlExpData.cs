@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -22,12 +21,10 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			ID = readInt();
-			exp = readInt();
-			actionpointMax = readInt();
-			restoreSpd = readInt();
+			ID = s.ReadInt();
+			exp = s.ReadInt();
+			actionpointMax = s.ReadInt();
+			restoreSpd = s.ReadInt();
 		}
 	}
 }

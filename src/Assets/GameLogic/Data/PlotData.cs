@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Assets.Core.DataManager;
 
@@ -42,48 +41,38 @@ namespace Assets.GameLogic.Data
 
 		public void Decode(MemoryStream s)
 		{
-			byte[] buff2 = new byte[2];
-			byte[] buff4 = new byte[4];
-			Func<int> readInt = () => { s.Read(buff4, 0, 4); return BitConverter.ToInt32(buff4, 0); };
-			Func<string> readString = () =>
-			{
-				s.Read(buff2, 0, 2);
-				byte[] text = new byte[BitConverter.ToInt16(buff2, 0) * 2];
-				s.Read(text, 0, text.Length);
-				return System.Text.Encoding.GetEncoding("unicode").GetString(text);
-			};
-			ID = readInt();
-			name = readString();
-			type = readInt();
-			plotType = readInt();
-			triggerGroup = readInt();
-			level = readInt();
-			prop = readInt();
-			placeb = readInt();
-			placef = readInt();
-			position = readInt();
+			ID = s.ReadInt();
+			name = s.ReadText();
+			type = s.ReadInt();
+			plotType = s.ReadInt();
+			triggerGroup = s.ReadInt();
+			level = s.ReadInt();
+			prop = s.ReadInt();
+			placeb = s.ReadInt();
+			placef = s.ReadInt();
+			position = s.ReadInt();
 			for (int i = 0; i < limit_type.Length; i++)
-				limit_type[i] = readInt();
+				limit_type[i] = s.ReadInt();
 			for (int i = 0; i < limit_target.Length; i++)
-				limit_target[i] = readInt();
+				limit_target[i] = s.ReadInt();
 			for (int i = 0; i < limit_compare_type.Length; i++)
-				limit_compare_type[i] = readInt();
+				limit_compare_type[i] = s.ReadInt();
 			for (int i = 0; i < limit_value.Length; i++)
-				limit_value[i] = readInt();
+				limit_value[i] = s.ReadInt();
 			for (int i = 0; i < limit_valueEX.Length; i++)
-				limit_valueEX[i] = readInt();
-			dialogueText = readString();
-			image3D = readString();
-			audioClip = readString();
-			finish = readInt();
-			postPlot = readInt();
-			optionNum = readInt();
+				limit_valueEX[i] = s.ReadInt();
+			dialogueText = s.ReadText();
+			image3D = s.ReadText();
+			audioClip = s.ReadText();
+			finish = s.ReadInt();
+			postPlot = s.ReadInt();
+			optionNum = s.ReadInt();
 			for (int i = 0; i < option.Length; i++)
-				option[i] = readString();
+				option[i] = s.ReadText();
 			for (int i = 0; i < cost.Length; i++)
-				cost[i] = readInt();
+				cost[i] = s.ReadInt();
 			for (int i = 0; i < op_postPlot.Length; i++)
-				op_postPlot[i] = readInt();
+				op_postPlot[i] = s.ReadInt();
 		}
 	}
 }
