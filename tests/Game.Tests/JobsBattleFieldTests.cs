@@ -10,7 +10,7 @@ namespace Game.Tests
 	// The battlefield campaign (J56), from the camp's PVP building, against the server stand-in.
 	public class JobsBattleFieldTests
 	{
-		static T Popup<T>() where T : Component
+		internal static T Popup<T>() where T : Component
 		{
 			return UIManager.Inst.popupUIRoot.GetComponentsInChildren<T>(true).FirstOrDefault(c => c.gameObject.activeInHierarchy);
 		}

@@ -23,11 +23,6 @@ namespace Game.Tests
 			return ui;
 		}
 
-		static void Yes()
-		{
-			UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().OnYes();
-		}
-
 		static UIAlchemy OpenAlchemy(GameSession game)
 		{
 			Click(12);
@@ -204,7 +199,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { 1, 2, 3, 4, 0, 0 }, GameLayer.CampSystem.invasionDefenceMercenaries.Take(6));
 
 				defence.OnRepair();
-				Yes();
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameLayer.CampSystem.invasionDmgRate == 0);
 				Assert.False(defence._repairBtn.isEnabled);
 				Assert.Empty(game.Exceptions);
@@ -257,7 +252,7 @@ namespace Game.Tests
 				Assert.True(Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Front<AlchemyFormulaDetail>(game).OnFormulaDecompose();
-				Yes();
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Assert.Empty(GameLayer.AlchemySystem.formula);
 				Assert.Empty(game.Exceptions);
@@ -272,9 +267,9 @@ namespace Game.Tests
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				Cell(alchemy, 3).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Yes();
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameLayer.AlchemySystem.gridNum == 3 && UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>() != null);
-				Yes();
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => Cell(alchemy, 3).isAvailable && !Cell(alchemy, 3)._tweener.gameObject.activeSelf);
 				Assert.Empty(game.Exceptions);
 			}
@@ -314,7 +309,7 @@ namespace Game.Tests
 				game.StepUntil(() => box.refreshCd.isEnabled && !battle.isEnabled);
 
 				box.OnRefreshCD();
-				Yes();
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => battle.isEnabled);
 				Assert.Equal(0u, GameLayer.PVEPeriodSystem.BQNextTime);
 

@@ -8,11 +8,6 @@ namespace Game.Tests
 	// Corps (J57-J62), from the camp's guild button, against the server stand-in; the sample role leads the corps Testers.
 	public class JobsCorpsTests
 	{
-		static T Popup<T>() where T : Component
-		{
-			return UIManager.Inst.popupUIRoot.GetComponentsInChildren<T>(true).FirstOrDefault(c => c.gameObject.activeInHierarchy);
-		}
-
 		// Steps until the shared confirm box shows the text of key, then answers it.
 		static void Answer(GameSession game, string key)
 		{
@@ -42,10 +37,10 @@ namespace Game.Tests
 		{
 			OpenNavigation(game).OnSearchCorps();
 			SearchCropsUI search = null;
-			game.StepUntil(() => (search = Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
+			game.StepUntil(() => (search = JobsBattleFieldTests.Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
 			search._cellTable.GetCell(0).gameObject.SendMessage("OnClick");
 			CorpsManageUI manage = null;
-			game.StepUntil(() => (manage = Popup<CorpsManageUI>()) != null, 5);
+			game.StepUntil(() => (manage = JobsBattleFieldTests.Popup<CorpsManageUI>()) != null, 5);
 			return manage;
 		}
 
@@ -54,8 +49,8 @@ namespace Game.Tests
 		{
 			game.Boot(() => GameSession.InCamp && GameLayer.CorpsSystem.obtainCorps);
 			MainUI.Instance.ShowCorps();
-			game.StepUntil(() => Popup<CorpsManageUI>() != null, 5);
-			return Popup<CorpsManageUI>();
+			game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null, 5);
+			return JobsBattleFieldTests.Popup<CorpsManageUI>();
 		}
 
 		// The corps screen's battle button: the corps map.
@@ -71,16 +66,16 @@ namespace Game.Tests
 			BattleLevelItem point = null;
 			game.StepUntil(() => (point = CorpsMapController.Instance.battlePanel.GetComponentsInChildren<BattleLevelItem>().FirstOrDefault(i => i.LevelData.ID == id)) != null, 5);
 			point.gameObject.SendMessage("OnClick");
-			game.StepUntil(() => Popup<CorpsBattleLevelInfo>() != null, 5);
-			return Popup<CorpsBattleLevelInfo>();
+			game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsBattleLevelInfo>() != null, 5);
+			return JobsBattleFieldTests.Popup<CorpsBattleLevelInfo>();
 		}
 
 		static CorpsNavigationUI OpenNavigation(GameSession game)
 		{
 			game.Boot();
 			MainUI.Instance.ShowCorps();
-			game.StepUntil(() => Popup<CorpsNavigationUI>() != null, 5);
-			return Popup<CorpsNavigationUI>();
+			game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsNavigationUI>() != null, 5);
+			return JobsBattleFieldTests.Popup<CorpsNavigationUI>();
 		}
 
 		[Fact]
@@ -105,13 +100,13 @@ namespace Game.Tests
 			{
 				OpenNavigation(game).OnCreateCorps();
 				CreateCorpsUI create = null;
-				game.StepUntil(() => (create = Popup<CreateCorpsUI>()) != null, 5);
+				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsNameLabel.value = "Testers";
 				create._corpsDescLabel.value = "A corps of testers";
 				create.OnCreateOrEdit();
 				Answer(game, "corps_createconfirm_desc");
 				Answer(game, "corps_createsuccess_desc");
-				game.StepUntil(() => Popup<CorpsManageUI>() != null && GameLayer.RoleSystem.corpsName == "Testers", 5);
+				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null && GameLayer.RoleSystem.corpsName == "Testers", 5);
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Equal(4, GameLayer.CorpsSystem.corpsPost);
 				Assert.Empty(game.Exceptions);
@@ -125,7 +120,7 @@ namespace Game.Tests
 			{
 				OpenCorpsScreen(game).OnEditCorps();
 				CreateCorpsUI edit = null;
-				game.StepUntil(() => (edit = Popup<CreateCorpsUI>()) != null, 5);
+				game.StepUntil(() => (edit = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				Assert.Equal("A corps of testers", edit._corpsDescLabel.value);
 				edit._corpsDescLabel.value = "Testers test";
 				edit.OnCreateOrEdit();
@@ -144,14 +139,14 @@ namespace Game.Tests
 				CorpsManageUI manage = ViewFoundCorps(game);
 				manage.OnJoinCorps();
 				Answer(game, "corps_joinsuccess_desc");
-				game.StepUntil(() => Popup<CorpsManageUI>() != null, 5);
+				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null, 5);
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Equal("Wanderers", GameLayer.RoleSystem.corpsName);
 
-				Popup<CorpsManageUI>().OnQuitCorps();
+				JobsBattleFieldTests.Popup<CorpsManageUI>().OnQuitCorps();
 				Answer(game, "corps_quitCorps_desc");
 				Answer(game, "corps_quitsuccess_desc");
-				game.StepUntil(() => Popup<CorpsNavigationUI>() != null, 5);
+				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsNavigationUI>() != null, 5);
 				Assert.Null(GameLayer.CorpsSystem.currentCorps);
 				Assert.Equal("", GameLayer.RoleSystem.corpsName);
 				Assert.Empty(game.Exceptions);
@@ -227,10 +222,10 @@ namespace Game.Tests
 				OpenBattlePoint(game, 101).OnBattle();
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
-				JobsBattleTests.Fight(game, () => Popup<CorpsBattleResultUI>() != null);
+				JobsBattleTests.Fight(game, () => JobsBattleFieldTests.Popup<CorpsBattleResultUI>() != null);
 				// The final report carries the enemies' HP as the fight left it.
 				Assert.All(GameLayer.CorpsSystem.curBattlePointData.m_szEnemyInfo, e => Assert.True(e.m_nEnemyHP <= 0));
-				Popup<CorpsBattleResultUI>().OnClose();
+				JobsBattleFieldTests.Popup<CorpsBattleResultUI>().OnClose();
 				game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
 				Assert.False(GameLayer.CorpsSystem.challengeAvailable);
 				Assert.Empty(game.Exceptions);
@@ -249,8 +244,8 @@ namespace Game.Tests
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
 				Assert.True(BattleController.Instance.context.replay);
 				Assert.Equal("Ann", BattleController.Instance.context.roleName);
-				JobsBattleTests.Frames(game, () => Popup<BattleReplayResultUI>() != null);
-				Popup<BattleReplayResultUI>().OnQuitClick();
+				JobsBattleTests.Frames(game, () => JobsBattleFieldTests.Popup<BattleReplayResultUI>() != null);
+				JobsBattleFieldTests.Popup<BattleReplayResultUI>().OnQuitClick();
 				game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
 				Assert.Empty(game.Exceptions);
 			}
@@ -263,7 +258,7 @@ namespace Game.Tests
 			{
 				OpenNavigation(game).OnCreateCorps();
 				CreateCorpsUI create = null;
-				game.StepUntil(() => (create = Popup<CreateCorpsUI>()) != null, 5);
+				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsDescLabel.value = "A corps of testers";
 				create.OnCreateOrEdit();
 				Answer(game, "corps_namenull_desc");
