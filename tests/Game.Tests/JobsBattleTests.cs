@@ -132,6 +132,9 @@ namespace Game.Tests
 				Assert.Single(GameLayer.BattleSystem.itemMonsterDroped[0]);
 
 				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				var banner = UIManager.currentPopupUI.GetComponentInChildren<BattleResultPresentationImp>();
+				Assert.True(banner._winPanel.activeInHierarchy && !banner._lostPanel.activeSelf);
+				Frames(game, () => banner._winWidgetsRoot.gameObject.activeInHierarchy, 100);
 				Assert.True(battle.EnemyTeam.All(a => a.IsDead));
 				Assert.Equal(1, BattleUI.Instance.dropBoxNum);
 				Assert.Equal(2, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
@@ -366,7 +369,13 @@ namespace Game.Tests
 				enemy.character.gameObject.SendMessage("OnClick");
 				Frames(game, () => enemy.battleAtt.HP < hp && battle.currentPreparingActor != actor);
 
-				BattleUI.Instance.OnQuickClick();
+				// Pause shows the setting box over a paused fight; its Quit resumes and leaves.
+				BattleUI.Instance._pauseBgSprite.gameObject.SendMessage("OnClick");
+				var setting = BattleUI.Instance._settingUI;
+				Assert.True(setting.showing && setting.gameObject.activeInHierarchy);
+				Assert.True(battle.battleTime.paused);
+				setting.transform.Find("Quit").gameObject.SendMessage("OnClick");
+				Assert.False(battle.battleTime.paused);
 				game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
 				Assert.Equal(MapFocusType.LinkNextLevel, GameLayer.MapSystem.focus);
 				Assert.Empty(game.Exceptions);

@@ -226,18 +226,27 @@ namespace Game.Tests
 		[Fact]
 		public void J44ResearchingFormulasAddsTheNewFormulaAndFliesItIntoItsSlot()
 		{
-			using (var game = new GameSession())
+			// The second formula researched finds the two slots full and waits in the temporary slot.
+			using (var game = new GameSession(role => Reply(role, "CMD_ALCHEMY_FORMULA_DEVELOP",
+				"{ \"m_bResult\": 1, \"m_stDevelopResult\": [ { \"m_nFormulaID\": 2, \"m_nDevelopType\": 0 }, { \"m_nFormulaID\": 1, \"m_nDevelopType\": 2 } ], \"m_nFormula\": [ 1, 2 ], \"m_nFormulaAdded\": 1 }")))
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				alchemy.OnInvestigateFomula();
-				Front<UIFomulaInvestigate>(game).OnInvestigateFormula();
+				var investigate = Front<UIFomulaInvestigate>(game);
+				// 5000 building material at 10 a formula: at most 99; − takes one off the count and its cost.
+				investigate.slider.OnSub();
+				Assert.Equal("98/99", investigate.numLabel.text);
+				Assert.Equal("980", investigate.harvestLabel.text);
+				investigate.OnInvestigateFormula();
 				game.StepUntil(() => GameLayer.AlchemySystem.formula.Length == 2);
 				Assert.Equal(2, GameLayer.AlchemySystem.curFormulaDevelopList[0].m_nFormulaID);
 				game.StepUntil(() => !alchemy._button.isEnabled);
 				// The research particle plays, then the new formula flies into its slot.
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() != null);
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() == null);
+				Assert.Equal("AlchemyFormulaExceed", Front<AlchemyFormulaDetail>(game).name);
+				Assert.False(UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -245,7 +254,13 @@ namespace Game.Tests
 		[Fact]
 		public void J45DecomposingAFormulaFromItsDetailEmptiesItsSlot()
 		{
-			using (var game = new GameSession())
+			// Formula 2 waits in the temporary slot (the third) until it is decomposed.
+			using (var game = new GameSession(role =>
+			{
+				role["role"]["m_stAlchemyInfo"]["m_nFormulaAdded"] = 2;
+				Reply(role, "CMD_ALCHEMY_FORMULA_DECOMPOSE", "[ { \"fields\": { \"m_bResult\": 1, \"m_bRewardItem\": 1060001, \"m_bRewardNum\": 10, \"m_nFormula\": [] } }, "
+					+ "{ \"when\": { \"m_nFormulaID\": 2 }, \"fields\": { \"m_nFormulaAdded\": 0 } } ]");
+			}))
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
@@ -255,6 +270,14 @@ namespace Game.Tests
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Assert.Empty(GameLayer.AlchemySystem.formula);
+
+				Cell(alchemy, 2).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var tmp = Front<AlchemyFormulaDetail>(game);
+				Assert.Equal("AlchemyTmpFormulaDecompose", tmp.name);
+				tmp.OnFormulaDecompose();
+				JobsMercenaryTests.Confirm();
+				game.StepUntil(() => !Cell(alchemy, 2)._formulaContainer.activeSelf);
+				Assert.Equal(0, GameLayer.AlchemySystem.tmpFormula);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -284,7 +307,12 @@ namespace Game.Tests
 				var alchemy = OpenAlchemy(game);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Front<AlchemyFormulaDetail>(game).OnSpellInvestigate();
-				Front<AlchemySpellInvestigate>(game).OnSpellInvestigate();
+				var craft = Front<AlchemySpellInvestigate>(game);
+				// Room for 9 more scrolls below the formula's 10, at 20 material each; − takes one off.
+				craft._slider.OnSub();
+				Assert.Equal("8/9", craft._spellInvestigateCntLabel.text);
+				Assert.Equal("160", craft._resConsume1Label.text);
+				craft.OnSpellInvestigate();
 				var result = Front<UIAlchemySpellInvestigateResult>(game);
 				Assert.Equal("x2", result._sucNumLabel.text);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 4);

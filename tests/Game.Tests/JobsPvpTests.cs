@@ -270,6 +270,10 @@ namespace Game.Tests
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 
 				JobsBattleTests.Fight(game, () => BattleController.Instance.EnemyTeam.Any(a => a.battleAtt.HP < a.battleAtt.MaxHP));
+				// The server's quick-fight phase announces the sudden death over the fight.
+				game.Server.Push(command.CMD_PVP_FIGHT_SYNC, p => ((CMD_PVP_FIGHT_SYNCSC)p).m_uStatus = (uint)CONSTANT.PVP_STATUS_QUICK_FIGHT);
+				game.StepUntil(() => UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>() != null);
+				Assert.Equal(Localization.Get("warning_battle_sudden_death"), UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>().GetComponentInChildren<UILabel>().text);
 				BattleUI.Instance.OnQuickClick();
 				ConfirmBox().OnYes();
 				game.StepUntil(() => UIManager.currentPopupUI is UIRealtimePvpBattleResult);

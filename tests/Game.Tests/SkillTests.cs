@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 using static ActorController.Team;
 
@@ -51,6 +52,16 @@ namespace Game.Tests
 			Assert.Equal(980, p0.battleAtt.HP);
 			p2.Use(0, p0);
 			Assert.Equal(1000, p0.battleAtt.HP);
+
+			// Played as in a fight (the boot scene's AudioGame gives the cast its sound; the presentation's hit
+			// points run the queued actions), the heal shows its effect on the healed fighter.
+			new GameObject("AudioGame").AddComponent<AudioGame>();
+			var channel = new SkillPlayer.Channel();
+			Assert.True(GameLayer.SkillSystem.UseSkill(p2, p0, 0, channel));
+			channel.Play();
+			channel.HandleOneHit();
+			channel.HandleOneHit();
+			Assert.NotNull(GameObject.Find("healing(Clone)"));
 		}
 
 		[Fact]
