@@ -182,6 +182,7 @@ namespace Game.Tests
 				MainUI.Instance.OnInvasionWarningClick();
 				var defence = Popup<UIInvasionDefence>(game);
 				Assert.False(GameLayer.CampSystem.invasionWarning);
+				Assert.Equal("Damage: [ff1800]30[-]%", defence._dmgLabel.text);
 
 				var record = defence._recordTable.GetComponentInChildren<UIInvasionRecordBehaviour>();
 				Assert.True(record._getBtn.activeSelf);

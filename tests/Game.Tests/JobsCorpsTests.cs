@@ -261,6 +261,7 @@ namespace Game.Tests
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsDescLabel.value = "A corps of testers";
 				create.OnCreateOrEdit();
+				Assert.Equal("Enter a name for the corps.", UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().msgLabel.text);
 				Answer(game, "corps_namenull_desc");
 				create._corpsNameLabel.value = "Testers";
 				create.OnCreateOrEdit();

@@ -57,6 +57,7 @@ namespace Game.Tests
 				var stats = ShowTab<MercenaryFuncInfo>(info, "Info");
 				Assert.Equal("1000", stats.hpLabel.text);
 				Assert.Equal("100", stats.phALabel.text);
+				Assert.Equal(new[] { "0%", "0%" }, new[] { stats.criHitLabel.text, stats.missLabel.text });
 				Assert.Equal("5", info.lvLabel.text);
 
 				int shown = info.data.BaseId;

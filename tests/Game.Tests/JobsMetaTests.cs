@@ -124,6 +124,7 @@ namespace Game.Tests
 				UIConfirmBox confirm = null;
 				game.StepUntil(() => (confirm = UIManager.Inst.GetComponentsInChildren<UIConfirmBox>(true).FirstOrDefault(box => box.showing)) != null);
 				Assert.Equal("The battle was shared with your corps.", confirm.msgLabel.text);
+				Assert.Equal("Tester shared a realtime PvP battle.", BattleSystemHelper.GenerateReplayMsgToShare(BattleType.RealtimePVP, "Tester", 10001, 1).Split('|')[4]);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -295,6 +296,8 @@ namespace Game.Tests
 			{
 				game.Boot();
 				Engine.ApplicationPause(true);
+				Assert.All(new[] { "notification_appname", "notification_actionpoint_full", "notification_altar_coin", "notification_altar_crystal", "notification_actionpoint_gain" },
+					key => Assert.NotEqual(key, Localization.Get(key)));
 				Engine.ApplicationPause(false);
 				Assert.Empty(game.Exceptions);
 			}

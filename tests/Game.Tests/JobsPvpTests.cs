@@ -87,6 +87,7 @@ namespace Game.Tests
 				OpenArena(game);
 				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
 				ArenaJoinUI.Instance.OnTicketCoin();
+				Assert.Equal("Join the arena for 1000 coins?", ConfirmBox().msgLabel.text);
 				ConfirmBox().OnYes();
 
 				var normal = FullScreen<ArenaNormalUI>(game);

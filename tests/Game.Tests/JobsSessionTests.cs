@@ -105,6 +105,8 @@ namespace Game.Tests
 				typeof(LocalGameCfg).GetProperty("loginManually").SetValue(ResourceMgr.Instance.localGameCfg, true);
 				LoginUI login = null;
 				game.StepUntil(() => (login = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<LoginUI>()) && login._loginPanel.activeSelf);
+				login.FBLogin();
+				game.StepUntil(() => ShownBox()?.msgLabel.text == "Signing in with Facebook failed. Try again?");
 
 				LoginManager.LoginID = null;
 				login._accountInput.value = "tester";
@@ -290,6 +292,9 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
+				MainUI.Instance.OnFeedback();
+				Assert.Equal("Leave the game and open our Facebook page to send feedback?", ShownBox().msgLabel.text);
+				ShownBox().OnNo();
 				PlayerInfo.Inst.ShowPlayerSetting();
 				PlayerSetting setting = Popup<PlayerSetting>(game);
 				setting.OnSwitchVolume();
