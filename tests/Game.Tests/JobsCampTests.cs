@@ -124,6 +124,17 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100050);
 				Assert.Equal(0, GameLayer.ResourceSystem.GetNumberOfRes(8));
 				Assert.False(mine.ShouldGatherRes);
+				// The coins fly to the camp's counter; once they land, the labels follow the role again.
+				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100050");
+				game.Server.Push(command.CMD_ATT_CHANGE, p =>
+				{
+					var change = (CMD_ATT_CHANGESC)p;
+					change.m_dwObjectID = 10001;
+					change.m_byObjectType = 1;
+					change.m_stAttr = new[] { new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 100070 } };
+					change.m_stAttr_arraylen = 1;
+				});
+				game.StepUntil(() => PlayerInfo.Inst.coinLabel.text == "100070");
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -147,6 +158,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100020);
 				Assert.Empty(GameLayer.CampSystem.ballList);
 				Assert.False(ball.gameObject.activeSelf);
+				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100020");
 				Assert.Empty(game.Exceptions);
 			}
 		}
