@@ -41,6 +41,11 @@ namespace Game.Tests
 				sale.btn.button.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100010 && !sale.showing);
 				Assert.Equal("9", cell.CountLabel.text);
+				// The coins fly to the camp's counter, then the item's box opens again and shows its details.
+				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100010");
+				cell.gameObject.SendMessage("OnClick");
+				Open<UIItemMsgBox>(game)._btnProduce.SendMessage("OnClick");
+				Assert.Equal(Localization.Get("item_name_1"), Open<UIItemDetailBox>(game).headLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -84,9 +89,14 @@ namespace Game.Tests
 				Assert.Equal("50", shop.CoinNUM.text);
 
 				shop.GetComponentInChildren<CommonShopItemCell>().gameObject.SendMessage("OnClick");
-				Open<UIItemMsgBox>(game).OnBuyOrSale();
-				game.StepUntil(() => shop.CoinNUM.text == "40");
+				var box = Open<UIItemMsgBox>(game);
+				box.OnBuyOrSale();
+				game.StepUntil(() => shop.CoinNUM.text == "40" && !box.showing);
 				Assert.Equal(6, GameLayer.ItemSystem.GetItemObjNum(2702));
+
+				// A second purchase in the same visit shows its box again.
+				shop.GetComponentInChildren<CommonShopItemCell>().gameObject.SendMessage("OnClick");
+				game.StepUntil(() => box.showing);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -103,6 +103,15 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Level == 6);
 				Assert.Equal(4, GameLayer.ItemSystem.GetItemObjNum(2702));
 				game.StepUntil(() => info.lvLabel.text == "6");
+
+				// A long press on Use opens the box of counts; its button uses them and closes it.
+				cell._useBtn.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+				UIExpItemUse use = null;
+				game.StepUntil(() => (use = Ui<UIExpItemUse>()) != null && use.showing);
+				cell._useBtn.gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+				Assert.Equal(Localization.Get("item_name_2702"), use._itemNameLabel.text);
+				use._grid.GetChild(0).gameObject.SendMessage("OnClick");
+				game.StepUntil(() => !use.showing);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -140,6 +149,9 @@ namespace Game.Tests
 				box.OnEquipBtn();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(6).RuneList[0].equiped);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(2703) == 0 && !box.showing);
+
+				runes._runeCells[1].gameObject.SendMessage("OnClick");
+				game.StepUntil(() => box.showing);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -173,14 +185,31 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				var runes = OpenInfo(game, 1).GetComponentInChildren<MercenaryFuncRune>();
+				var info = OpenInfo(game, 1);
+				var runes = info.GetComponentInChildren<MercenaryFuncRune>();
 				Assert.True(runes._honorUpBtn.isEnabled);
+				// A level-up first (J29), whose popup waits for the end of the honor animation.
+				MerExpItem cell = null;
+				game.StepUntil(() => (cell = ShowTab<MercenaryFuncItem>(info, "Item").GetComponentInChildren<MerExpItem>()) != null);
+				cell.OnUseItem();
+				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Level == 6);
+				ShowTab<MercenaryFuncRune>(info, "Rune");
 
 				runes.OnUpgradeHonor();
 				Confirm();
-				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Honor == 1);
+				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Honor == 1 && GameLayer.RoleSystem.coin == 99000);
 				Assert.True(runes._runeEnchantAnim.upgrading);
-				Assert.Equal(99000, GameLayer.RoleSystem.coin);
+
+				// The end event of the honor title's clip (raised by hand: the clip's event data is not here) shows the stored
+				// level-up popup and lifts the interaction block.
+				AnimationEvents title = null;
+				game.StepUntil(() => (title = info._titleRoot.GetComponentInChildren<AnimationEvents>()) != null);
+				title.SendMessage("OnAnimationFinished");
+				MercenaryUpgradePerformance popup = null;
+				game.StepUntil(() => (popup = Ui<MercenaryUpgradePerformance>()) != null && popup.showing && !UIManager.Inst.interactionBlock.activeSelf);
+				Assert.Equal("Lv.6", popup._upLevelLabel.text);
+				popup._nextBtn.SendMessage("OnClick");
+				Assert.False(popup.showing);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -198,6 +227,12 @@ namespace Game.Tests
 				Confirm();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Quality == 2);
 				game.StepUntil(() => runes._medalLabel.text == "0/20");
+
+				// Too few medals for the next star: the medal box says how many are needed.
+				runes.OnUpgradeQuality();
+				UIMedalMsgBox medals = null;
+				game.StepUntil(() => (medals = Ui<UIMedalMsgBox>()) != null && medals.showing);
+				Assert.Equal("0/20", medals.numLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -96,6 +96,14 @@ namespace Game.Tests
 				Assert.Equal(6, GameLayer.ArenaSystem.roleArena.chooseMers.Length);
 				Assert.Equal(GameLayer.ArenaSystem.roleArena.chooseMers, normal.heros.Select(h => h.Data));
 				Assert.Equal(99000, GameLayer.RoleSystem.coin);
+
+				// A tap on a hero of the team, once its reveal shows it, opens its info box.
+				game.StepUntil(() => normal.heros[0].gameObject.activeInHierarchy);
+				normal.heros[0].gameObject.SendMessage("OnClick");
+				MerInfoBox info = null;
+				game.StepUntil(() => (info = UIManager.Inst.frontUIRoot.GetComponentInChildren<MerInfoBox>()) != null && info.showing);
+				Assert.Equal(normal.heros[0].Data.HP.ToString(), info.hpLabel.text);
+				Assert.Equal(normal.heros[0].Data.SkillList.Count, info.skillTable.CellCount);
 				Assert.Empty(game.Exceptions);
 			}
 		}
