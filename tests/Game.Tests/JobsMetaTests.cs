@@ -264,6 +264,8 @@ namespace Game.Tests
 				guide._targetWidget.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.False(GameLayer.GuideSystem.isGuideUIShowing);
 				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(5));
+				// The tap reaches the map button, which opens the map.
+				game.StepUntil(() => Application.loadedLevelName == "MapScene" && !SceneLoading.inst.isLoading);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -274,6 +274,8 @@ namespace Game.Tests
 				PlayerInfo.Inst.ShowPlayerSetting();
 				Popup<PlayerSetting>(game).OnChangeRoleIcon();
 				IconSettingUI icons = Popup<IconSettingUI>(game);
+				// Three icons to a row: the fourth starts the second.
+				Assert.Equal(new Vector3(0, -100, 0), icons.grid.GetChildList()[3].localPosition);
 				icons.grid.GetChildList()[3].gameObject.SendMessage("OnClick");
 				icons.OnOK();
 				game.StepUntil(() => ShownBox() != null && GameLayer.RoleSystem.baseID == 3);
