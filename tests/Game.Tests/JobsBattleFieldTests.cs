@@ -68,6 +68,9 @@ namespace Game.Tests
 				game.StepUntil(() => (reward = Popup<GainRewardUI>()) != null, 5);
 				reward.OnGainReward();
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 15, 5);
+				Point(1003).gameObject.SendMessage("OnClick");   // the box taken: a tip lists what it held
+				Assert.True(UIManager.rewardTip.isVisible);
+				Assert.Single(UIManager.rewardTip._grid.GetComponentsInChildren<ItemCell>());
 				Assert.Empty(game.Exceptions);
 			}
 		}

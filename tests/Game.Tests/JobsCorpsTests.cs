@@ -32,12 +32,19 @@ namespace Game.Tests
 				new JsonObject { ["m_dwGUID"] = 10001, ["m_nRoleBaseId"] = 1, ["m_nRolePos"] = pos, ["m_szRoleName"] = "Tester" });
 		}
 
-		// The guild button without a corps: navigation -> search -> the first corps found, shown in the corps screen.
-		static CorpsManageUI ViewFoundCorps(GameSession game)
+		// The guild button without a corps: navigation -> search (by keyword, if given) -> the first corps found, shown in the corps screen.
+		static CorpsManageUI ViewFoundCorps(GameSession game, string keyword = null)
 		{
 			OpenNavigation(game).OnSearchCorps();
 			SearchCropsUI search = null;
 			game.StepUntil(() => (search = JobsBattleFieldTests.Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
+			if (keyword != null)
+			{
+				var found = GameLayer.CorpsSystem.corpsSearchList;
+				search.GetComponentInChildren<UIInput>().value = keyword;   // the keyword box on the screen
+				search.OnSearchCorps();
+				game.StepUntil(() => GameLayer.CorpsSystem.corpsSearchList != found, 5);
+			}
 			search._cellTable.GetCell(0).gameObject.SendMessage("OnClick");
 			CorpsManageUI manage = null;
 			game.StepUntil(() => (manage = JobsBattleFieldTests.Popup<CorpsManageUI>()) != null, 5);
@@ -83,7 +90,7 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession(NoCorps))
 			{
-				CorpsManageUI manage = ViewFoundCorps(game);
+				CorpsManageUI manage = ViewFoundCorps(game, "Wand");
 				Assert.Equal("Wanderers", manage.baseUI._corpsNameLabel.text);
 				Assert.True(manage.memberUI.applyBtn.gameObject.activeSelf);
 				manage.OnCorpsRank();
@@ -200,6 +207,9 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["corps"]["m_foFightInfo"]["m_nEndTIme"] = 0))
 			{
 				OpenCorpsMap(game);
+				CorpsMapUI.Instance.OnCorpsRes();
+				Assert.Equal(Localization.Get("corps_ticket_tip"), CorpsBattleTip.Instance._contentLabel.text);
+				Assert.True(CorpsBattleTip.Instance.isVisible);
 				Assert.False(CorpsMapController.Instance.battlePanel.showing);
 				bool opened = false, refreshed = false;
 				GameLayer.CorpsSystem.corpsBattleOpenEvent += () => opened = true;

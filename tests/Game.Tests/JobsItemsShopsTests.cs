@@ -124,6 +124,8 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
+				PlayerInfo.Inst.AddActionPoint();   // the box again, at the next cost
+				game.StepUntil(() => box.showing && box.costLabel.text == "100");
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -160,11 +162,15 @@ namespace Game.Tests
 				game.Boot();
 				Ui<MainUI>().OnActivityClick();
 				var detail = Open<PromotionDetailUI>(game);
+				detail._mainRewardItem.gameObject.SendMessage("OnClick");
+				Assert.True(UIManager.itemTip.isVisible);
 				detail.OnBuyPromotion();
 				Confirm();
 				game.StepUntil(() => GameLayer.PaySystem.goodPromotionList[0].m_nShowType == 1 && !detail.showing);
 				Assert.Equal(4900, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(10, GameLayer.ItemSystem.GetItemObjNum(2702));
+				Ui<MainUI>().OnActivityClick();   // the box again in the same visit
+				game.StepUntil(() => detail.showing);
 
 				PlayerInfo.Inst.AddCrystal();
 				GoodsPromotionCell pack = null;

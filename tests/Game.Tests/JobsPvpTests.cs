@@ -179,6 +179,14 @@ namespace Game.Tests
 				Assert.Equal("5/5", ladder.fightNum.text);
 				Assert.False(ladder.battleButton.isEnabled);
 
+				var enemy = ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>()[1];
+				enemy.gameObject.SendMessage("OnClick");   // the tip shows the enemy's squad
+				Assert.Equal(new[] { 1, 2, 3 }, ladder.enemyTipInfo.playTable.GetComponentsInChildren<HeroCell>().Select(c => c.Data.BaseId));
+				NextFrames(game);
+				enemy.gameObject.SendMessage("OnClick");   // a second tap reuses the tip's cells
+				Assert.Empty(game.Exceptions);
+				Assert.True(ladder.enemyTipInfo.isVisible);
+
 				ladder.OnRefreshEnemy();
 				game.StepUntil(() => Enemies()[0] == 20021);
 				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
@@ -269,6 +277,16 @@ namespace Game.Tests
 				Assert.Equal(12345, pvp.randomSeed);
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 
+				var battle = BattleController.Instance;
+				JobsBattleTests.Frames(game, () => battle.IsTargeting && battle.currentPreparingActor.IsPlayerTeam);
+				BattleUI.Instance.OnRealtimePvpSubstituteClick();
+				var substitution = UIManager.Inst.frontUIRoot.GetComponentInChildren<UIRealtimePvpChooseSubstitution>();
+				var alternate = substitution._table.GetComponentsInChildren<HeroCell>()[0];
+				int entering = alternate.Data.BaseId;
+				alternate.gameObject.SendMessage("OnClick");
+				game.StepUntil(() => !substitution.showing);
+				Assert.Contains(battle.PlayerTeam, a => a.actorID == entering);
+
 				JobsBattleTests.Fight(game, () => BattleController.Instance.EnemyTeam.Any(a => a.battleAtt.HP < a.battleAtt.MaxHP));
 				BattleUI.Instance.OnQuickClick();
 				ConfirmBox().OnYes();
@@ -296,6 +314,7 @@ namespace Game.Tests
 				Assert.Equal(0, pvp.killScore);
 				Assert.Equal(1, pvp.timesOfDailyRewardGot);
 				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
+				game.StepUntil(() => kill.itemContain.GetComponentsInChildren<ItemCell>().Length == 1);   // shown once the box has shaken
 				kill.OnClose();
 				portal.OnDailyRewardBoxClick(portal.transform);
 				Assert.Equal(Localization.Get("warning_dailyreward_label"), UIManager.Inst.tipRoot.GetComponentInChildren<UITextTip>().textLabel.text);
@@ -319,7 +338,7 @@ namespace Game.Tests
 				UIRealtimePvpSeasonReward season = null;
 				game.StepUntil(() => (season = Popup<UIRealtimePvpSeasonReward>()) != null);
 				season.OnRewardBtnClick();
-				game.StepUntil(() => season.itemContain.transform.childCount == 2);
+				game.StepUntil(() => season.itemContain.GetComponentsInChildren<ItemCell>().Length == 2);
 				season.OnFinish();
 				Assert.False(pvp.seasonRewardRemained);
 				Assert.Empty(game.Exceptions);
