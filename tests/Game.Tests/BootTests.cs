@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using _netcmd;
 using Assets.Core.Helper;
 using CProto;
@@ -12,9 +13,13 @@ namespace Game.Tests
 		[Fact]
 		public void StartGoesFromBootSceneThroughLoginToTheCamp()
 		{
+			var missing = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (text.StartsWith("DataManager: table not found")) missing.Add(text); });
 			using (var game = new GameSession())
 			{
 				game.Boot();
+				Application.RegisterLogCallback(null);
+				Assert.Empty(missing);
 
 				Assert.True(Doorgod.Instance.gameOpen);
 				Assert.Equal("Tester", GameLayer.RoleSystem.roleName);

@@ -50,6 +50,7 @@ namespace Game.Tests
 
 			Engine.Reset();
 			Engine.persistentDataPath = _dir;
+			LocalConfig.DeleteAll();   // static, loaded once per process: a fresh install's config is empty
 			Engine.onException = Exceptions.Add;
 			var scenes = global::Host.Scenes.Register(Server.GatePort);
 			Engine.RegisterScene("PreloadScene", () =>

@@ -142,6 +142,9 @@ namespace Game.Tests
 				Frames(game, () => MainlandController.Ins.GetLevelPointById(9).HUD, 100);
 				Frames(game, () => !UIManager.Inst.interactionBlock.activeSelf, 100);
 				Assert.Same(MainlandController.Ins.GetLevelPointById(9).HUD, LevelPointSign.target);
+				// The opened level's doodad came out with its tip.
+				Assert.Same(MainlandController.Ins.GetLevelPointById(9).transform, MapDoodad.Inst.GetComponent<UIFollowTarget>().target);
+				Assert.Equal(Localization.Get("doodad_text_1"), MapDoodadUI.Inst._textLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -156,11 +159,21 @@ namespace Game.Tests
 				ClickLevel(1);
 				Menu().OnHardBattle();
 				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
+				Frames(game, () => BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>(), 100);
+				BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>().gameObject.SendMessage("OnClick");
 				Lineup(game, 3);
 				Assert.Equal(1, BattleController.Instance.context.difficulty);
 				Assert.Equal(new[] { 203, 201 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
+				Frames(game, PlayerTurn);
+				BattleUI.Instance.controlWidget.spellList[0].OnClick();
+				BattleController.Instance.EnemyTeam.First(e => !e.IsDead).character.gameObject.SendMessage("OnClick");
+				Frames(game, () => GameLayer.AlchemySystem.usedSpellList.Count == 1);
+				// With a scroll used, the scroll's report goes first, then the verify and the result.
 				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
 				Assert.True(BattleController.Instance.EnemyTeam.All(a => a.IsDead));
+				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(34));
+				Assert.True(GameLayer.RoleSystem.IsFunctionOpen(0));
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -279,6 +292,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { 204 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
 				Assert.True(BattleController.Instance.EnemyTeam.All(a => a.IsDead));
+				Assert.True(GameLayer.RoleSystem.IsFunctionOpen(1));
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -297,6 +311,7 @@ namespace Game.Tests
 				Assert.Equal("Marauder", info._nameLabel.text);
 				info.OnBattleBtnClick();
 				Lineup(game, 3);
+				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(35));
 				Assert.Equal(10, BattleController.Instance.context.battleType);
 				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
@@ -310,7 +325,12 @@ namespace Game.Tests
 		[Fact]
 		public void ChangingTheInvasionEnemyBeforeItsRefreshTimeCostsCrystalsForTheTimeLeft()
 		{
-			using (var game = new GameSession(role => role["map"]["m_rgMainlandStruct"][0]["m_stInvLevels"][0]["m_uRefreshTime"] = 1800))
+			using (var game = new GameSession(role =>
+			{
+				role["map"]["m_rgMainlandStruct"][0]["m_stInvLevels"][0]["m_uRefreshTime"] = 1800;
+				role["attributes"]["PLAYERATT_COIN"] = 50;
+				role["guidesFinished"].AsArray().Add(35);
+			}))
 			{
 				game.Boot();
 				OpenMap(game);
@@ -319,6 +339,13 @@ namespace Game.Tests
 				var box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
 				// Half of the 3600 s cooldown left costs half of its 100 crystals.
 				Assert.Contains("50", box.GetComponentInChildren<UILabel>().text);
+
+				// With the invasion guide done, its 100 coins are checked: 50 are refused.
+				box.OnNo();
+				ClickLevel(6);
+				Menu().OnInvasionAtk();
+				Popup<UIInvasionEnemyInfo>(game).OnBattleBtnClick();
+				Assert.Equal(Localization.Get("warning_coin_notenough"), box.msgLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -107,6 +107,12 @@ namespace Game.Tests
 				Assert.Equal("100", info.rateLabel.text);
 				var captured = info.resLevelListRoot.GetComponentsInChildren<ResItem>();
 				Assert.Equal(GameLayer.MapSystem.GetCapturedLevelList(8).Count, captured.Length);
+
+				// The plots of buildings 9 and 10 take taps too: an unbuilt one opens its build box.
+				Assert.NotNull(CampController.Instance.GetBuildingUnit(9).GetComponent<BoxCollider>());
+				Assert.NotNull(CampController.Instance.GetBuildingUnit(10).GetComponent<BoxCollider>());
+				Click(10);
+				Assert.Equal("0", Popup<UIBuildingBuild>(game).levelLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -169,6 +175,18 @@ namespace Game.Tests
 				Assert.Equal(1, GameLayer.CampSystem.GetMercenaryWorkData(8).m_nMerID);
 				Assert.Empty(GameLayer.CampSystem.buildingIds);
 				Assert.Empty(game.Exceptions);
+			}
+			// A mercenary the server reports as already working: the refusal is shown.
+			using (var game = new GameSession(role => Reply(role, "CMD_RESOURCE_MER_WORK", "{ \"ErrCode\": 2122 }")))
+			{
+				game.Boot();
+				var mercenary = WorkingMerManage.Ins.merWorks[0];
+				game.StepUntil(() => mercenary.workBubble != null && !mercenary.workBubble.gameObject.activeSelf);
+				mercenary.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				mercenary.workBubble.cellTable.GetCell(0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				UIConfirmBox box = null;
+				game.StepUntil(() => (box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>()) != null);
+				Assert.Equal(Localization.Get("error_resource_mer_working"), box.msgLabel.text);
 			}
 		}
 
@@ -303,6 +321,14 @@ namespace Game.Tests
 				var period = Popup<PVEPeriodUI>(game);
 				// The bounty quest is cooling down, so the carousel springs to the honor challenge.
 				game.StepUntil(() => period._scrollView.transform.localPosition.x == -period.cellWidth);
+				period.ShowActivityInfo();
+				Assert.Equal(1010001, period.rewardTable.GetCell(0).GetComponent<ItemCell>().itemData.ID);
+				period.ShowProphesy();
+				var prophesy = Popup<ProphesyBox>(game);
+				Assert.Equal(Localization.Get("pve_play_name_1"), prophesy.titleLabel.text);
+				prophesy.OnClose();
+				UIBuildingFunction.Inst.ShowInfo();   // the prophesy replaced the screen: open it again
+				game.StepUntil(() => period.showing && period._scrollView.transform.localPosition.x == -period.cellWidth);
 				period.OnActivityClick(period._grid.GetChild(0).gameObject);
 				var box = Popup<PVEPeriodLevelChoosingBox>(game);
 				var battle = box.buttonTable.GetCell(0).GetComponent<PveButton>().battleBtn;
@@ -314,7 +340,9 @@ namespace Game.Tests
 				Assert.Equal(0u, GameLayer.PVEPeriodSystem.BQNextTime);
 
 				battle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				JobsBattleTests.Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				var info = JobsBattleTests.Popup<LevelInfoUI>(game);
+				Assert.Equal(new[] { 2702, 1010001 }, info.itemTable.GetComponentsInChildren<ItemCell>().Select(c => c.itemData.ID));
+				info.OnBattleBtnClick();
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(2, GameLayer.PVEPeriodSystem.bountyQuestRemainTimes);
 				Assert.Equal(4000000000u, GameLayer.PVEPeriodSystem.BQNextTime);

@@ -124,6 +124,11 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
+
+				// Skill points from the hall: VIP 0 buys them 5 times a day.
+				Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
+				Open<UIMercenaryPortal>(game).OnAddSkillPoint();
+				Assert.Equal("5", box.timesLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}

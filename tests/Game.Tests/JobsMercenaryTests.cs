@@ -62,6 +62,12 @@ namespace Game.Tests
 				int shown = info.data.BaseId;
 				info.TurnRight();
 				Assert.NotEqual(shown, info.data.BaseId);
+
+				info.OnImproveSketch();
+				MercenaryImproveSketchUI sketch = null;
+				game.StepUntil(() => (sketch = Ui<MercenaryImproveSketchUI>()) && sketch._honorSprites[14].spriteName == "honor_15");
+				Assert.Equal("mer_quality_7", sketch._qualitySprites[6].spriteName);
+				Assert.Equal(info.data.headIcon, sketch._headSprites[0].spriteName);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -120,6 +126,7 @@ namespace Game.Tests
 				cell.UpgradeSkill();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).SkillList[0].level == 2);
 				game.StepUntil(() => skills._skillPointLabel.text.StartsWith("9/"));
+				Assert.Equal("9/20", skills._skillPointLabel.text);
 				Assert.Equal("Lv:2", cell.Level.text);
 				Assert.Empty(game.Exceptions);
 			}

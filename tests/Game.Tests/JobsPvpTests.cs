@@ -248,7 +248,8 @@ namespace Game.Tests
 
 				portal.OnMatchClick();
 				UIRealtimePvpMatching matching = null;
-				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null);
+				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null && !string.IsNullOrEmpty(matching._waitingLabel.text));
+				Assert.NotEqual(Localization.Get("label_realtime_pvp_match_endless_waiting"), matching._waitingLabel.text);
 				matching.OnCancelClick();
 				game.StepUntil(() => !matching.gameObject.activeSelf);
 				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
@@ -329,7 +330,11 @@ namespace Game.Tests
 		[Fact]
 		public void PvpCostsAndPrivilegesTheRoleLacksAreRefused()
 		{
-			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_COIN"] = 500))
+			using (var game = new GameSession(role =>
+			{
+				role["attributes"]["PLAYERATT_COIN"] = 500;
+				role["items"].AsArray().Add(JsonNode.Parse("{ \"m_nItemId\": 1070001, \"m_nNum\": 2, \"m_nPos\": 5 }"));
+			}))
 			{
 				game.Boot();
 				var ladder = OpenLadder(game);
@@ -345,6 +350,11 @@ namespace Game.Tests
 				game.StepUntil(() => Time.frameCount > 30);
 				Assert.Equal(0, GameLayer.ArenaSystem.arenaStat);
 				Assert.Equal(0, GameLayer.LadderBattleSystem.ladderBattle.fightCD);
+
+				// The arena tickets in the bag pay instead.
+				ArenaJoinUI.Instance.OnTicketVoucher();
+				ConfirmBox().OnYes();
+				game.StepUntil(() => GameLayer.ArenaSystem.arenaStat == (int)ErrorCodeDef.AreneStat.STAT_NORMAL);
 				Assert.Empty(game.Exceptions);
 			}
 		}
