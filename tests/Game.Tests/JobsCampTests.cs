@@ -49,6 +49,15 @@ namespace Game.Tests
 			role["replies"][cmd] = JsonNode.Parse(fields);
 		}
 
+		/// <summary>Taps the first idle mercenary once its work bubble is ready; returns the bubble's first building.</summary>
+		static BubbleItem TapIdleMercenary(GameSession game)
+		{
+			var mercenary = WorkingMerManage.Ins.merWorks[0];
+			game.StepUntil(() => mercenary.workBubble != null && !mercenary.workBubble.gameObject.activeSelf);
+			mercenary.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			return mercenary.workBubble.cellTable.GetCell(0).GetComponent<BubbleItem>();
+		}
+
 		static void Click(int building)
 		{
 			CampController.Instance.GetBuildingUnit(building).TriggerClick();
@@ -163,15 +172,12 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				var mercenary = WorkingMerManage.Ins.merWorks[0];
-				game.StepUntil(() => mercenary.workBubble != null && !mercenary.workBubble.gameObject.activeSelf);
-				mercenary.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				var bubble = mercenary.workBubble.cellTable.GetCell(0).GetComponent<BubbleItem>();
+				var bubble = TapIdleMercenary(game);
 				Assert.Equal(8, bubble.buildingId);
 				bubble.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var worker = WorkingMerManage.Ins.workers[0];
 				game.StepUntil(() => worker.gameObject.activeSelf && worker.timeUI != null);
-				Assert.False(mercenary.gameObject.activeSelf);
+				Assert.False(WorkingMerManage.Ins.merWorks[0].gameObject.activeSelf);
 				Assert.Equal(1, GameLayer.CampSystem.GetMercenaryWorkData(8).m_nMerID);
 				Assert.Empty(GameLayer.CampSystem.buildingIds);
 				Assert.Empty(game.Exceptions);
@@ -180,10 +186,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => Reply(role, "CMD_RESOURCE_MER_WORK", "{ \"ErrCode\": 2122 }")))
 			{
 				game.Boot();
-				var mercenary = WorkingMerManage.Ins.merWorks[0];
-				game.StepUntil(() => mercenary.workBubble != null && !mercenary.workBubble.gameObject.activeSelf);
-				mercenary.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				mercenary.workBubble.cellTable.GetCell(0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				TapIdleMercenary(game).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIConfirmBox box = null;
 				game.StepUntil(() => (box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>()) != null);
 				Assert.Equal(Localization.Get("error_resource_mer_working"), box.msgLabel.text);
