@@ -136,6 +136,11 @@ namespace Game.Tests
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
 				PlayerInfo.Inst.AddActionPoint();   // the box again, at the next cost
 				game.StepUntil(() => box.showing && box.costLabel.text == "100");
+
+				// Skill points from the hall: VIP 0 buys them 5 times a day.
+				Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
+				Open<UIMercenaryPortal>(game).OnAddSkillPoint();
+				Assert.Equal("5", box.timesLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}
