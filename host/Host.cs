@@ -165,6 +165,8 @@ namespace Host
 				NGUITools.AddChild(manager.spriteFlyRoot, flyIcon);
 			}
 			manager.interactionBlock.SetActive(false);
+			// The GM pad the boot scene holds: it stays with the UI root.
+			NGUITools.AddChild(ui, Resources.Load<GameObject>("Prefabs/UI/GMPad"));
 			NGUITools.SetLayer(ui, CF.LAYER_UI);
 
 			var boot = Child(root, "Boot");

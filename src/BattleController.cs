@@ -983,7 +983,7 @@ public class BattleController : MonoBehaviour
 
     void SubstituteDeadActors()
     {
-        foreach (var actor in _playerTeam)
+        foreach (var actor in _playerTeam.ToArray())
         {
             if (actor.IsDead)
             {
@@ -992,7 +992,7 @@ public class BattleController : MonoBehaviour
                 SubstituteActor(actor.actorTeam, actor.index, actor.index);
             }
         }
-        foreach (var actor in _enemyTeam)
+        foreach (var actor in _enemyTeam.ToArray())
         {
             if (actor.IsDead)
             {

@@ -161,10 +161,8 @@ public class BattleResultUI : UIBoxBase
             itemList.Add(obj);
         }
 
-        // This assumes either the PVE result or the level result has been set. If both are null,
-        // this line throws.
-        bool ticketFlag = _pveResult == null ? _levelResult.m_nTicket > 0 : _pveResult.m_nTicket > 0;
-        int ticketNum = _pveResult == null ? _levelResult.m_nTicket : _pveResult.m_nTicket;
+        int ticketNum = _pveResult != null ? _pveResult.m_nTicket : _levelResult != null ? _levelResult.m_nTicket : 0;
+        bool ticketFlag = ticketNum > 0;
         if(ticketFlag) {
             RewardItem obj = new RewardItem();
             obj.m_nNum = ticketNum;

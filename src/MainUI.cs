@@ -166,7 +166,11 @@ public class MainUI : MonoBehaviour
                     chatBtn.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case CampFocusType.LadderRecord:
-                UIManager.TogglePopupUI("UIPrefabs/PVPPlayUI");
+                UIManager.TogglePopupUI<PVPPlayUI>("UIPrefabs/PVPPlayUI", box =>
+                {
+                    box.ShowLadderBattleUI();
+                    LadderBattleUI.Instance.OnRecord();
+                });
                 break;
             case CampFocusType.InvasionRecord:
                 UIManager.TogglePopupUI<UIInvasionDefence>("UIPrefabs/UIInvasionDefence", ui =>
@@ -415,7 +419,7 @@ public class MainUI : MonoBehaviour
 
     public void OnTravellerBar()
     {
-        Application.LoadLevelAdditive("GambleScene");
+        Application.LoadLevelAdditive(CF.SCENE_ALTARSCENE);
     }
 
     public void ShowChat()

@@ -68,7 +68,7 @@ public class PVPPlayUI : UIBoxBase
 
     public void ShowLadderBattleUI()
     {
-       
+        GetComponentsInChildren<LadderBattleUI>(true)[0].Show();
     }
 
     void MoveActivity()

@@ -99,7 +99,7 @@ public class PlayerFunctionBehaviour : MonoBehaviour {
     }
 
     public void OnTravellerBarClick() {
-        Application.LoadLevelAdditive("GambleScene");
+        Application.LoadLevelAdditive(CF.SCENE_ALTARSCENE);
     }
 
     public void OnBattleClick() {

@@ -82,7 +82,7 @@ namespace GameServer
 						new Thread(() => serve(client)) { IsBackground = true }.Start();
 					}
 				}
-				catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+				catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
 				{
 				}
 			});

@@ -385,28 +385,21 @@ namespace Game.Tests
 		[Fact]
 		public void TestBattleFromTheGMPadIsFoughtLocallyAndRefightsFromItsResult()
 		{
-			using (var game = new GameSession(role =>
-			{
-				foreach (var mer in role["mercenaries"].AsArray())
-					mer["m_awRoleAttr"]["LIFEATT_HP"] = 20;
-			}))
+			using (var game = new GameSession())
 			{
 				game.Boot();
-				var pad = new GameObject("GMPad").AddComponent<GMPad>();
-				pad.input = pad.gameObject.AddComponent<UIInput>();
-				pad.buffer = pad.gameObject.AddComponent<UILabel>();
-				pad.input.value = "tb 2";
-				pad.SubmitGM();
+				JobsMetaTests.Submit(JobsMetaTests.BootGMPad(), "tb 71");
 				Popup<LevelInfoUI>(game).OnBattleBtnClick();
 				Lineup(game, 3);
 				Assert.Equal(6, BattleController.Instance.context.battleType);
 				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
 				var result = (BattleResultUI)UIManager.currentPopupUI;
-				// A lost test battle offers the refight, which a lost once-level does not.
-				Assert.True(result.loseRefightButton.isEnabled);
+				// A won test battle shows its win, with the refight its repeatable level offers.
+				Assert.True(result.GetComponentInChildren<BattleResultPresentationImp>()._winPanel.activeInHierarchy);
+				Assert.True(result.refightButton.isEnabled);
 
 				result.OnRefightClick();
-				Assert.Equal(Localization.Get("level_name_2"), Popup<LevelInfoUI>(game).nameLabel.text);
+				Assert.Equal(Localization.Get("level_name_71"), Popup<LevelInfoUI>(game).nameLabel.text);
 				Assert.Equal(6, GameLayer.BattleSystem.battleType);
 				Assert.Empty(game.Exceptions);
 			}

@@ -97,6 +97,13 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
+				// MainUI and its function bar load the tavern's altar scene too; its back button returns to the camp.
+				MainUI.Instance.OnTravellerBar();
+				Open<TravellerBarController>(game).OnClose();
+				game.StepUntil(() => !Ui<TravellerBarController>() && Ui<PlayerFunctionBehaviour>());
+				Ui<PlayerFunctionBehaviour>().OnTravellerBarClick();
+				Open<TravellerBarController>(game).OnClose();
+				game.StepUntil(() => !Ui<TravellerBarController>() && GameSession.InCamp);
 				TapBuilding(game, 4).ShowInfo();
 				var bar = Open<TravellerBarController>(game);
 				game.StepUntil(() => bar.Coin1.text == "1000");

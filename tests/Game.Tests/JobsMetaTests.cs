@@ -37,19 +37,17 @@ namespace Game.Tests
 			return UIManager.Inst.warningUIRoot.GetComponentsInChildren<UILabel>().Last(label => label.name == "HUDText").text;
 		}
 
-		// The pad sits in a debug prefab that no code opens; its input and buffer are all it uses.
-		static GMPad NewGMPad()
+		// The pad the boot scene holds under its UI root.
+		internal static GMPad BootGMPad()
 		{
-			var pad = new GameObject("GMPad").AddComponent<GMPad>();
-			pad.input = pad.gameObject.AddComponent<UIInput>();
-			pad.buffer = new GameObject("Buffer").AddComponent<UILabel>();
-			return pad;
+			return UIManager.uiRoot.GetComponentInChildren<GMPad>();
 		}
 
-		static void Submit(GMPad pad, string line)
+		// Types the line into the pad's input and presses Enter.
+		internal static void Submit(GMPad pad, string line)
 		{
 			pad.input.value = line;
-			pad.SubmitGM();
+			pad.input.Submit();
 		}
 
 		[Fact]
@@ -363,7 +361,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				var pad = NewGMPad();
+				var pad = BootGMPad();
 				Submit(pad, "tb 1");
 
 				Assert.Equal(6, GameLayer.BattleSystem.battleType);
@@ -380,7 +378,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				var pad = NewGMPad();
+				var pad = BootGMPad();
 				var level = GameLayer.MapSystem.GetDynamicMapLevel(2);
 				Submit(pad, "point 2");
 				game.StepUntil(() => GameLayer.MapSystem.GetDynamicMapLevel(2) != level);
@@ -398,7 +396,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => Reply(role, "CMD_GM", "{ \"m_dwRet\": 2 }")))
 			{
 				game.Boot();
-				var pad = NewGMPad();
+				var pad = BootGMPad();
 				Submit(pad, "item 1 2 3");
 				Assert.EndsWith("\nInput Error!", pad.buffer.text);
 				Assert.True(pad.input.enabled);

@@ -63,11 +63,12 @@ namespace Game.Tests
 			OpenPvpBuilding(game).grid.GetChild(0).gameObject.SendMessage("OnClick");
 		}
 
+		/// <summary>The PVP building, then a tap on its ladder entry.</summary>
 		static LadderBattleUI OpenLadder(GameSession game)
 		{
-			var ladder = OpenPvpBuilding(game).GetComponentsInChildren<LadderBattleUI>(true)[0];
-			ladder.Show();
-			return ladder;
+			OpenPvpBuilding(game).transform.Find("Ladder").gameObject.SendMessage("OnClick");
+			Assert.True(LadderBattleUI.Instance.showing);
+			return LadderBattleUI.Instance;
 		}
 
 		static UIRealtimePvpPortalNew OpenRealtimePvp(GameSession game)
@@ -211,18 +212,19 @@ namespace Game.Tests
 
 				JobsBattleTests.Fight(game, () => BattleController.Instance.battleEnd && syncs > 0);
 				BattleUI.Instance.OnQuickClick();
-				game.StepUntil(() => GameSession.InCamp && PVPPlayUI.Instance && PVPPlayUI.Instance.showing);
+				game.StepUntil(() => GameSession.InCamp && LadderBattleUI.Instance && LadderBattleUI.Instance.showing);
 
-				var records = PVPPlayUI.Instance.GetComponentsInChildren<LadderBattleRecordUI>(true)[0];
-				records.Show();
-				var record = records.GetComponentsInChildren<FightRecordCell>().Single();
+				// The ladder's records button, then a record's replay button.
+				LadderBattleUI.Instance.transform.Find("Record").gameObject.SendMessage("OnClick");
+				Assert.True(LadderBattleRecordUI.Instance.showing);
+				var record = LadderBattleRecordUI.Instance.GetComponentsInChildren<FightRecordCell>().Single();
 				Assert.Equal(7u, record.recordData.m_uReplayContextId);
-				record.OnReplayClick();
+				record.showButton.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Assert.True(BattleController.Instance.context.replay);
 				JobsBattleTests.Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
 				((BattleReplayResultUI)UIManager.currentPopupUI).OnQuitClick();
-				game.StepUntil(() => GameSession.InCamp && PVPPlayUI.Instance && PVPPlayUI.Instance.showing);
+				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -270,7 +272,8 @@ namespace Game.Tests
 				Assert.Equal(12345, pvp.randomSeed);
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 
-				JobsBattleTests.Fight(game, () => BattleController.Instance.EnemyTeam.Any(a => a.battleAtt.HP < a.battleAtt.MaxHP));
+				// The fight goes on past the first death, with a substitute in the dead one's place.
+				JobsBattleTests.Fight(game, () => BattleController.Instance.EnemyTeam.Any(a => a.actorID < 4) || BattleController.Instance.PlayerTeam.Any(a => a.actorID > 3));
 				// The server's quick-fight phase announces the sudden death over the fight.
 				game.Server.Push(command.CMD_PVP_FIGHT_SYNC, p => ((CMD_PVP_FIGHT_SYNCSC)p).m_uStatus = (uint)CONSTANT.PVP_STATUS_QUICK_FIGHT);
 				game.StepUntil(() => UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>() != null);

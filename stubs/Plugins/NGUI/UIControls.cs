@@ -171,6 +171,7 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public int characterLimit = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	[SerializeField] protected string mValue = "";
 	[SerializeField] protected string mDefaultText = "";
@@ -216,6 +217,15 @@ public class UIInput : MonoBehaviour
 	public int selectionEnd { get { return mSelectionEnd; } set { mSelectionEnd = Mathf.Clamp(value, 0, mValue.Length); } }
 
 	protected void Start() { UpdateLabel(); }
+
+	/// <summary>The Enter key: calls onSubmit while the input is enabled and active.</summary>
+	public void Submit()
+	{
+		if (!enabled || !gameObject.activeInHierarchy || current != null) return;
+		current = this;
+		EventDelegate.Execute(onSubmit);
+		current = null;
+	}
 
 	public void UpdateLabel()
 	{
