@@ -195,6 +195,7 @@ namespace Host
 			var camera = Child(camp, "Main Camera");
 			camera.AddComponent<Camera>();
 			camera.AddComponent<Animator>();
+			camera.AddComponent<AnimationEvents>();
 			camera.AddComponent<CameraController>();
 			var controller = camp.AddComponent<CampController>();
 			controller.buildingRoot = buildings.transform;

@@ -40,8 +40,11 @@ namespace UnityEngine
                 if (_enabled == value) return;
                 _enabled = value;
                 if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
+                else if (value && _gameObject != null && _gameObject.activeInHierarchy) Enabled();
             }
         }
+        // An engine component's part of becoming enabled on an active object (an Animator's default clip plays).
+        internal virtual void Enabled() { }
         public bool isActiveAndEnabled { get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; } }
     }
 }

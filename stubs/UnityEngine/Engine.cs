@@ -67,7 +67,7 @@ namespace UnityEngine
                 Broadcast(m => m.FixedUpdate, null, true);
             Time.inFixedStep = false;
             Broadcast(m => m.Update, null, true);
-            Animator.SendEndEvents();
+            ClipPlay.SendEvents();
             RunInvokes();
             RunCoroutines(false);
             Broadcast(m => m.LateUpdate, null, true);
@@ -144,6 +144,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) return;
                 if (c is MonoBehaviour mb && !mb.destroyed) Enable(mb);
+                else if (c is Behaviour b && !(c is MonoBehaviour) && b._enabled) b.Enabled();
             }
             foreach (var t in go.transform.children.ToArray())
                 if (go.activeInHierarchy && t._gameObject._activeSelf) Activate(t._gameObject);

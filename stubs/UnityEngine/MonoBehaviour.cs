@@ -78,8 +78,17 @@ namespace UnityEngine
             if (m == null) return false;
             var ps = m.GetParameters();
             if (ps.Length == 0) Call(mb, m, null);
-            else Call(mb, m, new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+            else Call(mb, m, new[] { Argument(value, ps[0].ParameterType) });
             return true;
+        }
+
+        // A string for a number, bool or enum parameter (an animation event's parameter) is converted to it.
+        static object Argument(object value, Type type)
+        {
+            if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (!(value is string s) || type == typeof(string) || type == typeof(object)) return value;
+            if (type.IsEnum) return Enum.Parse(type, s, true);
+            return typeof(IConvertible).IsAssignableFrom(type) ? System.Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture) : value;
         }
 
         // Exceptions thrown by game code are logged and the frame goes on, as in Unity.

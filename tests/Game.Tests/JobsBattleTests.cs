@@ -147,6 +147,32 @@ namespace Game.Tests
 				Assert.Same(MainlandController.Ins.GetLevelPointById(9).HUD, LevelPointSign.target);
 				Assert.Empty(game.Exceptions);
 			}
+			// Level 1 has two waves (its 30 rounds are for both, so the heroes hit harder): the start button's clip
+			// brings wave 2 in once wave 1 is down, and the won level is verified and shown.
+			using (var game = new GameSession(role =>
+			{
+				foreach (var mer in role["mercenaries"].AsArray())
+				{
+					mer["m_awRoleAttr"]["LIFEATT_PHYATT"] = 300;
+					mer["m_awRoleAttr"]["LIFEATT_MAGICATT"] = 300;
+				}
+			}))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(1);
+				Menu().OnBattle();
+				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				Lineup(game, 3);
+				var battle = BattleController.Instance;
+				Assert.Equal(new[] { 201, 202 }, battle.EnemyTeam.Select(a => a.actorID));
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				Assert.Equal(1, battle.context.currentBattleIndex);
+				Assert.Equal(new[] { 201, 201, 202 }, battle.EnemyTeam.Select(a => a.actorID));
+				Assert.True(battle.EnemyTeam.All(a => a.IsDead));
+				Assert.True(UIManager.currentPopupUI.GetComponentInChildren<BattleResultPresentationImp>()._winPanel.activeInHierarchy);
+				Assert.Empty(game.Exceptions);
+			}
 		}
 
 		[Fact]

@@ -78,10 +78,8 @@ namespace Game.Tests
 
 				info.OnRecruit();
 				Confirm();
-				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(27) != null);
-				// The stage's colour animation ends with this event.
-				MercenaryHall.Instance.mercernaryRoot.transform.parent.gameObject.SendMessage("OnColorfulFinished");
-				Assert.False(info._recruitRoot.activeSelf);
+				// The stage's colour animation ends with the event that shows the recruited mercenary's info.
+				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(27) != null && !info._recruitRoot.activeSelf);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(2701) == 0 && GameLayer.RoleSystem.coin == 99500);
 				Assert.Empty(game.Exceptions);
 			}
@@ -181,6 +179,8 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Honor == 1);
 				Assert.True(runes._runeEnchantAnim.upgrading);
 				Assert.Equal(99000, GameLayer.RoleSystem.coin);
+				// The enchant clip's end event ends the upgrade; the honor title's clip end lifts the input block.
+				game.StepUntil(() => !runes._runeEnchantAnim.upgrading && !UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -198,6 +198,8 @@ namespace Game.Tests
 				Confirm();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Quality == 2);
 				game.StepUntil(() => runes._medalLabel.text == "0/20");
+				// The quality effect's end lifts the input block.
+				game.StepUntil(() => !UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Empty(game.Exceptions);
 			}
 		}

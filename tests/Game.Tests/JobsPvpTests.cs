@@ -137,11 +137,9 @@ namespace Game.Tests
 				var boxes = ArenaDropResultUI.Instance.GetComponentsInChildren<ArenaAwardAnimation>();
 				Assert.Equal(2, boxes.Length);
 				foreach (var box in boxes)
-				{
 					box.gameObject.SendMessage("OnClick");
-					box.gameObject.SendMessage("OnAnimationEnd");   // the box's opening animation event
-				}
-				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_NULL, GameLayer.ArenaSystem.arenaStat);
+				// Each box's opening clip ends with the event that lays out its reward.
+				game.StepUntil(() => GameLayer.ArenaSystem.arenaStat == (int)ErrorCodeDef.AreneStat.STAT_NULL);
 				Assert.Equal(13, GameLayer.ItemSystem.GetItemObjNum(1));
 				ArenaDropResultUI.Instance.OnClose();
 				game.StepUntil(() => GameSession.InCamp);
