@@ -85,10 +85,8 @@ namespace Game.Tests
 
 				info.OnRecruit();
 				Confirm();
-				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(27) != null);
-				// The stage's colour animation ends with this event.
-				MercenaryHall.Instance.mercernaryRoot.transform.parent.gameObject.SendMessage("OnColorfulFinished");
-				Assert.False(info._recruitRoot.activeSelf);
+				// The stage's colour animation ends with the event that shows the recruited mercenary's info.
+				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(27) != null && !info._recruitRoot.activeSelf);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(2701) == 0 && GameLayer.RoleSystem.coin == 99500);
 				Assert.Empty(game.Exceptions);
 			}
@@ -208,13 +206,11 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Honor == 1 && GameLayer.RoleSystem.coin == 99000);
 				Assert.True(runes._runeEnchantAnim.upgrading);
 
-				// The end event of the honor title's clip (raised by hand: the clip's event data is not here) shows the stored
-				// level-up popup and lifts the interaction block.
-				AnimationEvents title = null;
-				game.StepUntil(() => (title = info._titleRoot.GetComponentInChildren<AnimationEvents>()) != null);
-				title.SendMessage("OnAnimationFinished");
+				// The enchant clip's end event ends the upgrade; the honor title's clip end shows the stored level-up
+				// popup and lifts the interaction block.
 				MercenaryUpgradePerformance popup = null;
-				game.StepUntil(() => (popup = Ui<MercenaryUpgradePerformance>()) != null && popup.showing && !UIManager.Inst.interactionBlock.activeSelf);
+				game.StepUntil(() => !runes._runeEnchantAnim.upgrading && (popup = Ui<MercenaryUpgradePerformance>()) != null && popup.showing
+					&& !UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Equal("Lv.6", popup._upLevelLabel.text);
 				popup._nextBtn.SendMessage("OnClick");
 				Assert.False(popup.showing);
@@ -235,6 +231,8 @@ namespace Game.Tests
 				Confirm();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Quality == 2);
 				game.StepUntil(() => runes._medalLabel.text == "0/20");
+				// The quality effect's end lifts the input block.
+				game.StepUntil(() => !UIManager.Inst.interactionBlock.activeSelf);
 
 				// Too few medals for the next star: the medal box says how many are needed.
 				runes.OnUpgradeQuality();
