@@ -141,14 +141,7 @@ namespace Game.Tests
 				Assert.False(mine.ShouldGatherRes);
 				// The coins fly to the camp's counter; once they land, the labels follow the role again.
 				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100050");
-				game.Server.Push(command.CMD_ATT_CHANGE, p =>
-				{
-					var change = (CMD_ATT_CHANGESC)p;
-					change.m_dwObjectID = 10001;
-					change.m_byObjectType = 1;
-					change.m_stAttr = new[] { new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 100070 } };
-					change.m_stAttr_arraylen = 1;
-				});
+				JobsSessionTests.PushRoleAttrs(game, new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 100070 });
 				game.StepUntil(() => PlayerInfo.Inst.coinLabel.text == "100070");
 				Assert.Empty(game.Exceptions);
 			}

@@ -287,14 +287,7 @@ namespace Game.Tests
 				Assert.True(passed);
 
 				// The next leadership level's box previews the functions it opens and those still locked.
-				game.Server.Push(command.CMD_ATT_CHANGE, p =>
-				{
-					var change = (CMD_ATT_CHANGESC)p;
-					change.m_dwObjectID = 10001;
-					change.m_byObjectType = 1;
-					change.m_stAttr = new[] { new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_LEADERSHIP, m_dwPropValue = 11 } };
-					change.m_stAttr_arraylen = 1;
-				});
+				JobsSessionTests.PushRoleAttrs(game, new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_LEADERSHIP, m_dwPropValue = 11 });
 				game.StepUntil(() => RoleLevelUPUI.Instance != null);
 				var preview = RoleLevelUPUI.Instance._funcPreviewTrans;
 				Assert.Equal(2, preview.childCount);

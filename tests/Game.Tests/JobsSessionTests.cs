@@ -192,24 +192,27 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The server pushes a change of the sample role's attributes (object 10001).</summary>
+		internal static void PushRoleAttrs(GameSession game, params PROPERTY[] attrs)
+		{
+			game.Server.Push(command.CMD_ATT_CHANGE, p =>
+			{
+				var change = (CMD_ATT_CHANGESC)p;
+				change.m_dwObjectID = 10001;
+				change.m_byObjectType = 1;
+				change.m_stAttr = attrs;
+				change.m_stAttr_arraylen = (short)attrs.Length;
+			});
+		}
+
 		[Fact]
 		public void J6_PushesRaiseTheLeadershipAndChangeTheBagTheDailyCountsAndTheQuests()
 		{
 			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"] = JsonNode.Parse("[ 3, 0, 0, 0, 0, 0, 0 ]")))
 			{
 				game.Boot();
-				game.Server.Push(command.CMD_ATT_CHANGE, p =>
-				{
-					var change = (CMD_ATT_CHANGESC)p;
-					change.m_dwObjectID = 10001;
-					change.m_byObjectType = 1;
-					change.m_stAttr = new[]
-					{
-						new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_LEADERSHIP, m_dwPropValue = 11 },
-						new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 99000 },
-					};
-					change.m_stAttr_arraylen = 2;
-				});
+				PushRoleAttrs(game, new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_LEADERSHIP, m_dwPropValue = 11 },
+					new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 99000 });
 				game.StepUntil(() => RoleLevelUPUI.Instance != null);
 				Assert.Equal("10", RoleLevelUPUI.Instance._leadershipPreviousLabel.text);
 				Assert.Equal("11", RoleLevelUPUI.Instance._leadershipAfterLabel.text);
