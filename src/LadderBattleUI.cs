@@ -267,7 +267,7 @@ public class LadderBattleUI : UIBoxBase
     
     public void OnRecord()
     {
-        PVPPlayUI.Instance.GetComponentsInChildren<LadderBattleRecordUI>(true)[0].Show(true, null, null);
+        PVPPlayUI.Instance.GetComponentsInChildren<LadderBattleRecordUI>(true)[0].Show();
     }
     
     /// <summary>
