@@ -176,6 +176,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J66GoingToTheLevelOfAQuestIsRefusedWhileThatLevelIsClosed()
+		{
+			using (var game = new GameSession(role =>
+			{
+				role["quests"]["m_stQuestData"][1]["m_nStat"] = 0;
+				role["map"]["m_rgMainlandStruct"][0]["m_rgCommonMapLevels"][0]["m_bAvail"] = 0;
+			}))
+			{
+				game.Boot();
+				MainUI.Instance.OnQuest();
+				var quests = (QuestUI)UIManager.currentPopupUI;
+				Wait(game, 0.1f);
+				quests.tabsRoot.Find("Main").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var level = Enumerable.Range(0, quests.questTable.CellCount).Select(i => Cell<QuestCell>(quests.questTable, i)).Single(cell => cell.quest_id == 2);
+				level.rewardButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal("That level is not open yet.", UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().msgLabel.text);
+				Assert.Same(quests, UIManager.currentPopupUI);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void J67TheSignInOpensAtTheStartAndClaimsTodaysReward()
 		{
 			using (var game = new GameSession(role => role["role"]["m_stSignIn"]["m_nSignDayNum"] = 0))
