@@ -212,6 +212,8 @@ namespace Game.Tests
 				game.StepUntil(() => !runes._runeEnchantAnim.upgrading && (popup = Ui<MercenaryUpgradePerformance>()) != null && popup.showing
 					&& !UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Equal("Lv.6", popup._upLevelLabel.text);
+				// The title clip's mid event put up the new honor's badge.
+				Assert.Equal(GameLayer.MercenarySystem.GetMercenary(1).honorIcon, info.honorSprite.spriteName);
 				popup._nextBtn.SendMessage("OnClick");
 				Assert.False(popup.showing);
 				Assert.Empty(game.Exceptions);

@@ -406,7 +406,7 @@ namespace Game.Tests
 		[Fact]
 		public void J4_ANewRoleFightsTheScriptedFirstBattleThenSeesTheDramaAndTheCamp()
 		{
-			using (var game = new GameSession(role => role["firstBattleShowed"] = 0))
+			using (var game = new GameSession(role => { role["firstBattleShowed"] = 0; role["guidesFinished"] = new JsonArray(1); }))
 			{
 				game.Boot(() => BattleController.Instance && BattleController.Instance.battleStarted);
 				BattleController battle = BattleController.Instance;
@@ -420,6 +420,9 @@ namespace Game.Tests
 
 				JobsBattleTests.Frames(game, () => Application.loadedLevelName == "DramaScene", 600);
 				game.StepUntil(() => GameSession.InCamp);
+				// The camp's drama, then the camera tour whose end lifts the input block and finishes the guide.
+				game.StepUntil(() => GameLayer.GuideSystem.IsGuideFinishedCompletely(2) && !UIManager.Inst.interactionBlock.activeSelf);
+				Assert.Empty(game.Exceptions);
 			}
 		}
 	}
