@@ -41,11 +41,22 @@ namespace Game.Tests
 				sale.btn.button.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100010 && !sale.showing);
 				Assert.Equal("9", cell.CountLabel.text);
-				// The coins fly to the camp's counter, then the item's box opens again and shows its details.
+				// The coins fly to the camp's counter, then the item's box opens again with its name, price and cell, and shows its details.
 				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100010");
 				cell.gameObject.SendMessage("OnClick");
-				Open<UIItemMsgBox>(game)._btnProduce.SendMessage("OnClick");
+				var box = Open<UIItemMsgBox>(game);
+				Shows("Bread", box._headLabel);
+				Shows("10", box._coinLabel);
+				Assert.True(box.itemCell.gameObject.activeInHierarchy);
+				box._btnProduce.SendMessage("OnClick");
 				Assert.Equal(Localization.Get("item_name_1"), Open<UIItemDetailBox>(game).headLabel.text);
+				// A second sale in the same visit shows its box again, with the count and the coins it brings.
+				cell.gameObject.SendMessage("OnClick");
+				Open<UIItemMsgBox>(game).OnBuyOrSale();
+				game.StepUntil(() => sale.showing);
+				Shows("How many to sell?", sale.headLabel);
+				Shows("1/9", sale.numLabel);
+				Shows("10", sale.harvestLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}

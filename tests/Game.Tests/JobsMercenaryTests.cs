@@ -39,6 +39,13 @@ namespace Game.Tests
 			return Ui<T>();
 		}
 
+		// A label the screen shows: active in the scene, with the text.
+		internal static void Shows(string text, UILabel label)
+		{
+			Assert.True(label.gameObject.activeInHierarchy, label.name + " is not shown");
+			Assert.Equal(text, label.text);
+		}
+
 		internal static void Confirm()
 		{
 			UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().OnYes();
@@ -152,7 +159,9 @@ namespace Game.Tests
 				runes._runeCells[0].gameObject.SendMessage("OnClick");
 				UIRuneMsgBox box = null;
 				game.StepUntil(() => (box = Ui<UIRuneMsgBox>()) != null);
-				box.OnEquipBtn();
+				Shows("[ffffff]Rune of vitality", box.titleLabel);
+				Assert.True(box.equipUI.itemCell.gameObject.activeInHierarchy);
+				box.equipUI._equipBtn.button.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(6).RuneList[0].equiped);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(2703) == 0 && !box.showing);
 
@@ -172,8 +181,9 @@ namespace Game.Tests
 				runes._runeCells[1].gameObject.SendMessage("OnClick");
 				UIRuneMsgBox box = null;
 				game.StepUntil(() => (box = Ui<UIRuneMsgBox>()) != null);
+				Shows("[ffffff]Rune of valor", box.titleLabel);
 
-				box.OnMerge();
+				box.equipUI._mergeBtn.SendMessage("OnClick");
 				Assert.Equal("[c6ff00]2/2", box.mergeUI.runeNumLabels[0].text);
 				box.mergeUI.OnRuneCraftingBtn();
 				Confirm();
