@@ -250,6 +250,11 @@ namespace Game.Tests
 				OpenCorpsMap(game);
 				CorpsBattleRecordCell record = null;
 				game.StepUntil(() => (record = CorpsMapUI.Instance.corpsBattleInfo.cellTable.GetComponentInChildren<CorpsBattleRecordCell>()) != null, 5);
+				// A tap on the record shows the challenger's last attack.
+				record.gameObject.SendMessage("OnClick");
+				var last = UIManager.Inst.frontUIRoot.GetComponentInChildren<CurBattleRecord>();
+				JobsMercenaryTests.Shows("Ann", last.roleNameLabel);
+				JobsMercenaryTests.Shows("8", last.levelLabel);
 				record.OnReplayClick();
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
 				Assert.True(BattleController.Instance.context.replay);
