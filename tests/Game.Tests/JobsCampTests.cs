@@ -35,6 +35,19 @@ namespace Game.Tests
 			return alchemy._alchemyGridTrans.GetChild(index).GetComponent<FormulaCell>();
 		}
 
+		/// <summary>Taps a button: the object itself, or the child at that path of a box.</summary>
+		static void Tap(Component button, string path = null)
+		{
+			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		}
+
+		/// <summary>The label's text, once it shows (active and enabled).</summary>
+		static string Shown(UILabel label)
+		{
+			Assert.True(label.gameObject.activeInHierarchy && label.enabled, label.name + " does not show");
+			return label.text;
+		}
+
 		/// <summary>Waits for the reply to a request sent now, and so for the replies to every request sent before it.</summary>
 		static void Settle(GameSession game)
 		{
@@ -242,8 +255,14 @@ namespace Game.Tests
 				Click(12);
 				UIBuildingFunction.Inst.ShowUpgrade();
 				var mention = Front<AlchemyUpgradeMention>(game);
-				Assert.Equal("100", mention._res1Label.text);
-				mention.OnUpgradeAlchemy();
+				// Closed, the box shows again on the next tap.
+				Tap(mention, "Close");
+				game.StepUntil(() => !mention.gameObject.activeSelf);
+				Click(12);
+				UIBuildingFunction.Inst.ShowUpgrade();
+				Assert.Same(mention, Front<AlchemyUpgradeMention>(game));
+				Assert.Equal("100", Shown(mention._res1Label));
+				Tap(mention._btn);
 				game.StepUntil(() => CampController.Instance.upgrading);
 				Assert.Equal(2, GameLayer.AlchemySystem.alchemyLv);
 				Assert.Empty(game.Exceptions);
@@ -261,19 +280,32 @@ namespace Game.Tests
 				var alchemy = OpenAlchemy(game);
 				alchemy.OnInvestigateFomula();
 				var investigate = Front<UIFomulaInvestigate>(game);
+				// Closed, the box shows again on the next tap.
+				Tap(investigate, "Close");
+				game.StepUntil(() => !investigate.gameObject.activeSelf);
+				alchemy.OnInvestigateFomula();
+				Assert.Same(investigate, Front<UIFomulaInvestigate>(game));
 				// 5000 building material at 10 a formula: at most 99; − takes one off the count and its cost.
-				investigate.slider.OnSub();
-				Assert.Equal("98/99", investigate.numLabel.text);
-				Assert.Equal("980", investigate.harvestLabel.text);
-				investigate.OnInvestigateFormula();
+				Tap(investigate, "Slider/Sub");
+				Assert.Equal("98/99", Shown(investigate.numLabel));
+				Assert.Equal("980", Shown(investigate.harvestLabel));
+				Tap(investigate.button);
 				game.StepUntil(() => GameLayer.AlchemySystem.formula.Length == 2);
 				Assert.Equal(2, GameLayer.AlchemySystem.curFormulaDevelopList[0].m_nFormulaID);
 				game.StepUntil(() => !alchemy._button.isEnabled);
 				// The research particle plays, then the new formula flies into its slot.
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() != null);
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() == null);
-				Assert.Equal("AlchemyFormulaExceed", Front<AlchemyFormulaDetail>(game).name);
+				var exceed = Front<AlchemyFormulaDetail>(game);
+				Assert.Equal("AlchemyFormulaExceed", exceed.name);
 				Assert.False(UIManager.Inst.interactionBlock.activeSelf);
+				// Decomposing another formula instead: a tap on a stored one opens its decompose box.
+				Tap(exceed, "DecomposeOther");
+				game.StepUntil(() => !exceed.gameObject.activeSelf);
+				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var decompose = Front<AlchemyFormulaDetail>(game);
+				Assert.Equal("AlchemyFormulaDecompose", decompose.name);
+				Assert.Equal("Success rate: 80%", Shown(decompose._spellSucRateLabel));
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -293,7 +325,7 @@ namespace Game.Tests
 				var alchemy = OpenAlchemy(game);
 				Assert.True(Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Front<AlchemyFormulaDetail>(game).OnFormulaDecompose();
+				Tap(Front<AlchemyFormulaDetail>(game), "DecomposeButton");
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Assert.Empty(GameLayer.AlchemySystem.formula);
@@ -301,7 +333,7 @@ namespace Game.Tests
 				Cell(alchemy, 2).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var tmp = Front<AlchemyFormulaDetail>(game);
 				Assert.Equal("AlchemyTmpFormulaDecompose", tmp.name);
-				tmp.OnFormulaDecompose();
+				Tap(tmp, "DecomposeButton");
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 2)._formulaContainer.activeSelf);
 				Assert.Equal(0, GameLayer.AlchemySystem.tmpFormula);
@@ -333,16 +365,25 @@ namespace Game.Tests
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Front<AlchemyFormulaDetail>(game).OnSpellInvestigate();
+				Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
 				var craft = Front<AlchemySpellInvestigate>(game);
 				// Room for 9 more scrolls below the formula's 10, at 20 material each; − takes one off.
-				craft._slider.OnSub();
-				Assert.Equal("8/9", craft._spellInvestigateCntLabel.text);
-				Assert.Equal("160", craft._resConsume1Label.text);
-				craft.OnSpellInvestigate();
+				Tap(craft, "Slider/Sub");
+				Assert.Equal("8/9", Shown(craft._spellInvestigateCntLabel));
+				Assert.Equal("160", Shown(craft._resConsume1Label));
+				Tap(craft._button);
 				var result = Front<UIAlchemySpellInvestigateResult>(game);
-				Assert.Equal("x2", result._sucNumLabel.text);
+				Assert.Equal("x2", Shown(result._sucNumLabel));
+				Assert.Equal("x1", Shown(result._reactiveNumLabel));
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 4);
+				// Confirmed, the craft box and its result show again for the next craft: room for 6 now.
+				Tap(result._confirmBtn.transform);
+				game.StepUntil(() => !result.gameObject.activeSelf);
+				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
+				Assert.Equal("5/6", Shown(Front<AlchemySpellInvestigate>(game)._spellInvestigateCntLabel));
+				Tap(craft._button);
+				Assert.Equal("x2", Shown(Front<UIAlchemySpellInvestigateResult>(game)._sucNumLabel));
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -452,7 +493,7 @@ namespace Game.Tests
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				alchemy.OnAlchemyLvUp();
-				Front<AlchemyUpgradeMention>(game).OnUpgradeAlchemy();
+				Tap(Front<AlchemyUpgradeMention>(game)._btn);
 				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
 				Settle(game);
 				Assert.Equal(1, GameLayer.AlchemySystem.alchemyLv);
