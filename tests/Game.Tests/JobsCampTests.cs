@@ -41,13 +41,6 @@ namespace Game.Tests
 			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 		}
 
-		/// <summary>The label's text, once it shows (active and enabled).</summary>
-		static string Shown(UILabel label)
-		{
-			Assert.True(label.gameObject.activeInHierarchy && label.enabled, label.name + " does not show");
-			return label.text;
-		}
-
 		/// <summary>Waits for the reply to a request sent now, and so for the replies to every request sent before it.</summary>
 		static void Settle(GameSession game)
 		{
@@ -261,7 +254,7 @@ namespace Game.Tests
 				Click(12);
 				UIBuildingFunction.Inst.ShowUpgrade();
 				Assert.Same(mention, Front<AlchemyUpgradeMention>(game));
-				Assert.Equal("100", Shown(mention._res1Label));
+				JobsMercenaryTests.Shows("100", mention._res1Label);
 				Tap(mention._btn);
 				game.StepUntil(() => CampController.Instance.upgrading);
 				Assert.Equal(2, GameLayer.AlchemySystem.alchemyLv);
@@ -287,8 +280,8 @@ namespace Game.Tests
 				Assert.Same(investigate, Front<UIFomulaInvestigate>(game));
 				// 5000 building material at 10 a formula: at most 99; − takes one off the count and its cost.
 				Tap(investigate, "Slider/Sub");
-				Assert.Equal("98/99", Shown(investigate.numLabel));
-				Assert.Equal("980", Shown(investigate.harvestLabel));
+				JobsMercenaryTests.Shows("98/99", investigate.numLabel);
+				JobsMercenaryTests.Shows("980", investigate.harvestLabel);
 				Tap(investigate.button);
 				game.StepUntil(() => GameLayer.AlchemySystem.formula.Length == 2);
 				Assert.Equal(2, GameLayer.AlchemySystem.curFormulaDevelopList[0].m_nFormulaID);
@@ -305,7 +298,7 @@ namespace Game.Tests
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var decompose = Front<AlchemyFormulaDetail>(game);
 				Assert.Equal("AlchemyFormulaDecompose", decompose.name);
-				Assert.Equal("Success rate: 80%", Shown(decompose._spellSucRateLabel));
+				JobsMercenaryTests.Shows("Success rate: 80%", decompose._spellSucRateLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -369,21 +362,21 @@ namespace Game.Tests
 				var craft = Front<AlchemySpellInvestigate>(game);
 				// Room for 9 more scrolls below the formula's 10, at 20 material each; − takes one off.
 				Tap(craft, "Slider/Sub");
-				Assert.Equal("8/9", Shown(craft._spellInvestigateCntLabel));
-				Assert.Equal("160", Shown(craft._resConsume1Label));
+				JobsMercenaryTests.Shows("8/9", craft._spellInvestigateCntLabel);
+				JobsMercenaryTests.Shows("160", craft._resConsume1Label);
 				Tap(craft._button);
 				var result = Front<UIAlchemySpellInvestigateResult>(game);
-				Assert.Equal("x2", Shown(result._sucNumLabel));
-				Assert.Equal("x1", Shown(result._reactiveNumLabel));
+				JobsMercenaryTests.Shows("x2", result._sucNumLabel);
+				JobsMercenaryTests.Shows("x1", result._reactiveNumLabel);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 4);
 				// Confirmed, the craft box and its result show again for the next craft: room for 6 now.
 				Tap(result._confirmBtn.transform);
 				game.StepUntil(() => !result.gameObject.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
-				Assert.Equal("5/6", Shown(Front<AlchemySpellInvestigate>(game)._spellInvestigateCntLabel));
+				JobsMercenaryTests.Shows("5/6", Front<AlchemySpellInvestigate>(game)._spellInvestigateCntLabel);
 				Tap(craft._button);
-				Assert.Equal("x2", Shown(Front<UIAlchemySpellInvestigateResult>(game)._sucNumLabel));
+				JobsMercenaryTests.Shows("x2", Front<UIAlchemySpellInvestigateResult>(game)._sucNumLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -39,10 +39,10 @@ namespace Game.Tests
 			return Ui<T>();
 		}
 
-		// A label the screen shows: active in the scene, with the text.
+		// A label the screen shows: active in the scene and enabled, with the text.
 		internal static void Shows(string text, UILabel label)
 		{
-			Assert.True(label.gameObject.activeInHierarchy, label.name + " is not shown");
+			Assert.True(label.gameObject.activeInHierarchy && label.enabled, label.name + " is not shown");
 			Assert.Equal(text, label.text);
 		}
 
