@@ -87,7 +87,8 @@ namespace Game.Tests
 				game.Boot();
 				OpenArena(game);
 				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
-				ArenaJoinUI.Instance.OnTicketCoin();
+				JobsMercenaryTests.Shows("1000", ArenaJoinUI.Instance.coinLabel);
+				ArenaJoinUI.Instance.coinLabel.transform.parent.gameObject.SendMessage("OnClick");
 				Assert.Equal("Join the arena for 1000 coins?", ConfirmBox().msgLabel.text);
 				ConfirmBox().OnYes();
 
@@ -117,7 +118,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenArena(game);
-				FullScreen<ArenaNormalUI>(game).OnBattle();
+				FullScreen<ArenaNormalUI>(game).transform.Find("Battle").gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.All(BattleController.Instance.PlayerTeam, a => Assert.Equal(7, a.merData.Level));
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -127,7 +128,38 @@ namespace Game.Tests
 				Assert.True(GameLayer.ArenaSystem.arenaResult);
 				Assert.Equal(1, GameLayer.ArenaSystem.roleArena.winNum);
 				((ArenaBattleResultUI)UIManager.currentPopupUI).OnBack();
-				FullScreen<ArenaNormalUI>(game);
+				var normal = FullScreen<ArenaNormalUI>(game);
+				// The won fight's score clip blocks input until its events have played it out.
+				NextFrames(game);
+				game.StepUntil(() => !UIManager.Inst.interactionBlock.activeSelf);
+				JobsMercenaryTests.Shows("1", normal.winLable);
+				JobsMercenaryTests.Shows("7", normal.heros[0].CountLabel);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ArenaWinThatEndsTheRunClaimsItsRewardAfterTheScore()
+		{
+			using (var game = new GameSession(role =>
+			{
+				InArena(role, 8, 0);
+				role["replies"]["CMD_ARENA_BATTLE_VERIFY"]["m_ArenaResult"]["m_nWin"] = 9;
+			}))
+			{
+				game.Boot();
+				OpenArena(game);
+				FullScreen<ArenaNormalUI>(game).OnBattle();
+				JobsBattleTests.Lineup(game, 3);
+				JobsBattleTests.Fight(game, () => UIManager.currentPopupUI is ArenaBattleResultUI);
+				((ArenaBattleResultUI)UIManager.currentPopupUI).OnBack();
+				var normal = FullScreen<ArenaNormalUI>(game);
+				// The score clip of the run's last win shows the settlement, whose tap plays the result clip that asks for the reward.
+				game.StepUntil(() => normal.showArena.activeInHierarchy && !UIManager.Inst.interactionBlock.activeSelf);
+				JobsMercenaryTests.Shows("9", normal.winLable);
+				normal.showArena.transform.Find("Settlement").gameObject.SendMessage("OnClick");
+				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
+				Assert.Equal(2, ArenaDropResultUI.Instance.GetComponentsInChildren<ArenaAwardAnimation>().Length);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -151,7 +183,7 @@ namespace Game.Tests
 				// Each box's opening clip ends with the event that lays out its reward.
 				game.StepUntil(() => GameLayer.ArenaSystem.arenaStat == (int)ErrorCodeDef.AreneStat.STAT_NULL);
 				Assert.Equal(13, GameLayer.ItemSystem.GetItemObjNum(1));
-				ArenaDropResultUI.Instance.OnClose();
+				ArenaDropResultUI.Instance.back.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameSession.InCamp);
 				Assert.Empty(game.Exceptions);
 			}
@@ -160,13 +192,26 @@ namespace Game.Tests
 		[Fact]
 		public void ArenaRunWithALossGoesStraightToItsReward()
 		{
-			using (var game = new GameSession(role => InArena(role, 2, 1)))
+			using (var game = new GameSession(role =>
+			{
+				InArena(role, 2, 1);
+				role["replies"]["CMD_ARENA_REWARD"]["m_listDrops"][1] = new JsonObject { ["m_nMerId"] = 1, ["m_nItemId"] = 0, ["m_nNum"] = 1 };
+			}))
 			{
 				game.Boot();
 				Assert.True(GameLayer.ArenaSystem.isOver);
 				OpenArena(game);
 				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
 				Assert.Equal(2, GameLayer.ArenaSystem.rewardItems.Count);
+
+				// The hero reward's box shows the hero until a tap closes it and leaves its cell.
+				ArenaDropResultUI.Instance.GetComponentsInChildren<ArenaAwardAnimation>()[1].gameObject.SendMessage("OnClick");
+				ShowMercenary3D show = null;
+				game.StepUntil(() => (show = GameObject.Find("ShowMercenary3D(Clone)")?.GetComponent<ShowMercenary3D>()) != null && show.uiRoot.activeSelf);
+				JobsMercenaryTests.Shows("Knight", show.mercenaryNameLabel);
+				show.bg.SendMessage("OnClick");
+				Assert.False(show.gameObject.activeSelf);
+				Assert.Single(ArenaDropResultUI.Instance.GetComponentsInChildren<HeroCell>());
 				Assert.Empty(game.Exceptions);
 			}
 		}
