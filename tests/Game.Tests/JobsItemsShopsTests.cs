@@ -33,6 +33,8 @@ namespace Game.Tests
 				var bag = Open<ItemPkgUI>(game);
 				ItemCell cell = null;
 				game.StepUntil(() => (cell = bag.GetComponentsInChildren<ItemCell>().FirstOrDefault(c => c.itemObj != null && c.itemObj.itemID == 1)) != null);
+				var tab = bag.tabsRoot.Find("All").GetComponent<TabButton>();
+				Assert.True(tab.value && tab.bgSprite.gameObject.activeInHierarchy && tab.fgSprite.gameObject.activeInHierarchy);
 
 				cell.gameObject.SendMessage("OnClick");
 				Open<UIItemMsgBox>(game).OnBuyOrSale();
@@ -40,7 +42,7 @@ namespace Game.Tests
 				Assert.Equal("10", sale.harvestLabel.text);
 				sale.btn.button.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100010 && !sale.showing);
-				Assert.Equal("9", cell.CountLabel.text);
+				Shows("9", cell.CountLabel);
 				// The coins fly to the camp's counter, then the item's box opens again with its name, price and cell, and shows its details.
 				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100010");
 				cell.gameObject.SendMessage("OnClick");
@@ -197,7 +199,8 @@ namespace Game.Tests
 				var detail = Open<PromotionDetailUI>(game);
 				detail._mainRewardItem.gameObject.SendMessage("OnClick");
 				Assert.True(UIManager.itemTip.isVisible);
-				detail.OnBuyPromotion();
+				Shows("x5", detail._mainRewardLabel);
+				detail._disBtn.button.gameObject.SendMessage("OnClick");
 				Confirm();
 				game.StepUntil(() => GameLayer.PaySystem.goodPromotionList[0].m_nShowType == 1 && !detail.showing);
 				Assert.Equal(4900, GameLayer.RoleSystem.tokenCoin);
@@ -208,7 +211,7 @@ namespace Game.Tests
 				PlayerInfo.Inst.AddCrystal();
 				GoodsPromotionCell pack = null;
 				game.StepUntil(() => (pack = Ui<GoodsPromotionCell>()) != null);
-				pack.OnBuyPromotion();
+				pack._uigrayer.gameObject.SendMessage("OnClick");   // its buy button, greyed by that grayer
 				Assert.True(Ui<LockScreenRequest>().showing);
 				Assert.Equal(4900, GameLayer.RoleSystem.tokenCoin);
 				Assert.Empty(game.Exceptions);

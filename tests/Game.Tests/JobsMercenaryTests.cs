@@ -59,6 +59,9 @@ namespace Game.Tests
 				game.Boot();
 				var cells = OpenHall(game);
 				Assert.Equal("10/10", cells.Single(c => c.merData.BaseId == 27)._medalLabel.text);
+				var hero = cells.Single(c => c.merData.BaseId == 1).GetComponentInChildren<HeroCell>();
+				Shows("5", hero.CountLabel);
+				Assert.True(hero.QualitySprite.gameObject.activeInHierarchy && hero.QualitySprite.enabled);
 				var info = OpenInfo(game, 1, cells);
 
 				var stats = ShowTab<MercenaryFuncInfo>(info, "Info");

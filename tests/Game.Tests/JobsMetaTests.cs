@@ -238,10 +238,10 @@ namespace Game.Tests
 				game.StepUntil(() => (detail = UIManager.currentPopupUI as ActivityDetailUI) != null);
 				Assert.Equal("Log in every day for rewards.", detail._activityDetailLabel.text);
 				var reached = Cell<ChildActivityCell>(detail._cellTable, 0);
-				Assert.Equal("1/1", reached._completeLabel.text);
+				JobsMercenaryTests.Shows("1/1", reached._completeLabel);
 				Assert.Equal(1, GameLayer.ActivitySystem.FinishActivityCount);
 
-				reached.OnActivityReward();
+				reached._grayer.gameObject.SendMessage("OnClick");   // the claim button, greyed until reached
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 3);
 				Assert.True(Cell<ChildActivityCell>(detail._cellTable, 0).finishWidget.activeSelf);
 				Assert.Equal(0, GameLayer.ActivitySystem.FinishActivityCount);
