@@ -62,20 +62,26 @@ namespace Game.Tests
 				var info = OpenInfo(game, 1, cells);
 
 				var stats = ShowTab<MercenaryFuncInfo>(info, "Info");
-				Assert.Equal("1000", stats.hpLabel.text);
+				Shows("1000", stats.hpLabel);
 				Assert.Equal("100", stats.phALabel.text);
 				Assert.Equal(new[] { "0%", "0%" }, new[] { stats.criHitLabel.text, stats.missLabel.text });
-				Assert.Equal("5", info.lvLabel.text);
+				Shows("5", info.lvLabel);
 
 				int shown = info.data.BaseId;
-				info.TurnRight();
+				info._tabBtnRight.SendMessage("OnClick");
 				Assert.NotEqual(shown, info.data.BaseId);
 
-				info.OnImproveSketch();
+				info._funcBtnRoot.transform.Find("Sketch").gameObject.SendMessage("OnClick");
 				MercenaryImproveSketchUI sketch = null;
 				game.StepUntil(() => (sketch = Ui<MercenaryImproveSketchUI>()) && sketch._honorSprites[14].spriteName == "honor_15");
 				Assert.Equal("mer_quality_7", sketch._qualitySprites[6].spriteName);
 				Assert.Equal(info.data.headIcon, sketch._headSprites[0].spriteName);
+				// The quality view shows first, so its tab is off; the honor tab turns to the honor view.
+				sketch.btn1.SendMessage("OnClick");
+				Assert.Equal(1f, sketch.btn1.transform.localScale.x);
+				sketch.btn2.SendMessage("OnClick");
+				Assert.Equal(1.3f, sketch.btn2.transform.localScale.x);
+				Assert.False(sketch._honorBtn.button.isEnabled);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -88,9 +94,10 @@ namespace Game.Tests
 				game.Boot();
 				var info = OpenInfo(game, 27);
 				Assert.True(info._recruitRoot.activeSelf);
+				Shows("10/10", info._recruitMedalLabel);
 				game.StepUntil(() => MercenaryHall.Instance.mercernaryRoot.transform.childCount > 0);
 
-				info.OnRecruit();
+				info._recruitBtn.button.gameObject.SendMessage("OnClick");
 				Confirm();
 				// The stage's colour animation ends with the event that shows the recruited mercenary's info.
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(27) != null && !info._recruitRoot.activeSelf);
@@ -110,10 +117,13 @@ namespace Game.Tests
 				MerExpItem cell = null;
 				game.StepUntil(() => (cell = items.GetComponentInChildren<MerExpItem>()) != null);
 				Assert.Equal(2702, cell.itemObj.itemID);
+				Assert.True(cell._expItem.gameObject.activeInHierarchy);
 
-				cell.OnUseItem();
+				cell._useBtn.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Level == 6);
 				Assert.Equal(4, GameLayer.ItemSystem.GetItemObjNum(2702));
+				// The level-up effect plays under its root on the tab.
+				Assert.True(items._expAnimationRoot.transform.GetChild(0).gameObject.activeInHierarchy);
 				game.StepUntil(() => info.lvLabel.text == "6");
 
 				// A long press on Use opens the box of counts; its button uses them and closes it.
@@ -137,12 +147,13 @@ namespace Game.Tests
 				var info = OpenInfo(game, 1);
 				var skills = ShowTab<MercenaryFuncSkill>(info, "Skill");
 				var cell = skills.GetComponentInChildren<SkillUpgradeCell>();
+				Shows(Localization.Get(GameLayer.SkillSystem.GetSkillDataByID(cell.simpleSkillData.id).name), cell.SkillName);
 
-				cell.UpgradeSkill();
+				cell.UpgradeBtn.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).SkillList[0].level == 2);
 				game.StepUntil(() => skills._skillPointLabel.text.StartsWith("9/"));
-				Assert.Equal("9/20", skills._skillPointLabel.text);
-				Assert.Equal("Lv:2", cell.Level.text);
+				Shows("9/20", skills._skillPointLabel);
+				Shows("Lv:2", cell.Level);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -207,11 +218,11 @@ namespace Game.Tests
 				// A level-up first (J29), whose popup waits for the end of the honor animation.
 				MerExpItem cell = null;
 				game.StepUntil(() => (cell = ShowTab<MercenaryFuncItem>(info, "Item").GetComponentInChildren<MerExpItem>()) != null);
-				cell.OnUseItem();
+				cell._useBtn.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Level == 6);
 				ShowTab<MercenaryFuncRune>(info, "Rune");
 
-				runes.OnUpgradeHonor();
+				runes._honorUpBtn.button.gameObject.SendMessage("OnClick");
 				Confirm();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Honor == 1 && GameLayer.RoleSystem.coin == 99000);
 				Assert.True(runes._runeEnchantAnim.upgrading);
@@ -222,6 +233,7 @@ namespace Game.Tests
 				game.StepUntil(() => !runes._runeEnchantAnim.upgrading && (popup = Ui<MercenaryUpgradePerformance>()) != null && popup.showing
 					&& !UIManager.Inst.interactionBlock.activeSelf);
 				Assert.Equal("Lv.6", popup._upLevelLabel.text);
+				Shows("6", popup._curHerocell.CountLabel);
 				// The title clip's mid event put up the new honor's badge.
 				Assert.Equal(GameLayer.MercenarySystem.GetMercenary(1).honorIcon, info.honorSprite.spriteName);
 				popup._nextBtn.SendMessage("OnClick");
@@ -237,9 +249,9 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var runes = OpenInfo(game, 1).GetComponentInChildren<MercenaryFuncRune>();
-				Assert.Equal("10/10", runes._medalLabel.text);
+				Shows("10/10", runes._medalLabel);
 
-				runes.OnUpgradeQuality();
+				runes._medalUpBtn.button.gameObject.SendMessage("OnClick");
 				Confirm();
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).Quality == 2);
 				game.StepUntil(() => runes._medalLabel.text == "0/20");
@@ -261,7 +273,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				OpenInfo(game, 1).OnTacticViewClick();
+				OpenInfo(game, 1)._funcBtnRoot.transform.Find("Tactic").gameObject.SendMessage("OnClick");
 				UIMercenaryTactic tactics = null;
 				TacticBehaviour tactic = null;
 				game.StepUntil(() => (tactics = Ui<UIMercenaryTactic>()) != null && (tactic = tactics.GetComponentInChildren<TacticBehaviour>()) != null);
