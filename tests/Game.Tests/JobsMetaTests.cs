@@ -67,10 +67,11 @@ namespace Game.Tests
 				cell.ReadMail();
 				MailUI mail = null;
 				game.StepUntil(() => (mail = UIManager.currentPopupUI as MailUI) != null);
-				Assert.Equal("Welcome to the test server.", mail._mailContent.label.text);
+				JobsMercenaryTests.Shows("Welcome to the test server.", mail._mailContent.label);
+				JobsMercenaryTests.Shows("Game Master", mail._mailSenderLabel);
 				Assert.Equal(1, mail._celltable.CellCount);
 				Assert.True(mail.rewardBtn.activeSelf);
-				mail.OnClose();
+				mail.rewardBtn.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 15);
 				Assert.True(GameLayer.MailSystem.MailList[0].HasRead);
 				Assert.False(GameLayer.MailSystem.MailList[0].HasAttachment);
@@ -159,6 +160,7 @@ namespace Game.Tests
 				Assert.Equal(2, quests.questTable.CellCount);
 				var done = Cell<QuestCell>(quests.questTable, 1);
 				Assert.Equal(2, done.quest_id);
+				JobsMercenaryTests.Shows("First victory", done.taskName);
 				Assert.Equal(1, GameLayer.QuestSystem.CommonQuestOver);
 
 				done.rewardButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -231,9 +233,10 @@ namespace Game.Tests
 			{
 				GamePostUI post = null;
 				game.Boot(() => (post = Front<GamePostUI>()) != null);
-				Assert.Equal("New event", post._title.text);
+				JobsMercenaryTests.Shows("New event", post._title);
+				JobsMercenaryTests.Shows("Log in every day this week.", post._detail);
 
-				post.OnPostDetail();
+				post.transform.Find("Go").SendMessage("OnClick");
 				ActivityDetailUI detail = null;
 				game.StepUntil(() => (detail = UIManager.currentPopupUI as ActivityDetailUI) != null);
 				Assert.Equal("Log in every day for rewards.", detail._activityDetailLabel.text);
@@ -298,10 +301,10 @@ namespace Game.Tests
 			{
 				FuncPromptUI prompt = null;
 				game.Boot(() => (prompt = Front<FuncPromptUI>()) != null);
-				Assert.Equal("Crystal exchange", prompt._funcNameLabel.text);
+				JobsMercenaryTests.Shows("Crystal exchange", prompt._funcNameLabel);
 
 				Wait(game, 0.5f);
-				prompt.OnClose();
+				prompt.transform.Find("Close").SendMessage("OnClick");
 				Wait(game, 0.5f);
 				Assert.Null(Front<FuncPromptUI>());
 				bool passed = false;
