@@ -44,6 +44,7 @@ namespace Game.Tests
 				search.GetComponentInChildren<UIInput>().value = keyword;   // the keyword box on the screen
 				search.OnSearchCorps();
 				game.StepUntil(() => GameLayer.CorpsSystem.corpsSearchList != found, 5);
+				JobsMercenaryTests.Shows("Wanderers", search._cellTable.GetCell(0).GetComponent<CorpsCell>()._corpsNameLabel);
 			}
 			search._cellTable.GetCell(0).gameObject.SendMessage("OnClick");
 			CorpsManageUI manage = null;
@@ -91,11 +92,14 @@ namespace Game.Tests
 			using (var game = new GameSession(NoCorps))
 			{
 				CorpsManageUI manage = ViewFoundCorps(game, "Wand");
-				Assert.Equal("Wanderers", manage.baseUI._corpsNameLabel.text);
+				JobsMercenaryTests.Shows("Wanderers", manage.baseUI._corpsNameLabel);
+				JobsMercenaryTests.Shows("1/50", manage.baseUI._corpsMemberLabel);
 				Assert.True(manage.memberUI.applyBtn.gameObject.activeSelf);
 				manage.OnCorpsRank();
 				game.StepUntil(() => manage.rankTable.transform.childCount == 2, 5);
-				Assert.Equal("Wanderers", manage.rankTable.transform.GetChild(1).GetComponent<CorpsRankCell>().corpsNameLabel.text);
+				var rank = manage.rankTable.transform.GetChild(1).GetComponent<CorpsRankCell>();
+				JobsMercenaryTests.Shows("Wanderers", rank.corpsNameLabel);
+				JobsMercenaryTests.Shows("2", rank.rankLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -125,7 +129,9 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession())
 			{
-				OpenCorpsScreen(game).OnEditCorps();
+				var manage = OpenCorpsScreen(game);
+				manage.OnCorpsManage();
+				manage.memberUI.editBtn.SendMessage("OnClick");
 				CreateCorpsUI edit = null;
 				game.StepUntil(() => (edit = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				Assert.Equal("A corps of testers", edit._corpsDescLabel.value);
@@ -144,13 +150,14 @@ namespace Game.Tests
 			{
 				game.Boot();
 				CorpsManageUI manage = ViewFoundCorps(game);
-				manage.OnJoinCorps();
+				manage.memberUI.applyBtn.button.gameObject.SendMessage("OnClick");
 				Answer(game, "corps_joinsuccess_desc");
 				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null, 5);
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Equal("Wanderers", GameLayer.RoleSystem.corpsName);
 
-				JobsBattleFieldTests.Popup<CorpsManageUI>().OnQuitCorps();
+				JobsBattleFieldTests.Popup<CorpsManageUI>().OnCorpsManage();
+				JobsBattleFieldTests.Popup<CorpsManageUI>().memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_quitCorps_desc");
 				Answer(game, "corps_quitsuccess_desc");
 				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsNavigationUI>() != null, 5);
@@ -170,7 +177,7 @@ namespace Game.Tests
 				Assert.True(manage.memberUI.cancelJoinBtn.activeSelf);
 				bool rejected = false;
 				GameLayer.CorpsSystem.corpsJoinRejectEvent += () => rejected = true;
-				manage.OnCancelJoinCorps();
+				manage.memberUI.cancelJoinBtn.SendMessage("OnClick");
 				game.StepUntil(() => manage.memberUI.applyBtn.gameObject.activeSelf, 5);
 				Assert.False(GameLayer.CorpsSystem.belongCorps);
 				Assert.False(rejected);
@@ -191,6 +198,7 @@ namespace Game.Tests
 				CorpsManageUI manage = OpenCorpsScreen(game);
 				manage.OnCorpsManage();
 				CorpsMemberCell Ann() => manage.memberUI._cellTable.GetComponentsInChildren<CorpsMemberCell>().Single(c => c._data.m_dwGUID == 10002);
+				JobsMercenaryTests.Shows("Ann", Ann()._roleNameLabel);
 				Ann().gameObject.SendMessage("OnClick");
 				Assert.True(manage.memberUI.memTip.gameObject.activeSelf);
 				manage.memberUI.memTip.RecommandDeputy();
@@ -207,7 +215,8 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["corps"]["m_foFightInfo"]["m_nEndTIme"] = 0))
 			{
 				OpenCorpsMap(game);
-				CorpsMapUI.Instance.OnCorpsRes();
+				JobsMercenaryTests.Shows("50", CorpsMapUI.Instance.corpsResLabel);
+				CorpsMapUI.Instance.corpsResLabel.gameObject.SendMessage("OnClick");
 				Assert.Equal(Localization.Get("corps_ticket_tip"), CorpsBattleTip.Instance._contentLabel.text);
 				Assert.True(CorpsBattleTip.Instance.isVisible);
 				Assert.False(CorpsMapController.Instance.battlePanel.showing);
@@ -229,7 +238,10 @@ namespace Game.Tests
 			{
 				OpenCorpsMap(game);
 				Assert.True(GameLayer.CorpsSystem.challengeAvailable);
-				OpenBattlePoint(game, 101).OnBattle();
+				JobsMercenaryTests.Shows("10/140", CorpsMapUI.Instance.corpsScoreLabel);
+				var point = OpenBattlePoint(game, 101);
+				JobsMercenaryTests.Shows("Bandit", point._nameLabel);
+				point._battleBtn.button.gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				JobsBattleTests.Fight(game, () => JobsBattleFieldTests.Popup<CorpsBattleResultUI>() != null);
@@ -292,7 +304,9 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession())
 			{
-				OpenCorpsScreen(game).OnQuitCorps();
+				var manage = OpenCorpsScreen(game);
+				manage.OnCorpsManage();
+				manage.memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_captainQuit_desc");
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Empty(game.Exceptions);
