@@ -303,14 +303,17 @@ namespace Game.Tests
 				game.Boot();
 				var info = OpenInfo(game, 1);
 				var skills = ShowTab<MercenaryFuncSkill>(info, "Skill");
-				skills.GetComponentInChildren<SkillUpgradeCell>().UpgradeSkill();
+				skills.GetComponentInChildren<SkillUpgradeCell>().UpgradeBtn.SendMessage("OnClick");
 				var box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
 				Assert.Equal(Localization.Get("mercenary_lacksp_desc"), box.msgLabel.text);
 				Confirm();
+				// With no points left, the buy-points button offers more.
+				skills._timeAddBtn.SendMessage("OnClick");
+				Assert.True(UIManager.Inst.warningUIRoot.GetComponentInChildren<BoughtMentionUI>().showing);
 
-				info.TurnRight();
+				info._tabBtnRight.SendMessage("OnClick");
 				Assert.Equal(2, info.data.BaseId);
-				skills.GetComponentInChildren<SkillUpgradeCell>().UpgradeSkill();
+				skills.GetComponentInChildren<SkillUpgradeCell>().UpgradeBtn.SendMessage("OnClick");
 				Assert.Equal(Localization.Get("mercenary_skilllevellimit_desc"), box.msgLabel.text);
 				int frames = 0;
 				game.StepUntil(() => ++frames == 30);
