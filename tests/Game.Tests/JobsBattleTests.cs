@@ -281,7 +281,9 @@ namespace Game.Tests
 				Menu().OnPatrol();
 				var patrol = Popup<PatrolUI>(game);
 				Assert.False(patrol.tentimeslDis.gameObject.activeSelf);
-				patrol.OnPatrolOnce();
+				JobsMercenaryTests.Shows("Patrol: The Old Road", patrol.titleLabel);
+				JobsMercenaryTests.Shows("6", patrol.onceAp);
+				patrol.onceDis.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Frames(game, () => patrol.backDis.isEnabled && patrol.table.GetComponentsInChildren<PatrolContentItem>().Length == 1, 100);
 				Assert.Equal("50", patrol.table.GetComponentInChildren<PatrolContentItem>()._coinLabel.text);
 				Assert.Empty(game.Exceptions);
@@ -294,7 +296,8 @@ namespace Game.Tests
 				Menu().OnPatrol();
 				var patrol = Popup<PatrolUI>(game);
 				Assert.True(patrol.tentimeslDis.gameObject.activeSelf);
-				patrol.OnPatrolTentimes();
+				JobsMercenaryTests.Shows("60", patrol.tenAp);
+				patrol.tentimeslDis.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Frames(game, () => patrol.backDis.isEnabled && patrol.table.GetComponentsInChildren<PatrolContentItem>().Length == 10, 200);
 				Assert.Empty(game.Exceptions);
 			}

@@ -77,10 +77,12 @@ namespace Game.Tests
 				game.Boot();
 				Click(1);
 				Assert.True(UIBuildingFunction.Inst.gameObject.activeSelf);
-				UIBuildingFunction.Inst.ShowUpgrade();
+				Tap(UIBuildingFunction.Inst.Btns[1]);   // the upgrade button
 				var build = Popup<UIBuildingBuild>(game);
+				JobsMercenaryTests.Shows("Forge", build.titleLabel);
+				JobsMercenaryTests.Shows("Upgrade the Forge to level 2", build.nextLevelLabel);
 				Assert.True(build.buildBtn.gameObject.activeSelf);
-				build.BuildBuilding();
+				Tap(build.buildBtn);
 				game.StepUntil(() => CampController.Instance.upgrading);
 				Assert.Equal(2, GameLayer.CampSystem.GetBuildingLevel(1));
 				Assert.Empty(game.Exceptions);
@@ -117,7 +119,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				Click(8);
-				UIBuildingFunction.Inst.ShowInfo();
+				Tap(UIBuildingFunction.Inst.infoButton.transform);
 				var info = Popup<UIResourceHallInfo>(game);
 				Assert.Equal("100", info.rateLabel.text);
 				var captured = info.resLevelListRoot.GetComponentsInChildren<ResItem>();
@@ -149,6 +151,21 @@ namespace Game.Tests
 				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100050");
 				JobsSessionTests.PushRoleAttrs(game, new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_COIN, m_dwPropValue = 100070 });
 				game.StepUntil(() => PlayerInfo.Inst.coinLabel.text == "100070");
+				Assert.Empty(game.Exceptions);
+			}
+			// Below its hint the mine opens its menu instead, whose gather button collects the stock.
+			using (var game = new GameSession(role =>
+			{
+				role["resources"]["m_ulLastUpdateTime"] = (ulong)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				role["resources"]["m_rgResItem"][0]["m_rgRewardItem"][0]["m_nNum"] = 5;
+			}))
+			{
+				game.Boot();
+				Click(8);
+				Tap(UIBuildingFunction.Inst.gatherButton);
+				game.StepUntil(() => GameLayer.RoleSystem.coin == 100050);   // the stand-in's reply
+				Assert.Equal(0, GameLayer.ResourceSystem.GetNumberOfRes(8));
+				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100050");
 				Assert.Empty(game.Exceptions);
 			}
 		}

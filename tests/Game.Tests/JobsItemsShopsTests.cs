@@ -67,16 +67,17 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				TapBuilding(game, 2).ShowInfo();
+				TapBuilding(game, 2).infoButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var shop = Open<RandShopController>(game);
 				var cells = shop.GetComponentsInChildren<RandShopItemCell>();
 				Assert.Equal(8, cells.Length);
 
-				cells[6].gameObject.SendMessage("OnClick");
+				cells[6].buyBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Confirm();
 				game.StepUntil(() => GameLayer.RandShopSystem.GetItemsCount() == 7 && GameLayer.RoleSystem.coin == 98000);
 
-				cells[1].gameObject.SendMessage("OnClick");
+				Shows("Potion", cells[1].NameNum);
+				cells[1].buyBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<UIItemMsgBox>(game).OnBuyOrSale();
 				game.StepUntil(() => GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.False(cells[1].buyContainer.activeSelf);
@@ -95,11 +96,13 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				TapBuilding(game, 6).OpenShop();
+				TapBuilding(game, 6)._shopBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var shop = Open<CommonShopUI>(game);
-				Assert.Equal("50", shop.CoinNUM.text);
+				Shows("50", shop.CoinNUM);
+				var cell = shop.GetComponentInChildren<CommonShopItemCell>();
+				Shows("10", cell.Price);
 
-				shop.GetComponentInChildren<CommonShopItemCell>().gameObject.SendMessage("OnClick");
+				cell.buyBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = Open<UIItemMsgBox>(game);
 				box.OnBuyOrSale();
 				game.StepUntil(() => shop.CoinNUM.text == "40" && !box.showing);
@@ -146,19 +149,21 @@ namespace Game.Tests
 				game.Boot();
 				PlayerInfo.Inst.AddActionPoint();
 				var box = Open<BoughtMentionUI>(game);
-				Assert.Equal("50", box.costLabel.text);
+				Shows("50", box.costLabel);
 
-				box.OnBuy();
+				box.buyBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
 				PlayerInfo.Inst.AddActionPoint();   // the box again, at the next cost
 				game.StepUntil(() => box.showing && box.costLabel.text == "100");
+				box.OnClose();
 
 				// Skill points from the hall: VIP 0 buys them 5 times a day.
 				Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
-				Open<UIMercenaryPortal>(game).OnAddSkillPoint();
-				Assert.Equal("5", box.timesLabel.text);
+				Open<UIMercenaryPortal>(game)._spAddBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => box.showing);
+				Shows("5", box.timesLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -174,8 +179,10 @@ namespace Game.Tests
 				RechargeCell cell = null;
 				game.StepUntil(() => (cell = shop.GetComponentsInChildren<RechargeCell>().FirstOrDefault(c => c.chargeData.ID == 2701)) != null);
 
-				cell.OnBuy();
+				Shows("60 crystals", cell._chargeLabel);
+				cell.transform.Find("Buy").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.True(Ui<LockScreenRequest>().showing);
+				Shows("Waiting for the payment...", Ui<LockScreenRequest>()._requestLabel);
 				// The store never answers here; were its callbacks to come, the server's verify says unpaid.
 				var sdk = GameObject.Find("SDKManager");
 				sdk.SendMessage("SetSignature", "signature", SendMessageOptions.RequireReceiver);

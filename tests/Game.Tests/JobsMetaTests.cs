@@ -207,11 +207,13 @@ namespace Game.Tests
 				var today = Cell<SignInCell>(sign.cellTable, 3);
 				Assert.True(today.onGet);
 				Assert.True(Cell<SignInCell>(sign.cellTable, 2).hasGet);
-				Assert.Equal("Signed in 3 days this month", sign.signNumLabel.text);
+				JobsMercenaryTests.Shows("Signed in 3 days this month", sign.signNumLabel);
+				JobsMercenaryTests.Shows("x4", today.numLab);
 
 				today.rewardItemCell.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.True(sign.rewardBox.showing);
-				sign.reward();
+				JobsMercenaryTests.Shows("x4", sign.rewardBox.itemCntLabel);
+				sign.rewardBox.transform.Find("Get").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 14);
 				Assert.True(Cell<SignInCell>(sign.cellTable, 3).hasGet);
 				Assert.False(sign.rewardBox.gameObject.activeSelf);

@@ -315,6 +315,13 @@ namespace Game.Tests
 				PrivilegeItem[] levels = vip._mPanel.GetComponentsInChildren<PrivilegeItem>();
 				Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(levels, l => l.vipLvData.vipLV));
 				Assert.Equal(Localization.Format("vip_privilege_ap_buymax", 7), levels[1]._vipPrivilegeLabel.text.Split('\n')[0]);
+				// The arrows follow the page: the left one turns to the first page, where it is off; the right one turns the page back.
+				game.StepUntil(() => vip._mPanel.GetComponent<UICenterOnChild>().centeredObject && !vip._mPanel.GetComponent<SpringPanel>().enabled);
+				Assert.True(vip._leftButton.GetComponent<UIButton>().isEnabled);
+				vip._leftButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => !vip._leftButton.GetComponent<UIButton>().isEnabled && vip._rightButton.GetComponent<UIButton>().isEnabled);
+				vip._rightButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => vip._leftButton.GetComponent<UIButton>().isEnabled);
 				vip.OnClose();
 
 				var opened = new List<string>();
