@@ -281,6 +281,9 @@ namespace Game.Tests
 				var guide = UIManager.currentGuideUI;
 				Assert.Equal(5, guide.guidingData.guideID);
 				Assert.Same(MainUI.Instance.mapButtonGo, guide._targetGo);
+				// The guide's text and finger show over the target.
+				JobsMercenaryTests.Shows("Tap the map to set out.", guide._textLabel);
+				Assert.True(guide._fingerRoot.gameObject.activeInHierarchy);
 
 				guide._targetWidget.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.False(GameLayer.GuideSystem.isGuideUIShowing);
