@@ -388,7 +388,8 @@ namespace Game.Tests
 		[Fact]
 		public void BattleControlsTakeASpellAndASkillToTheTappedEnemySpeedUpAndQuitToTheMap()
 		{
-			using (var game = new GameSession())
+			// Speeding up is open to the role, so its button takes the tap.
+			using (var game = new GameSession(role => role["role"]["m_rgFunctionState"] = JsonNode.Parse("[ 1, 0 ]")))
 			{
 				game.Boot();
 				OpenMap(game);
@@ -403,8 +404,9 @@ namespace Game.Tests
 				Lineup(game, 3);
 				var battle = BattleController.Instance;
 				var controls = BattleUI.Instance.controlWidget;
+				JobsMercenaryTests.Shows("Wave 1/2", BattleUI.Instance.battleCntLabel);
 				var speed = battle.battleTime.currentScale;
-				controls.OnAccelerateBtn();
+				BattleUI.Instance._accelerateBtn.gameObject.SendMessage("OnClick");
 				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
 				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
 

@@ -289,7 +289,10 @@ namespace Game.Tests
 
 				var battle = BattleController.Instance;
 				JobsBattleTests.Frames(game, () => battle.IsTargeting && battle.currentPreparingActor.IsPlayerTeam);
-				BattleUI.Instance.OnRealtimePvpSubstituteClick();
+				// The realtime turn bar and the enemy's top bar show; the substitute button is tapped.
+				Assert.True(BattleUI.Instance.actionBar.gameObject.activeInHierarchy);
+				JobsMercenaryTests.Shows(battle.context.enemyName, BattleUI.Instance._realtimePvpEnemyNameLabel);
+				BattleUI.Instance._realtimePvpSubstituteBtn.SendMessage("OnClick");
 				var substitution = UIManager.Inst.frontUIRoot.GetComponentInChildren<UIRealtimePvpChooseSubstitution>();
 				var alternate = substitution._table.GetComponentsInChildren<HeroCell>()[0];
 				int entering = alternate.Data.BaseId;
