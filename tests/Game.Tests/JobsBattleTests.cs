@@ -125,7 +125,9 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(2);
-				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				var info = Popup<LevelInfoUI>(game);
+				JobsMercenaryTests.Shows(Localization.Get("level_name_2"), info.nameLabel);
+				info._battleButtonGo.SendMessage("OnClick");
 				Lineup(game, 3);
 				var battle = BattleController.Instance;
 				Assert.Equal(new[] { 201, 202 }, battle.EnemyTeam.Select(a => a.actorID));
@@ -135,6 +137,7 @@ namespace Game.Tests
 				var banner = UIManager.currentPopupUI.GetComponentInChildren<BattleResultPresentationImp>();
 				Assert.True(banner._winPanel.activeInHierarchy && !banner._lostPanel.activeSelf);
 				Frames(game, () => banner._winWidgetsRoot.gameObject.activeInHierarchy, 100);
+				JobsMercenaryTests.Shows("100", ((BattleResultUI)UIManager.currentPopupUI).coinLabel);
 				Assert.True(battle.EnemyTeam.All(a => a.IsDead));
 				Assert.Equal(1, BattleUI.Instance.dropBoxNum);
 				Assert.Equal(2, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
@@ -337,13 +340,15 @@ namespace Game.Tests
 				ClickLevel(6);
 				Menu().OnInvasionAtk();
 				var info = Popup<UIInvasionEnemyInfo>(game);
-				Assert.Equal("Marauder", info._nameLabel.text);
-				info.OnBattleBtnClick();
+				JobsMercenaryTests.Shows("Marauder", info._nameLabel);
+				JobsMercenaryTests.Shows("500", info._trophyGoldLabel);
+				info._atkButton.SendMessage("OnClick");
 				Lineup(game, 3);
 				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(35));
 				Assert.Equal(10, BattleController.Instance.context.battleType);
 				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
+				JobsMercenaryTests.Shows("500", ((UIInvasionBattleResult)UIManager.currentPopupUI)._goldLabel);
 				Assert.Equal(0u, ((DynamicInvasionMapLevelData)GameLayer.MapSystem.GetDynamicMapLevel(6)).m_uEnemyGUID);
 				Assert.Equal(score + 15, GameLayer.LadderBattleSystem.ladderBattle.score);
 				Assert.Contains(GameLayer.CampSystem.invasionFightRecords, r => r.m_uReplayContextId == 77);
