@@ -55,11 +55,12 @@ namespace Game.Tests
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.Equal(1, GameLayer.BattleFieldSystem.battleFieldData.resetNum);
 				Assert.True(Point(1001)._available);
+				JobsMercenaryTests.Shows("Outpost", Point(1001)._levelNameLabel);
 
 				Point(1002).gameObject.SendMessage("OnClick");
 				GainBuffUI buff = null;
 				game.StepUntil(() => (buff = Popup<GainBuffUI>()) != null, 5);
-				buff.OnGainBuff();
+				buff._gainBtn.SendMessage("OnClick");
 				game.StepUntil(() => BattleFieldMapUI.Inst.cellTable.transform.childCount == 1, 5);
 				Assert.Equal(2, GameLayer.BattleFieldSystem.GetBattleFieldPointData(2).data.m_nFlag);
 
@@ -86,6 +87,7 @@ namespace Game.Tests
 				Point(1001).gameObject.SendMessage("OnClick");
 				BattleFieldLevelInfoUI info = null;
 				game.StepUntil(() => (info = Popup<BattleFieldLevelInfoUI>()) != null, 5);
+				JobsMercenaryTests.Shows("1", info.levelLabel);
 				info.OnBattle();
 				JobsBattleTests.Lineup(game, 5);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
