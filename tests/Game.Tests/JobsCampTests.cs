@@ -214,11 +214,12 @@ namespace Game.Tests
 				MainUI.Instance.OnInvasionWarningClick();
 				var defence = Popup<UIInvasionDefence>(game);
 				Assert.False(GameLayer.CampSystem.invasionWarning);
-				Assert.Equal("Damage: [ff1800]30[-]%", defence._dmgLabel.text);
+				JobsMercenaryTests.Shows("Damage: [ff1800]30[-]%", defence._dmgLabel);
 
 				var record = defence._recordTable.GetComponentInChildren<UIInvasionRecordBehaviour>();
+				JobsMercenaryTests.Shows("Raider attacked your camp", record._atkedLabel);
 				Assert.True(record._getBtn.activeSelf);
-				record.OnRewardClick();
+				record._getBtn.SendMessage("OnClick");
 				game.StepUntil(() => !record._getBtn.activeSelf);
 				Assert.Equal(1, GameLayer.CampSystem.invasionFightRecords[0].m_nRewardGetted);
 
@@ -231,7 +232,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.CampSystem.invasionDefenceMercenaries.Contains(4));
 				Assert.Equal(new[] { 1, 2, 3, 4, 0, 0 }, GameLayer.CampSystem.invasionDefenceMercenaries.Take(6));
 
-				defence.OnRepair();
+				defence._repairBtn.gameObject.SendMessage("OnClick");
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameLayer.CampSystem.invasionDmgRate == 0);
 				Assert.False(defence._repairBtn.isEnabled);
