@@ -260,10 +260,11 @@ namespace Game.Tests
 			{
 				DramaUIController drama = null;
 				game.Boot(() => (drama = UIManager.Inst.dramaUIRoot.GetComponentInChildren<DramaUIController>()) != null && drama.gameObject.activeSelf);
-				Assert.Equal("Riders on the road. Do we meet them?", drama.plotDia.dialogText.text);
+				JobsMercenaryTests.Shows("Riders on the road. Do we meet them?", drama.plotDia.dialogText);
+				JobsMercenaryTests.Shows("Scout", drama.plotDia.name);
 				Assert.True(drama.plotDia.disBtn2.gameObject.activeSelf);
 
-				drama.plotDia.OnBtnOneClick();
+				drama.plotDia.disBtn1.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.DramaSystem.IsDramaFinished(101));
 				Assert.Equal("They were merchants. They leave a gift.", drama.plotDia.dialogText.text);
 				drama.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
