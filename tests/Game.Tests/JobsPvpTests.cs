@@ -184,8 +184,9 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				uint[] Enemies() => ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>().Select(c => c.Guid).ToArray();
 				Assert.Equal(new uint[] { 20011, 20012, 20013 }, Enemies());
-				Assert.Equal("5/5", ladder.fightNum.text);
+				JobsMercenaryTests.Shows("5/5", ladder.fightNum);
 				Assert.False(ladder.battleButton.isEnabled);
+				Assert.True(ladder.cd.gameObject.activeInHierarchy);
 
 				var enemy = ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>()[1];
 				enemy.gameObject.SendMessage("OnClick");   // the tip shows the enemy's squad
@@ -200,7 +201,7 @@ namespace Game.Tests
 				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
 
-				ladder.OnResetCD();
+				ladder.resetButton.gameObject.SendMessage("OnClick");
 				ConfirmBox().OnYes();
 				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
 				Assert.Equal(99980, GameLayer.RoleSystem.coin);
@@ -218,7 +219,7 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				int syncs = 0;
 				GameLayer.LadderBattleSystem.LadderChangedEvent += () => syncs++;
-				ladder.OnBattle();
+				ladder.battleButton.gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(20011u, GameLayer.LadderBattleSystem.enemyGuID);
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
