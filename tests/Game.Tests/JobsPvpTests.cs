@@ -238,7 +238,9 @@ namespace Game.Tests
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Assert.True(BattleController.Instance.context.replay);
 				JobsBattleTests.Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
-				((BattleReplayResultUI)UIManager.currentPopupUI).OnQuitClick();
+				var replayResult = (BattleReplayResultUI)UIManager.currentPopupUI;
+				JobsBattleTests.Frames(game, () => replayResult._quitButton.gameObject.activeInHierarchy, 100);
+				replayResult._quitButton.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
