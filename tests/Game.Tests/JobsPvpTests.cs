@@ -239,8 +239,12 @@ namespace Game.Tests
 				Assert.True(BattleController.Instance.context.replay);
 				JobsBattleTests.Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
 				var replayResult = (BattleReplayResultUI)UIManager.currentPopupUI;
-				JobsBattleTests.Frames(game, () => replayResult._quitButton.gameObject.activeInHierarchy, 100);
-				replayResult._quitButton.gameObject.SendMessage("OnClick");
+				// The role is in a corps, so the replay can be shared; the shared box's yes quits the replay.
+				JobsBattleTests.Frames(game, () => replayResult._shareButton.gameObject.activeInHierarchy, 100);
+				replayResult._shareButton.gameObject.SendMessage("OnClick");
+				game.StepUntil(() => ConfirmBox() && ConfirmBox().showing);
+				Assert.Equal(Localization.Get("share_warning_success"), ConfirmBox().msgLabel.text);
+				ConfirmBox().OnYes();
 				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
