@@ -348,6 +348,8 @@ namespace Game.Tests
 				Assert.Equal(10, BattleController.Instance.context.battleType);
 				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
+				// The fight's top bar counts the gold taken.
+				JobsMercenaryTests.Shows(Mathf.FloorToInt(BattleController.Instance.receivedInvasionGold).ToString(), BattleUI.Instance._goldLabel._label);
 				JobsMercenaryTests.Shows("500", ((UIInvasionBattleResult)UIManager.currentPopupUI)._goldLabel);
 				Assert.Equal(0u, ((DynamicInvasionMapLevelData)GameLayer.MapSystem.GetDynamicMapLevel(6)).m_uEnemyGUID);
 				Assert.Equal(score + 15, GameLayer.LadderBattleSystem.ladderBattle.score);
