@@ -125,7 +125,9 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(2);
-				Popup<LevelInfoUI>(game).OnBattleBtnClick();
+				var info = Popup<LevelInfoUI>(game);
+				JobsMercenaryTests.Shows(Localization.Get("level_name_2"), info.nameLabel);
+				info._battleButtonGo.SendMessage("OnClick");
 				Lineup(game, 3);
 				var battle = BattleController.Instance;
 				Assert.Equal(new[] { 201, 202 }, battle.EnemyTeam.Select(a => a.actorID));
@@ -135,6 +137,7 @@ namespace Game.Tests
 				var banner = UIManager.currentPopupUI.GetComponentInChildren<BattleResultPresentationImp>();
 				Assert.True(banner._winPanel.activeInHierarchy && !banner._lostPanel.activeSelf);
 				Frames(game, () => banner._winWidgetsRoot.gameObject.activeInHierarchy, 100);
+				JobsMercenaryTests.Shows("100", ((BattleResultUI)UIManager.currentPopupUI).coinLabel);
 				Assert.True(battle.EnemyTeam.All(a => a.IsDead));
 				Assert.Equal(1, BattleUI.Instance.dropBoxNum);
 				Assert.Equal(2, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
@@ -340,13 +343,17 @@ namespace Game.Tests
 				ClickLevel(6);
 				Menu().OnInvasionAtk();
 				var info = Popup<UIInvasionEnemyInfo>(game);
-				Assert.Equal("Marauder", info._nameLabel.text);
-				info.OnBattleBtnClick();
+				JobsMercenaryTests.Shows("Marauder", info._nameLabel);
+				JobsMercenaryTests.Shows("500", info._trophyGoldLabel);
+				info._atkButton.SendMessage("OnClick");
 				Lineup(game, 3);
 				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(35));
 				Assert.Equal(10, BattleController.Instance.context.battleType);
 				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
 				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
+				// The fight's top bar counts the gold taken.
+				JobsMercenaryTests.Shows(Mathf.FloorToInt(BattleController.Instance.receivedInvasionGold).ToString(), BattleUI.Instance._goldLabel._label);
+				JobsMercenaryTests.Shows("500", ((UIInvasionBattleResult)UIManager.currentPopupUI)._goldLabel);
 				Assert.Equal(0u, ((DynamicInvasionMapLevelData)GameLayer.MapSystem.GetDynamicMapLevel(6)).m_uEnemyGUID);
 				Assert.Equal(score + 15, GameLayer.LadderBattleSystem.ladderBattle.score);
 				Assert.Contains(GameLayer.CampSystem.invasionFightRecords, r => r.m_uReplayContextId == 77);
@@ -391,7 +398,8 @@ namespace Game.Tests
 		[Fact]
 		public void BattleControlsTakeASpellAndASkillToTheTappedEnemySpeedUpAndQuitToTheMap()
 		{
-			using (var game = new GameSession())
+			// Speeding up is open to the role, so its button takes the tap.
+			using (var game = new GameSession(role => role["role"]["m_rgFunctionState"] = JsonNode.Parse("[ 1, 0 ]")))
 			{
 				game.Boot();
 				OpenMap(game);
@@ -406,8 +414,9 @@ namespace Game.Tests
 				Lineup(game, 3);
 				var battle = BattleController.Instance;
 				var controls = BattleUI.Instance.controlWidget;
+				JobsMercenaryTests.Shows("Wave 1/2", BattleUI.Instance.battleCntLabel);
 				var speed = battle.battleTime.currentScale;
-				controls.OnAccelerateBtn();
+				BattleUI.Instance._accelerateBtn.gameObject.SendMessage("OnClick");
 				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
 				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
 

@@ -265,10 +265,11 @@ namespace Game.Tests
 			{
 				DramaUIController drama = null;
 				game.Boot(() => (drama = UIManager.Inst.dramaUIRoot.GetComponentInChildren<DramaUIController>()) != null && drama.gameObject.activeSelf);
-				Assert.Equal("Riders on the road. Do we meet them?", drama.plotDia.dialogText.text);
+				JobsMercenaryTests.Shows("Riders on the road. Do we meet them?", drama.plotDia.dialogText);
+				JobsMercenaryTests.Shows("Scout", drama.plotDia.name);
 				Assert.True(drama.plotDia.disBtn2.gameObject.activeSelf);
 
-				drama.plotDia.OnBtnOneClick();
+				drama.plotDia.disBtn1.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.DramaSystem.IsDramaFinished(101));
 				Assert.Equal("They were merchants. They leave a gift.", drama.plotDia.dialogText.text);
 				drama.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -286,6 +287,9 @@ namespace Game.Tests
 				var guide = UIManager.currentGuideUI;
 				Assert.Equal(5, guide.guidingData.guideID);
 				Assert.Same(MainUI.Instance.mapButtonGo, guide._targetGo);
+				// The guide's text and finger show over the target.
+				JobsMercenaryTests.Shows("Tap the map to set out.", guide._textLabel);
+				Assert.True(guide._fingerRoot.gameObject.activeInHierarchy);
 
 				guide._targetWidget.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.False(GameLayer.GuideSystem.isGuideUIShowing);

@@ -229,8 +229,9 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				uint[] Enemies() => ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>().Select(c => c.Guid).ToArray();
 				Assert.Equal(new uint[] { 20011, 20012, 20013 }, Enemies());
-				Assert.Equal("5/5", ladder.fightNum.text);
+				JobsMercenaryTests.Shows("5/5", ladder.fightNum);
 				Assert.False(ladder.battleButton.isEnabled);
+				Assert.True(ladder.cd.gameObject.activeInHierarchy);
 
 				var enemy = ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>()[1];
 				enemy.gameObject.SendMessage("OnClick");   // the tip shows the enemy's squad
@@ -245,7 +246,7 @@ namespace Game.Tests
 				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
 
-				ladder.OnResetCD();
+				ladder.resetButton.gameObject.SendMessage("OnClick");
 				ConfirmBox().OnYes();
 				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
 				Assert.Equal(99980, GameLayer.RoleSystem.coin);
@@ -263,7 +264,7 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				int syncs = 0;
 				GameLayer.LadderBattleSystem.LadderChangedEvent += () => syncs++;
-				ladder.OnBattle();
+				ladder.battleButton.gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(20011u, GameLayer.LadderBattleSystem.enemyGuID);
 				Assert.Equal(new[] { 4, 5, 6 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -282,7 +283,13 @@ namespace Game.Tests
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Assert.True(BattleController.Instance.context.replay);
 				JobsBattleTests.Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
-				((BattleReplayResultUI)UIManager.currentPopupUI).OnQuitClick();
+				var replayResult = (BattleReplayResultUI)UIManager.currentPopupUI;
+				// The role is in a corps, so the replay can be shared; the shared box's yes quits the replay.
+				JobsBattleTests.Frames(game, () => replayResult._shareButton.gameObject.activeInHierarchy, 100);
+				replayResult._shareButton.gameObject.SendMessage("OnClick");
+				game.StepUntil(() => ConfirmBox() && ConfirmBox().showing);
+				Assert.Equal(Localization.Get("share_warning_success"), ConfirmBox().msgLabel.text);
+				ConfirmBox().OnYes();
 				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
@@ -334,7 +341,10 @@ namespace Game.Tests
 
 				var battle = BattleController.Instance;
 				JobsBattleTests.Frames(game, () => battle.IsTargeting && battle.currentPreparingActor.IsPlayerTeam);
-				BattleUI.Instance.OnRealtimePvpSubstituteClick();
+				// The realtime turn bar and the enemy's top bar show; the substitute button is tapped.
+				Assert.True(BattleUI.Instance.actionBar.gameObject.activeInHierarchy);
+				JobsMercenaryTests.Shows(battle.context.enemyName, BattleUI.Instance._realtimePvpEnemyNameLabel);
+				BattleUI.Instance._realtimePvpSubstituteBtn.SendMessage("OnClick");
 				var substitution = UIManager.Inst.frontUIRoot.GetComponentInChildren<UIRealtimePvpChooseSubstitution>();
 				var alternate = substitution._table.GetComponentsInChildren<HeroCell>()[0];
 				int entering = alternate.Data.BaseId;
