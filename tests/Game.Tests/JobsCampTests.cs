@@ -228,7 +228,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				Assert.True(GameLayer.CampSystem.invasionWarning);
-				MainUI.Instance.OnInvasionWarningClick();
+				MainUI.Instance._invasionWarningBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var defence = Popup<UIInvasionDefence>(game);
 				Assert.False(GameLayer.CampSystem.invasionWarning);
 				JobsMercenaryTests.Shows("Damage: [ff1800]30[-]%", defence._dmgLabel);

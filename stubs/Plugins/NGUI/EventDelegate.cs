@@ -33,11 +33,13 @@ public class EventDelegate
 	{
 		if (mCachedCallback == null && target != null && !string.IsNullOrEmpty(methodName))
 		{
-			for (Type t = target.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
-			{
-				MethodInfo mi = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (mi != null) mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), target, mi);
-			}
+			// A prefab description names only the target's object: the first of its behaviours that has the method.
+			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+				for (Type t = mb.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
+				{
+					MethodInfo mi = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					if (mi != null) { target = mb; mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), target, mi); }
+				}
 		}
 		if (mCachedCallback == null) return false;
 		mCachedCallback();
