@@ -17,6 +17,12 @@ namespace Game.Tests
 			box.OnYes();
 		}
 
+		// A tap on the screen's button at path.
+		static void Tap(Component screen, string path)
+		{
+			screen.transform.Find(path).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		}
+
 		static void NoCorps(JsonObject role)
 		{
 			role["corpsName"] = "";
@@ -42,7 +48,7 @@ namespace Game.Tests
 			{
 				var found = GameLayer.CorpsSystem.corpsSearchList;
 				search.GetComponentInChildren<UIInput>().value = keyword;   // the keyword box on the screen
-				search.OnSearchCorps();
+				Tap(search, "Search");
 				game.StepUntil(() => GameLayer.CorpsSystem.corpsSearchList != found, 5);
 				JobsMercenaryTests.Shows("Wanderers", search._cellTable.GetCell(0).GetComponent<CorpsCell>()._corpsNameLabel);
 			}
@@ -64,7 +70,7 @@ namespace Game.Tests
 		// The corps screen's battle button: the corps map.
 		static void OpenCorpsMap(GameSession game)
 		{
-			OpenCorpsScreen(game).OnCorpsBattle();
+			Tap(OpenCorpsScreen(game), "Manage/Battle");
 			game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
 		}
 
@@ -95,7 +101,17 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("Wanderers", manage.baseUI._corpsNameLabel);
 				JobsMercenaryTests.Shows("1/50", manage.baseUI._corpsMemberLabel);
 				Assert.True(manage.memberUI.applyBtn.gameObject.activeSelf);
-				manage.OnCorpsRank();
+				Assert.Empty(game.Exceptions);
+			}
+			// The search and rank buttons are a member's: on the screen of the role's own corps.
+			using (var game = new GameSession())
+			{
+				var manage = OpenCorpsScreen(game);
+				Tap(manage, "Manage/Search");
+				game.StepUntil(() => manage.searchCorpsUI._cellTable.transform.childCount > 0, 5);
+				Assert.True(manage.searchCorpsUI.gameObject.activeInHierarchy);
+				manage.OnClose();
+				Tap(manage, "Manage/Rank");
 				game.StepUntil(() => manage.rankTable.transform.childCount == 2, 5);
 				var rank = manage.rankTable.transform.GetChild(1).GetComponent<CorpsRankCell>();
 				JobsMercenaryTests.Shows("Wanderers", rank.corpsNameLabel);
@@ -114,7 +130,7 @@ namespace Game.Tests
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsNameLabel.value = "Testers";
 				create._corpsDescLabel.value = "A corps of testers";
-				create.OnCreateOrEdit();
+				Tap(create, "OK");
 				Answer(game, "corps_createconfirm_desc");
 				Answer(game, "corps_createsuccess_desc");
 				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null && GameLayer.RoleSystem.corpsName == "Testers", 5);
@@ -130,15 +146,22 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				var manage = OpenCorpsScreen(game);
-				manage.OnCorpsManage();
+				Tap(manage, "Manage/Member");
 				manage.memberUI.editBtn.SendMessage("OnClick");
 				CreateCorpsUI edit = null;
 				game.StepUntil(() => (edit = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				Assert.Equal("A corps of testers", edit._corpsDescLabel.value);
 				edit._corpsDescLabel.value = "Testers test";
-				edit.OnCreateOrEdit();
+				// The join rule's arrows: the score rule, then its second threshold.
+				Tap(edit, "Type/Right");
+				Tap(edit, "Condition/Right");
+				JobsMercenaryTests.Shows("500", edit._conLabel);
+				Tap(edit, "OK");
 				Answer(game, "corps_modifysuccess_desc");
-				Assert.Equal("Testers test", Assets.Core.Helper.DRAVEVANHelper.ConvertToString(GameLayer.CorpsSystem.currentCorps.corpsBaseData.m_szCorpsDes));
+				var baseData = GameLayer.CorpsSystem.currentCorps.corpsBaseData;
+				Assert.Equal("Testers test", Assets.Core.Helper.DRAVEVANHelper.ConvertToString(baseData.m_szCorpsDes));
+				Assert.Equal((int)CProto.CONSTANT.Version, baseData.m_nJoinCond);
+				Assert.Equal(1, baseData.m_nJoinLimit);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -156,7 +179,7 @@ namespace Game.Tests
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Equal("Wanderers", GameLayer.RoleSystem.corpsName);
 
-				JobsBattleFieldTests.Popup<CorpsManageUI>().OnCorpsManage();
+				Tap(JobsBattleFieldTests.Popup<CorpsManageUI>(), "Manage/Member");
 				JobsBattleFieldTests.Popup<CorpsManageUI>().memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_quitCorps_desc");
 				Answer(game, "corps_quitsuccess_desc");
@@ -196,7 +219,7 @@ namespace Game.Tests
 			}))
 			{
 				CorpsManageUI manage = OpenCorpsScreen(game);
-				manage.OnCorpsManage();
+				Tap(manage, "Manage/Member");
 				CorpsMemberCell Ann() => manage.memberUI._cellTable.GetComponentsInChildren<CorpsMemberCell>().Single(c => c._data.m_dwGUID == 10002);
 				JobsMercenaryTests.Shows("Ann", Ann()._roleNameLabel);
 				Ann().gameObject.SendMessage("OnClick");
@@ -239,6 +262,8 @@ namespace Game.Tests
 				OpenCorpsMap(game);
 				Assert.True(GameLayer.CorpsSystem.challengeAvailable);
 				JobsMercenaryTests.Shows("10/140", CorpsMapUI.Instance.corpsScoreLabel);
+				Tap(CorpsMapUI.Instance, "BattleInfo/Time");
+				Assert.Equal(Localization.Get("corps_time_tip"), CorpsBattleTip.Instance._contentLabel.text);
 				var point = OpenBattlePoint(game, 101);
 				JobsMercenaryTests.Shows("Bandit", point._nameLabel);
 				point._battleBtn.button.gameObject.SendMessage("OnClick");
@@ -287,11 +312,11 @@ namespace Game.Tests
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsDescLabel.value = "A corps of testers";
-				create.OnCreateOrEdit();
+				Tap(create, "OK");
 				Assert.Equal("Enter a name for the corps.", UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().msgLabel.text);
 				Answer(game, "corps_namenull_desc");
 				create._corpsNameLabel.value = "Testers";
-				create.OnCreateOrEdit();
+				Tap(create, "OK");
 				Answer(game, "corps_createconfirm_desc");
 				Answer(game, "warning_crystal_notenough");
 				Assert.Null(GameLayer.CorpsSystem.currentCorps);
@@ -305,7 +330,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				var manage = OpenCorpsScreen(game);
-				manage.OnCorpsManage();
+				Tap(manage, "Manage/Member");
 				manage.memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_captainQuit_desc");
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);

@@ -59,6 +59,12 @@ namespace Game.Tests
 				game.Boot();
 				var cells = OpenHall(game);
 				Assert.Equal("10/10", cells.Single(c => c.merData.BaseId == 27)._medalLabel.text);
+				// The job filter's second button: the warriors (1, 4 and 27 to recruit), then all again.
+				var portal = Ui<UIMercenaryPortal>();
+				portal._jobTable.GetCell(1).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => portal.GetComponentsInChildren<MercenaryPortalCell>().Select(c => c.merData.BaseId).OrderBy(i => i).SequenceEqual(new[] { 1, 4, 27 }));
+				portal._jobTable.GetCell(0).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => (cells = portal.GetComponentsInChildren<MercenaryPortalCell>()).Length == 7);
 				var hero = cells.Single(c => c.merData.BaseId == 1).GetComponentInChildren<HeroCell>();
 				Shows("5", hero.CountLabel);
 				Assert.True(hero.QualitySprite.gameObject.activeInHierarchy && hero.QualitySprite.enabled);
@@ -151,6 +157,11 @@ namespace Game.Tests
 				var skills = ShowTab<MercenaryFuncSkill>(info, "Skill");
 				var cell = skills.GetComponentInChildren<SkillUpgradeCell>();
 				Shows(Localization.Get(GameLayer.SkillSystem.GetSkillDataByID(cell.simpleSkillData.id).name), cell.SkillName);
+				// A tap on the row opens its description; the label shows once the opening tween has ended.
+				game.StepUntil(() => !cell._descRoot.activeSelf);
+				cell.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => cell._descLabel.enabled);
+				Assert.True(cell._descLabel.gameObject.activeInHierarchy);
 
 				cell.UpgradeBtn.SendMessage("OnClick");
 				game.StepUntil(() => GameLayer.MercenarySystem.GetMercenary(1).SkillList[0].level == 2);
@@ -199,7 +210,7 @@ namespace Game.Tests
 
 				box.equipUI._mergeBtn.SendMessage("OnClick");
 				Assert.Equal("[c6ff00]2/2", box.mergeUI.runeNumLabels[0].text);
-				box.mergeUI.OnRuneCraftingBtn();
+				box.mergeUI.craftButton.button.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Confirm();
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(2705) == 1);
 				Assert.Equal(0, GameLayer.ItemSystem.GetItemObjNum(2704));
@@ -282,11 +293,11 @@ namespace Game.Tests
 				game.StepUntil(() => (tactics = Ui<UIMercenaryTactic>()) != null && (tactic = tactics.GetComponentInChildren<TacticBehaviour>()) != null);
 				Assert.Equal("Ann", tactic._roleNameLabel.text);
 
-				tactic.OnLikeClick();
+				tactic._likeWidget.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => tactic._likeNumLabel.text == "4");
 
 				tactics._tacticInput.value = "Shield first.";
-				tactics.OnSendComment();
+				tactics.transform.Find("Send").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => tactics._tacticInput.value == "");
 				tactics.OnClose();
 				game.StepUntil(() => !tactics.showing);
