@@ -156,12 +156,19 @@ namespace Game.Tests
 				Tap(edit, "Type/Right");
 				Tap(edit, "Condition/Right");
 				JobsMercenaryTests.Shows("500", edit._conLabel);
+				// The icon button's picker: the third icon, kept by its OK.
+				Tap(edit, "Icon");
+				Assert.True(edit.iconSettingUI.showing);
+				edit.iconSettingUI.grid.transform.GetChild(2).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Tap(edit, "IconSetting/OK");
+				Assert.Equal("2", edit._iconSprite.spriteName);
 				Tap(edit, "OK");
 				Answer(game, "corps_modifysuccess_desc");
 				var baseData = GameLayer.CorpsSystem.currentCorps.corpsBaseData;
 				Assert.Equal("Testers test", Assets.Core.Helper.DRAVEVANHelper.ConvertToString(baseData.m_szCorpsDes));
 				Assert.Equal((int)CProto.CONSTANT.Version, baseData.m_nJoinCond);
 				Assert.Equal(1, baseData.m_nJoinLimit);
+				Assert.Equal(2u, baseData.m_uCorpsIconID);
 				Assert.Empty(game.Exceptions);
 			}
 		}
