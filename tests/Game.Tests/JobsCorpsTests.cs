@@ -41,7 +41,7 @@ namespace Game.Tests
 		// The guild button without a corps: navigation -> search (by keyword, if given) -> the first corps found, shown in the corps screen.
 		static CorpsManageUI ViewFoundCorps(GameSession game, string keyword = null)
 		{
-			OpenNavigation(game).OnSearchCorps();
+			Tap(OpenNavigation(game), "Search");
 			SearchCropsUI search = null;
 			game.StepUntil(() => (search = JobsBattleFieldTests.Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
 			if (keyword != null)
@@ -125,7 +125,7 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession(NoCorps))
 			{
-				OpenNavigation(game).OnCreateCorps();
+				Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsNameLabel.value = "Testers";
@@ -315,7 +315,7 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession(role => { NoCorps(role); role["attributes"]["PLAYERATT_TOKENCOIN"] = 100; }))
 			{
-				OpenNavigation(game).OnCreateCorps();
+				Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsDescLabel.value = "A corps of testers";
