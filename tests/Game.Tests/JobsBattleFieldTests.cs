@@ -67,7 +67,7 @@ namespace Game.Tests
 				Point(1003).gameObject.SendMessage("OnClick");
 				GainRewardUI reward = null;
 				game.StepUntil(() => (reward = Popup<GainRewardUI>()) != null, 5);
-				reward.OnGainReward();
+				reward.transform.Find("Gain").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 15, 5);
 				Point(1003).gameObject.SendMessage("OnClick");   // the box taken: a tip lists what it held
 				Assert.True(UIManager.rewardTip.isVisible);
@@ -94,7 +94,9 @@ namespace Game.Tests
 				JobsBattleTests.Fight(game, () => Popup<BattleFieldResultUI>() != null);
 				Assert.True(BattleController.Instance.EnemyTeam.All(a => a.IsDead));
 				Assert.Equal(2, GameLayer.BattleFieldSystem.GetBattleFieldPointData(1).data.m_nFlag);
-				Popup<BattleFieldResultUI>().OnBackBattleZone();
+				var result = Popup<BattleFieldResultUI>();
+				JobsBattleTests.Frames(game, () => result.widget.activeInHierarchy, 100);
+				result.widget.transform.Find("Back").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.False(Point(1001)._available);
 				Assert.Empty(game.Exceptions);
@@ -144,10 +146,10 @@ namespace Game.Tests
 				OpenBattleZone(game);
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				var before = GameLayer.BattleFieldSystem.battleFieldData;
-				BattleFieldMapUI.Inst.OnBattleFieldRefresh();
+				BattleFieldMapUI.Inst.transform.Find("Refresh").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				ResetMentionUI mention = null;
 				game.StepUntil(() => (mention = Popup<ResetMentionUI>()) != null, 5);
-				mention.OnSureReset();
+				mention.transform.Find("Sure").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				BoughtMentionUI buy = null;
 				game.StepUntil(() => (buy = UIManager.Inst.frontUIRoot.GetComponentInChildren<BoughtMentionUI>()) != null && buy.showing, 5);
 				buy.OnBuy();

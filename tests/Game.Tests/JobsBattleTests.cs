@@ -81,6 +81,14 @@ namespace Game.Tests
 			return Assert.IsType<T>(MainlandController.Ins.GetLevelPointById(levelId).HUD);
 		}
 
+		/// <summary>The map moved to the level (as a drag would), so its HUD shows.</summary>
+		static T Shown<T>(GameSession game, int levelId) where T : LevelPointHUD
+		{
+			MainlandController.Ins.cameraController.TravelTo(MainlandController.Ins.GetLevelPointById(levelId).transform.position);
+			Frames(game, () => Hud<T>(levelId)._root.gameObject.activeInHierarchy, 100);
+			return Hud<T>(levelId);
+		}
+
 		static BattleMenu Menu()
 		{
 			return UIManager.HUDRoot.GetComponentInChildren<BattleMenu>();
@@ -105,13 +113,15 @@ namespace Game.Tests
 				Assert.Equal(1, Hud<LevelPointTacticHUD>(3).target.dynData.m_bAvail);
 				Assert.Equal("1/2", MapUI.Instance.lostLevelsLabel.text);
 
-				MapUI.Instance.OnShowLostLevelList();
+				MapUI.Instance.lostLevelsLabel.transform.parent.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var lost = Popup<UIResLevelsOccupied>(game);
 				Assert.Equal(4, lost.resLevelRoot.GetComponentInChildren<UIResLevelOccupiedItem>().levelID);
-				lost.OnClose();
+				// A tap on the row travels to its level and opens the level's menu.
+				lost.resLevelRoot.GetComponentInChildren<UIResLevelOccupiedItem>().gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Frames(game, () => Menu() != null && !lost.showing, 100);
 
 				ClickLevel(5);
-				Menu().OnResInfo();
+				Menu().ResInfo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName.text);
 				Assert.Empty(game.Exceptions);
 			}
@@ -143,7 +153,7 @@ namespace Game.Tests
 				Assert.Equal(2, GameLayer.MapSystem.GetDynamicMapLevel(2).m_bAvail);
 				Assert.Equal(1, GameLayer.MapSystem.GetDynamicMapLevel(9).m_bAvail);
 
-				((BattleResultUI)UIManager.currentPopupUI).OnBackClick();
+				((BattleResultUI)UIManager.currentPopupUI)._continueButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => MapUI.Instance && !SceneLoading.inst.isLoading);
 				Frames(game, () => MainlandController.Ins.GetLevelPointById(9).HUD, 100);
 				Frames(game, () => !UIManager.Inst.interactionBlock.activeSelf, 100);
@@ -167,7 +177,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(1);
-				Menu().OnBattle();
+				Menu().NormalBattle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<LevelInfoUI>(game).OnBattleBtnClick();
 				Lineup(game, 3);
 				var battle = BattleController.Instance;
@@ -189,7 +199,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(1);
-				Menu().OnHardBattle();
+				Menu().HardBattle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<LevelInfoUI>(game).OnBattleBtnClick();
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Frames(game, () => BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>(), 100);
@@ -260,8 +270,8 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenMap(game);
-				ClickLevel(4);
-				Menu().OnBattle();
+				// The enemy's flag over the level takes the tap.
+				Hud<LevelPointResHUD>(4).transform.Find("Root/Flag").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<BattleInfoUI>(game).OnBattleBtnClick();
 				Lineup(game, 3);
 				Assert.Equal(1, BattleController.Instance.context.battleType);
@@ -281,7 +291,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(1);
-				Menu().OnPatrol();
+				Menu().PatrolBattle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var patrol = Popup<PatrolUI>(game);
 				Assert.False(patrol.tentimeslDis.gameObject.activeSelf);
 				JobsMercenaryTests.Shows("Patrol: The Old Road", patrol.titleLabel);
@@ -296,7 +306,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(1);
-				Menu().OnPatrol();
+				Menu().PatrolBattle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var patrol = Popup<PatrolUI>(game);
 				Assert.True(patrol.tentimeslDis.gameObject.activeSelf);
 				JobsMercenaryTests.Shows("60", patrol.tenAp);
@@ -313,11 +323,11 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenMap(game);
-				Hud<LevelPointTacticHUD>(3).OnTacticClick();
+				Hud<LevelPointTacticHUD>(3).transform.Find("Root/Tactic").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get("level_name_3"), Popup<LevelInfoUI>(game).nameLabel.text);
 				UIManager.currentPopupUI.OnClose();
 
-				Hud<LevelPointBossTowerHUD>(7).OnTowerClick();
+				Shown<LevelPointBossTowerHUD>(game, 7).transform.Find("Root/Tower").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var stage = Popup<BossTowerUI>(game).GetComponentInChildren<BossTowerLevel>();
 				stage.OnBattle();
 				var info = Popup<LevelInfoUI>(game);
@@ -341,7 +351,7 @@ namespace Game.Tests
 				OpenMap(game);
 				int score = GameLayer.LadderBattleSystem.ladderBattle.score;
 				ClickLevel(6);
-				Menu().OnInvasionAtk();
+				Menu()._invasionAtkBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var info = Popup<UIInvasionEnemyInfo>(game);
 				JobsMercenaryTests.Shows("Marauder", info._nameLabel);
 				JobsMercenaryTests.Shows("500", info._trophyGoldLabel);
@@ -374,7 +384,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(6);
-				Menu().OnInvasionRefresh();
+				Menu()._invasionRefreshBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
 				// Half of the 3600 s cooldown left costs half of its 100 crystals.
 				Assert.Contains("50", box.GetComponentInChildren<UILabel>().text);
@@ -382,7 +392,7 @@ namespace Game.Tests
 				// With the invasion guide done, its 100 coins are checked: 50 are refused.
 				box.OnNo();
 				ClickLevel(6);
-				Menu().OnInvasionAtk();
+				Menu()._invasionAtkBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<UIInvasionEnemyInfo>(game).OnBattleBtnClick();
 				Assert.Equal(Localization.Get("warning_coin_notenough"), box.msgLabel.text);
 				Assert.Empty(game.Exceptions);
@@ -404,7 +414,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(1);
-				Menu().OnBattle();
+				Menu().NormalBattle.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<LevelInfoUI>(game).OnBattleBtnClick();
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Frames(game, () => BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>(), 100);
@@ -463,7 +473,8 @@ namespace Game.Tests
 				Assert.True(result.GetComponentInChildren<BattleResultPresentationImp>()._winPanel.activeInHierarchy);
 				Assert.True(result.refightButton.isEnabled);
 
-				result.OnRefightClick();
+				Frames(game, () => result.refightButton.gameObject.activeInHierarchy, 100);
+				result.refightButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get("level_name_71"), Popup<LevelInfoUI>(game).nameLabel.text);
 				Assert.Equal(6, GameLayer.BattleSystem.battleType);
 				Assert.Empty(game.Exceptions);
@@ -505,8 +516,8 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenMap(game);
-				ClickLevel(6);
-				Menu().OnInvasionAtk();
+				// The invader's head over the level takes the tap.
+				Shown<LevelPointInvasionHUD>(game, 6)._headGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<UIInvasionEnemyInfo>(game).OnBattleBtnClick();
 				Lineup(game, 3);
 				Fight(game, () => UIManager.currentPopupUI is UIInvasionBattleResult);
@@ -531,6 +542,10 @@ namespace Game.Tests
 			{
 				game.Boot();
 				GameLayer.CampSystem.InvasionBattleReplay(new CProto.InvFightRec { m_uReplayContextId = 77 });
+				// The replay's own speed button doubles its speed.
+				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading && BattleController.Instance.battleStarted);
+				BattleUI.Instance._replayPanel.transform.Find("Accelerate").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal(BattleTime.Scale.Scale2, BattleController.Instance.battleTime.currentScale);
 				Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
 				Assert.Equal(outcome, Outcome());
 				Assert.Empty(game.Exceptions);

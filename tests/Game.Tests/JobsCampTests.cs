@@ -412,6 +412,10 @@ namespace Game.Tests
 				game.StepUntil(() => period._scrollView.transform.localPosition.x == -period.cellWidth);
 				period.ShowActivityInfo();
 				Assert.Equal(1010001, period.rewardTable.GetCell(0).GetComponent<ItemCell>().itemData.ID);
+				Tap(period, "ShopButton");
+				Popup<CommonShopUI>(game).OnClose();
+				UIBuildingFunction.Inst.ShowInfo();   // the shop replaced the screen: open it again
+				game.StepUntil(() => period.showing);
 				period.ShowProphesy();
 				var prophesy = Popup<ProphesyBox>(game);
 				Assert.Equal(Localization.Get("pve_play_name_1"), prophesy.titleLabel.text);

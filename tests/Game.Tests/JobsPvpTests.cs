@@ -241,7 +241,7 @@ namespace Game.Tests
 				Assert.Empty(game.Exceptions);
 				Assert.True(ladder.enemyTipInfo.isVisible);
 
-				ladder.OnRefreshEnemy();
+				ladder.transform.Find("Refresh").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => Enemies()[0] == 20021);
 				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
@@ -307,7 +307,7 @@ namespace Game.Tests
 				Assert.Equal(6, heroes.Length);
 				foreach (int id in new[] { 1, 4, 4, 1 })   // out of both stages, then 4 first and 1 second
 					heroes.First(c => c.Data.BaseId == id).gameObject.SendMessage("OnClick");
-				portal._choicePanel.OnConfirmClick();
+				portal._choicePanel.transform.Find("Confirm").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var first = new List<int>();
 				var second = new List<int>();
 				game.StepUntil(() => { GameLayer.RealtimePVPSystem.GetFirstStageFormation(0, first); return first[0] == 4; });
@@ -315,11 +315,11 @@ namespace Game.Tests
 				Assert.Equal(new[] { 4, 2, 3 }, first);
 				Assert.Equal(new[] { 1, 5, 6 }, second);
 
-				portal.OnMatchClick();
+				portal.transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpMatching matching = null;
 				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null && !string.IsNullOrEmpty(matching._waitingLabel.text));
 				Assert.NotEqual(Localization.Get("label_realtime_pvp_match_endless_waiting"), matching._waitingLabel.text);
-				matching.OnCancelClick();
+				matching.transform.Find("Cancel").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => !matching.gameObject.activeSelf);
 				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
 				Assert.Empty(game.Exceptions);
@@ -333,7 +333,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var pvp = GameLayer.RealtimePVPSystem;
-				OpenRealtimePvp(game).OnMatchClick();
+				OpenRealtimePvp(game).transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleController.Instance && BattleController.Instance.battleStarted);
 				Assert.True(pvp.isAiBattle);
 				Assert.Equal(12345, pvp.randomSeed);
@@ -351,6 +351,12 @@ namespace Game.Tests
 				alternate.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => !substitution.showing);
 				Assert.Contains(battle.PlayerTeam, a => a.actorID == entering);
+				// The chat button opens the phrase panel; a tap on the block behind it closes it.
+				BattleUI.Instance._realtimePvpPanel.transform.Find("Chat").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				var chat = BattleUI.Instance.GetComponentInChildren<UIRealtimePvpChat>();
+				Assert.True(chat._block.activeSelf);
+				chat._block.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.False(chat._block.activeSelf);
 
 				// The fight goes on past the first death, with a substitute in the dead one's place.
 				var fighters = battle.PlayerTeam.Concat(battle.EnemyTeam).ToList();
@@ -390,7 +396,7 @@ namespace Game.Tests
 				portal.OnDailyRewardBoxClick(portal.transform);
 				Assert.Equal(Localization.Get("warning_dailyreward_label"), UIManager.Inst.tipRoot.GetComponentInChildren<UITextTip>().textLabel.text);
 
-				portal.OnRankClick();
+				portal.transform.Find("Rank").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpRank rank = null;
 				game.StepUntil(() => (rank = Popup<UIRealtimePvpRank>()) != null);
 				Assert.Equal(2, rank._uigrid.transform.childCount);
@@ -400,7 +406,7 @@ namespace Game.Tests
 				Assert.Equal(2, Popup<UIRealtimePvpLastSeasonRank>()._uigrid.transform.childCount);
 				Popup<UIRealtimePvpLastSeasonRank>().OnClose();
 
-				portal.OnHistoryClick();
+				portal.transform.Find("History").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpBattleHistory history = null;
 				game.StepUntil(() => (history = Popup<UIRealtimePvpBattleHistory>()) != null);
 				Assert.Single(history._table.GetComponentsInChildren<RealtimePvpBattleRecord>());
@@ -408,9 +414,9 @@ namespace Game.Tests
 				game.Server.Push(command.CMD_PVP_NEW_SEASON, p => ((CMD_PVP_NEW_SEASONSC)p).m_rewardLv = 3);
 				UIRealtimePvpSeasonReward season = null;
 				game.StepUntil(() => (season = Popup<UIRealtimePvpSeasonReward>()) != null);
-				season.OnRewardBtnClick();
+				season._realtimePvpRewardBoxTexture.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => season.itemContain.GetComponentsInChildren<ItemCell>().Length == 2);
-				season.OnFinish();
+				season._buttonWidget.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.False(pvp.seasonRewardRemained);
 				Assert.Empty(game.Exceptions);
 			}
@@ -454,7 +460,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_LEADERSHIP"] = 1))
 			{
 				game.Boot();
-				OpenRealtimePvp(game).OnMatchClick();
+				OpenRealtimePvp(game).transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Format("warning_realtimePvp_not_open", 5), ConfirmBox().msgLabel.text);
 				game.StepUntil(() => Time.frameCount > 30);
 				Assert.Null(Popup<UIRealtimePvpMatching>());
