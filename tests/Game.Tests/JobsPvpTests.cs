@@ -401,6 +401,9 @@ namespace Game.Tests
 				game.StepUntil(() => (rank = Popup<UIRealtimePvpRank>()) != null);
 				Assert.Equal(2, rank._uigrid.transform.childCount);
 				Assert.Equal("Champion", rank._top3RoleNameList[0].text);
+				// The season's reward box tells its reward.
+				rank._pvpRewardBoxTexture.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal(Localization.Get(pvp.GetRealtimePvpSeasonRewardByLevel(pvp.seasonRewardLevel).rewardTip), UIManager.Inst.tipRoot.GetComponentsInChildren<UITextTip>().Last().textLabel.text);
 				rank.RequestLastSeasonRank();
 				game.StepUntil(() => Popup<UIRealtimePvpLastSeasonRank>() != null);
 				Assert.Equal(2, Popup<UIRealtimePvpLastSeasonRank>()._uigrid.transform.childCount);
