@@ -289,12 +289,12 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
-				alchemy.OnInvestigateFomula();
+				Tap(alchemy, "Research");
 				var investigate = Front<UIFomulaInvestigate>(game);
 				// Closed, the box shows again on the next tap.
 				Tap(investigate, "Close");
 				game.StepUntil(() => !investigate.gameObject.activeSelf);
-				alchemy.OnInvestigateFomula();
+				Tap(alchemy, "Research");
 				Assert.Same(investigate, Front<UIFomulaInvestigate>(game));
 				// 5000 building material at 10 a formula: at most 99; − takes one off the count and its cost.
 				Tap(investigate, "Slider/Sub");
@@ -503,7 +503,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
-				alchemy.OnAlchemyLvUp();
+				Tap(alchemy, "LvUp");
 				Tap(Front<AlchemyUpgradeMention>(game)._btn);
 				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
 				Settle(game);

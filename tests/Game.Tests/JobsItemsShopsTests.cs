@@ -84,7 +84,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.False(cells[1].buyContainer.activeSelf);
 
-				shop.onRefreshBtn();
+				shop.transform.Find("Refresh").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Confirm();
 				game.StepUntil(() => !GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.Equal(1u, GameLayer.RandShopSystem.GetRefreshToday());
@@ -124,10 +124,10 @@ namespace Game.Tests
 			{
 				game.Boot();
 				// MainUI and its function bar load the tavern's altar scene too; its back button returns to the camp.
-				MainUI.Instance.OnTravellerBar();
+				MainUI.Instance.transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && Ui<PlayerFunctionBehaviour>());
-				Ui<PlayerFunctionBehaviour>().OnTravellerBarClick();
+				Ui<PlayerFunctionBehaviour>().transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && GameSession.InCamp);
 				TapBuilding(game, 4).ShowInfo();
@@ -149,7 +149,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddActionPoint();
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = Open<BoughtMentionUI>(game);
 				Shows("50", box.costLabel);
 
@@ -162,7 +162,7 @@ namespace Game.Tests
 				box.OnClose();
 
 				// Skill points from the hall: VIP 0 buys them 5 times a day.
-				Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
+				Ui<PlayerFunctionBehaviour>()._heroHallBtnGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<UIMercenaryPortal>(game)._spAddBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => box.showing);
 				Shows("5", box.timesLabel);
@@ -176,7 +176,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddCrystal();
+				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var shop = Open<RMBShopController>(game);
 				RechargeCell cell = null;
 				game.StepUntil(() => (cell = shop.GetComponentsInChildren<RechargeCell>().FirstOrDefault(c => c.chargeData.ID == 2701)) != null);
@@ -231,7 +231,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"][1] = 6))
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddActionPoint();
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = Open<BoughtMentionUI>(game);
 				Assert.Equal("3200", box.costLabel.text);
 				Assert.Equal("0", box.timesLabel.text);

@@ -48,7 +48,7 @@ namespace Game.Tests
 
 		internal static void Confirm()
 		{
-			UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().OnYes();
+			UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 		}
 
 		[Fact]

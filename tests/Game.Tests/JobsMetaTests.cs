@@ -112,7 +112,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().OnRealtimePvpClick();
+				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().transform.Find("RealtimePvp").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpPortalNew portal = null;
 				game.StepUntil(() => (portal = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<UIRealtimePvpPortalNew>()) != null);
 				portal.OnHistoryClick();
@@ -154,7 +154,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				MainUI.Instance.OnQuest();
+				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>()._questBtnGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var quests = Assert.IsType<QuestUI>(UIManager.currentPopupUI);
 				Assert.Equal(0, quests.ItemType);
 				Assert.Equal(2, quests.questTable.CellCount);

@@ -22,6 +22,17 @@ namespace Game.Tests
 			return box && box.showing ? box : null;
 		}
 
+		/// <summary>Taps a button: the object itself, or the child at that path of a screen.</summary>
+		static void Tap(Component button, string path = null)
+		{
+			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		}
+
+		static void Yes()
+		{
+			Tap(ShownBox().yesBtn.transform);
+		}
+
 		static object Field(object target, string name)
 		{
 			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -43,13 +54,9 @@ namespace Game.Tests
 		// PlayerSetting -> RoleAccountUI -> BindSwitchAccount, to bind or unbind (bind) or to switch accounts.
 		static BindSwitchAccount OpenAccounts(GameSession game, bool bind)
 		{
-			PlayerInfo.Inst.ShowPlayerSetting();
-			Popup<PlayerSetting>(game).OnAccountAction();
-			RoleAccountUI roleAccount = Popup<RoleAccountUI>(game);
-			if (bind)
-				roleAccount.OnAccountBindRelease();
-			else
-				roleAccount.OnAccountSwitch();
+			Tap(PlayerInfo.Inst, "Setting");
+			Tap(Popup<PlayerSetting>(game), "Account");
+			Tap(Popup<RoleAccountUI>(game), bind ? "BindOrRelease" : "Switch");
 			return Popup<BindSwitchAccount>(game);
 		}
 
@@ -83,7 +90,7 @@ namespace Game.Tests
 				UIConfirmBox box = ShownBox();
 				Assert.Equal(Localization.Get(shown), box.msgLabel.text);
 				Assert.False(box.noBtn.activeSelf);
-				box.OnYes();
+				Tap(box.yesBtn.transform);
 				game.StepUntil(() => gameOpen == 0 ? ShownBox() != null && Application.loadedLevelName == "PreloadScene" : opened.Count > 0);
 				Application.RegisterLogCallback(null);
 				if (gameOpen == 1)
@@ -105,15 +112,15 @@ namespace Game.Tests
 				typeof(LocalGameCfg).GetProperty("loginManually").SetValue(ResourceMgr.Instance.localGameCfg, true);
 				LoginUI login = null;
 				game.StepUntil(() => (login = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<LoginUI>()) && login._loginPanel.activeSelf);
-				login.FBLogin();
+				Tap(login._loginPanel.transform, "Facebook");
 				game.StepUntil(() => ShownBox()?.msgLabel.text == "Signing in with Facebook failed. Try again?");
 
 				LoginManager.LoginID = null;
 				login._accountInput.value = "tester";
-				login.OnSubmit();
+				Tap(login._loginPanel.transform, "Submit");
 				Assert.Null(LoginManager.LoginID);
 				login._accountInput.value = "4711";
-				login.OnSubmit();
+				Tap(login._loginPanel.transform, "Submit");
 				game.StepUntil(() => GameSession.InCamp && GameLayer.LadderBattleSystem.ladderBattle?.leftNum == 5);
 				Assert.Equal("4711", LoginManager.LoginID);
 				Assert.Equal(4711, PlayerPrefs.GetInt("accountId"));
@@ -146,7 +153,7 @@ namespace Game.Tests
 				silentGate.Stop();
 				connects.ForEach(c => c.Close());
 				game.RestartServer();
-				ShownBox().OnYes();
+				Yes();
 				game.StepUntil(() => GameLayer.NetCmdSystem.IsConnected());
 			}
 		}
@@ -171,7 +178,7 @@ namespace Game.Tests
 					if (!justBack)
 					{
 						Assert.Equal(Localization.Get("notify_offline"), ShownBox().msgLabel.text);
-						ShownBox().OnYes();
+						Yes();
 					}
 					game.StepUntil(() => GameLayer.NetCmdSystem != idle && GameSession.InCamp);
 				}
@@ -187,7 +194,7 @@ namespace Game.Tests
 				game.Server.Push(command.CMD_KICK_OFF_BY_ANOTHER);
 				game.StepUntil(() => ShownBox() != null);
 				Assert.Equal(Localization.Get("warning_relogin_kickout"), ShownBox().msgLabel.text);
-				ShownBox().OnYes();
+				Yes();
 				game.StepUntil(() => Engine.hasQuit);
 			}
 		}
@@ -251,12 +258,12 @@ namespace Game.Tests
 			{
 				game.Boot();
 				SetNameUIController ui = Popup<SetNameUIController>(game);
-				ui.OnSubmit();
+				Tap(ui, "Submit");
 				Assert.Equal(Localization.Get("setname_fail"), ShownTip().textLabel.text);
 
-				ui.RandNameClick();
+				Tap(ui, "Random");
 				game.StepUntil(() => ui.nameInput.value == "Wanderer");
-				ui.OnSubmit();
+				Tap(ui, "Submit");
 				if (refusal == null)
 				{
 					game.StepUntil(() => GameLayer.RoleSystem.roleName == "Wanderer" && !ui.showing);
@@ -276,17 +283,17 @@ namespace Game.Tests
 				+ "{ \"m_dwObjectID\": 10001, \"m_byObjectType\": 1, \"m_stAttr\": [ { \"m_bPropType\": 1, \"m_dwPropValue\": 3 } ] } } ]")))
 			{
 				game.Boot();
-				PlayerInfo.Inst.ShowPlayerSetting();
-				Popup<PlayerSetting>(game).OnChangeRoleIcon();
+				Tap(PlayerInfo.Inst, "Setting");
+				Tap(Popup<PlayerSetting>(game), "ChangeIcon");
 				IconSettingUI icons = Popup<IconSettingUI>(game);
 				// Three icons to a row: the fourth starts the second.
 				Assert.Equal(new Vector3(0, -100, 0), icons.grid.GetChildList()[3].localPosition);
 				icons.grid.GetChildList()[3].gameObject.SendMessage("OnClick");
-				icons.OnOK();
+				Tap(icons, "OK");
 				game.StepUntil(() => ShownBox() != null && GameLayer.RoleSystem.baseID == 3);
 				Assert.Equal(Localization.Get("set_iconID_success"), ShownBox().msgLabel.text);
 				Assert.Equal("role_head_3", PlayerInfo.Inst.roleIconSprite.spriteName);
-				ShownBox().OnYes();
+				Yes();
 				game.StepUntil(() => !icons.showing);
 			}
 		}
@@ -299,17 +306,17 @@ namespace Game.Tests
 				game.Boot();
 				MainUI.Instance.OnFeedback();
 				Assert.Equal("Leave the game and open our Facebook page to send feedback?", ShownBox().msgLabel.text);
-				ShownBox().OnNo();
-				PlayerInfo.Inst.ShowPlayerSetting();
+				Tap(ShownBox().noBtn.transform);
+				Tap(PlayerInfo.Inst, "Setting");
 				PlayerSetting setting = Popup<PlayerSetting>(game);
-				setting.OnSwitchVolume();
-				setting.SwitchGameEffect();
+				Tap(setting, "Music");
+				Tap(setting, "Effect");
 				Assert.True(setting.musicForbiddenSprite.enabled && AudioGame.musicMute);
 				Assert.True(setting.effectForbiddenSprite.enabled && AudioGame.effectMute);
-				setting.OnSwitchVolume();
+				Tap(setting, "Music");
 				Assert.False(setting.musicForbiddenSprite.enabled || AudioGame.musicMute);
 
-				setting.OnShowVipPrivilege();
+				Tap(setting, "Vip");
 				VipPrivilegeDisplay vip = null;
 				game.StepUntil(() => (vip = UIManager.Inst.frontUIRoot.GetComponentInChildren<VipPrivilegeDisplay>()) && vip.showing);
 				PrivilegeItem[] levels = vip._mPanel.GetComponentsInChildren<PrivilegeItem>();
@@ -326,20 +333,20 @@ namespace Game.Tests
 
 				var opened = new List<string>();
 				Application.RegisterLogCallback((text, stack, type) => { if (text.StartsWith("OpenURL ")) opened.Add(text.Substring(8)); });
-				setting.OnSupportPage();
+				Tap(setting, "Support");
 				SupportDialog support = Popup<SupportDialog>(game);
 				support.OnSupport(support.GetComponentInChildren<UILabel>());
 				Application.RegisterLogCallback(null);
 				Assert.Equal(new[] { "mailto:support@example.com" }, opened);
 				support.OnClose();
 
-				PlayerInfo.Inst.ShowPlayerSetting();
+				Tap(PlayerInfo.Inst, "Setting");
 				setting = Popup<PlayerSetting>(game);
-				setting.OnLanguage();
+				Tap(setting, "Language");
 				setting.languageSetting._cellTable.GetCell(1).gameObject.SendMessage("OnClick");
-				setting.languageSetting.OnLanguageChange();
+				Tap(setting, "LanguageSetting/Confirm");
 				var before = GameLayer.NetCmdSystem;
-				ShownBox().OnYes();
+				Yes();
 				game.StepUntil(() => GameLayer.NetCmdSystem != before && GameSession.InCamp);
 				Assert.Equal("zh-cn", Localization.language);
 				Assert.Equal("简体中文", Localization.Get("language_zh-cn"));
@@ -357,7 +364,7 @@ namespace Game.Tests
 				Click(accounts._accountRoot, 0);
 				game.StepUntil(() => ShownBox() != null);
 				Assert.Equal(Localization.Get("role_thirdaccountloginfailed_warning"), ShownBox().msgLabel.text);
-				ShownBox().OnYes();
+				Yes();
 				for (int i = 0; i < 30; i++)
 					Engine.Step(1 / 30f);
 				Assert.Equal(0, GameLayer.RoleSystem.roleAccount[2].m_szUID_arraylen);
@@ -376,11 +383,11 @@ namespace Game.Tests
 				BindSwitchAccount accounts = OpenAccounts(game, true);
 				Click(accounts._accountRoot, 0);
 				Assert.Equal(Localization.Format("role_unbind_warning", "Facebook", "Ann"), ShownBox().msgLabel.text);
-				ShownBox().OnYes();
+				Yes();
 				game.StepUntil(() => ShownBox()?.msgLabel.text == Localization.Format("role_unbind_success", "Facebook", "Ann"));
 				Assert.Equal(0, GameLayer.RoleSystem.roleAccount[2].m_szUID_arraylen);
 
-				Relogin(game, () => ShownBox().OnYes());
+				Relogin(game, Yes);
 				Assert.Equal(0, LoginManager.AccountType);
 				Assert.Equal(DRAVEVANHelper.deviceUniqueIdentifier, LoginManager.LoginID);
 			}
@@ -399,12 +406,12 @@ namespace Game.Tests
 				Click(accounts._accountRoot, 0);
 				game.StepUntil(() => ShownBox() != null);
 				Assert.Equal(Localization.Get("role_thirdaccountloginfailed_warning"), ShownBox().msgLabel.text);
-				ShownBox().OnYes();
+				Yes();
 				Assert.Equal(2, LoginManager.AccountType);
 
 				Click(accounts._accountRoot, 2);
 				Assert.Equal(Localization.Get("role_switchlogindevice_warning"), ShownBox().msgLabel.text);
-				Relogin(game, () => ShownBox().OnYes());
+				Relogin(game, Yes);
 				Assert.Equal(0, LoginManager.AccountType);
 				Assert.Equal(DRAVEVANHelper.deviceUniqueIdentifier, LoginManager.LoginID);
 			}
