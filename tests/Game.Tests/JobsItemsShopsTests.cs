@@ -139,6 +139,13 @@ namespace Game.Tests
 				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && GameLayer.TravellerSystem._coinFreeLeftNum == 2, 10);
 				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
 				game.StepUntil(() => bar.QuickSummonCoin.activeSelf);
+
+				// The result's buy button draws the same kind again; the crystal + opens the recharge shop.
+				var first = bar.ResultBox.itemContain.transform.GetChild(0);
+				bar.ResultBox.transform.Find("BuyAgain").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && bar.ResultBox.itemContain.transform.GetChild(0) != first, 10);
+				bar.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Open<RMBShopController>(game);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -103,6 +103,11 @@ namespace Game.Tests
 				UIInput.current = null;
 				game.StepUntil(() => chat._inputTxt.value == "");
 				Assert.Empty(game.Exceptions);
+
+				// The shared battle's replay button watches it, back to the camp's chat afterwards.
+				items.Single(item => item._shareReplayBtn.activeSelf)._shareReplayBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal(CampFocusType.Chat, GameLayer.BattleSystem.campFocus);
+				Assert.Equal("CampScene", GameLayer.BattleSystem.BackScene);
 			}
 		}
 
