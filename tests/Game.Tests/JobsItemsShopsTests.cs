@@ -164,7 +164,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
-				PlayerInfo.Inst.AddActionPoint();   // the box again, at the next cost
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // the box again, at the next cost
 				game.StepUntil(() => box.showing && box.costLabel.text == "100");
 				box.OnClose();
 
@@ -222,7 +222,7 @@ namespace Game.Tests
 				Ui<MainUI>().OnActivityClick();   // the box again in the same visit
 				game.StepUntil(() => detail.showing);
 
-				PlayerInfo.Inst.AddCrystal();
+				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				GoodsPromotionCell pack = null;
 				game.StepUntil(() => (pack = Ui<GoodsPromotionCell>()) != null);
 				pack._uigrayer.gameObject.SendMessage("OnClick");   // its buy button, greyed by that grayer
