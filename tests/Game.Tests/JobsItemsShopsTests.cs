@@ -84,7 +84,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.False(cells[1].buyContainer.activeSelf);
 
-				shop.onRefreshBtn();
+				shop.transform.Find("Refresh").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Confirm();
 				game.StepUntil(() => !GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.Equal(1u, GameLayer.RandShopSystem.GetRefreshToday());
@@ -124,10 +124,10 @@ namespace Game.Tests
 			{
 				game.Boot();
 				// MainUI and its function bar load the tavern's altar scene too; its back button returns to the camp.
-				MainUI.Instance.OnTravellerBar();
+				MainUI.Instance.transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && Ui<PlayerFunctionBehaviour>());
-				Ui<PlayerFunctionBehaviour>().OnTravellerBarClick();
+				Ui<PlayerFunctionBehaviour>().transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && GameSession.InCamp);
 				TapBuilding(game, 4).ShowInfo();
@@ -139,6 +139,13 @@ namespace Game.Tests
 				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && GameLayer.TravellerSystem._coinFreeLeftNum == 2, 10);
 				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
 				game.StepUntil(() => bar.QuickSummonCoin.activeSelf);
+
+				// The result's buy button draws the same kind again; the crystal + opens the recharge shop.
+				var first = bar.ResultBox.itemContain.transform.GetChild(0);
+				bar.ResultBox.transform.Find("BuyAgain").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && bar.ResultBox.itemContain.transform.GetChild(0) != first, 10);
+				bar.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Open<RMBShopController>(game);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -149,7 +156,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddActionPoint();
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = Open<BoughtMentionUI>(game);
 				Shows("50", box.costLabel);
 
@@ -157,12 +164,12 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
-				PlayerInfo.Inst.AddActionPoint();   // the box again, at the next cost
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // the box again, at the next cost
 				game.StepUntil(() => box.showing && box.costLabel.text == "100");
 				box.OnClose();
 
 				// Skill points from the hall: VIP 0 buys them 5 times a day.
-				Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
+				Ui<PlayerFunctionBehaviour>()._heroHallBtnGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Open<UIMercenaryPortal>(game)._spAddBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => box.showing);
 				Shows("5", box.timesLabel);
@@ -176,7 +183,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddCrystal();
+				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var shop = Open<RMBShopController>(game);
 				RechargeCell cell = null;
 				game.StepUntil(() => (cell = shop.GetComponentsInChildren<RechargeCell>().FirstOrDefault(c => c.chargeData.ID == 2701)) != null);
@@ -215,7 +222,7 @@ namespace Game.Tests
 				Ui<MainUI>().OnActivityClick();   // the box again in the same visit
 				game.StepUntil(() => detail.showing);
 
-				PlayerInfo.Inst.AddCrystal();
+				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				GoodsPromotionCell pack = null;
 				game.StepUntil(() => (pack = Ui<GoodsPromotionCell>()) != null);
 				pack._uigrayer.gameObject.SendMessage("OnClick");   // its buy button, greyed by that grayer
@@ -231,7 +238,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"][1] = 6))
 			{
 				game.Boot();
-				PlayerInfo.Inst.AddActionPoint();
+				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = Open<BoughtMentionUI>(game);
 				Assert.Equal("3200", box.costLabel.text);
 				Assert.Equal("0", box.timesLabel.text);

@@ -103,6 +103,11 @@ namespace Game.Tests
 				UIInput.current = null;
 				game.StepUntil(() => chat._inputTxt.value == "");
 				Assert.Empty(game.Exceptions);
+
+				// The shared battle's replay button watches it, back to the camp's chat afterwards.
+				items.Single(item => item._shareReplayBtn.activeSelf)._shareReplayBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal(CampFocusType.Chat, GameLayer.BattleSystem.campFocus);
+				Assert.Equal("CampScene", GameLayer.BattleSystem.BackScene);
 			}
 		}
 
@@ -112,7 +117,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().OnRealtimePvpClick();
+				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().transform.Find("RealtimePvp").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpPortalNew portal = null;
 				game.StepUntil(() => (portal = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<UIRealtimePvpPortalNew>()) != null);
 				portal.OnHistoryClick();
@@ -154,7 +159,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				MainUI.Instance.OnQuest();
+				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>()._questBtnGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var quests = Assert.IsType<QuestUI>(UIManager.currentPopupUI);
 				Assert.Equal(0, quests.ItemType);
 				Assert.Equal(2, quests.questTable.CellCount);
