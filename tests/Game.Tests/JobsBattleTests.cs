@@ -123,6 +123,8 @@ namespace Game.Tests
 				ClickLevel(5);
 				Menu().ResInfo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName.text);
+				MapUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Popup<QuestUI>(game);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -390,7 +392,7 @@ namespace Game.Tests
 				Assert.Contains("50", box.GetComponentInChildren<UILabel>().text);
 
 				// With the invasion guide done, its 100 coins are checked: 50 are refused.
-				box.OnNo();
+				box.noBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				ClickLevel(6);
 				Menu()._invasionAtkBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<UIInvasionEnemyInfo>(game).OnBattleBtnClick();
@@ -429,6 +431,8 @@ namespace Game.Tests
 				BattleUI.Instance._accelerateBtn.gameObject.SendMessage("OnClick");
 				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
 				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
+				BattleUI.Instance.volumeSprite.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal("btn_icon_volume_on", BattleUI.Instance.volumeSprite.spriteName);
 
 				Frames(game, PlayerTurn);
 				var enemy = battle.EnemyTeam.First(e => !e.IsDead);

@@ -14,7 +14,7 @@ namespace Game.Tests
 			UIConfirmBox box = null;
 			game.StepUntil(() => (box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>()) != null && box.showing
 				&& !box.isAniOpened && box.msgLabel.text.StartsWith(Localization.Get(key).Split('{')[0]), 5);
-			box.OnYes();
+			box.yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 		}
 
 		// A tap on the screen's button at path.

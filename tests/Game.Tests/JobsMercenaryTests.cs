@@ -15,7 +15,7 @@ namespace Game.Tests
 		// Opens the hall from the camp's function bar; returns its cells once the owned and the recruitable are in.
 		static MercenaryPortalCell[] OpenHall(GameSession game)
 		{
-			Ui<PlayerFunctionBehaviour>().OnMercenaryHallClick();
+			Ui<PlayerFunctionBehaviour>().transform.Find("MercenaryHall").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			MercenaryPortalCell[] cells = null;
 			game.StepUntil(() => Ui<UIMercenaryPortal>() && (cells = Ui<UIMercenaryPortal>().GetComponentsInChildren<MercenaryPortalCell>()).Length == 7);
 			return cells;

@@ -192,7 +192,7 @@ namespace Game.Tests
 			}))
 			{
 				game.Boot();
-				MainUI.Instance.OnQuest();
+				MainUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var quests = (QuestUI)UIManager.currentPopupUI;
 				Wait(game, 0.1f);
 				quests.tabsRoot.Find("Main").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -359,7 +359,7 @@ namespace Game.Tests
 				UIInput.current = null;
 				Assert.Equal("Type a message first.", LastBubble());
 
-				MainUI.Instance.OnQuest();
+				MainUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var quests = (QuestUI)UIManager.currentPopupUI;
 				Wait(game, 0.1f);
 				quests.tabsRoot.Find("Activity").SendMessage("OnClick", SendMessageOptions.RequireReceiver);

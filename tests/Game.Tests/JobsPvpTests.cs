@@ -73,7 +73,7 @@ namespace Game.Tests
 
 		static UIRealtimePvpPortalNew OpenRealtimePvp(GameSession game)
 		{
-			MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().OnRealtimePvpClick();
+			MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().transform.Find("RealtimePvp").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			var portal = FullScreen<UIRealtimePvpPortalNew>(game);
 			NextFrames(game);
 			return portal;
@@ -90,7 +90,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("1000", ArenaJoinUI.Instance.coinLabel);
 				ArenaJoinUI.Instance.coinLabel.transform.parent.gameObject.SendMessage("OnClick");
 				Assert.Equal("Join the arena for 1000 coins?", ConfirmBox().msgLabel.text);
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 
 				var normal = FullScreen<ArenaNormalUI>(game);
 				game.StepUntil(() => normal.heros[5].Data != null);
@@ -172,7 +172,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenArena(game);
 				FullScreen<ArenaNormalUI>(game).OnReject();
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
 				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_OVER, GameLayer.ArenaSystem.arenaStat);
 
@@ -247,7 +247,7 @@ namespace Game.Tests
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
 
 				ladder.resetButton.gameObject.SendMessage("OnClick");
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
 				Assert.Equal(99980, GameLayer.RoleSystem.coin);
 				game.StepUntil(() => ladder.battleButton.isEnabled);
@@ -289,7 +289,7 @@ namespace Game.Tests
 				replayResult._shareButton.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => ConfirmBox() && ConfirmBox().showing);
 				Assert.Equal(Localization.Get("share_warning_success"), ConfirmBox().msgLabel.text);
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
@@ -366,7 +366,7 @@ namespace Game.Tests
 				game.StepUntil(() => UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>() != null);
 				Assert.Equal(Localization.Get("warning_battle_sudden_death"), UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>().GetComponentInChildren<UILabel>().text);
 				BattleUI.Instance.OnQuickClick();
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => UIManager.currentPopupUI is UIRealtimePvpBattleResult);
 				Assert.Equal(1485, pvp.seasonScore);
 				Assert.Equal(2, pvp.battleHistory.Count);
@@ -438,12 +438,12 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				ladder.OnResetCD();   // VIP 0: the privilege box instead of the cost box
 				Assert.Equal(Localization.Format("vip_privilegelimit_desc", 2), ConfirmBox().msgLabel.text);
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 
 				PVPPlayUI.Instance.grid.GetChild(0).gameObject.SendMessage("OnClick");
 				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
 				ArenaJoinUI.Instance.OnTicketCoin();
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get("warning_coin_notenough"), ConfirmBox().msgLabel.text);
 				game.StepUntil(() => Time.frameCount > 30);
 				Assert.Equal(0, GameLayer.ArenaSystem.arenaStat);
@@ -451,7 +451,7 @@ namespace Game.Tests
 
 				// The arena tickets in the bag pay instead.
 				ArenaJoinUI.Instance.OnTicketVoucher();
-				ConfirmBox().OnYes();
+				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => GameLayer.ArenaSystem.arenaStat == (int)ErrorCodeDef.AreneStat.STAT_NORMAL);
 				Assert.Empty(game.Exceptions);
 			}
