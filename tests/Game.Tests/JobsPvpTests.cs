@@ -319,6 +319,7 @@ namespace Game.Tests
 				UIRealtimePvpMatching matching = null;
 				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null && !string.IsNullOrEmpty(matching._waitingLabel.text));
 				Assert.NotEqual(Localization.Get("label_realtime_pvp_match_endless_waiting"), matching._waitingLabel.text);
+				Assert.True(matching._waitingLabel.gameObject.activeInHierarchy);
 				matching.transform.Find("Cancel").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => !matching.gameObject.activeSelf);
 				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
@@ -370,6 +371,9 @@ namespace Game.Tests
 				game.StepUntil(() => UIManager.currentPopupUI is UIRealtimePvpBattleResult);
 				Assert.Equal(1485, pvp.seasonScore);
 				Assert.Equal(2, pvp.battleHistory.Count);
+				var result = (UIRealtimePvpBattleResult)UIManager.currentPopupUI;
+				game.StepUntil(() => result._seasonScoreLabel.gameObject.activeInHierarchy);
+				JobsMercenaryTests.Shows("-15", result._seasonScoreLabel);
 
 				UIManager.currentPopupUI.OnClose();
 				FullScreen<UIRealtimePvpPortalNew>(game);
@@ -401,6 +405,8 @@ namespace Game.Tests
 				game.StepUntil(() => (rank = Popup<UIRealtimePvpRank>()) != null);
 				Assert.Equal(2, rank._uigrid.transform.childCount);
 				Assert.Equal("Champion", rank._top3RoleNameList[0].text);
+				JobsMercenaryTests.Shows("1500", rank._roleRankScoreLabel);
+				JobsMercenaryTests.Shows("Champion", rank._uigrid.GetComponentInChildren<RealtimePvpRankCellBehaviour>()._roleNameLabel);
 				// The season's reward box tells its reward.
 				rank._pvpRewardBoxTexture.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal(Localization.Get(pvp.GetRealtimePvpSeasonRewardByLevel(pvp.seasonRewardLevel).rewardTip), UIManager.Inst.tipRoot.GetComponentsInChildren<UITextTip>().Last().textLabel.text);
@@ -412,7 +418,9 @@ namespace Game.Tests
 				portal.transform.Find("History").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				UIRealtimePvpBattleHistory history = null;
 				game.StepUntil(() => (history = Popup<UIRealtimePvpBattleHistory>()) != null);
-				Assert.Single(history._table.GetComponentsInChildren<RealtimePvpBattleRecord>());
+				var record = Assert.Single(history._table.GetComponentsInChildren<RealtimePvpBattleRecord>());
+				JobsMercenaryTests.Shows("+20", record._scoreChangeLabel);
+				JobsMercenaryTests.Shows("Tester", record._playerInfo._nameLabel);
 
 				game.Server.Push(command.CMD_PVP_NEW_SEASON, p => ((CMD_PVP_NEW_SEASONSC)p).m_rewardLv = 3);
 				UIRealtimePvpSeasonReward season = null;
