@@ -389,6 +389,7 @@ namespace Game.Tests
 				game.Boot();
 				var pvp = GameLayer.RealtimePVPSystem;
 				var portal = OpenRealtimePvp(game);
+				JobsMercenaryTests.Shows("1500", portal._seasonScoreLabel);
 				portal.OnDailyRewardBoxClick(portal.transform);
 				UIRealtimePvpKillReward kill = null;
 				game.StepUntil(() => (kill = Popup<UIRealtimePvpKillReward>()) != null);
@@ -396,7 +397,8 @@ namespace Game.Tests
 				Assert.Equal(1, pvp.timesOfDailyRewardGot);
 				Assert.Equal(12, GameLayer.ItemSystem.GetItemObjNum(1));
 				game.StepUntil(() => kill.itemContain.GetComponentsInChildren<ItemCell>().Length == 1);   // shown once the box has shaken
-				kill.OnClose();
+				kill._buttonWidget.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.False(kill.showing);
 				portal.OnDailyRewardBoxClick(portal.transform);
 				Assert.Equal(Localization.Get("warning_dailyreward_label"), UIManager.Inst.tipRoot.GetComponentInChildren<UITextTip>().textLabel.text);
 
