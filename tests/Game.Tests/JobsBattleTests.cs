@@ -421,6 +421,7 @@ namespace Game.Tests
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading);
 				Frames(game, () => BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>(), 100);
 				var spellItem = BattleUI.Instance._spellTable.GetComponentInChildren<SpellItem>();
+				JobsMercenaryTests.Shows(Localization.Format("alchemy_spell_spot_unit", spellItem.SpellData.spot), spellItem._spotLabel);
 				spellItem.gameObject.SendMessage("OnClick");
 				Assert.Equal(19, Assert.Single(BattleController.Instance.SpellDataList).ID);
 				Lineup(game, 3);
@@ -436,6 +437,7 @@ namespace Game.Tests
 
 				Frames(game, PlayerTurn);
 				var enemy = battle.EnemyTeam.First(e => !e.IsDead);
+				JobsMercenaryTests.Shows(Localization.Format("attack_round_desc", battle.ActorAtkRoundLeft), BattleUI.Instance._atkRoundLeftLabel);
 				float hp = enemy.battleAtt.HP;
 				controls.spellList[0].OnClick();
 				enemy.character.gameObject.SendMessage("OnClick");

@@ -345,6 +345,7 @@ namespace Game.Tests
 				// The realtime turn bar and the enemy's top bar show; the substitute button is tapped.
 				Assert.True(BattleUI.Instance.actionBar.gameObject.activeInHierarchy);
 				JobsMercenaryTests.Shows(battle.context.enemyName, BattleUI.Instance._realtimePvpEnemyNameLabel);
+				JobsMercenaryTests.Shows("1", BattleUI.Instance._realtimePvpPlayerAltTable.GetComponentInChildren<BattleHeroCell>()._indexLabel);
 				BattleUI.Instance._realtimePvpSubstituteBtn.SendMessage("OnClick");
 				var substitution = UIManager.Inst.frontUIRoot.GetComponentInChildren<UIRealtimePvpChooseSubstitution>();
 				var alternate = substitution._table.GetComponentsInChildren<HeroCell>()[0];
