@@ -305,6 +305,8 @@ namespace Game.Tests
 				portal.OnEditClick();
 				var heroes = portal._choicePanel.GetComponentsInChildren<HeroCell>();
 				Assert.Equal(6, heroes.Length);
+				var spell = portal._choicePanel._spellGrid.GetComponentInChildren<SpellItem>();
+				JobsMercenaryTests.Shows(Localization.Format("alchemy_spell_spot_unit", spell.SpellData.spot), spell._spotLabel);
 				foreach (int id in new[] { 1, 4, 4, 1 })   // out of both stages, then 4 first and 1 second
 					heroes.First(c => c.Data.BaseId == id).gameObject.SendMessage("OnClick");
 				portal._choicePanel.transform.Find("Confirm").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
