@@ -432,8 +432,9 @@ namespace Game.Tests
 				BattleUI.Instance._accelerateBtn.gameObject.SendMessage("OnClick");
 				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
 				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
-				BattleUI.Instance.volumeSprite.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.Equal("btn_icon_volume_on", BattleUI.Instance.volumeSprite.spriteName);
+				BattleUI.Instance.transform.Find("Volume").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Assert.Equal("btn_icon_volume_off", BattleUI.Instance.volumeSprite.spriteName);
 
 				Frames(game, PlayerTurn);
 				var enemy = battle.EnemyTeam.First(e => !e.IsDead);
