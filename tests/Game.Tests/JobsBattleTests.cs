@@ -115,6 +115,7 @@ namespace Game.Tests
 
 				MapUI.Instance.lostLevelsLabel.transform.parent.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var lost = Popup<UIResLevelsOccupied>(game);
+				JobsMercenaryTests.Shows("Greenvale", lost.titleLabel);
 				Assert.Equal(4, lost.resLevelRoot.GetComponentInChildren<UIResLevelOccupiedItem>().levelID);
 				// A tap on the row travels to its level and opens the level's menu.
 				lost.resLevelRoot.GetComponentInChildren<UIResLevelOccupiedItem>().gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -122,7 +123,7 @@ namespace Game.Tests
 
 				ClickLevel(5);
 				Menu().ResInfo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Assert.Equal(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName.text);
+				JobsMercenaryTests.Shows(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName);
 				MapUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Popup<QuestUI>(game);
 				Assert.Empty(game.Exceptions);
@@ -274,7 +275,9 @@ namespace Game.Tests
 				OpenMap(game);
 				// The enemy's flag over the level takes the tap.
 				Hud<LevelPointResHUD>(4).transform.Find("Root/Flag").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Popup<BattleInfoUI>(game).OnBattleBtnClick();
+				var enemy = Popup<BattleInfoUI>(game);
+				JobsMercenaryTests.Shows("Raider", enemy.nameLabel);
+				enemy.OnBattleBtnClick();
 				Lineup(game, 3);
 				Assert.Equal(1, BattleController.Instance.context.battleType);
 				Assert.Equal(new[] { 4, 5 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -300,7 +303,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("6", patrol.onceAp);
 				patrol.onceDis.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Frames(game, () => patrol.backDis.isEnabled && patrol.table.GetComponentsInChildren<PatrolContentItem>().Length == 1, 100);
-				Assert.Equal("50", patrol.table.GetComponentInChildren<PatrolContentItem>()._coinLabel.text);
+				JobsMercenaryTests.Shows("50", patrol.table.GetComponentInChildren<PatrolContentItem>()._coinLabel);
 				Assert.Empty(game.Exceptions);
 			}
 			using (var game = new GameSession(role => role["role"]["m_stConsumeInfo"] = new JsonObject { ["m_nVipLV"] = 1 }))
@@ -331,6 +334,7 @@ namespace Game.Tests
 
 				Shown<LevelPointBossTowerHUD>(game, 7).transform.Find("Root/Tower").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var stage = Popup<BossTowerUI>(game).GetComponentInChildren<BossTowerLevel>();
+				JobsMercenaryTests.Shows("10", stage._levelApCostLabel);
 				stage.OnBattle();
 				var info = Popup<LevelInfoUI>(game);
 				Assert.Equal(Localization.Get("level_name_171"), info.nameLabel.text);
@@ -352,11 +356,13 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				int score = GameLayer.LadderBattleSystem.ladderBattle.score;
+				JobsMercenaryTests.Shows("Lv.9", Shown<LevelPointInvasionHUD>(game, 6)._leadershipLabel);
 				ClickLevel(6);
 				Menu()._invasionAtkBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var info = Popup<UIInvasionEnemyInfo>(game);
 				JobsMercenaryTests.Shows("Marauder", info._nameLabel);
 				JobsMercenaryTests.Shows("500", info._trophyGoldLabel);
+				JobsMercenaryTests.Shows("1", info.GetComponentInChildren<UIInvasionEnemyTeamBehaviour>()._indexLabel);
 				info._atkButton.SendMessage("OnClick");
 				Lineup(game, 3);
 				Assert.True(GameLayer.GuideSystem.IsGuideFinishedCompletely(35));
@@ -386,6 +392,11 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				ClickLevel(6);
+				Frames(game, () => Menu()._invasionTimeRoot.activeInHierarchy, 100);
+				// The refresh countdown of the 1800 s left.
+				var refreshTime = Menu()._invasionRefreshTimeLabel;
+				JobsMercenaryTests.Shows(refreshTime.text, refreshTime);
+				Assert.StartsWith("00:29:", refreshTime.text);
 				Menu()._invasionRefreshBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
 				// Half of the 3600 s cooldown left costs half of its 100 crystals.
