@@ -121,7 +121,8 @@ namespace Game.Tests
 				Click(8);
 				Tap(UIBuildingFunction.Inst.infoButton.transform);
 				var info = Popup<UIResourceHallInfo>(game);
-				Assert.Equal("100", info.rateLabel.text);
+				JobsMercenaryTests.Shows("100", info.rateLabel);
+				JobsMercenaryTests.Shows("Mine level 1", info.constructionDescLabel);
 				var captured = info.resLevelListRoot.GetComponentsInChildren<ResItem>();
 				Assert.Equal(GameLayer.MapSystem.GetCapturedLevelList(8).Count, captured.Length);
 
@@ -242,6 +243,8 @@ namespace Game.Tests
 
 				defence.OnSwitchContent();
 				var second = defence._teamTable.GetCell(1).GetComponent<UIInvasionDefTeamBehaviour>();
+				JobsMercenaryTests.Shows("2", second._indexLabel);
+				JobsMercenaryTests.Shows("0%", second._percentageLabel);
 				defence.OnEditClick(second);
 				var hero = defence._heroTable.GetComponentsInChildren<HeroCell>().First(c => c.Data.BaseId == 4);
 				hero.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -289,6 +292,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
+				JobsMercenaryTests.Shows("5000", alchemy._alchemyRes1Label);
 				Tap(alchemy, "Research");
 				var investigate = Front<UIFomulaInvestigate>(game);
 				// Closed, the box shows again on the next tap.
@@ -410,6 +414,7 @@ namespace Game.Tests
 				var period = Popup<PVEPeriodUI>(game);
 				// The bounty quest is cooling down, so the carousel springs to the honor challenge.
 				game.StepUntil(() => period._scrollView.transform.localPosition.x == -period.cellWidth);
+				JobsMercenaryTests.Shows("Honor challenge", period._grid.GetChild(1).GetComponent<PveActivityData>()._activityTitleLabel);
 				period.ShowActivityInfo();
 				Assert.Equal(1010001, period.rewardTable.GetCell(0).GetComponent<ItemCell>().itemData.ID);
 				Tap(period, "ShopButton");
@@ -426,8 +431,9 @@ namespace Game.Tests
 				var box = Popup<PVEPeriodLevelChoosingBox>(game);
 				var battle = box.buttonTable.GetCell(0).GetComponent<PveButton>().battleBtn;
 				game.StepUntil(() => box.refreshCd.isEnabled && !battle.isEnabled);
+				JobsMercenaryTests.Shows("Bounty Quest", box.titleLabel);
 
-				box.OnRefreshCD();
+				box.refreshCd.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => battle.isEnabled);
 				Assert.Equal(0u, GameLayer.PVEPeriodSystem.BQNextTime);

@@ -73,6 +73,9 @@ namespace Game.Tests
 				var shop = Open<RandShopController>(game);
 				var cells = shop.GetComponentsInChildren<RandShopItemCell>();
 				Assert.Equal(8, cells.Length);
+				// The countdown to the next restock.
+				game.StepUntil(() => shop.ShopInfo.text.StartsWith("New goods in "));
+				Shows(shop.ShopInfo.text, shop.ShopInfo);
 
 				cells[6].buyBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Confirm();
@@ -133,7 +136,8 @@ namespace Game.Tests
 				TapBuilding(game, 4).ShowInfo();
 				var bar = Open<TravellerBarController>(game);
 				game.StepUntil(() => bar.Coin1.text == "1000");
-				Assert.True(bar.coinFreeLable.enabled);
+				Shows("Free today: 3", bar.coinFreeLable);
+				Shows("9000", bar.Coin10);
 
 				bar.OnCoinOne();
 				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && GameLayer.TravellerSystem._coinFreeLeftNum == 2, 10);
