@@ -100,6 +100,8 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
+				// The camp's function bar leads to the map.
+				JobsMercenaryTests.Shows(Localization.Get("btn_label_battle"), MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>()._funcLabel);
 				OpenMap(game);
 				var map = GameLayer.MapSystem;
 				Assert.Equal(1, MainlandController.Ins.mainlandID);
