@@ -59,8 +59,10 @@ namespace Game.Tests
 				game.Boot();
 				var cells = OpenHall(game);
 				Assert.Equal("10/10", cells.Single(c => c.merData.BaseId == 27)._medalLabel.text);
-				// The job filter's second button: the warriors (1, 4 and 27 to recruit), then all again.
+				Assert.True(cells.Single(c => c.merData.BaseId == 27)._recruitPrompt.activeInHierarchy);
 				var portal = Ui<UIMercenaryPortal>();
+				Shows(GameLayer.RoleSystem.coin.ToString(), portal._goldLabel);
+				// The job filter's second button: the warriors (1, 4 and 27 to recruit), then all again.
 				portal._jobTable.GetCell(1).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => portal.GetComponentsInChildren<MercenaryPortalCell>().Select(c => c.merData.BaseId).OrderBy(i => i).SequenceEqual(new[] { 1, 4, 27 }));
 				portal._jobTable.GetCell(0).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -180,6 +182,10 @@ namespace Game.Tests
 				game.Boot();
 				var runes = OpenInfo(game, 6).GetComponentInChildren<MercenaryFuncRune>();
 				Assert.False(GameLayer.MercenarySystem.GetMercenary(6).RunesFilled);
+				// The owned, unequipped rune shows its icon with the add sign.
+				var rune = runes._runeCells[0].GetComponent<RuneItem>();
+				Assert.True(rune._runeSprite.gameObject.activeInHierarchy && rune._runeSprite.enabled);
+				Assert.True(rune._addSign.gameObject.activeInHierarchy && rune._addSign.enabled);
 
 				runes._runeCells[0].gameObject.SendMessage("OnClick");
 				UIRuneMsgBox box = null;
@@ -291,7 +297,8 @@ namespace Game.Tests
 				UIMercenaryTactic tactics = null;
 				TacticBehaviour tactic = null;
 				game.StepUntil(() => (tactics = Ui<UIMercenaryTactic>()) != null && (tactic = tactics.GetComponentInChildren<TacticBehaviour>()) != null);
-				Assert.Equal("Ann", tactic._roleNameLabel.text);
+				Shows("Ann", tactic._roleNameLabel);
+				Shows("Tactics", tactics._titleLabel);
 
 				tactic._likeWidget.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => tactic._likeNumLabel.text == "4");
