@@ -51,7 +51,8 @@ namespace Game.Tests
 				OpenBattleZone(game);
 				BattlefieldBattleUI start = null;
 				game.StepUntil(() => (start = Popup<BattlefieldBattleUI>()) != null, 5);
-				start.OnBattleStart();
+				JobsMercenaryTests.Shows("10", start._actionPointLabel);
+				start.transform.Find("Start").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.Equal(1, GameLayer.BattleFieldSystem.battleFieldData.resetNum);
 				Assert.True(Point(1001)._available);
@@ -60,6 +61,8 @@ namespace Game.Tests
 				Point(1002).gameObject.SendMessage("OnClick");
 				GainBuffUI buff = null;
 				game.StepUntil(() => (buff = Popup<GainBuffUI>()) != null, 5);
+				JobsMercenaryTests.Shows("Attack Up", buff._buff._buffNameLabel);
+				JobsMercenaryTests.Shows("Attack is raised.", buff._buffDescLabel);
 				buff._gainBtn.SendMessage("OnClick");
 				game.StepUntil(() => BattleFieldMapUI.Inst.cellTable.transform.childCount == 1, 5);
 				Assert.Equal(2, GameLayer.BattleFieldSystem.GetBattleFieldPointData(2).data.m_nFlag);
@@ -88,6 +91,7 @@ namespace Game.Tests
 				BattleFieldLevelInfoUI info = null;
 				game.StepUntil(() => (info = Popup<BattleFieldLevelInfoUI>()) != null, 5);
 				JobsMercenaryTests.Shows("1", info.levelLabel);
+				Assert.True(info.monsterIconSprite.gameObject.activeInHierarchy && info.monsterIconSprite.enabled);
 				info.OnBattle();
 				JobsBattleTests.Lineup(game, 5);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -96,6 +100,7 @@ namespace Game.Tests
 				Assert.Equal(2, GameLayer.BattleFieldSystem.GetBattleFieldPointData(1).data.m_nFlag);
 				var result = Popup<BattleFieldResultUI>();
 				JobsBattleTests.Frames(game, () => result.widget.activeInHierarchy, 100);
+				JobsMercenaryTests.Shows("x1", result._ticketLabel);
 				result.widget.transform.Find("Back").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.False(Point(1001)._available);
