@@ -166,6 +166,7 @@ namespace Game.Tests
 				var done = Cell<QuestCell>(quests.questTable, 1);
 				Assert.Equal(2, done.quest_id);
 				JobsMercenaryTests.Shows("First victory", done.taskName);
+				JobsMercenaryTests.Shows("1/1", done.taskProgress);
 				Assert.Equal(1, GameLayer.QuestSystem.CommonQuestOver);
 
 				done.rewardButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
