@@ -128,6 +128,7 @@ namespace Game.Tests
 				Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
+				JobsMercenaryTests.Shows("500", create._createCostLabel);
 				create._corpsNameLabel.value = "Testers";
 				create._corpsDescLabel.value = "A corps of testers";
 				Tap(create, "OK");
@@ -156,6 +157,7 @@ namespace Game.Tests
 				Tap(edit, "Type/Right");
 				Tap(edit, "Condition/Right");
 				JobsMercenaryTests.Shows("500", edit._conLabel);
+				JobsMercenaryTests.Shows("Needs an arena score", edit._typeLabel.label);
 				// The icon button's picker: the third icon, kept by its OK.
 				Tap(edit, "Icon");
 				Assert.True(edit.iconSettingUI.showing);
@@ -231,10 +233,15 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("Ann", Ann()._roleNameLabel);
 				Ann().gameObject.SendMessage("OnClick");
 				Assert.True(manage.memberUI.memTip.gameObject.activeSelf);
+				JobsMercenaryTests.Shows("Make deputy", manage.memberUI.memTip._recommandLabel);
 				manage.memberUI.memTip.RecommandDeputy();
 				Answer(game, "warning_guild_promote_deputy");
 				game.StepUntil(() => Ann()._data.m_nRolePos == 3, 5);
 				Assert.Equal("post_deputy", Ann().postSprite.spriteName);
+				// The tab turns the list to the corps history.
+				Tap(manage, "Member/Tab");
+				JobsMercenaryTests.Shows("Members", manage.memberUI.infoLabel);
+				JobsMercenaryTests.Shows("1", manage.memberUI.hisTotalPushLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}
