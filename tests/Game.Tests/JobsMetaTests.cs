@@ -60,11 +60,11 @@ namespace Game.Tests
 				CampController.Instance.GetBuildingUnit(5).TriggerClick();
 				var box = Assert.IsType<MailBox>(UIManager.currentPopupUI);
 				var cell = box.GetComponentInChildren<MailCell>();
-				Assert.Equal("Welcome", cell.Title.text);
+				JobsMercenaryTests.Shows("Welcome", cell.Title);
 				Assert.Equal("Game Master", cell.Sender.text);
 				Assert.True(cell.HasAttachIcon.enabled);
 
-				cell.ReadMail();
+				cell.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				MailUI mail = null;
 				game.StepUntil(() => (mail = UIManager.currentPopupUI as MailUI) != null);
 				JobsMercenaryTests.Shows("Welcome to the test server.", mail._mailContent.label);
@@ -162,6 +162,7 @@ namespace Game.Tests
 				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>()._questBtnGo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var quests = Assert.IsType<QuestUI>(UIManager.currentPopupUI);
 				Assert.Equal(0, quests.ItemType);
+				JobsMercenaryTests.Shows("Main quests", quests.tabTitle);
 				Assert.Equal(2, quests.questTable.CellCount);
 				var done = Cell<QuestCell>(quests.questTable, 1);
 				Assert.Equal(2, done.quest_id);
@@ -247,7 +248,7 @@ namespace Game.Tests
 				post.transform.Find("Go").SendMessage("OnClick");
 				ActivityDetailUI detail = null;
 				game.StepUntil(() => (detail = UIManager.currentPopupUI as ActivityDetailUI) != null);
-				Assert.Equal("Log in every day for rewards.", detail._activityDetailLabel.text);
+				JobsMercenaryTests.Shows("Log in every day for rewards.", detail._activityDetailLabel);
 				var reached = Cell<ChildActivityCell>(detail._cellTable, 0);
 				JobsMercenaryTests.Shows("1/1", reached._completeLabel);
 				Assert.Equal(1, GameLayer.ActivitySystem.FinishActivityCount);
@@ -364,7 +365,7 @@ namespace Game.Tests
 				var quests = (QuestUI)UIManager.currentPopupUI;
 				Wait(game, 0.1f);
 				quests.tabsRoot.Find("Activity").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Cell<MainActivityCell>(quests.activityTable, 0).OnActivityDetail();
+				Cell<MainActivityCell>(quests.activityTable, 0)._button.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var detail = (ActivityDetailUI)UIManager.currentPopupUI;
 				Cell<ChildActivityCell>(detail._cellTable, 1).OnActivityReward();
 				Assert.Equal("The goal is not reached yet.", LastBubble());
