@@ -95,6 +95,9 @@ namespace Game.Tests
 				var items = chat._textTable.GetComponentsInChildren<ChatTextItem>();
 				Assert.Contains(items, item => item._contentLabel.text == "Hello corps" && !item._shareReplayBtn.activeSelf);
 				Assert.Contains(items, item => item._contentLabel.text == "Ann shared a battle" && item._shareReplayBtn.activeSelf);
+				var hello = items.Single(item => item._contentLabel.text == "Hello corps");
+				JobsMercenaryTests.Shows("Ann", hello._nameLabel);
+				JobsMercenaryTests.Shows("Member", hello._posLabel);
 
 				// The input's submit (NGUI sets UIInput.current while it calls onSubmit).
 				chat._inputTxt.value = "Meet at the mine";
