@@ -280,6 +280,8 @@ namespace Game.Tests
 				Assert.Equal(Localization.Get("corps_time_tip"), CorpsBattleTip.Instance._contentLabel.text);
 				var point = OpenBattlePoint(game, 101);
 				JobsMercenaryTests.Shows("Bandit", point._nameLabel);
+				var item = CorpsMapController.Instance.battlePanel.GetComponentsInChildren<BattleLevelItem>().Single(i => i.LevelData.ID == 101);
+				JobsMercenaryTests.Shows("North Gate", item._levelNameLabel);
 				point._battleBtn.button.gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -306,7 +308,8 @@ namespace Game.Tests
 				var last = UIManager.Inst.frontUIRoot.GetComponentInChildren<CurBattleRecord>();
 				JobsMercenaryTests.Shows("Ann", last.roleNameLabel);
 				JobsMercenaryTests.Shows("8", last.levelLabel);
-				record.OnReplayClick();
+				JobsMercenaryTests.Shows("Ann attacked North Gate", record.corpsAttackLabel);
+				record.transform.Find("Replay").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
 				Assert.True(BattleController.Instance.context.replay);
 				Assert.Equal("Ann", BattleController.Instance.context.roleName);
