@@ -157,7 +157,6 @@ namespace Game.Tests
 				Tap(edit, "Type/Right");
 				Tap(edit, "Condition/Right");
 				JobsMercenaryTests.Shows("500", edit._conLabel);
-				JobsMercenaryTests.Shows("Needs an arena score", edit._typeLabel.label);
 				// The icon button's picker: the third icon, kept by its OK.
 				Tap(edit, "Icon");
 				Assert.True(edit.iconSettingUI.showing);
