@@ -294,6 +294,11 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenInfo(game, 1)._funcBtnRoot.transform.Find("Tactic").gameObject.SendMessage("OnClick");
+				// The loading box shows while the tactics are fetched.
+				UIDataLoading loading = null;
+				game.StepUntil(() => (loading = UIManager.Inst.frontUIRoot.GetComponentsInChildren<UIDataLoading>(true).FirstOrDefault(b => b.showing)) != null);
+				Assert.True(loading._loadingLabel.gameObject.activeInHierarchy && loading._loadingLabel.enabled);
+				Assert.StartsWith("Loading", loading._loadingLabel.text);
 				UIMercenaryTactic tactics = null;
 				TacticBehaviour tactic = null;
 				game.StepUntil(() => (tactics = Ui<UIMercenaryTactic>()) != null && (tactic = tactics.GetComponentInChildren<TacticBehaviour>()) != null);
