@@ -128,6 +128,7 @@ namespace Game.Tests
 				Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
+				JobsMercenaryTests.Shows("500", create._createCostLabel);
 				create._corpsNameLabel.value = "Testers";
 				create._corpsDescLabel.value = "A corps of testers";
 				Tap(create, "OK");
@@ -231,10 +232,15 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("Ann", Ann()._roleNameLabel);
 				Ann().gameObject.SendMessage("OnClick");
 				Assert.True(manage.memberUI.memTip.gameObject.activeSelf);
+				JobsMercenaryTests.Shows("Make deputy", manage.memberUI.memTip._recommandLabel);
 				manage.memberUI.memTip.RecommandDeputy();
 				Answer(game, "warning_guild_promote_deputy");
 				game.StepUntil(() => Ann()._data.m_nRolePos == 3, 5);
 				Assert.Equal("post_deputy", Ann().postSprite.spriteName);
+				// The tab turns the list to the corps history.
+				Tap(manage, "Member/Tab");
+				JobsMercenaryTests.Shows("Members", manage.memberUI.infoLabel);
+				JobsMercenaryTests.Shows("1", manage.memberUI.hisTotalPushLabel);
 				Assert.Empty(game.Exceptions);
 			}
 		}
@@ -273,6 +279,8 @@ namespace Game.Tests
 				Assert.Equal(Localization.Get("corps_time_tip"), CorpsBattleTip.Instance._contentLabel.text);
 				var point = OpenBattlePoint(game, 101);
 				JobsMercenaryTests.Shows("Bandit", point._nameLabel);
+				var item = CorpsMapController.Instance.battlePanel.GetComponentsInChildren<BattleLevelItem>().Single(i => i.LevelData.ID == 101);
+				JobsMercenaryTests.Shows("North Gate", item._levelNameLabel);
 				point._battleBtn.button.gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.Equal(new[] { 201, 202 }, BattleController.Instance.EnemyTeam.Select(a => a.actorID));
@@ -299,7 +307,8 @@ namespace Game.Tests
 				var last = UIManager.Inst.frontUIRoot.GetComponentInChildren<CurBattleRecord>();
 				JobsMercenaryTests.Shows("Ann", last.roleNameLabel);
 				JobsMercenaryTests.Shows("8", last.levelLabel);
-				record.OnReplayClick();
+				JobsMercenaryTests.Shows("Ann attacked North Gate", record.corpsAttackLabel);
+				record.transform.Find("Replay").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
 				Assert.True(BattleController.Instance.context.replay);
 				Assert.Equal("Ann", BattleController.Instance.context.roleName);
