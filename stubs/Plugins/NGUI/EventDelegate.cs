@@ -2,6 +2,7 @@
 // name, so that it is copied and retargeted with its object like a delegate set in a prefab).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -33,13 +34,16 @@ public class EventDelegate
 	{
 		if (mCachedCallback == null && target != null && !string.IsNullOrEmpty(methodName))
 		{
-			// A prefab description names only the target's object: the first of its behaviours that has the method.
-			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+			// A prefab description names only the target's object: the target, else the first of its behaviours that has the method.
+			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>().Prepend(target))
+			{
 				for (Type t = mb.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
 				{
 					MethodInfo mi = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 					if (mi != null) { target = mb; mCachedCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), target, mi); }
 				}
+				if (mCachedCallback != null) break;
+			}
 		}
 		if (mCachedCallback == null) return false;
 		mCachedCallback();
