@@ -35,12 +35,6 @@ namespace Game.Tests
 			return alchemy._alchemyGridTrans.GetChild(index).GetComponent<FormulaCell>();
 		}
 
-		/// <summary>Taps a button: the object itself, or the child at that path of a box.</summary>
-		static void Tap(Component button, string path = null)
-		{
-			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-		}
-
 		/// <summary>Waits for the reply to a request sent now, and so for the replies to every request sent before it.</summary>
 		static void Settle(GameSession game)
 		{
@@ -77,12 +71,12 @@ namespace Game.Tests
 				game.Boot();
 				Click(1);
 				Assert.True(UIBuildingFunction.Inst.gameObject.activeSelf);
-				Tap(UIBuildingFunction.Inst.Btns[1]);   // the upgrade button
+				JobsMercenaryTests.Tap(UIBuildingFunction.Inst.Btns[1]);   // the upgrade button
 				var build = Popup<UIBuildingBuild>(game);
 				JobsMercenaryTests.Shows("Forge", build.titleLabel);
 				JobsMercenaryTests.Shows("Upgrade the Forge to level 2", build.nextLevelLabel);
 				Assert.True(build.buildBtn.gameObject.activeSelf);
-				Tap(build.buildBtn);
+				JobsMercenaryTests.Tap(build.buildBtn);
 				game.StepUntil(() => CampController.Instance.upgrading);
 				Assert.Equal(2, GameLayer.CampSystem.GetBuildingLevel(1));
 				Assert.Empty(game.Exceptions);
@@ -119,7 +113,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				Click(8);
-				Tap(UIBuildingFunction.Inst.infoButton.transform);
+				JobsMercenaryTests.Tap(UIBuildingFunction.Inst.infoButton.transform);
 				var info = Popup<UIResourceHallInfo>(game);
 				JobsMercenaryTests.Shows("100", info.rateLabel);
 				JobsMercenaryTests.Shows("Mine level 1", info.constructionDescLabel);
@@ -163,7 +157,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				Click(8);
-				Tap(UIBuildingFunction.Inst.gatherButton);
+				JobsMercenaryTests.Tap(UIBuildingFunction.Inst.gatherButton);
 				game.StepUntil(() => GameLayer.RoleSystem.coin == 100050);   // the stand-in's reply
 				Assert.Equal(0, GameLayer.ResourceSystem.GetNumberOfRes(8));
 				game.StepUntil(() => !GameLayer.RoleSystem.notifyDelay && PlayerInfo.Inst.coinLabel.text == "100050");
@@ -270,13 +264,13 @@ namespace Game.Tests
 				UIBuildingFunction.Inst.ShowUpgrade();
 				var mention = Front<AlchemyUpgradeMention>(game);
 				// Closed, the box shows again on the next tap.
-				Tap(mention, "Close");
+				JobsMercenaryTests.Tap(mention, "Close");
 				game.StepUntil(() => !mention.gameObject.activeSelf);
 				Click(12);
 				UIBuildingFunction.Inst.ShowUpgrade();
 				Assert.Same(mention, Front<AlchemyUpgradeMention>(game));
 				JobsMercenaryTests.Shows("100", mention._res1Label);
-				Tap(mention._btn);
+				JobsMercenaryTests.Tap(mention._btn);
 				game.StepUntil(() => CampController.Instance.upgrading);
 				Assert.Equal(2, GameLayer.AlchemySystem.alchemyLv);
 				Assert.Empty(game.Exceptions);
@@ -293,18 +287,18 @@ namespace Game.Tests
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				JobsMercenaryTests.Shows("5000", alchemy._alchemyRes1Label);
-				Tap(alchemy, "Research");
+				JobsMercenaryTests.Tap(alchemy, "Research");
 				var investigate = Front<UIFomulaInvestigate>(game);
 				// Closed, the box shows again on the next tap.
-				Tap(investigate, "Close");
+				JobsMercenaryTests.Tap(investigate, "Close");
 				game.StepUntil(() => !investigate.gameObject.activeSelf);
-				Tap(alchemy, "Research");
+				JobsMercenaryTests.Tap(alchemy, "Research");
 				Assert.Same(investigate, Front<UIFomulaInvestigate>(game));
 				// 5000 building material at 10 a formula: at most 99; − takes one off the count and its cost.
-				Tap(investigate, "Slider/Sub");
+				JobsMercenaryTests.Tap(investigate, "Slider/Sub");
 				JobsMercenaryTests.Shows("98/99", investigate.numLabel);
 				JobsMercenaryTests.Shows("980", investigate.harvestLabel);
-				Tap(investigate.button);
+				JobsMercenaryTests.Tap(investigate.button);
 				game.StepUntil(() => GameLayer.AlchemySystem.formula.Length == 2);
 				Assert.Equal(2, GameLayer.AlchemySystem.curFormulaDevelopList[0].m_nFormulaID);
 				game.StepUntil(() => !alchemy._button.isEnabled);
@@ -315,7 +309,7 @@ namespace Game.Tests
 				Assert.Equal("AlchemyFormulaExceed", exceed.name);
 				Assert.False(UIManager.Inst.interactionBlock.activeSelf);
 				// Decomposing another formula instead: a tap on a stored one opens its decompose box.
-				Tap(exceed, "DecomposeOther");
+				JobsMercenaryTests.Tap(exceed, "DecomposeOther");
 				game.StepUntil(() => !exceed.gameObject.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var decompose = Front<AlchemyFormulaDetail>(game);
@@ -340,7 +334,7 @@ namespace Game.Tests
 				var alchemy = OpenAlchemy(game);
 				Assert.True(Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Tap(Front<AlchemyFormulaDetail>(game), "DecomposeButton");
+				JobsMercenaryTests.Tap(Front<AlchemyFormulaDetail>(game), "DecomposeButton");
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 0)._formulaContainer.activeSelf);
 				Assert.Empty(GameLayer.AlchemySystem.formula);
@@ -348,7 +342,7 @@ namespace Game.Tests
 				Cell(alchemy, 2).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				var tmp = Front<AlchemyFormulaDetail>(game);
 				Assert.Equal("AlchemyTmpFormulaDecompose", tmp.name);
-				Tap(tmp, "DecomposeButton");
+				JobsMercenaryTests.Tap(tmp, "DecomposeButton");
 				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => !Cell(alchemy, 2)._formulaContainer.activeSelf);
 				Assert.Equal(0, GameLayer.AlchemySystem.tmpFormula);
@@ -380,24 +374,24 @@ namespace Game.Tests
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
+				JobsMercenaryTests.Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
 				var craft = Front<AlchemySpellInvestigate>(game);
 				// Room for 9 more scrolls below the formula's 10, at 20 material each; − takes one off.
-				Tap(craft, "Slider/Sub");
+				JobsMercenaryTests.Tap(craft, "Slider/Sub");
 				JobsMercenaryTests.Shows("8/9", craft._spellInvestigateCntLabel);
 				JobsMercenaryTests.Shows("160", craft._resConsume1Label);
-				Tap(craft._button);
+				JobsMercenaryTests.Tap(craft._button);
 				var result = Front<UIAlchemySpellInvestigateResult>(game);
 				JobsMercenaryTests.Shows("x2", result._sucNumLabel);
 				JobsMercenaryTests.Shows("x1", result._reactiveNumLabel);
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(3) == 4);
 				// Confirmed, the craft box and its result show again for the next craft: room for 6 now.
-				Tap(result._confirmBtn.transform);
+				JobsMercenaryTests.Tap(result._confirmBtn.transform);
 				game.StepUntil(() => !result.gameObject.activeSelf);
 				Cell(alchemy, 0).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
+				JobsMercenaryTests.Tap(Front<AlchemyFormulaDetail>(game)._mergeButton.transform);
 				JobsMercenaryTests.Shows("5/6", Front<AlchemySpellInvestigate>(game)._spellInvestigateCntLabel);
-				Tap(craft._button);
+				JobsMercenaryTests.Tap(craft._button);
 				JobsMercenaryTests.Shows("x2", Front<UIAlchemySpellInvestigateResult>(game)._sucNumLabel);
 				Assert.Empty(game.Exceptions);
 			}
@@ -417,7 +411,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("Honor challenge", period._grid.GetChild(1).GetComponent<PveActivityData>()._activityTitleLabel);
 				period.ShowActivityInfo();
 				Assert.Equal(1010001, period.rewardTable.GetCell(0).GetComponent<ItemCell>().itemData.ID);
-				Tap(period, "ShopButton");
+				JobsMercenaryTests.Tap(period, "ShopButton");
 				Popup<CommonShopUI>(game).OnClose();
 				UIBuildingFunction.Inst.ShowInfo();   // the shop replaced the screen: open it again
 				game.StepUntil(() => period.showing);
@@ -513,8 +507,8 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var alchemy = OpenAlchemy(game);
-				Tap(alchemy, "LvUp");
-				Tap(Front<AlchemyUpgradeMention>(game)._btn);
+				JobsMercenaryTests.Tap(alchemy, "LvUp");
+				JobsMercenaryTests.Tap(Front<AlchemyUpgradeMention>(game)._btn);
 				Assert.NotNull(UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>());
 				Settle(game);
 				Assert.Equal(1, GameLayer.AlchemySystem.alchemyLv);

@@ -17,12 +17,6 @@ namespace Game.Tests
 			box.yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 		}
 
-		// A tap on the screen's button at path.
-		static void Tap(Component screen, string path)
-		{
-			screen.transform.Find(path).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-		}
-
 		static void NoCorps(JsonObject role)
 		{
 			role["corpsName"] = "";
@@ -41,14 +35,14 @@ namespace Game.Tests
 		// The guild button without a corps: navigation -> search (by keyword, if given) -> the first corps found, shown in the corps screen.
 		static CorpsManageUI ViewFoundCorps(GameSession game, string keyword = null)
 		{
-			Tap(OpenNavigation(game), "Search");
+			JobsMercenaryTests.Tap(OpenNavigation(game), "Search");
 			SearchCropsUI search = null;
 			game.StepUntil(() => (search = JobsBattleFieldTests.Popup<SearchCropsUI>()) != null && search._cellTable.transform.childCount > 0, 5);
 			if (keyword != null)
 			{
 				var found = GameLayer.CorpsSystem.corpsSearchList;
 				search.GetComponentInChildren<UIInput>().value = keyword;   // the keyword box on the screen
-				Tap(search, "Search");
+				JobsMercenaryTests.Tap(search, "Search");
 				game.StepUntil(() => GameLayer.CorpsSystem.corpsSearchList != found, 5);
 				JobsMercenaryTests.Shows("Wanderers", search._cellTable.GetCell(0).GetComponent<CorpsCell>()._corpsNameLabel);
 			}
@@ -70,7 +64,7 @@ namespace Game.Tests
 		// The corps screen's battle button: the corps map.
 		static void OpenCorpsMap(GameSession game)
 		{
-			Tap(OpenCorpsScreen(game), "Manage/Battle");
+			JobsMercenaryTests.Tap(OpenCorpsScreen(game), "Manage/Battle");
 			game.StepUntil(() => CorpsMapUI.Instance != null && !SceneLoading.inst.isLoading, 10);
 		}
 
@@ -107,11 +101,11 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				var manage = OpenCorpsScreen(game);
-				Tap(manage, "Manage/Search");
+				JobsMercenaryTests.Tap(manage, "Manage/Search");
 				game.StepUntil(() => manage.searchCorpsUI._cellTable.transform.childCount > 0, 5);
 				Assert.True(manage.searchCorpsUI.gameObject.activeInHierarchy);
 				manage.OnClose();
-				Tap(manage, "Manage/Rank");
+				JobsMercenaryTests.Tap(manage, "Manage/Rank");
 				game.StepUntil(() => manage.rankTable.transform.childCount == 2, 5);
 				var rank = manage.rankTable.transform.GetChild(1).GetComponent<CorpsRankCell>();
 				JobsMercenaryTests.Shows("Wanderers", rank.corpsNameLabel);
@@ -125,13 +119,13 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession(NoCorps))
 			{
-				Tap(OpenNavigation(game), "Create");
+				JobsMercenaryTests.Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				JobsMercenaryTests.Shows("500", create._createCostLabel);
 				create._corpsNameLabel.value = "Testers";
 				create._corpsDescLabel.value = "A corps of testers";
-				Tap(create, "OK");
+				JobsMercenaryTests.Tap(create, "OK");
 				Answer(game, "corps_createconfirm_desc");
 				Answer(game, "corps_createsuccess_desc");
 				game.StepUntil(() => JobsBattleFieldTests.Popup<CorpsManageUI>() != null && GameLayer.RoleSystem.corpsName == "Testers", 5);
@@ -147,23 +141,23 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				var manage = OpenCorpsScreen(game);
-				Tap(manage, "Manage/Member");
+				JobsMercenaryTests.Tap(manage, "Manage/Member");
 				manage.memberUI.editBtn.SendMessage("OnClick");
 				CreateCorpsUI edit = null;
 				game.StepUntil(() => (edit = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				Assert.Equal("A corps of testers", edit._corpsDescLabel.value);
 				edit._corpsDescLabel.value = "Testers test";
 				// The join rule's arrows: the score rule, then its second threshold.
-				Tap(edit, "Type/Right");
-				Tap(edit, "Condition/Right");
+				JobsMercenaryTests.Tap(edit, "Type/Right");
+				JobsMercenaryTests.Tap(edit, "Condition/Right");
 				JobsMercenaryTests.Shows("500", edit._conLabel);
 				// The icon button's picker: the third icon, kept by its OK.
-				Tap(edit, "Icon");
+				JobsMercenaryTests.Tap(edit, "Icon");
 				Assert.True(edit.iconSettingUI.showing);
 				edit.iconSettingUI.grid.transform.GetChild(2).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Tap(edit, "IconSetting/OK");
+				JobsMercenaryTests.Tap(edit, "IconSetting/OK");
 				Assert.Equal("2", edit._iconSprite.spriteName);
-				Tap(edit, "OK");
+				JobsMercenaryTests.Tap(edit, "OK");
 				Answer(game, "corps_modifysuccess_desc");
 				var baseData = GameLayer.CorpsSystem.currentCorps.corpsBaseData;
 				Assert.Equal("Testers test", Assets.Core.Helper.DRAVEVANHelper.ConvertToString(baseData.m_szCorpsDes));
@@ -187,7 +181,7 @@ namespace Game.Tests
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);
 				Assert.Equal("Wanderers", GameLayer.RoleSystem.corpsName);
 
-				Tap(JobsBattleFieldTests.Popup<CorpsManageUI>(), "Manage/Member");
+				JobsMercenaryTests.Tap(JobsBattleFieldTests.Popup<CorpsManageUI>(), "Manage/Member");
 				JobsBattleFieldTests.Popup<CorpsManageUI>().memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_quitCorps_desc");
 				Answer(game, "corps_quitsuccess_desc");
@@ -227,7 +221,7 @@ namespace Game.Tests
 			}))
 			{
 				CorpsManageUI manage = OpenCorpsScreen(game);
-				Tap(manage, "Manage/Member");
+				JobsMercenaryTests.Tap(manage, "Manage/Member");
 				CorpsMemberCell Ann() => manage.memberUI._cellTable.GetComponentsInChildren<CorpsMemberCell>().Single(c => c._data.m_dwGUID == 10002);
 				JobsMercenaryTests.Shows("Ann", Ann()._roleNameLabel);
 				Ann().gameObject.SendMessage("OnClick");
@@ -238,7 +232,7 @@ namespace Game.Tests
 				game.StepUntil(() => Ann()._data.m_nRolePos == 3, 5);
 				Assert.Equal("post_deputy", Ann().postSprite.spriteName);
 				// The tab turns the list to the corps history.
-				Tap(manage, "Member/Tab");
+				JobsMercenaryTests.Tap(manage, "Member/Tab");
 				JobsMercenaryTests.Shows("Members", manage.memberUI.infoLabel);
 				JobsMercenaryTests.Shows("1", manage.memberUI.hisTotalPushLabel);
 				Assert.Empty(game.Exceptions);
@@ -275,7 +269,7 @@ namespace Game.Tests
 				OpenCorpsMap(game);
 				Assert.True(GameLayer.CorpsSystem.challengeAvailable);
 				JobsMercenaryTests.Shows("10/140", CorpsMapUI.Instance.corpsScoreLabel);
-				Tap(CorpsMapUI.Instance, "BattleInfo/Time");
+				JobsMercenaryTests.Tap(CorpsMapUI.Instance, "BattleInfo/Time");
 				Assert.Equal(Localization.Get("corps_time_tip"), CorpsBattleTip.Instance._contentLabel.text);
 				var point = OpenBattlePoint(game, 101);
 				JobsMercenaryTests.Shows("Bandit", point._nameLabel);
@@ -324,15 +318,15 @@ namespace Game.Tests
 		{
 			using (var game = new GameSession(role => { NoCorps(role); role["attributes"]["PLAYERATT_TOKENCOIN"] = 100; }))
 			{
-				Tap(OpenNavigation(game), "Create");
+				JobsMercenaryTests.Tap(OpenNavigation(game), "Create");
 				CreateCorpsUI create = null;
 				game.StepUntil(() => (create = JobsBattleFieldTests.Popup<CreateCorpsUI>()) != null, 5);
 				create._corpsDescLabel.value = "A corps of testers";
-				Tap(create, "OK");
+				JobsMercenaryTests.Tap(create, "OK");
 				Assert.Equal("Enter a name for the corps.", UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>().msgLabel.text);
 				Answer(game, "corps_namenull_desc");
 				create._corpsNameLabel.value = "Testers";
-				Tap(create, "OK");
+				JobsMercenaryTests.Tap(create, "OK");
 				Answer(game, "corps_createconfirm_desc");
 				Answer(game, "warning_crystal_notenough");
 				Assert.Null(GameLayer.CorpsSystem.currentCorps);
@@ -346,7 +340,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				var manage = OpenCorpsScreen(game);
-				Tap(manage, "Manage/Member");
+				JobsMercenaryTests.Tap(manage, "Manage/Member");
 				manage.memberUI.quitBtn.SendMessage("OnClick");
 				Answer(game, "corps_captainQuit_desc");
 				Assert.True(GameLayer.CorpsSystem.obtainCorps);

@@ -39,6 +39,12 @@ namespace Game.Tests
 			return Ui<T>();
 		}
 
+		/// <summary>Taps a button: the object itself, or the child at that path of a screen.</summary>
+		internal static void Tap(Component button, string path = null)
+		{
+			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		}
+
 		// A label the screen shows: active in the scene and enabled, with the text.
 		internal static void Shows(string text, UILabel label)
 		{

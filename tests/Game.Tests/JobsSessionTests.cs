@@ -22,15 +22,9 @@ namespace Game.Tests
 			return box && box.showing ? box : null;
 		}
 
-		/// <summary>Taps a button: the object itself, or the child at that path of a screen.</summary>
-		static void Tap(Component button, string path = null)
-		{
-			(path == null ? button.transform : button.transform.Find(path)).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-		}
-
 		static void Yes()
 		{
-			Tap(ShownBox().yesBtn.transform);
+			JobsMercenaryTests.Tap(ShownBox().yesBtn.transform);
 		}
 
 		static object Field(object target, string name)
@@ -54,9 +48,9 @@ namespace Game.Tests
 		// PlayerSetting -> RoleAccountUI -> BindSwitchAccount, to bind or unbind (bind) or to switch accounts.
 		static BindSwitchAccount OpenAccounts(GameSession game, bool bind)
 		{
-			Tap(PlayerInfo.Inst, "Setting");
-			Tap(Popup<PlayerSetting>(game), "Account");
-			Tap(Popup<RoleAccountUI>(game), bind ? "BindOrRelease" : "Switch");
+			JobsMercenaryTests.Tap(PlayerInfo.Inst, "Setting");
+			JobsMercenaryTests.Tap(Popup<PlayerSetting>(game), "Account");
+			JobsMercenaryTests.Tap(Popup<RoleAccountUI>(game), bind ? "BindOrRelease" : "Switch");
 			return Popup<BindSwitchAccount>(game);
 		}
 
@@ -90,7 +84,7 @@ namespace Game.Tests
 				UIConfirmBox box = ShownBox();
 				Assert.Equal(Localization.Get(shown), box.msgLabel.text);
 				Assert.False(box.noBtn.activeSelf);
-				Tap(box.yesBtn.transform);
+				JobsMercenaryTests.Tap(box.yesBtn.transform);
 				game.StepUntil(() => gameOpen == 0 ? ShownBox() != null && Application.loadedLevelName == "PreloadScene" : opened.Count > 0);
 				Application.RegisterLogCallback(null);
 				if (gameOpen == 1)
@@ -112,15 +106,15 @@ namespace Game.Tests
 				typeof(LocalGameCfg).GetProperty("loginManually").SetValue(ResourceMgr.Instance.localGameCfg, true);
 				LoginUI login = null;
 				game.StepUntil(() => (login = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<LoginUI>()) && login._loginPanel.activeSelf);
-				Tap(login._loginPanel.transform, "Facebook");
+				JobsMercenaryTests.Tap(login._loginPanel.transform, "Facebook");
 				game.StepUntil(() => ShownBox()?.msgLabel.text == "Signing in with Facebook failed. Try again?");
 
 				LoginManager.LoginID = null;
 				login._accountInput.value = "tester";
-				Tap(login._loginPanel.transform, "Submit");
+				JobsMercenaryTests.Tap(login._loginPanel.transform, "Submit");
 				Assert.Null(LoginManager.LoginID);
 				login._accountInput.value = "4711";
-				Tap(login._loginPanel.transform, "Submit");
+				JobsMercenaryTests.Tap(login._loginPanel.transform, "Submit");
 				game.StepUntil(() => GameSession.InCamp && GameLayer.LadderBattleSystem.ladderBattle?.leftNum == 5);
 				Assert.Equal("4711", LoginManager.LoginID);
 				Assert.Equal(4711, PlayerPrefs.GetInt("accountId"));
@@ -258,12 +252,12 @@ namespace Game.Tests
 			{
 				game.Boot();
 				SetNameUIController ui = Popup<SetNameUIController>(game);
-				Tap(ui, "Submit");
+				JobsMercenaryTests.Tap(ui, "Submit");
 				Assert.Equal(Localization.Get("setname_fail"), ShownTip().textLabel.text);
 
-				Tap(ui, "Random");
+				JobsMercenaryTests.Tap(ui, "Random");
 				game.StepUntil(() => ui.nameInput.value == "Wanderer");
-				Tap(ui, "Submit");
+				JobsMercenaryTests.Tap(ui, "Submit");
 				if (refusal == null)
 				{
 					game.StepUntil(() => GameLayer.RoleSystem.roleName == "Wanderer" && !ui.showing);
@@ -283,13 +277,13 @@ namespace Game.Tests
 				+ "{ \"m_dwObjectID\": 10001, \"m_byObjectType\": 1, \"m_stAttr\": [ { \"m_bPropType\": 1, \"m_dwPropValue\": 3 } ] } } ]")))
 			{
 				game.Boot();
-				Tap(PlayerInfo.Inst, "Setting");
-				Tap(Popup<PlayerSetting>(game), "ChangeIcon");
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "Setting");
+				JobsMercenaryTests.Tap(Popup<PlayerSetting>(game), "ChangeIcon");
 				IconSettingUI icons = Popup<IconSettingUI>(game);
 				// Three icons to a row: the fourth starts the second.
 				Assert.Equal(new Vector3(0, -100, 0), icons.grid.GetChildList()[3].localPosition);
 				icons.grid.GetChildList()[3].gameObject.SendMessage("OnClick");
-				Tap(icons, "OK");
+				JobsMercenaryTests.Tap(icons, "OK");
 				game.StepUntil(() => ShownBox() != null && GameLayer.RoleSystem.baseID == 3);
 				Assert.Equal(Localization.Get("set_iconID_success"), ShownBox().msgLabel.text);
 				Assert.Equal("role_head_3", PlayerInfo.Inst.roleIconSprite.spriteName);
@@ -306,17 +300,17 @@ namespace Game.Tests
 				game.Boot();
 				MainUI.Instance.OnFeedback();
 				Assert.Equal("Leave the game and open our Facebook page to send feedback?", ShownBox().msgLabel.text);
-				Tap(ShownBox().noBtn.transform);
-				Tap(PlayerInfo.Inst, "Setting");
+				JobsMercenaryTests.Tap(ShownBox().noBtn.transform);
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "Setting");
 				PlayerSetting setting = Popup<PlayerSetting>(game);
-				Tap(setting, "Music");
-				Tap(setting, "Effect");
+				JobsMercenaryTests.Tap(setting, "Music");
+				JobsMercenaryTests.Tap(setting, "Effect");
 				Assert.True(setting.musicForbiddenSprite.enabled && AudioGame.musicMute);
 				Assert.True(setting.effectForbiddenSprite.enabled && AudioGame.effectMute);
-				Tap(setting, "Music");
+				JobsMercenaryTests.Tap(setting, "Music");
 				Assert.False(setting.musicForbiddenSprite.enabled || AudioGame.musicMute);
 
-				Tap(setting, "Vip");
+				JobsMercenaryTests.Tap(setting, "Vip");
 				VipPrivilegeDisplay vip = null;
 				game.StepUntil(() => (vip = UIManager.Inst.frontUIRoot.GetComponentInChildren<VipPrivilegeDisplay>()) && vip.showing);
 				PrivilegeItem[] levels = vip._mPanel.GetComponentsInChildren<PrivilegeItem>();
@@ -333,18 +327,18 @@ namespace Game.Tests
 
 				var opened = new List<string>();
 				Application.RegisterLogCallback((text, stack, type) => { if (text.StartsWith("OpenURL ")) opened.Add(text.Substring(8)); });
-				Tap(setting, "Support");
+				JobsMercenaryTests.Tap(setting, "Support");
 				SupportDialog support = Popup<SupportDialog>(game);
 				support.OnSupport(support.GetComponentInChildren<UILabel>());
 				Application.RegisterLogCallback(null);
 				Assert.Equal(new[] { "mailto:support@example.com" }, opened);
 				support.OnClose();
 
-				Tap(PlayerInfo.Inst, "Setting");
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "Setting");
 				setting = Popup<PlayerSetting>(game);
-				Tap(setting, "Language");
+				JobsMercenaryTests.Tap(setting, "Language");
 				setting.languageSetting._cellTable.GetCell(1).gameObject.SendMessage("OnClick");
-				Tap(setting, "LanguageSetting/Confirm");
+				JobsMercenaryTests.Tap(setting, "LanguageSetting/Confirm");
 				var before = GameLayer.NetCmdSystem;
 				Yes();
 				game.StepUntil(() => GameLayer.NetCmdSystem != before && GameSession.InCamp);
