@@ -90,7 +90,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("1000", ArenaJoinUI.Instance.coinLabel);
 				ArenaJoinUI.Instance.coinLabel.transform.parent.gameObject.SendMessage("OnClick");
 				Assert.Equal("Join the arena for 1000 coins?", ConfirmBox().msgLabel.text);
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 
 				var normal = FullScreen<ArenaNormalUI>(game);
 				game.StepUntil(() => normal.heros[5].Data != null);
@@ -172,7 +172,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenArena(game);
 				FullScreen<ArenaNormalUI>(game).OnReject();
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
 				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_OVER, GameLayer.ArenaSystem.arenaStat);
 
@@ -247,7 +247,7 @@ namespace Game.Tests
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
 
 				ladder.resetButton.gameObject.SendMessage("OnClick");
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
 				Assert.Equal(99980, GameLayer.RoleSystem.coin);
 				game.StepUntil(() => ladder.battleButton.isEnabled);
@@ -289,7 +289,7 @@ namespace Game.Tests
 				replayResult._shareButton.gameObject.SendMessage("OnClick");
 				game.StepUntil(() => ConfirmBox() && ConfirmBox().showing);
 				Assert.Equal(Localization.Get("share_warning_success"), ConfirmBox().msgLabel.text);
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameSession.InCamp && LadderBattleRecordUI.Instance && LadderBattleRecordUI.Instance.showing);
 				Assert.Empty(game.Exceptions);
 			}
@@ -370,7 +370,7 @@ namespace Game.Tests
 				game.StepUntil(() => UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>() != null);
 				Assert.Equal(Localization.Get("warning_battle_sudden_death"), UIManager.Inst.tipRoot.GetComponentInChildren<HUDText>().GetComponentInChildren<UILabel>().text);
 				BattleUI.Instance.OnQuickClick();
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => UIManager.currentPopupUI is UIRealtimePvpBattleResult);
 				Assert.Equal(1485, pvp.seasonScore);
 				Assert.Equal(2, pvp.battleHistory.Count);
@@ -451,12 +451,12 @@ namespace Game.Tests
 				var ladder = OpenLadder(game);
 				ladder.OnResetCD();   // VIP 0: the privilege box instead of the cost box
 				Assert.Equal(Localization.Format("vip_privilegelimit_desc", 2), ConfirmBox().msgLabel.text);
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 
 				PVPPlayUI.Instance.grid.GetChild(0).gameObject.SendMessage("OnClick");
 				game.StepUntil(() => ArenaJoinUI.Instance && ArenaJoinUI.Instance.showing);
 				ArenaJoinUI.Instance.OnTicketCoin();
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				Assert.Equal(Localization.Get("warning_coin_notenough"), ConfirmBox().msgLabel.text);
 				game.StepUntil(() => Time.frameCount > 30);
 				Assert.Equal(0, GameLayer.ArenaSystem.arenaStat);
@@ -464,7 +464,7 @@ namespace Game.Tests
 
 				// The arena tickets in the bag pay instead.
 				ArenaJoinUI.Instance.OnTicketVoucher();
-				ConfirmBox().yesBtn.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Confirm();
 				game.StepUntil(() => GameLayer.ArenaSystem.arenaStat == (int)ErrorCodeDef.AreneStat.STAT_NORMAL);
 				Assert.Empty(game.Exceptions);
 			}
