@@ -337,13 +337,13 @@ namespace UnityEngine
                     Debug.LogError("Level '" + load.name + "' couldn't be loaded because it has not been registered.");
                     continue;
                 }
-                if (!load.additive)
-                {
-                    foreach (var go in objects.ToArray())
-                        if (go && go.transform._parent == null && go.inScene && !go.dontDestroyOnLoad) Object.DestroyImmediate(go);
-                    loadedLevelName = load.name;
-                }
+                // Unity wakes the new scene's roots before it destroys the earlier ones.
+                var earlier = load.additive ? null : objects.FindAll(go => go && go.transform._parent == null && go.inScene && !go.dontDestroyOnLoad);
+                if (!load.additive) loadedLevelName = load.name;
                 Build(build);
+                if (earlier != null)
+                    foreach (var go in earlier)
+                        if (go && go.transform._parent == null && !go.dontDestroyOnLoad) Object.DestroyImmediate(go);
                 load.op.done = true;
             }
         }

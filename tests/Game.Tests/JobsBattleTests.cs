@@ -495,8 +495,15 @@ namespace Game.Tests
 
 				Frames(game, () => result.refightButton.gameObject.activeInHierarchy, 100);
 				result.refightButton.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-				Assert.Equal(Localization.Get("level_name_71"), Popup<LevelInfoUI>(game).nameLabel.text);
+				var levelInfo = Popup<LevelInfoUI>(game);
+				Assert.Equal(Localization.Get("level_name_71"), levelInfo.nameLabel.text);
 				Assert.Equal(6, GameLayer.BattleSystem.battleType);
+				// The refight is fought in a new battle scene.
+				var first = BattleController.Instance;
+				JobsMercenaryTests.Tap(levelInfo, "Battle");
+				game.StepUntil(() => BattleController.Instance != first);
+				Lineup(game, 3);
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI && UIManager.currentPopupUI != result);
 				Assert.Empty(game.Exceptions);
 			}
 		}

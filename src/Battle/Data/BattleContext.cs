@@ -966,8 +966,9 @@ namespace Battle.Data {
         }
 
         void OnStop() {
-            if (replay == false) {
-                // Only a live battle clears the system's current context. A replay context is left
+            if (replay == false && GameLayer.BattleSystem.battleContext == this) {
+                // Only a live battle clears the system's current context, and only while it is that
+                // context: a refight's new context has already replaced it. A replay context is left
                 // alone.
                 GameLayer.BattleSystem.battleContext = null;
             }
