@@ -305,6 +305,7 @@ namespace Game.Tests
 				// The research particle plays, then the new formula flies into its slot.
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() != null);
 				game.StepUntil(() => alchemy._particleRoot.GetComponentInChildren<TweenPosition>() == null);
+				Assert.False(UIManager.Inst.interactionBlock.activeSelf);
 				var exceed = Front<AlchemyFormulaDetail>(game);
 				Assert.Equal("AlchemyFormulaExceed", exceed.name);
 				Assert.False(UIManager.Inst.interactionBlock.activeSelf);
