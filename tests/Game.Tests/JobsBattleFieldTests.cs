@@ -52,7 +52,7 @@ namespace Game.Tests
 				BattlefieldBattleUI start = null;
 				game.StepUntil(() => (start = Popup<BattlefieldBattleUI>()) != null, 5);
 				JobsMercenaryTests.Shows("10", start._actionPointLabel);
-				start.transform.Find("Start").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(start, "Start");
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.Equal(1, GameLayer.BattleFieldSystem.battleFieldData.resetNum);
 				Assert.True(Point(1001)._available);
@@ -70,7 +70,7 @@ namespace Game.Tests
 				Point(1003).gameObject.SendMessage("OnClick");
 				GainRewardUI reward = null;
 				game.StepUntil(() => (reward = Popup<GainRewardUI>()) != null, 5);
-				reward.transform.Find("Gain").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(reward, "Gain");
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 15, 5);
 				Point(1003).gameObject.SendMessage("OnClick");   // the box taken: a tip lists what it held
 				Assert.True(UIManager.rewardTip.isVisible);
@@ -101,7 +101,7 @@ namespace Game.Tests
 				var result = Popup<BattleFieldResultUI>();
 				JobsBattleTests.Frames(game, () => result.widget.activeInHierarchy, 100);
 				JobsMercenaryTests.Shows("x1", result._ticketLabel);
-				result.widget.transform.Find("Back").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(result.widget.transform, "Back");
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				Assert.False(Point(1001)._available);
 				Assert.Empty(game.Exceptions);
@@ -151,10 +151,10 @@ namespace Game.Tests
 				OpenBattleZone(game);
 				game.StepUntil(() => BattleFieldMapUI.Inst != null && !SceneLoading.inst.isLoading, 10);
 				var before = GameLayer.BattleFieldSystem.battleFieldData;
-				BattleFieldMapUI.Inst.transform.Find("Refresh").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(BattleFieldMapUI.Inst, "Refresh");
 				ResetMentionUI mention = null;
 				game.StepUntil(() => (mention = Popup<ResetMentionUI>()) != null, 5);
-				mention.transform.Find("Sure").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(mention, "Sure");
 				BoughtMentionUI buy = null;
 				game.StepUntil(() => (buy = UIManager.Inst.frontUIRoot.GetComponentInChildren<BoughtMentionUI>()) != null && buy.showing, 5);
 				buy.OnBuy();

@@ -126,7 +126,7 @@ namespace Game.Tests
 				ClickLevel(5);
 				Menu().ResInfo.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				JobsMercenaryTests.Shows(Localization.Get("level_name_5"), Popup<ResInfoUI>(game).resName);
-				MapUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(MapUI.Instance, "Quest");
 				Popup<QuestUI>(game);
 				Assert.Empty(game.Exceptions);
 			}
@@ -276,7 +276,7 @@ namespace Game.Tests
 				game.Boot();
 				OpenMap(game);
 				// The enemy's flag over the level takes the tap.
-				Hud<LevelPointResHUD>(4).transform.Find("Root/Flag").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(Hud<LevelPointResHUD>(4), "Root/Flag");
 				var enemy = Popup<BattleInfoUI>(game);
 				JobsMercenaryTests.Shows("Raider", enemy.nameLabel);
 				enemy.OnBattleBtnClick();
@@ -330,11 +330,11 @@ namespace Game.Tests
 			{
 				game.Boot();
 				OpenMap(game);
-				Hud<LevelPointTacticHUD>(3).transform.Find("Root/Tactic").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(Hud<LevelPointTacticHUD>(3), "Root/Tactic");
 				Assert.Equal(Localization.Get("level_name_3"), Popup<LevelInfoUI>(game).nameLabel.text);
 				UIManager.currentPopupUI.OnClose();
 
-				Shown<LevelPointBossTowerHUD>(game, 7).transform.Find("Root/Tower").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(Shown<LevelPointBossTowerHUD>(game, 7), "Root/Tower");
 				var stage = Popup<BossTowerUI>(game).GetComponentInChildren<BossTowerLevel>();
 				JobsMercenaryTests.Shows("10", stage._levelApCostLabel);
 				stage.OnBattle();
@@ -446,7 +446,7 @@ namespace Game.Tests
 				Assert.Equal(speed == BattleTime.Scale.Scale1 ? BattleTime.Scale.Scale2 : BattleTime.Scale.Scale1, GameLayer.BattleSystem.accelerateSpeed);
 				Assert.Equal(GameLayer.BattleSystem.accelerateSpeed, battle.battleTime.currentScale);
 				Assert.Equal("btn_icon_volume_on", BattleUI.Instance.volumeSprite.spriteName);
-				BattleUI.Instance.transform.Find("Volume").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(BattleUI.Instance, "Volume");
 				Assert.Equal("btn_icon_volume_off", BattleUI.Instance.volumeSprite.spriteName);
 
 				Frames(game, PlayerTurn);
@@ -571,7 +571,7 @@ namespace Game.Tests
 				GameLayer.CampSystem.InvasionBattleReplay(new CProto.InvFightRec { m_uReplayContextId = 77 });
 				// The replay's own speed button doubles its speed.
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading && BattleController.Instance.battleStarted);
-				BattleUI.Instance._replayPanel.transform.Find("Accelerate").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(BattleUI.Instance._replayPanel.transform, "Accelerate");
 				Assert.Equal(BattleTime.Scale.Scale2, BattleController.Instance.battleTime.currentScale);
 				Frames(game, () => UIManager.currentPopupUI is BattleReplayResultUI);
 				Assert.Equal(outcome, Outcome());

@@ -302,7 +302,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("Ann", last.roleNameLabel);
 				JobsMercenaryTests.Shows("8", last.levelLabel);
 				JobsMercenaryTests.Shows("Ann attacked North Gate", record.corpsAttackLabel);
-				record.transform.Find("Replay").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(record, "Replay");
 				game.StepUntil(() => BattleUI.Instance && !SceneLoading.inst.isLoading, 10);
 				Assert.True(BattleController.Instance.context.replay);
 				Assert.Equal("Ann", BattleController.Instance.context.roleName);

@@ -87,7 +87,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.False(cells[1].buyContainer.activeSelf);
 
-				shop.transform.Find("Refresh").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(shop, "Refresh");
 				Confirm();
 				game.StepUntil(() => !GameLayer.RandShopSystem.GetItemDataByPos(1).isSaled);
 				Assert.Equal(1u, GameLayer.RandShopSystem.GetRefreshToday());
@@ -127,10 +127,10 @@ namespace Game.Tests
 			{
 				game.Boot();
 				// MainUI and its function bar load the tavern's altar scene too; its back button returns to the camp.
-				MainUI.Instance.transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(MainUI.Instance, "TravellerBar");
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && Ui<PlayerFunctionBehaviour>());
-				Ui<PlayerFunctionBehaviour>().transform.Find("TravellerBar").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(Ui<PlayerFunctionBehaviour>(), "TravellerBar");
 				Open<TravellerBarController>(game).OnClose();
 				game.StepUntil(() => !Ui<TravellerBarController>() && GameSession.InCamp);
 				TapBuilding(game, 4).ShowInfo();
@@ -146,9 +146,9 @@ namespace Game.Tests
 
 				// The result's buy button draws the same kind again; the crystal + opens the recharge shop.
 				var first = bar.ResultBox.itemContain.transform.GetChild(0);
-				bar.ResultBox.transform.Find("BuyAgain").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(bar.ResultBox, "BuyAgain");
 				game.StepUntil(() => bar.ResultBox.itemContain.transform.childCount == 1 && bar.ResultBox.itemContain.transform.GetChild(0) != first, 10);
-				bar.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(bar, "AddCrystal");
 				Open<RMBShopController>(game);
 				Assert.Empty(game.Exceptions);
 			}
@@ -160,7 +160,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddActionPoint");
 				var box = Open<BoughtMentionUI>(game);
 				Shows("50", box.costLabel);
 
@@ -168,7 +168,7 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.RoleSystem.GetConsumeTimesByConsumeType(ConsumeType.ACTIONPOINT) == 1);
 				Assert.Equal(4950, GameLayer.RoleSystem.tokenCoin);
 				Assert.Equal(100, GameLayer.RoleSystem.GetConsumeCost(ConsumeType.ACTIONPOINT));
-				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // the box again, at the next cost
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddActionPoint");   // the box again, at the next cost
 				game.StepUntil(() => box.showing && box.costLabel.text == "100");
 				box.OnClose();
 
@@ -187,13 +187,13 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddCrystal");
 				var shop = Open<RMBShopController>(game);
 				RechargeCell cell = null;
 				game.StepUntil(() => (cell = shop.GetComponentsInChildren<RechargeCell>().FirstOrDefault(c => c.chargeData.ID == 2701)) != null);
 
 				Shows("60 crystals", cell._chargeLabel);
-				cell.transform.Find("Buy").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(cell, "Buy");
 				Assert.True(Ui<LockScreenRequest>().showing);
 				Shows("Waiting for the payment...", Ui<LockScreenRequest>()._requestLabel);
 				// The store never answers here; were its callbacks to come, the server's verify says unpaid.
@@ -226,7 +226,7 @@ namespace Game.Tests
 				Ui<MainUI>().OnActivityClick();   // the box again in the same visit
 				game.StepUntil(() => detail.showing);
 
-				PlayerInfo.Inst.transform.Find("AddCrystal").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddCrystal");
 				GoodsPromotionCell pack = null;
 				game.StepUntil(() => (pack = Ui<GoodsPromotionCell>()) != null);
 				pack._uigrayer.gameObject.SendMessage("OnClick");   // its buy button, greyed by that grayer
@@ -242,7 +242,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"][1] = 6))
 			{
 				game.Boot();
-				PlayerInfo.Inst.transform.Find("AddActionPoint").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddActionPoint");
 				var box = Open<BoughtMentionUI>(game);
 				Assert.Equal("3200", box.costLabel.text);
 				Assert.Equal("0", box.timesLabel.text);

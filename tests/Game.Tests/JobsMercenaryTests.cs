@@ -15,7 +15,7 @@ namespace Game.Tests
 		// Opens the hall from the camp's function bar; returns its cells once the owned and the recruitable are in.
 		static MercenaryPortalCell[] OpenHall(GameSession game)
 		{
-			Ui<PlayerFunctionBehaviour>().transform.Find("MercenaryHall").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Tap(Ui<PlayerFunctionBehaviour>(), "MercenaryHall");
 			MercenaryPortalCell[] cells = null;
 			game.StepUntil(() => Ui<UIMercenaryPortal>() && (cells = Ui<UIMercenaryPortal>().GetComponentsInChildren<MercenaryPortalCell>()).Length == 7);
 			return cells;
@@ -315,7 +315,7 @@ namespace Game.Tests
 				game.StepUntil(() => tactic._likeNumLabel.text == "4");
 
 				tactics._tacticInput.value = "Shield first.";
-				tactics.transform.Find("Send").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				Tap(tactics, "Send");
 				game.StepUntil(() => tactics._tacticInput.value == "");
 				tactics.OnClose();
 				game.StepUntil(() => !tactics.showing);

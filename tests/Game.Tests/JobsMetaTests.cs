@@ -120,7 +120,7 @@ namespace Game.Tests
 			using (var game = new GameSession())
 			{
 				game.Boot();
-				MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().transform.Find("RealtimePvp").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>(), "RealtimePvp");
 				UIRealtimePvpPortalNew portal = null;
 				game.StepUntil(() => (portal = UIManager.Inst.fullScreenUIRoot.GetComponentInChildren<UIRealtimePvpPortalNew>()) != null);
 				portal.OnHistoryClick();
@@ -197,7 +197,7 @@ namespace Game.Tests
 			}))
 			{
 				game.Boot();
-				MainUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(MainUI.Instance, "Quest");
 				var quests = (QuestUI)UIManager.currentPopupUI;
 				Wait(game, 0.1f);
 				quests.tabsRoot.Find("Main").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -225,7 +225,7 @@ namespace Game.Tests
 				today.rewardItemCell.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 				Assert.True(sign.rewardBox.showing);
 				JobsMercenaryTests.Shows("x4", sign.rewardBox.itemCntLabel);
-				sign.rewardBox.transform.Find("Get").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(sign.rewardBox, "Get");
 				game.StepUntil(() => GameLayer.ItemSystem.GetItemObjNum(1) == 14);
 				Assert.True(Cell<SignInCell>(sign.cellTable, 3).hasGet);
 				Assert.False(sign.rewardBox.gameObject.activeSelf);
@@ -364,7 +364,7 @@ namespace Game.Tests
 				UIInput.current = null;
 				Assert.Equal("Type a message first.", LastBubble());
 
-				MainUI.Instance.transform.Find("Quest").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(MainUI.Instance, "Quest");
 				var quests = (QuestUI)UIManager.currentPopupUI;
 				Wait(game, 0.1f);
 				quests.tabsRoot.Find("Activity").SendMessage("OnClick", SendMessageOptions.RequireReceiver);

@@ -73,7 +73,7 @@ namespace Game.Tests
 
 		static UIRealtimePvpPortalNew OpenRealtimePvp(GameSession game)
 		{
-			MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>().transform.Find("RealtimePvp").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			JobsMercenaryTests.Tap(MainUI.Instance.GetComponentInChildren<PlayerFunctionBehaviour>(), "RealtimePvp");
 			var portal = FullScreen<UIRealtimePvpPortalNew>(game);
 			NextFrames(game);
 			return portal;
@@ -241,7 +241,7 @@ namespace Game.Tests
 				Assert.Empty(game.Exceptions);
 				Assert.True(ladder.enemyTipInfo.isVisible);
 
-				ladder.transform.Find("Refresh").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(ladder, "Refresh");
 				game.StepUntil(() => Enemies()[0] == 20021);
 				Assert.Equal(new uint[] { 20021, 20022, 20023 }, Enemies());
 				Assert.Equal(8, GameLayer.ItemSystem.GetItemObjNum(1));
@@ -309,7 +309,7 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows(Localization.Format("alchemy_spell_spot_unit", spell.SpellData.spot), spell._spotLabel);
 				foreach (int id in new[] { 1, 4, 4, 1 })   // out of both stages, then 4 first and 1 second
 					heroes.First(c => c.Data.BaseId == id).gameObject.SendMessage("OnClick");
-				portal._choicePanel.transform.Find("Confirm").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(portal._choicePanel, "Confirm");
 				var first = new List<int>();
 				var second = new List<int>();
 				game.StepUntil(() => { GameLayer.RealtimePVPSystem.GetFirstStageFormation(0, first); return first[0] == 4; });
@@ -317,12 +317,12 @@ namespace Game.Tests
 				Assert.Equal(new[] { 4, 2, 3 }, first);
 				Assert.Equal(new[] { 1, 5, 6 }, second);
 
-				portal.transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(portal, "Match");
 				UIRealtimePvpMatching matching = null;
 				game.StepUntil(() => (matching = Popup<UIRealtimePvpMatching>()) != null && !string.IsNullOrEmpty(matching._waitingLabel.text));
 				Assert.NotEqual(Localization.Get("label_realtime_pvp_match_endless_waiting"), matching._waitingLabel.text);
 				Assert.True(matching._waitingLabel.gameObject.activeInHierarchy);
-				matching.transform.Find("Cancel").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(matching, "Cancel");
 				game.StepUntil(() => !matching.gameObject.activeSelf);
 				Assert.Null(GameLayer.RealtimePVPSystem.enemyData);
 				Assert.Empty(game.Exceptions);
@@ -336,7 +336,7 @@ namespace Game.Tests
 			{
 				game.Boot();
 				var pvp = GameLayer.RealtimePVPSystem;
-				OpenRealtimePvp(game).transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(OpenRealtimePvp(game), "Match");
 				game.StepUntil(() => BattleController.Instance && BattleController.Instance.battleStarted);
 				Assert.True(pvp.isAiBattle);
 				Assert.Equal(12345, pvp.randomSeed);
@@ -356,7 +356,7 @@ namespace Game.Tests
 				game.StepUntil(() => !substitution.showing);
 				Assert.Contains(battle.PlayerTeam, a => a.actorID == entering);
 				// The chat button opens the phrase panel; a tap on the block behind it closes it.
-				BattleUI.Instance._realtimePvpPanel.transform.Find("Chat").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(BattleUI.Instance._realtimePvpPanel.transform, "Chat");
 				var chat = BattleUI.Instance.GetComponentInChildren<UIRealtimePvpChat>();
 				Assert.True(chat._block.activeSelf);
 				chat._block.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -405,7 +405,7 @@ namespace Game.Tests
 				portal.OnDailyRewardBoxClick(portal.transform);
 				Assert.Equal(Localization.Get("warning_dailyreward_label"), UIManager.Inst.tipRoot.GetComponentInChildren<UITextTip>().textLabel.text);
 
-				portal.transform.Find("Rank").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(portal, "Rank");
 				UIRealtimePvpRank rank = null;
 				game.StepUntil(() => (rank = Popup<UIRealtimePvpRank>()) != null);
 				Assert.Equal(2, rank._uigrid.transform.childCount);
@@ -420,7 +420,7 @@ namespace Game.Tests
 				Assert.Equal(2, Popup<UIRealtimePvpLastSeasonRank>()._uigrid.transform.childCount);
 				Popup<UIRealtimePvpLastSeasonRank>().OnClose();
 
-				portal.transform.Find("History").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(portal, "History");
 				UIRealtimePvpBattleHistory history = null;
 				game.StepUntil(() => (history = Popup<UIRealtimePvpBattleHistory>()) != null);
 				var record = Assert.Single(history._table.GetComponentsInChildren<RealtimePvpBattleRecord>());
@@ -476,7 +476,7 @@ namespace Game.Tests
 			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_LEADERSHIP"] = 1))
 			{
 				game.Boot();
-				OpenRealtimePvp(game).transform.Find("Match").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+				JobsMercenaryTests.Tap(OpenRealtimePvp(game), "Match");
 				Assert.Equal(Localization.Format("warning_realtimePvp_not_open", 5), ConfirmBox().msgLabel.text);
 				game.StepUntil(() => Time.frameCount > 30);
 				Assert.Null(Popup<UIRealtimePvpMatching>());
