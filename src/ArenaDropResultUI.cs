@@ -50,6 +50,7 @@ public class ArenaDropResultUI : UIBoxBase
             UIManager.ShowConfirmBox("竞技场掉落物品超过约定的：" + boxTransList[boxTransList.Count - 1].childCount, UIConfirmBox.ButtonType.YES);
         }
         count = Mathf.Min(count, boxTransList.Count);
+        _dropNum = count;
 
         // A zero reward count makes this index -1 and throws.
         Transform boxTans = boxTransList[count - 1];
@@ -151,7 +152,7 @@ public class ArenaDropResultUI : UIBoxBase
         _clickCount++;
 
         // The reward is completed, and leaving allowed, only after every box has been opened.
-        if (_clickCount == drops.Count)
+        if (_clickCount == _dropNum)
         {
             GameLayer.ArenaSystem.ArenaRewardComplete();
             back.Enable(true);
