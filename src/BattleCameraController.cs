@@ -110,8 +110,8 @@ public class BattleCameraController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns true only while both rotation and position are still farther than 0.01 from the
-	/// target; once either one is within it, this returns false and Update switches to Stop.
+	/// Returns true while either rotation or position is still farther than 0.01 from the
+	/// target; once both are within it, this returns false and Update switches to Stop.
 	/// </summary>
 	private bool LerpToTarget(Quaternion rot, Vector3 pos, float speed)
 	{
@@ -127,10 +127,10 @@ public class BattleCameraController : MonoBehaviour {
 			// Moving a fixed fraction of the remaining gap each frame eases in. With cameraSpeed
 			// 0.2 times 3, that is 0.6 per second, about 1% of the gap per frame at 60 fps.
 			transform.position = Vector3.Lerp(transform.position, pos, Time.deltaTime * speed);
-			ret &= true;
+			ret = true;
 		}
 		else {
-			ret = false;
+			ret &= true;
 		}				
 		return ret;
 	}
