@@ -69,9 +69,12 @@ public class BattleLevelItem : MonoBehaviour
 
     private void ResetDynamicData()
     {
-        ResetEnemyHp();
+        if (BattlePointData != null)
+        {
+            ResetEnemyHp();
 
-        ResetLevelScore();
+            ResetLevelScore();
+        }
 
         if (GameLayer.CorpsSystem.currentCorps.corpsBattleHisDataDic.ContainsKey(LevelData.ID))
         {
