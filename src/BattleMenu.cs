@@ -170,8 +170,8 @@ public class BattleMenu : UITipBase
             this._invasionRefreshTimeCoroutine = null;
         }
 
-        // Invasion levels show only attack and refresh. _activeBtns is not cleared on this path,
-        // so the finish callback below uses the previous level's buttons.
+        // Invasion levels show only attack and refresh, which become the active buttons for the
+        // finish callback below.
         if (data.type == (int)MapLevelDataType.Invasion)
         {
             foreach (var go in this._allBtns)
@@ -179,6 +179,9 @@ public class BattleMenu : UITipBase
                 this.SetActive(go, false);
             }
 
+            this._activeBtns.Clear();
+            this._activeBtns.Add(this._invasionAtkBtn);
+            this._activeBtns.Add(this._invasionRefreshBtn);
             this._invasionAtkBtn.SetActive(true);
             this._invasionRefreshBtn.SetActive(true);
             this._invasionRefreshTimeCoroutine = this.RefreshInvasionTimeCoroutine();
