@@ -191,7 +191,7 @@ public class BattleSceneActionBar : MonoBehaviour {
 
         int findezIndex = curIndex;
         while(findezIndex > 0) {
-            int index = _actionBarActorList.FindIndex(0, findezIndex--, (match) => match.actor.actorID == actor.actorID && match.actor.actorTeam == actor.actorTeam);
+            int index = _actionBarActorList.FindLastIndex(findezIndex - 1, findezIndex, (match) => match.actor.actorID == actor.actorID && match.actor.actorTeam == actor.actorTeam);
             if(index != -1) {
                 i++;
             }
