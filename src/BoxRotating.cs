@@ -10,11 +10,7 @@ public class BoxRotating : MonoBehaviour {
 
     Quaternion rotation = Quaternion.identity;
 
-    /// <summary>
-    /// Unity calls only methods named exactly Update each frame, so this method runs only if
-    /// something else calls it.
-    /// </summary>
-    void Uapdate()
+    void Update()
     {
         if (rotation == transform.localRotation)
         {
