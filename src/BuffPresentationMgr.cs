@@ -49,7 +49,7 @@ public class BuffPresentationMgr : MonoBehaviour
         {
             foreach (var presentation in _presentationDict.Values)
             {
-                presentation.gameObject.SetActive(value);
+                if (presentation) presentation.gameObject.SetActive(value);
             }
         }
     }
