@@ -171,7 +171,7 @@ public class CampController:MonoBehaviour
 
     /// <summary>
     /// Clicks once, then checks again on the next frame. The second ShowBuildingFunction call is
-    /// not started as a coroutine, so its body does not run.
+    /// started as a nested coroutine and waited on.
     /// </summary>
     private IEnumerator ShowBuildingFunction(InteractiveUnit unit)
     {
@@ -181,7 +181,7 @@ public class CampController:MonoBehaviour
         yield return 1;
         if (unit.ShouldGatherRes)
         {
-            ShowBuildingFunction(unit);
+            yield return StartCoroutine(ShowBuildingFunction(unit));
         }
     }
 
