@@ -154,9 +154,9 @@ public class CellTable : UIWidgetContainer {
         }
         else if (povit == Povit.Center)
         {
-            if (showCellNum <= CellCount)
+            if (showCellNum > 0 && showCellNum <= CellCount)
             {
-                if (showCellNum > MaxRows)
+                if (showCellNum > MaxColumns)
                 {
                     // More cells than one row: shift half the first row's width and half the used
                     // height so the block is centred.
@@ -172,7 +172,11 @@ public class CellTable : UIWidgetContainer {
         }
         else if (povit == Povit.BottomRight)
         {
-            if (showCellNum > MaxRows)
+            if (showCellNum <= 0 || showCellNum > cachedTran.childCount)
+            {
+                //nothing to do
+            }
+            else if (showCellNum > MaxColumns)
             {
                 // Same as the centre case but by the full span, putting the last cell where the
                 // first one was.
@@ -273,6 +277,7 @@ public class CellTable : UIWidgetContainer {
             UnityEngine.Transform t = cell as UnityEngine.Transform;
             UnityEngine.Object.Destroy(t.gameObject);
         }
+        cachedTran.DetachChildren();
         CellCount = 0;
 
     }
