@@ -322,7 +322,7 @@ public class Character : MonoBehaviour
                     if (!_animator.GetBool("Dead"))
                         _animator.SetBool("Dead", true);
                     //如果脚下特效正在显示，则关闭显示
-                    if (_selectSign.activeInHierarchy)
+                    if (_selectSign != null && _selectSign.activeInHierarchy)
                         _selectSign.SetActive(false);
                     break;
                 }
@@ -447,7 +447,7 @@ public class Character : MonoBehaviour
 			int currentState =  nextSt.nameHash;
 			int curNextState = curSt.nameHash;
 
-            if (curNextState == dead && host.IsDead && _selectSign.activeInHierarchy)
+            if (curNextState == dead && host.IsDead && _selectSign != null && _selectSign.activeInHierarchy)
                 _selectSign.SetActive(false);
             if (_reliveWaitForDead && curNextState == dead)
             {
