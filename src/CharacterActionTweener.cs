@@ -133,6 +133,8 @@ public class CharacterActionTweener : MonoBehaviour
 		
 		newActor._indicator.SetActive(false);
 
+		newActor._flyDist = _flyDist;
+
 		newActor.gameObject.SetActive(true);
 
 		newActor.ActorFlyAway();
