@@ -42,9 +42,9 @@ public class CircleRoaming : MonoBehaviour
 		Vector3 targetPosition;
 		if (!_worldSpace) {
 
-			// A target Transform uses its localPosition as it is; a point with no target goes
+			// A target Transform uses its world position; a point with no target goes
 			// through the parent's TransformPoint.
-			targetPosition = _target ? _target.localPosition : (_transform.parent ? _transform.parent.TransformPoint (_targetPoint) : _targetPoint);
+			targetPosition = _target ? _target.position : (_transform.parent ? _transform.parent.TransformPoint (_targetPoint) : _targetPoint);
 		} else {
 			
 			targetPosition = _target ? _target.position : _targetPoint;
