@@ -46,7 +46,14 @@ public class CorpsBase : UIBoxBase
             {
                 UIManager.ClearStack();
                 OnClose();
-                MainUI.Instance.ShowCorps();
+                if (MainUI.Instance)
+                {
+                    MainUI.Instance.ShowCorps();
+                }
+                else if (MapUI.Instance)
+                {
+                    MapUI.Instance.ShowCorps();
+                }
             }
         }
     }
