@@ -28,11 +28,13 @@ public class CorpsBattleLevelInfo : UIBoxBase
     {
         _levelItem = levelItem;
         List<MonsterData> monsters = new List<MonsterData>();
-        // Enemy order follows m_szEnemyInfo; the attribute bars below index it with the same i, so
-        // a reorder of monsters does not move that data.
+        // Enemy order follows m_szEnemyInfo; infoIndex records which entry each monster came from,
+        // so the attribute bars below follow a reorder of monsters.
         int nCount = _pointData.m_szEnemyInfo_arraylen;
+        int[] infoIndex = new int[nCount];
         for (int i = 0; i < nCount; ++i)
         {
+            infoIndex[i] = i;
             monsters.Add(GameLayer.BattleSystem.GetMonsterDataByID(_pointData.m_szEnemyInfo[i].m_nEnemyId));
         }
 
@@ -69,6 +71,9 @@ public class CorpsBattleLevelInfo : UIBoxBase
             if (index != 1)
             {
                 MonsterData temp = monsters[1];
+                int tempIndex = infoIndex[1];
+                infoIndex[1] = infoIndex[index];
+                infoIndex[index] = tempIndex;
                 if (index == 0)
                 {
                     monsters[0] = temp;
@@ -103,7 +108,7 @@ public class CorpsBattleLevelInfo : UIBoxBase
                 attribyteBar = monCell.GetComponentInChildren<HeroAttributeBar>();
             }
             
-            attribyteBar.SetAttributeData(monsters[i], _pointData.m_szEnemyInfo[i]);
+            attribyteBar.SetAttributeData(monsters[i], _pointData.m_szEnemyInfo[infoIndex[i]]);
 
             // Bounds are captured now and the tip is anchored at the top-centre of the cell when
             // clicked.
