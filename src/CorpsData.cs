@@ -234,7 +234,8 @@ public class CorpsData
         _corpsMemberList.Sort((a, b) =>
         {
             if (a.m_nRolePos > b.m_nRolePos) return -1;
-            return 1;
+            if (a.m_nRolePos < b.m_nRolePos) return 1;
+            return 0;
         }
         );
     }
@@ -297,6 +298,10 @@ public class CorpsData
         {
             return 1;
         }
-        return -1;
+        if (his1.m_nFightTime < his2.m_nFightTime)
+        {
+            return -1;
+        }
+        return 0;
     }
 }
