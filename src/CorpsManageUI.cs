@@ -145,9 +145,9 @@ public class CorpsManageUI : CorpsBase
             // After the divider at index len, rows past the limit are shifted by one, hence
             // childrenList[i + 1] below.
             DRAVEVANHelper.ResetListCount(rankTable.transform, divisionPrefab, 20, len + 1, DRAVEVANHelper.ListDirection.DOWN);
-            if (len > maxShowNum)
+            if (_corpsList.Count > maxShowNum)
             {
-                DRAVEVANHelper.ResetListCount(rankTable.transform, rankPrefab, 20, _corpsList.Count, DRAVEVANHelper.ListDirection.DOWN);
+                DRAVEVANHelper.ResetListCount(rankTable.transform, rankPrefab, 20, _corpsList.Count + 1, DRAVEVANHelper.ListDirection.DOWN);
             }
         }
         
@@ -165,9 +165,9 @@ public class CorpsManageUI : CorpsBase
             rankCell.OnClickEvent = OnRankCellClick;
 
         }
-        // Runs only when the list exceeds the limit; the own-guild row is meant to appear after
-        // the divider.
-        for (int i = len; i < _corpsList.Count; i++)
+        // Runs only when the own guild ranks past the limit; the rows past the limit follow the
+        // divider.
+        for (int i = len; isMyCorpsShowed && i < _corpsList.Count; i++)
         {
             CorpsRankCell rankCell = childrenList[i + 1].GetComponent<CorpsRankCell>();
             rankCell.ResetRankCell(_corpsList[i],i == myRanking);
