@@ -117,7 +117,7 @@ public class CorpsMapController : MonoBehaviour
         CorpsBattleArea[] areas = mapAreaRoot.GetComponentsInChildren<CorpsBattleArea>(true);
         foreach (CorpsBattleArea area in areas)
         {
-            area.battleAreaData = areaData.GetData(area.areaId) as CorpsBattleAreaData;
+            area.battleAreaData = areaData.GetData((int)kList[index - 1]) as CorpsBattleAreaData;
             // Indexing by a running position throws KeyNotFoundException if area ids are not keyed
             // 1, 2, 3 in order.
             List<CorpsBattlePointData> tmp = _areaLevelDic[index];
@@ -129,6 +129,7 @@ public class CorpsMapController : MonoBehaviour
             CorpsAreaHud hud = NGUITools.AddChild(hudPanel, ResourceMgr.Load<GameObject>("Prefabs/CorpsAreaHud")).GetComponent<CorpsAreaHud>();
             hud.ResetAreaData(area);
             hud.transform.position = area.transform.position;
+            index++;
         }
 
 
