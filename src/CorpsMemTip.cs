@@ -14,6 +14,8 @@ public class CorpsMemTip : UITipBase {
 
     private CorpsMemberCell _data;
 
+    private string _kickOutText;
+
     void Awake()
     {
         hideType = HideType.LoseFocusTimeOut;
@@ -48,11 +50,17 @@ public class CorpsMemTip : UITipBase {
         //军团长
         if (selfPost == 4)
         {
+            UILabel kickLabel = _kickOut.GetComponentInChildren<UILabel>();
+            if (_kickOutText == null)
+            {
+                _kickOutText = kickLabel.text;
+            }
             //任命
             if (_data._data.m_nRolePos > 1)
             {
                 _appointCaptain.SetActive(true);
                 _appointHandCaptain.SetActive(true);
+                kickLabel.text = _kickOutText;
                 if (dataPost == 3)
                 {
                     _recommandLabel.text = Localization.Get("corps_recommandnomal_desc");
