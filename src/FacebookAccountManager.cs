@@ -55,6 +55,11 @@ public class FacebookAccountManager
 		{
 			string jsonData = result.Text;
 			Dictionary<string, object> obiects1 = Facebook.MiniJSON.Json.Deserialize(jsonData) as Dictionary<string, object>;  //获取数据
+			if (obiects1 == null) {
+				UIManager.ShowNetWaitingUI(false);
+				_onFacebookLoginResult(false, result.Error, string.Empty);
+				return;
+			}
 			string accountName;
 			object emailObj;
 			if (obiects1.TryGetValue("email", out emailObj)) {
