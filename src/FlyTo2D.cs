@@ -66,6 +66,8 @@ public class FlyTo2D : MonoBehaviour
     }
     void Start()
     {
+        _curveX = CreateCurveX();
+        _curveY = CreateCurveY();
         isStarted = true;
         _timer = 0.0f;
     }
