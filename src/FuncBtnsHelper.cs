@@ -74,9 +74,9 @@ public class FuncBtnsHelper : MonoBehaviour
         }
         else if (num == 1)
         {            
-            // One hidden: when skill is the hidden one, the experience button (index 1 here)
+            // One hidden: when experience is the hidden one, the skill button (index 1)
             // shifts into slot 2, and button 0 always takes slot 1.
-            if (_skillbool)
+            if (!_skillbool)
                 _funcBtns[1].transform.localPosition = _funcPos[2];
             _funcBtns[0].transform.localPosition = _funcPos[1];
         }
