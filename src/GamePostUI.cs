@@ -11,8 +11,6 @@ public class GamePostUI : UIBoxBase
     {
         if (open)
         {
-            // Marked as shown as soon as it opens, before the content loads.
-            GameLayer.ActivitySystem.GamePostShown = true;
             LoadPostBackground();
             ShowActivity();
         }
@@ -27,10 +25,14 @@ public class GamePostUI : UIBoxBase
     void ShowActivity()
     {
         int activityID = GameLayer.ActivitySystem.PostActivityID;
-        // Indexing throws if the post activity ID is not in the dictionary.
-        CProto.ActivityInfo ai = GameLayer.ActivitySystem.ActivityInfoDict[(uint)activityID];
+        // Nothing is shown if the post activity ID is not in the dictionary.
+        CProto.ActivityInfo ai;
+        if (!GameLayer.ActivitySystem.ActivityInfoDict.TryGetValue((uint)activityID, out ai))
+            return;
         _title.text = Assets.Core.Helper.DRAVEVANHelper.ConvertToString(ai.m_szPostTitle);
         _detail.text = Assets.Core.Helper.DRAVEVANHelper.ConvertToString(ai.m_szPostDesc);
+        // Marked as shown once the content has loaded.
+        GameLayer.ActivitySystem.GamePostShown = true;
     }
 
     public void OnPostDetail()
