@@ -137,6 +137,10 @@ public class GoodsPromotion : MonoBehaviour
         tabPromotionDict.Clear();
 
         _centerOnChild.Recenter();
+        if (_centerOnChild.centeredObject == null)
+        {
+            return;
+        }
         var centered = _centerOnChild.centeredObject.transform;
         int siblingIndex = centered.GetSiblingIndex();
         for (int i = 0; i < promotionCnt; i++)
@@ -184,6 +188,10 @@ public class GoodsPromotion : MonoBehaviour
     void ScrollToTargetImediatly()
     {
         forbiddenAutoCircle = false;
+        if (!tabPromotionDict.ContainsKey(_tabButtons[0]))
+        {
+            return;
+        }
         var target = tabPromotionDict[_tabButtons[0]].transform;
 
         var offsetOff = _panel.transform.localPosition;
@@ -249,6 +257,7 @@ public class GoodsPromotion : MonoBehaviour
             {
                 _ticker = Time.realtimeSinceStartup;
                 yield return null;
+                continue;
             }
             yield return new WaitForSeconds(_interval);
 
