@@ -38,7 +38,7 @@ public class HaloManager
         }
         IBuffEffect buffEffect = GameLayer.SkillSystem.GetBuffEffect(data.effectType);
 
-        if (data == null)
+        if (buffEffect == null)
         {
             return false;
         }
