@@ -82,6 +82,9 @@ public class HeroCell : IconCell
     public void Reset(Assets.GameLogic.Data.MercenaryBaseData baseData)
     {
         // Base data shows as level 1 with no honor.
+        BreakEvent();
+        Data = null;
+        MonData = null;
         Reset(baseData.headIcon,1,baseData.job,baseData.race,0,baseData.quality);
     }
 
