@@ -218,6 +218,11 @@ public class IconCell : UIWidgetContainer {
             collider.enabled = show;
         }
 
+        if (show && HLightSprite)
+        {
+            HLightSprite.enabled = selectedCell == this;
+        }
+
         // A hidden cell must not stay the shared selection.
         if ((selectable) && (!show))
         {
