@@ -37,7 +37,7 @@ public class LadderEnemyInfoTip : UITipBase
         mercenaryList.ForEach(delegate(MercenaryData data)
         {
             // Existing grid children are reused by index, and new ones are added only for the
-            // surplus. Only the reused cells get the info-box click handler.
+            // surplus. Every cell gets the info-box click handler.
             if (playTable.transform.childCount > index)
             {
                 HeroCell curCell = playTable.GetChild(index).GetComponent<HeroCell>();
@@ -55,6 +55,13 @@ public class LadderEnemyInfoTip : UITipBase
                 GameObject go = NGUITools.AddChild(playTable.gameObject, cell.gameObject);
                 HeroCell msgbg = go.GetComponent<HeroCell>();
                 msgbg.Reset(data);
+                msgbg.onCellClickEvent = delegate(IconCell heroCell)
+                {
+                    UIManager.ShowFrontMsgBox<MerInfoBox>("UIPrefabs/FrontUI/MerInfoBox", (merInfoBox) =>
+                    {
+                        merInfoBox.Show((heroCell as HeroCell).Data);
+                    });
+                };
             }
             index++;
         });
