@@ -57,11 +57,11 @@ public class LanguageSettingUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Needs a selected cell; if no cell matched the saved locale, Language is null here. Switching
-    /// keeps the old locale as LastLocale and then logs in again.
+    /// Without a selected cell it just closes; if no cell matched the saved locale, Language is
+    /// null here. Switching keeps the old locale as LastLocale and then logs in again.
     /// </summary>
     public void OnLanguageChange() {
-        if(LanguageCell.Language.iconSprite.spriteName != PlayerPrefs.GetString("Locale")) {
+        if(LanguageCell.Language != null && LanguageCell.Language.iconSprite.spriteName != PlayerPrefs.GetString("Locale")) {
             UIManager.ShowConfirmBox(Localization.Get("warning_language_switch"), UIConfirmBox.ButtonType.YESNO, result => {
                 if(result == UIConfirmBox.ResultID.YES) {
                     PlayerPrefs.SetString("LastLocale", PlayerPrefs.GetString("Locale"));
