@@ -12,6 +12,8 @@ public class LevelPointRepeatHUD : LevelPointHUD {
     public Transform[] _poses;
 
     public Transform _bottomTrans;
+
+    private float? _nameBaseX;
     
 	protected override void OnReset () {
 		DynamicMainMapLevelData dynData = GameLayer.MapSystem.GetDynamicMapLevel(target.levelID) as DynamicMainMapLevelData;
@@ -82,6 +84,8 @@ public class LevelPointRepeatHUD : LevelPointHUD {
             }
 
             Bounds bounds = _sprite.CalculateBounds();
+            if (_nameBaseX == null)
+                _nameBaseX = levelName.cachedTransform.localPosition.x;
             
             _bottomTrans.transform.localPosition = new Vector3(target.mapLevelData.offsetX, target.mapLevelData.offsetY, 0);
             // Stars sit on the sprite's bottom edge, and the name goes 30 units lower so it clears
@@ -94,6 +98,7 @@ public class LevelPointRepeatHUD : LevelPointHUD {
                 _hardStarRoot.transform.localPosition = p;
 
                 p = levelName.cachedTransform.localPosition;
+                p.x = _nameBaseX.Value;
                 p.y = bounds.min.y - 30;
                 p += _bottomTrans.transform.localPosition;
                 levelName.cachedTransform.localPosition = p;
@@ -101,6 +106,7 @@ public class LevelPointRepeatHUD : LevelPointHUD {
             else
             {
                 Vector3 p = levelName.cachedTransform.localPosition;
+                p.x = _nameBaseX.Value;
                 p.y = bounds.min.y;
                 p += _bottomTrans.transform.localPosition;
                 levelName.cachedTransform.localPosition = p;
