@@ -50,7 +50,7 @@ public class LoadingController : MonoBehaviour
         var loadingMentionData = GameLayer.RoleSystem.GetLoadingMentionByLevel();
         System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 
-        // Blank tip keys are skipped. If all are blank, list is empty and list[index] throws.
+        // Blank tip keys are skipped. If all are blank, the tip label is left empty.
         foreach (var s in loadingMentionData.loadingTxt)
         {
             if (s.Trim() != string.Empty)
@@ -59,8 +59,15 @@ public class LoadingController : MonoBehaviour
             }
         }
 
-        int index = UnityEngine.Random.Range(0, list.Count);
-        _mentionLabel.text = Localization.Get(list[index]);
+        if (list.Count > 0)
+        {
+            int index = UnityEngine.Random.Range(0, list.Count);
+            _mentionLabel.text = Localization.Get(list[index]);
+        }
+        else
+        {
+            _mentionLabel.text = string.Empty;
+        }
 
         Enable = true;
         //强制直接暂停
