@@ -148,6 +148,17 @@ public class LocalConfig
                 //ignore
             }
         }
+        else
+        {
+            try
+            {
+                File.Delete(_configPath);
+            }
+            catch (Exception)
+            {
+                //ignore
+            }
+        }
     }
 
     /// <summary>
