@@ -159,6 +159,7 @@ public class MainlandController : MonoBehaviour
     /// </summary>
     private void DrawMapRoad()
     {
+        roadLines.Clear();
         var mapSystem = GameLayer.MapSystem;
         var levelPoints = new List<LevelPoint>();
         var dict = mapSystem.GetDynLevelDictForMainland(mapSystem.currentMainlandID);
@@ -224,6 +225,7 @@ public class MainlandController : MonoBehaviour
         var binaryLines = new List<GameObject>();
         foreach (var level in levelPoints)
         {
+            setPath(level);
             if (level.mapLevelData.type == 1)
             {
                 continue;
@@ -239,7 +241,6 @@ public class MainlandController : MonoBehaviour
 
             binaryLines.Add(level.gameObject);
         }
-        // roadLines is never cleared, so each refresh adds its lines to those already there.
         roadLines.Add(binaryLines);
 
         // Resizes mapRoadRoot's children to one CurveRenderer per line, copied from the first
@@ -262,10 +263,10 @@ public class MainlandController : MonoBehaviour
             headPoint = GetLevelPointById(availableMainLine);
         }
 
-        // Linkfight returns early and never calls onTravelFinished.
+        // Linkfight returns early.
         if (focusTypeForTravel == MapFocusType.Linkfight)
         {
-            TravalToFight();
+            TravalToFight(onTravelFinished);
 
             return;
         }
@@ -297,7 +298,7 @@ public class MainlandController : MonoBehaviour
         }
         else if (focusTypeForTravel == MapFocusType.LinkToLevel)
         {
-            TravelToTarget();
+            TravelToTarget(onTravelFinished);
         }
         else if (focusTypeForTravel == MapFocusType.Refight)
         {
@@ -332,19 +333,20 @@ public class MainlandController : MonoBehaviour
             else
             {
                 // Without an open main level, the camera goes to the last entry of
-                // GetOvercomedLevels; this fails if the list is empty.
+                // GetOvercomedLevels; it stays put if the list is empty.
                 var overcomedLevels = GetOvercomedLevels();
 
-                cameraController.TravelTo(GetLevelPointById(overcomedLevels[overcomedLevels.Count - 1].levelID).transform.position, onTravelFinished);
+                if (overcomedLevels.Count > 0)
+                    cameraController.TravelTo(GetLevelPointById(overcomedLevels[overcomedLevels.Count - 1].levelID).transform.position, onTravelFinished);
             }
         }
         else if (focusTypeForTravel == MapFocusType.Invasion)
         {
-            TravelToInvasionLevel();
+            TravelToInvasionLevel(onTravelFinished);
         }
     }
 
-    public void TravelToInvasionLevel()
+    public void TravelToInvasionLevel(Action onTravelFinished = null)
     {
         DynamicMapLevelData dataLevel = null;
         GameLayer.MapSystem.IsInvasionLevelOpen(out dataLevel);
@@ -355,7 +357,11 @@ public class MainlandController : MonoBehaviour
             // After the camera arrives, the invasion point is clicked through SendMessage, as if
             // the player had tapped it.
             cameraController.TravelTo(point.transform.position,
-                () => point.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver));
+                () =>
+                {
+                    point.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    if (onTravelFinished != null) onTravelFinished();
+                });
         }
     }
 
@@ -413,6 +419,7 @@ public class MainlandController : MonoBehaviour
             var nextLevelFOWIndex = mapLevelData.fog;
             if (nextLevelFOWIndex > newestFOW)
             {
+                newestFOW = nextLevelFOWIndex;
                 var fowMgr = GetComponent<FOWManager>();
                 fowMgr.SetWithFOWIndex(nextLevelFOWIndex - 1);
             }
