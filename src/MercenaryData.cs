@@ -949,6 +949,8 @@ public class MercenaryData : IPackable<MercenaryData, CProto.Pack_MercenaryData>
                 {
                     if (tid < oTid)
                         return -1;
+                    if (tid == oTid)
+                        return 0;
                     return 1;
                 }
                 else if (Quality > other.Quality)
