@@ -91,7 +91,7 @@ public class PVPPlayUI : UIBoxBase
         }
         if (GameLayer.BattleFieldSystem.isOpen && !GameLayer.BattleFieldSystem.battleFieldData.battleZoneStart)
         {
-            SpringViewPanel(Vector3.right * cellWidth);
+            SpringViewPanel(Vector3.left * cellWidth);
             return;
         }
     }

@@ -47,7 +47,8 @@ namespace Game.Tests
 			role["role"]["m_stArenaData"] = new JsonObject { ["m_nStat"] = 2, ["m_nWinNum"] = wins, ["m_nLoseNum"] = losses, ["m_listChooseMers"] = team };
 		}
 
-		/// <summary>A tap on the camp's PVP building and on the info button of its menu, which opens PVPPlayUI after the ladder sync.</summary>
+		/// <summary>A tap on the camp's PVP building and on the info button of its menu, which opens PVPPlayUI after the ladder sync
+		/// and springs its view to the arena's or the battlefield's cell.</summary>
 		static PVPPlayUI OpenPvpBuilding(GameSession game)
 		{
 			CampController.Instance.GetBuildingUnit((int)EArtificeIndex.EAI_ARENA).TriggerClick();
@@ -55,6 +56,8 @@ namespace Game.Tests
 			UIBuildingFunction.Inst.ShowInfo();
 			game.StepUntil(() => PVPPlayUI.Instance && PVPPlayUI.Instance.showing && GameLayer.LadderBattleSystem.ladderBattle.enemys != null);
 			NextFrames(game);
+			var spring = PVPPlayUI.Instance._scrollView.GetComponent<SpringPanel>();
+			game.StepUntil(() => !spring || !spring.enabled);
 			return PVPPlayUI.Instance;
 		}
 
@@ -117,7 +120,10 @@ namespace Game.Tests
 			using (var game = new GameSession(role => InArena(role, 0, 0)))
 			{
 				game.Boot();
-				OpenArena(game);
+				// The arena run is joined and the battlefield is open: the view springs to the battlefield's cell.
+				var pvp = OpenPvpBuilding(game);
+				Assert.Equal(-pvp.cellWidth, pvp._scrollView.transform.localPosition.x, 2);
+				pvp.grid.GetChild(0).gameObject.SendMessage("OnClick");
 				FullScreen<ArenaNormalUI>(game).transform.Find("Battle").gameObject.SendMessage("OnClick");
 				JobsBattleTests.Lineup(game, 3);
 				Assert.All(BattleController.Instance.PlayerTeam, a => Assert.Equal(7, a.merData.Level));
