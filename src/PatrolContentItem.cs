@@ -51,10 +51,9 @@ public class PatrolContentItem : MonoBehaviour {
             }
             ItemCell cell = _grid.GetChild(i).GetComponent<ItemCell>();
             cell.Reset(_itemObj);
-            cell.gameObject.AddComponent<UIDragScrollView>();
 
 
-            cell.gameObject.AddComponent<UIDragScrollView>().scrollView = GetComponentInParent<UIScrollView>();
+            NGUITools.AddMissingComponent<UIDragScrollView>(cell.gameObject).scrollView = GetComponentInParent<UIScrollView>();
             cell.CountLabel.text = _addCount.ToString();
             // The count text is shown only for stacks larger than one.
             cell.CountLabel.enabled = _addCount > 1;
@@ -73,10 +72,9 @@ public class PatrolContentItem : MonoBehaviour {
 
             ItemCell cell = _grid.GetChild(realItemCount).GetComponent<ItemCell>();
             cell.Reset(_itemObj);
-            cell.gameObject.AddComponent<UIDragScrollView>();
 
 
-            cell.gameObject.AddComponent<UIDragScrollView>().scrollView = GetComponentInParent<UIScrollView>();
+            NGUITools.AddMissingComponent<UIDragScrollView>(cell.gameObject).scrollView = GetComponentInParent<UIScrollView>();
             cell.CountLabel.text = _addCount.ToString();
             cell.CountLabel.enabled = _addCount > 1;
             cell.selectable = false;
