@@ -10,6 +10,9 @@ public class PerlinShake : MonoBehaviour
     public bool isAutoStart = false;
     public bool test = false;
 
+    private bool isShaking = false;
+    private Vector3 restCamPos;
+
 	// Use this for initialization
 	void Start () {
 	    if(isAutoStart)
@@ -21,6 +24,10 @@ public class PerlinShake : MonoBehaviour
     public void PlayShake()
     {
         StopAllCoroutines(); 
+        if (isShaking)
+        {
+            Camera.main.transform.position = restCamPos;
+        }
         StartCoroutine("Shake");
     }
 
@@ -40,6 +47,8 @@ public class PerlinShake : MonoBehaviour
     {
         float elapsed = 0.0f;
         Vector3 originalCamPos = Camera.main.transform.position;
+        restCamPos = originalCamPos;
+        isShaking = true;
         // A random offset into the noise field gives each shake a different path.
         float randomStart = BattleRandom.CommonRange(-1000f, 1000f);
         while (elapsed < duration)
@@ -60,5 +69,6 @@ public class PerlinShake : MonoBehaviour
             yield return null;
         }
         Camera.main.transform.position = originalCamPos;
+        isShaking = false;
     }
 }
