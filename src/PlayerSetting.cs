@@ -93,7 +93,8 @@ public class PlayerSetting:UIBoxBase
         roleName.text = roleSystem.roleName == string.Empty ? "Jack" : roleSystem.roleName;
         leadershipLevelLabel.text = roleSystem.leaderShip.ToString();
         leaderLevelLabel.text = roleSystem.leaderShip.ToString();
-        leadershipExpLabel.text = roleSystem.leaderShipExp + "/" + roleSystem.GetPlayerLvExpData(roleSystem.leaderShip).exp;
+        var lvExpData = roleSystem.GetPlayerLvExpData(roleSystem.leaderShip);
+        leadershipExpLabel.text = lvExpData != null ? roleSystem.leaderShipExp + "/" + lvExpData.exp : roleSystem.leaderShipExp.ToString();
         merLimitLabel.text = roleSystem.leaderShip.ToString();
         idLabel.text = "#" + GameLayer.RoleSystem.guid;
 
