@@ -12,15 +12,15 @@ public class Quality : MonoBehaviour
         if (SystemInfo.systemMemorySize < 1000)
         {
             DRAVEVANHelper.LowMemDevice = true;
-            videoRank = 0;
+            if (videoRank == -1) videoRank = 0;
         }
         else if (SystemInfo.systemMemorySize < 3000)
         {
-            videoRank = 1;
+            if (videoRank == -1) videoRank = 1;
         }
         else // mem size >= 3000
         {
-            videoRank = 2;
+            if (videoRank == -1) videoRank = 2;
         }
 
         if (videoRank == -1)
