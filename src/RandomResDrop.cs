@@ -69,6 +69,8 @@ public class RandomResDrop : MonoBehaviour {
     void GatherResBall(RandomDropItem item) {
         // If the ball has already left CampSystem's list, it is removed without a gather request.
         if(resBalls.Find(ball => ball.ball.m_nId == item.resBall.ball.m_nId) == null) {
+            randomedList.Add(item.resBall.pos);
+            ballList.Remove(item);
             DestroyImmediate(item.gameObject);
             return;
         }
