@@ -134,8 +134,8 @@ public class ResFly : MonoBehaviour
         offset = offset * interval;
         offset = Mathf.Max(0.05f, offset);
         float oft = UnityEngine.Random.Range(0, offset);
-        float centerpoint = UnityEngine.Random.Range(0, 2) == 0 ?
-            oft / Mathf.Abs(offsetPoint.x) : -(oft / Mathf.Abs(offsetPoint.x));
+        float centerpoint = Mathf.Approximately(offsetPoint.x, 0f) ? 0f : (UnityEngine.Random.Range(0, 2) == 0 ?
+            oft / Mathf.Abs(offsetPoint.x) : -(oft / Mathf.Abs(offsetPoint.x)));
         // A positive bulge uses the up curve and a negative one the down curve, so the path bends
         // to one side.
         if (centerpoint > 0)
