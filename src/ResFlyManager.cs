@@ -126,7 +126,7 @@ public class ResFlyManager : MonoBehaviour
             if (isItem)
             {
                 Vector3 pos = item.transform.parent.TransformPoint(item.transform.localPosition + Vector3.up * 150);
-                ResFly rf = ResFly.AddFly(item, pos, (duration) => {if (PlayerInfo.Inst) PlayerInfo.Inst.RefreshLeaderShip();});
+                ResFly rf = ResFly.AddFly(item, pos, (duration) => {if (PlayerInfo.Inst) PlayerInfo.Inst.RefreshLeaderShip(); if (action != null) action();});
                 _inst._itemQueue.Enqueue(rf);
                 break;
             }
@@ -179,6 +179,10 @@ public class ResFlyManager : MonoBehaviour
                 if (flying == 0)
                 {
                     GameLayer.RoleSystem.FireRoleInfoChange();
+                }
+                if (flyCount == 0 && action != null)
+                {
+                    action();
                 }
 
                 //play extern fly2 animation if exist 
