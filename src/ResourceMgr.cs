@@ -119,7 +119,7 @@ public class ResourceMgr : MonoBehaviour
 
         if (localeBundle != null)
         {
-            return localeBundle.Select(b => LookupBundleByBundleName(b.bundleName));
+            return localeBundle.Select(b => LookupBundleByBundleName(b.bundleName)).Where(b => b != null);
         }
         return Enumerable.Empty<ResBundle>();
     }
