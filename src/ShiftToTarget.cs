@@ -110,6 +110,7 @@ public class ShiftToTarget : MonoBehaviour
         st.onFinished = onFinished;
         st.triggerDistance = triggerDis;
         st._followTarget = true;
+        st.isFinished = false;
         st.enabled = true;
         st._tickTime = 0;
         st.lookAtTarget = true;
@@ -124,6 +125,7 @@ public class ShiftToTarget : MonoBehaviour
         st.onFinished = onFinished;
         st.triggerDistance = triggerDis;
         st._followTarget = false;
+        st.isFinished = false;
         st._tickTime = 0;
         st.lookAtTarget = true;
         st.enabled = true;
