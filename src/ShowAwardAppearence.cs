@@ -84,9 +84,13 @@ public class ShowAwardAppearence : UIBoxBase
 
     public override void OnClose()
     {
-        // Not cleared here, so for item and rune rewards every close runs the action again.
+        // Cleared before running so a later close or the hero tween does not run it again.
         if (_action != null)
-            _action();
+        {
+            Action action = _action;
+            _action = null;
+            action();
+        }
         base.OnClose();
     }
 }
