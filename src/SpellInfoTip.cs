@@ -53,8 +53,9 @@ public class SpellInfoTip : UITipBase
 	
 	private void Update()
 	{
-		// Follows the target every frame, with no offset.
+		// Follows the target every frame, raised by the vertical offset in UI units.
 		transform.position = _target.position;
+		transform.localPosition += new Vector3(0f, yOffset, 0f);
 	
 		base.Update();
 	}
