@@ -54,11 +54,12 @@ public class TabButton : MonoBehaviour
     public bool value { get { return _started ? _active : startsActive; } set { if (value || !_started) Set(value); } }
 
     /// <summary>
-    /// Awake needs bgSprite and fgSprite assigned in the inspector. The fallbacks in Start run too
-    /// late to help here.
+    /// Awake applies the same sprite fallbacks as Start before reading the start scales.
     /// </summary>
     private void Awake()
     {
+        if (!bgSprite) bgSprite = GetComponent<UISprite>();
+        if (!fgSprite) fgSprite = Assets.Core.Helper.DRAVEVANHelper.GetComponentInChildren<UISprite>(this.gameObject);
         bgStartScale = bgSprite.transform.localScale;
         fgStartScale = fgSprite.transform.localScale;
     }
