@@ -34,6 +34,10 @@ public class TarvenAnimation : MonoBehaviour
 		}
 		if ( _renderers.Count != 0 )
 		{
+			for ( int i = 0; i < _defaultMats.Count; i++ )
+			{
+				_renderers[i].renderer.material = _defaultMats[i];
+			}
 			_renderers.Clear();
 			_defaultMats.Clear();
 		}
