@@ -271,6 +271,13 @@ public class TopWeekdayChainActivity : MonoBehaviour
 				// The fw widget is shown only on nodes whose reward includes runes (bit 3).
 				fwSprites[i].enabled = (data.hcRewardType & (1 << 3)) > 0;
 
+				if (rewardSprite == null)
+				{
+					NodeBgSprites[i].transform.localScale = Vector3.one * 0.9f;
+					NodeBgSprites[i].spriteName = "activity_circle";
+					continue;
+				}
+
 
 				//如果没打过则灰掉这个节点
 				UIGrayer grayer = rewardSprite.GetComponent<UIGrayer>();
@@ -325,6 +332,13 @@ public class TopWeekdayChainActivity : MonoBehaviour
 				UISprite rewardSprite = GetRewardSprite(i, data.bqRewardType, data.runeColor);
 
 				fwSprites[i].enabled = (data.bqRewardType & (1 << 3)) > 0;
+
+				if (rewardSprite == null)
+				{
+					NodeBgSprites[i].transform.localScale = Vector3.one * 0.9f;
+					NodeBgSprites[i].spriteName = "activity_circle";
+					continue;
+				}
 
 
 				//如果没打过则灰掉这个节点
