@@ -147,10 +147,10 @@ public class UIBuildingBuild : UIBoxBase {
                     leadershipDesc = cssRed;
                     build = false;
                 }
-
-                // This overwrites the red prefix chosen above, so the colour never shows shortage;
-                // only the build flag records it.
-                leadershipDesc = cssGreen;
+                else {
+                    // Green shows only when the requirement is met.
+                    leadershipDesc = cssGreen;
+                }
                 leadershipDesc += Localization.Format("uiBuildingBuild_cond_leadership",nextCampLevelData.leadership);
                 leadershipDescLabel.text = leadershipDesc;
             }
@@ -166,7 +166,9 @@ public class UIBuildingBuild : UIBoxBase {
                     coinCamp = cssRed;
                     build = false;
                 }
-                coinCamp = "[ffde00]";
+                else {
+                    coinCamp = "[ffde00]";
+                }
                 coinCamp += nextCampLevelData.coin;
                 coinCostLabel.text = coinCamp;
             }
@@ -183,7 +185,9 @@ public class UIBuildingBuild : UIBoxBase {
                     resCost = cssRed;
                     build = false;
                 }
-                resCost = "[ffde00]";
+                else {
+                    resCost = "[ffde00]";
+                }
                 resCost += nextCampLevelData.buildingRes;
                 resCostLabel.text = resCost;
             }
@@ -199,7 +203,9 @@ public class UIBuildingBuild : UIBoxBase {
                     crystalCost = cssRed;
                     build = false;
                 }
-                crystalCost = "[ffde00]";
+                else {
+                    crystalCost = "[ffde00]";
+                }
                 crystalCost += nextCampLevelData.crystal;
                 crystalSprite.enabled = true;
                 crystalCostLabel.enabled = true;
