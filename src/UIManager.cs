@@ -220,6 +220,7 @@ public class UIManager : MonoBehaviour
         _popupUIStack.Clear();
         _frontMsgBoxDict.Clear();
         _frontUIBoxStack.Clear();
+        _currentFrontMsgBox = null;
     }
 
     //清理当前界面
