@@ -28,9 +28,11 @@ public class UIRuneStack : MonoBehaviour
     public void Clear()
     {
         // Cell objects stay in _cachedList and are only hidden so Push can reuse them; arrows are
-        // not cached, so clearing this stack here leaves their objects in the scene.
+        // not cached, so their objects are destroyed here before the stack is cleared.
         _dataStack.Clear();
         _cellStack.Clear();
+        foreach (GameObject arrow in _arrorSprites)
+            GameObject.Destroy(arrow);
         _arrorSprites.Clear();
         _cachedList.ForEach(go =>
         {
