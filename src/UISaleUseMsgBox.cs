@@ -58,13 +58,9 @@ public class UISaleUseMsgBox : UIBoxBase
             }
             if (needExp > merData.Exp)
             {
-                // A shortfall of exactly one point is treated as nothing needed; otherwise
-                // experience already earned is subtracted. If needExp is not above Exp, it is left
+                // Experience already earned is subtracted. If needExp is not above Exp, it is left
                 // as the raw sum.
-                if (needExp == merData.Exp + 1)
-                    needExp = 0;
-                else
-                    needExp -= merData.Exp;
+                needExp -= merData.Exp;
             }
 
             ItemExpData itemExpData = GameLayer.ItemSystem.GetItemExpData(item.itemID);
