@@ -72,8 +72,8 @@ public class UISkillButton : MonoBehaviour
 		}
 
 		ResetSkillBgSprite();
-		// Assumes a skill is set; ResetRager reads skillData without a null check.
-		ResetRager();
+		// ResetRager reads skillData without a null check, so it runs only when a skill is set.
+		if (data != null) ResetRager();
 
 		UpdateSkill();
 	}
@@ -81,7 +81,7 @@ public class UISkillButton : MonoBehaviour
 
 	public void OnClick() {
 		// The tip shows even in auto mode, but skills can be chosen only manually.
-		uiBattleController._skillInfo.ShowSkillInfo (transform, skillData, -10);
+		if (!IsEmpty) uiBattleController._skillInfo.ShowSkillInfo (transform, skillData, -10);
 
 		if (BattleController.Instance.autoBattle)
 		{
