@@ -24,7 +24,7 @@ public class UITipBase : MonoBehaviour
 
     public static void DismissAll()
     {
-        _tipList.ForEach(delegate(UITipBase tip)
+        new List<UITipBase>(_tipList).ForEach(delegate(UITipBase tip)
         {
             tip.Show(false);
         });
