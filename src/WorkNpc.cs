@@ -22,6 +22,10 @@ public class WorkNpc : MonoBehaviour
 	{
 		fireEndAction = true;
 		_animator.SetTrigger(workStartAction);
+		if (timeUI != null)
+		{
+			Destroy(timeUI.gameObject);
+		}
 		timeUI = NGUITools.AddChild(UIManager.Inst.hudRoot, ResourceMgr.Load<GameObject>("UIPrefabs/WorkTimerUI")).GetComponent<WorkTimerUI>();
 		timeUI.ResetWorker(this);
 	}
