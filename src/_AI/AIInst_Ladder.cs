@@ -427,8 +427,8 @@ namespace _AI
         }
 
         /// <summary>
-        /// Returns true with alternateIndex pointing at a substitute slot. The first branch returns
-        /// the actor's own index, not a slot in the alternates list.
+        /// Returns true with alternateIndex pointing at a substitute slot. Both triggers pick the
+        /// slot from the qualifying alternates.
         /// </summary>
         public override bool SwitchHero(ActorController actor, out int alternateIndex)
         {
@@ -437,12 +437,7 @@ namespace _AI
             List<ActorController> altActors = actor.IsPlayerTeam ? ctr.playerAlternateTeam : ctr.enemyAlternateTeam;
             // Roughly a 10% chance per call when HP is below half. The random draw comes first, so
             // BattleRandom is advanced on every call.
-            if (BattleRandom.Range(0.0f, 1.0f) < 0.1f && actor.battleAtt.HP/actor.battleAtt.MaxHP < 0.5f)
-            {
-                alternateIndex = actor.index;
-                return true;
-            }
-            else if (actor.battleAtt.HP / actor.battleAtt.MaxHP < 0.1f)
+            if ((BattleRandom.Range(0.0f, 1.0f) < 0.1f && actor.battleAtt.HP/actor.battleAtt.MaxHP < 0.5f) || actor.battleAtt.HP / actor.battleAtt.MaxHP < 0.1f)
             {
                 List<int> canSwitch = new List<int>();
 
