@@ -605,11 +605,11 @@ namespace _Alchemy
             else
             {
                 List<ActorController> tmpList = caster.IsPlayerTeam ? BattleController.Instance.PlayerTeam : BattleController.Instance.EnemyTeam;
-                // Types 3 and 8 always use the enemy team. The other group types use the caster's
-                // own side.
+                // Types 3 and 8 use the team opposing the caster. The other group types use the
+                // caster's own side.
                 if (skillData.targetType == 3 || skillData.targetType == 8)
                 {
-                    tmpList = BattleController.Instance.EnemyTeam;
+                    tmpList = caster.IsPlayerTeam ? BattleController.Instance.EnemyTeam : BattleController.Instance.PlayerTeam;
                 }
                 for (int i = 0; i < tmpList.Count; ++i)
                 {
