@@ -537,9 +537,9 @@ namespace _Camp
                 Cmd = command.CMD_INVASION_DEF_SET, m_uMers = newMercenaries, m_uMers_arraylen = (short)Mathf.Min(newMercenaries.Length, merCount) };
             GameLayer.NetCmdSystem.ExcuteCmd(cmd, delegate(PackSC pack)
             {
-                // The local team is replaced only after the server accepts the command, and the
-                // whole array is stored.
-                ResetInvasionDefSetting(newMercenaries);
+                // The local team is replaced only after the server accepts the command, and only
+                // the entries that were sent are stored.
+                ResetInvasionDefSetting(newMercenaries.Take(cmd.m_uMers_arraylen).ToArray());
                 GameLayer.GuideSystem.FinishGuiding(38);
             }, handler);
         }
