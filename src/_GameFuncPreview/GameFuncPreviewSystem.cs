@@ -64,18 +64,16 @@ namespace _GameFuncPreview
 				}
 			}
 
-			// The comparer never returns 0, so equal openLevel order is not stable; already-open
+			// The sort is not stable, so equal openLevel order is not kept; already-open
 			// entries come first, then the locked ones after them.
 			resultList.Sort((FuncPreviewData a, FuncPreviewData b) =>
 			{
-				if (a.openLevel <= b.openLevel) {return -1;}
-				else {return 1;}
+				return a.openLevel.CompareTo(b.openLevel);
 			});
 
 			tempList.Sort((FuncPreviewData a, FuncPreviewData b) =>
 			{
-				if (a.openLevel <= b.openLevel) {return -1;}
-				else {return 1;}
+				return a.openLevel.CompareTo(b.openLevel);
 			});
 
 			foreach (var item in tempList)
