@@ -175,6 +175,10 @@ namespace _Item
             }
 
             int num = 0;
+            if (_itemObjs == null)
+            {
+                return num;
+            }
             foreach (ItemObj itemObj in _itemObjs)
             {
                 if (itemObj != null && itemObj.itemID == itemID)
@@ -360,7 +364,7 @@ namespace _Item
         public void SellItem(int itemPos, int itemNum, OnCmdComplete handler = null)
         {
             // A count below 1 is turned away before any request is sent.
-            if (itemNum < 1 || GetItemObjByPos(itemPos).itemData.canSell == 0) { return; }
+            if (itemNum < 1 || GetItemObjByPos(itemPos) == null || GetItemObjByPos(itemPos).itemData.canSell == 0) { return; }
 
             CProto.CMD_USE_ITEMCS cmd = new CProto.CMD_USE_ITEMCS();
             cmd.Cmd = CProto.command.CMD_SELL_ITEM;
