@@ -165,16 +165,10 @@ namespace _LadderBattle
         //pvp buildingId 活动建筑ID 7
         public void RequestLadderBattleSync(OnCmdComplete handler = null)
         {
-            // The handler is called at once, before the request goes out, and not when the reply
-            // comes back.
-            if (handler != null)
-            {
-                handler();
-            }
-
+            // The handler is called when the reply comes back, not before the request goes out.
             CProto.CMD_LADDER_BATTLE_INFO_SYNCCS msg = new CProto.CMD_LADDER_BATTLE_INFO_SYNCCS();
             msg.Cmd = CProto.command.CMD_LADDER_BATTLE_INFO_SYNC;
-            GameLayer.NetCmdSystem.ExcuteCmd(msg, OnLadderBattleSync, null);
+            GameLayer.NetCmdSystem.ExcuteCmd(msg, OnLadderBattleSync, handler);
         }
 
         private void OnLadderBattleSync(CProto.PackSC pack)
