@@ -1000,9 +1000,14 @@ namespace _Map
 
             if (dynamic == null)
             {
-                // GetLevelDataByHardLevelId returns null when nothing matches, and .ID then
-                // throws.
-                int softLevelId = GetLevelDataByHardLevelId(levelId).ID;
+                // GetLevelDataByHardLevelId returns null when nothing matches, and false is
+                // returned then.
+                MapLevelData softLevelData = GetLevelDataByHardLevelId(levelId);
+                if (softLevelData == null)
+                {
+                    return rtnValue;
+                }
+                int softLevelId = softLevelData.ID;
                 dynamic = GetDynamicMapLevel(softLevelId);
 
                 if (dynamic == null)
