@@ -205,9 +205,8 @@ namespace _Quest
 				this._questOverSet.Add(sc.m_stQuestOverList[i]);
 			}
 			
-			// Only the over counts are recomputed here; _questCurDict is not rebuilt, so a newly
-			// added quest appears in it only after the next Update.
-			CheckQuestOver();
+			// Rebuilds _questCurDict and recomputes the over counts so newly added quests appear at once.
+			this.Update();
         
 			this.FireQuestChangedEvent();
 		}
