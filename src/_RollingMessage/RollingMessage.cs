@@ -46,7 +46,10 @@ namespace _RollingMessage
             // least one notice.
             if (sysNoticeData != null && sysNoticeData.Length > 0)
             {
-                _uiHandler(sysNoticeData);
+                if (_uiHandler != null)
+                {
+                    _uiHandler(sysNoticeData);
+                }
             }
         }
     }
