@@ -36,7 +36,7 @@ namespace _Skill
                 return;
             }
             buff.value = CalcBuffValue(caster, target, buff.data, buff.Level);
-            // Sets the status from param[0], while OnEnd clears the one from param[1].
+            // Sets the status from param[0], which OnEnd clears.
             target.battleAtt.SetBuffStatus(buff.data.param[0], true);
         }
 
@@ -82,7 +82,7 @@ namespace _Skill
 
         public void OnEnd(ActorController caster, ActorController target, Buff buff)
         {
-            target.battleAtt.SetBuffStatus(buff.data.param[1], false);
+            target.battleAtt.SetBuffStatus(buff.data.param[0], false);
         }
 
         public bool GetDesc(BuffData buffData, int level, out List<string> desc)
