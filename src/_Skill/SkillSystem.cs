@@ -547,12 +547,16 @@ namespace _Skill
                 return false;
             }
 
-            // If rage cannot be paid, the cast falls back to the skill at index 0. Note that
-            // skdata was already read from the requested index, so only the level and trigger
-            // count come from slot 0.
+            // If rage cannot be paid, the cast falls back to the skill at index 0, and its data,
+            // level and trigger count are used.
             if (!caster.TakeRage(skillIdx))
             {
                 skillIdx = 0;
+                skdata = GetSkillDataByID(caster.SkillList[skillIdx].id);
+                if (skdata == null)
+                {
+                    return false;
+                }
             }
 
             bool success = UseSkillDirectly(caster, target, skdata, caster.SkillList[skillIdx].level, playChannel, true);
@@ -692,13 +696,11 @@ namespace _Skill
                 playChannel.AddCommand(command);
             }
 
-            // This returns before _curSkillCacheList is cleared, so the field keeps pointing at
-            // this call's list when no target matched.
+            _curSkillCacheList = null;
             if (listAtk.Count == 0)
             {
                 return false;
             }
-            _curSkillCacheList = null;
 
             // Each queued skill is resolved recursively with checkTrigger taken from the cache.
             // Its channel is bound only when it succeeded and a parent channel exists.
