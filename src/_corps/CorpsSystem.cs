@@ -910,8 +910,8 @@ namespace _corps
         public CorpsBattleChallengerData GetPointChallengerDataById(uint challengeId, int pointId)
         {
             CorpsBattleChallengerData result = null;
-            // Throws if pointId has no history list or no matching entry. challengeId is not used.
-            result = currentCorps.corpsBattleHisDataDic[pointId].Find(data => data.m_nPointId == pointId).m_szChallenger;
+            // Throws if pointId has no history list or no matching entry.
+            result = currentCorps.corpsBattleHisDataDic[pointId].Find(data => data.m_nPointId == pointId && data.m_szChallenger.m_nGUID == challengeId).m_szChallenger;
 
             return result;
         }
