@@ -600,8 +600,6 @@ namespace _drama
 
 		bool CheckRandPass(int randNum)
 		{
-			// Reseeding with the whole-second time makes rolls within the same second identical.
-			UnityEngine.Random.seed = (int)Time.realtimeSinceStartup;
 			int randValue = UnityEngine.Random.Range(0, 10000);
 			// prop is a chance out of 10000, e.g. 2500 passes about a quarter of the time, and
 			// 10000 or more always passes.

@@ -3,14 +3,7 @@ namespace UnityEngine
 {
     public sealed class Random
     {
-        static int s_seed = System.Environment.TickCount;
-        static System.Random s_rng = new System.Random(s_seed);
-
-        public static int seed
-        {
-            get => s_seed;
-            set { s_seed = value; s_rng = new System.Random(value); }
-        }
+        static System.Random s_rng = new System.Random();
 
         // Max is exclusive for ints (min when the range is empty), inclusive for floats.
         public static int Range(int min, int max) => min < max ? s_rng.Next(min, max) : min > max ? s_rng.Next(max + 1, min + 1) : min;
