@@ -16,8 +16,9 @@ public class UICenterWidgets : MonoBehaviour
 		if (!_centerVertical) center.y = 0f;
 		
 		Vector3 localBias = center + _cachedTran.localPosition;
-		if (_centerHorizontal) localBias.x = -localBias.x;
-		if (_centerVertical) localBias.y = -localBias.y;
+		localBias.z = 0f;
+		localBias.x = _centerHorizontal ? -localBias.x : 0f;
+		localBias.y = _centerVertical ? -localBias.y : 0f;
 		
 		_cachedTran.localPosition += localBias;
 	}
