@@ -318,7 +318,19 @@ public class CorpsManageUI : CorpsBase
     {
         if (GameLayer.CorpsSystem.obtainCorps)
         {
-            UIManager.ShowConfirmBox(Localization.Get("corps_joinsuccess_desc"), UIConfirmBox.ButtonType.YES, reslut => { UIManager.ClearStack(); base.OnClose(); MainUI.Instance.ShowCorps(); });
+            UIManager.ShowConfirmBox(Localization.Get("corps_joinsuccess_desc"), UIConfirmBox.ButtonType.YES, reslut =>
+            {
+                UIManager.ClearStack();
+                base.OnClose();
+                if (MainUI.Instance)
+                {
+                    MainUI.Instance.ShowCorps();
+                }
+                else if (MapUI.Instance)
+                {
+                    MapUI.Instance.ShowCorps();
+                }
+            });
         }
     }
 
@@ -330,7 +342,14 @@ public class CorpsManageUI : CorpsBase
             {
                 UIManager.ClearStack();
                 base.OnClose();
-                MainUI.Instance.ShowCorps();
+                if (MainUI.Instance)
+                {
+                    MainUI.Instance.ShowCorps();
+                }
+                else if (MapUI.Instance)
+                {
+                    MapUI.Instance.ShowCorps();
+                }
             });
     }
 
