@@ -49,7 +49,9 @@ public class NpcInteractionDialog : MonoBehaviour
         {
             if (a.depth > b.depth)
                 return -1;
-            return 1;
+            if (a.depth < b.depth)
+                return 1;
+            return 0;
         }
         );
     }

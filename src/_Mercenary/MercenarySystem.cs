@@ -402,7 +402,7 @@ namespace _Mercenary
             {
                 if (a.isFull && b.isFull)
                 {
-                    return a.merInfo.ID < b.merInfo.ID ? -1 : 1;
+                    return a.merInfo.ID.CompareTo(b.merInfo.ID);
                 }
                 else if (a.isFull || b.isFull)
                 {
@@ -412,7 +412,7 @@ namespace _Mercenary
                 {
                     if(a.medalNum == b.medalNum)
                     {
-                        return a.merInfo.ID < b.merInfo.ID ? -1 : 1;
+                        return a.merInfo.ID.CompareTo(b.merInfo.ID);
                     }
                     else
                     {

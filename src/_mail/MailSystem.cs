@@ -154,7 +154,7 @@ namespace _mail
             {
                 if (mail1.HasRead && mail2.HasRead)
                 {
-                    return mail1.Id > mail2.Id ? -1 : 1;
+                    return mail2.Id.CompareTo(mail1.Id);
                 }
                 else if (mail1.HasRead)
                 {
@@ -166,7 +166,7 @@ namespace _mail
                 }
                 else
                 {
-                    return mail1.Id > mail2.Id ? -1 : 1;
+                    return mail2.Id.CompareTo(mail1.Id);
                 }
             });
         }
