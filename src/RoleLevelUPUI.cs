@@ -55,7 +55,7 @@ public class RoleLevelUPUI : UIBoxBase
 		var previousData = roleSys.GetPlayerLvExpData(previousLevel);
 		var currentData = roleSys.GetPlayerLvExpData(curLevel);
 		_apLimitPreviousLabel.text = previousData.actionpointMax.ToString();
-		_apLimitAfterLabel.text = currentData.actionpointMax.ToString();
+		_apLimitAfterLabel.text = (currentData != null ? currentData : previousData).actionpointMax.ToString();
 
 		// Action points after the level-up are read 0.1 s later so the server's reply has updated
 		// the value.
