@@ -84,6 +84,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheUpgradeBoxShowsACostThePlayerCannotPayInRed()
+		{
+			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_COIN"] = 0))
+			{
+				game.Boot();
+				Click(1);
+				JobsMercenaryTests.Tap(UIBuildingFunction.Inst.Btns[1]);
+				var build = Popup<UIBuildingBuild>(game);
+				Assert.StartsWith("[" + Assets.Core.Helper.DRAVEVANHelper.ColorConvertCSS(Color.red) + "]", build.coinCostLabel.text);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void AnEmptyPlotOpensTheBuildBoxWithTheOutputOfItsFirstLevel()
 		{
 			using (var game = new GameSession(role =>

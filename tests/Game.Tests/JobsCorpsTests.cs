@@ -112,6 +112,24 @@ namespace Game.Tests
 				JobsMercenaryTests.Shows("2", rank.rankLabel);
 				Assert.Empty(game.Exceptions);
 			}
+			// The role's own corps ranked past the fifty shown comes after a divider.
+			using (var game = new GameSession(role =>
+			{
+				var corps = role["replies"]["CMD_CORPS_SORT_LIST"]["m_meCorps"].AsArray();
+				var mine = corps[0];
+				corps.RemoveAt(0);
+				while (corps.Count < 50)
+					corps.Add(corps[0].DeepClone());
+				corps.Add(mine);
+			}))
+			{
+				var manage = OpenCorpsScreen(game);
+				JobsMercenaryTests.Tap(manage, "Manage/Rank");
+				game.StepUntil(() => manage.rankTable.transform.childCount == 52, 5);
+				var rank = manage.rankTable.GetChildList()[51].GetComponent<CorpsRankCell>();
+				JobsMercenaryTests.Shows("Testers", rank.corpsNameLabel);
+				Assert.Empty(game.Exceptions);
+			}
 		}
 
 		[Fact]

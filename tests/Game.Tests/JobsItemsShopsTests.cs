@@ -208,6 +208,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheRechargeShopWithoutPromotionsOpensAndCloses()
+		{
+			using (var game = new GameSession(role => role["role"]["m_bPromotionShow"] = new System.Text.Json.Nodes.JsonArray()))
+			{
+				game.Boot();
+				JobsMercenaryTests.Tap(PlayerInfo.Inst, "AddCrystal");
+				var shop = Open<RMBShopController>(game);
+				game.StepUntil(() => shop.GetComponentsInChildren<RechargeCell>().Length > 0);
+				shop.OnClose();
+				game.StepUntil(() => !shop.showing);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void J42BuyAPromotionPackWithCrystalsButNotWithMoney()
 		{
 			using (var game = new GameSession())

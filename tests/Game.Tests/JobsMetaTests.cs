@@ -187,13 +187,20 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void J66GoingToTheLevelOfAQuestIsRefusedWhileThatLevelIsClosed()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void J66GoingToTheLevelOfAQuestIsRefusedWhileThatLevelIsClosed(bool leftOutOfTheSync)
 		{
 			using (var game = new GameSession(role =>
 			{
 				role["quests"]["m_stQuestData"][1]["m_nStat"] = 0;
-				role["map"]["m_rgMainlandStruct"][0]["m_rgCommonMapLevels"][0]["m_bAvail"] = 0;
+				var levels = role["map"]["m_rgMainlandStruct"][0]["m_rgCommonMapLevels"].AsArray();
+				// A level the map sync leaves out is refused as a closed one is.
+				if (leftOutOfTheSync)
+					levels.RemoveAt(0);
+				else
+					levels[0]["m_bAvail"] = 0;
 			}))
 			{
 				game.Boot();

@@ -170,10 +170,18 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void ArenaGiveUpEndsTheRunAndItsRewardBoxesCreditTheItems()
+		[Theory]
+		[InlineData(2)]
+		[InlineData(4)]
+		public void ArenaGiveUpEndsTheRunAndItsRewardBoxesCreditTheItems(int drops)
 		{
-			using (var game = new GameSession(role => InArena(role, 3, 0)))
+			using (var game = new GameSession(role =>
+			{
+				InArena(role, 3, 0);
+				var list = role["replies"]["CMD_ARENA_REWARD"]["m_listDrops"].AsArray();
+				while (list.Count < drops)
+					list.Add(list[0].DeepClone());
+			}))
 			{
 				game.Boot();
 				OpenArena(game);
@@ -182,8 +190,9 @@ namespace Game.Tests
 				game.StepUntil(() => ArenaDropResultUI.Instance && ArenaDropResultUI.Instance.showing);
 				Assert.Equal((int)ErrorCodeDef.AreneStat.STAT_OVER, GameLayer.ArenaSystem.arenaStat);
 
+				// Rewards past the screen's three box groups are warned about; the boxes it has end the reward.
 				var boxes = ArenaDropResultUI.Instance.GetComponentsInChildren<ArenaAwardAnimation>();
-				Assert.Equal(2, boxes.Length);
+				Assert.Equal(System.Math.Min(drops, 3), boxes.Length);
 				foreach (var box in boxes)
 					box.gameObject.SendMessage("OnClick");
 				// Each box's opening clip ends with the event that lays out its reward.
@@ -257,6 +266,24 @@ namespace Game.Tests
 				game.StepUntil(() => GameLayer.LadderBattleSystem.ladderBattle.fightCD == 0);
 				Assert.Equal(99980, GameLayer.RoleSystem.coin);
 				game.StepUntil(() => ladder.battleButton.isEnabled);
+				Assert.Empty(game.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void LadderEnemyTipOpensTheInfoOfATappedHero()
+		{
+			using (var game = new GameSession())
+			{
+				game.Boot();
+				var ladder = OpenLadder(game);
+				ladder.cellTable.GetComponentsInChildren<LadderEnemyCell>()[1].gameObject.SendMessage("OnClick");
+				// The tip's first show makes its hero cells.
+				var hero = ladder.enemyTipInfo.playTable.GetComponentsInChildren<HeroCell>()[0];
+				hero.gameObject.SendMessage("OnClick");
+				MerInfoBox info = null;
+				game.StepUntil(() => (info = UIManager.Inst.frontUIRoot.GetComponentInChildren<MerInfoBox>()) != null && info.showing);
+				Assert.Equal(hero.Data.HP.ToString(), info.hpLabel.text);
 				Assert.Empty(game.Exceptions);
 			}
 		}

@@ -209,7 +209,11 @@ namespace Game.Tests
 		[Fact]
 		public void J6_PushesRaiseTheLeadershipAndChangeTheBagTheDailyCountsAndTheQuests()
 		{
-			using (var game = new GameSession(role => role["role"]["m_dailyLimitList"] = JsonNode.Parse("[ 3, 0, 0, 0, 0, 0, 0 ]")))
+			using (var game = new GameSession(role =>
+			{
+				role["role"]["m_dailyLimitList"] = JsonNode.Parse("[ 3, 0, 0, 0, 0, 0, 0 ]");
+				role["quests"]["m_stQuestData"].AsArray().RemoveAt(1);
+			}))
 			{
 				game.Boot();
 				PushRoleAttrs(game, new PROPERTY { m_bPropType = (byte)CONSTANT.PLAYERATT_LEADERSHIP, m_dwPropValue = 11 },
@@ -230,8 +234,13 @@ namespace Game.Tests
 					var quests = (CMD_QUEST_CHANGESC)p;
 					quests.m_stQuestOverList = new[] { 7 };
 					quests.m_stQuestOverList_arraylen = 1;
+					quests.m_stQuestData = new[] { new QuestCliInfo { m_nId = 2, m_nStat = 2, m_nRecord = 1 } };
+					quests.m_stQuestData_arraylen = 1;
 				});
 				game.StepUntil(() => GameLayer.QuestSystem.GetQuestStat(7) == (int)EQuestStat.Complate);
+				// The quest the change adds is current at once, and counted as done.
+				Assert.True(GameLayer.QuestSystem.GetQuestByAttr(0).ContainsKey(2));
+				Assert.Equal(1, GameLayer.QuestSystem.CommonQuestOver);
 				Assert.Null(GameLayer.ItemSystem.GetItemObjByPos(0));
 				Assert.Equal(7, GameLayer.ItemSystem.GetItemObjByPos(1).itemNum);
 				Assert.Equal(0, GameLayer.RoleSystem.dailyLimitList[0]);

@@ -42,6 +42,10 @@ namespace Game.Tests
 			Assert.Equal(new float[] { 1000 - 113, 800 - 57, 900 - 68 }, new[] { p0.battleAtt.HP, p1.battleAtt.HP, p2.battleAtt.HP });
 			Assert.Equal(2, e1.rageManager.Rage);
 			Assert.False(GameLayer.SkillSystem.CanUseSkill(e1, 1));
+			// Without the rage the cast falls back to the first skill, which hits its target alone.
+			Assert.True(e1.Use(1, p0));
+			Assert.Equal(new float[] { 800 - 57, 900 - 68 }, new[] { p1.battleAtt.HP, p2.battleAtt.HP });
+			Assert.Equal(2, e1.rageManager.Rage);
 		}
 
 		[Fact]
