@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The start (J1-J3) and the network layer's login rules (issue 7), against the server stand-in.
+	// The start (J1-J3) and the network layer's login rules, against the server stand-in.
 	public class BootTests
 	{
 		[Fact]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The rules of issue 5 that the jobs rest on: tables, the async sequence, the helper's conversions and
+	// The rules that the jobs rest on: tables, the async sequence, the helper's conversions and
 	// time, event dispatch and the arena picks.
 	public class InfraTests : IDisposable
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Camp (issue 12: J21-J26), alchemy (J43-J47) and the daily challenge (J48), from the start against the server stand-in.
+	// Camp (J21-J26), alchemy (J43-J47) and the daily challenge (J48), from the start against the server stand-in.
 	public class JobsCampTests
 	{
 		static T Popup<T>(GameSession game) where T : Component

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Messages and progression (issue 10: J63-J69, J71-J73) and the GM pad, from the start against the server stand-in.
+	// Messages and progression (J63-J69, J71-J73) and the GM pad, from the start against the server stand-in.
 	public class JobsMetaTests
 	{
 		/// <summary>Sets the stand-in's reply fields for cmd in the role copy.</summary>
