@@ -1,96 +1,140 @@
-using UnityEngine;
+using System;
+using System.Collections.Generic;
 using Assets.Core.DataManager;
 using Assets.GameLogic.Data;
-
+using CProto;
 /// <summary>
-/// 每一个可被挑战的据点，对应一个战斗关卡
+/// Map system contract; InitSystem takes the role sync snapshot before the level lookups below have
+/// data to answer from.
 /// </summary>
-public abstract class DynamicMapLevelData
-{
-    // m_bAvail 的取值；通关后开启困难模式
-    public enum AvailStatus
-    {
-        CLOSED,
-        OPEN,
-        DIFFICULT,
-    }
+public interface IMapSystem : IDisposable {
+    Action<int> onLevelInfoChaned { get; set; }
+    Action onMapInfoChanged { get; set; }
 
-    public int m_nLevelID { get; protected set; }
+    MapFocusType focus { set; get; }
+    int LinkToPointID { set; get; }
+
+    bool mainlandShowing { set; get; }
+    int currentMainlandID { set; get; }
+
     /// <summary>
-    /// Read as 0 closed, 1 open, 2 cleared.
+    /// avail关卡开启标志
     /// </summary>
-    public byte m_bAvail { get; protected set; }
-	public MapLevelData data { get; protected set; }
+    bool availLevelChanged { set; get; }
 
-    protected DynamicMapLevelData()
-    { }
+    /// <summary>
+    /// Highest main-line level currently open to the player, read-only to callers.
+    /// </summary>
+    int availableMainLevel { get; }
+
+    //面板跳转，是否显示第一次打精英和第一次打巡逻提示信息
+    bool shouldShowFirstHard { set; get; }
+    bool shouldShowFirstPatrol { set; get; }
+
+    bool levelStarChanged { set; get; }
+    int preStar { set; get; }
+    bool doodadShouldDissmis { set; get; }
+
+    List<int> resourceLevelListCaptured { get; }
+
+    List<LostResLevel> allLostResourceLevelList { get; }
+
+    DataManager<MapLevelData> mapLevelDataMgr { get; }
+
+    List<int> lostResLevelsInspected { get; }
+
+    bool allowUpdate { get; set; }
+
+    string QueryEnemyName(uint guid);
+
+    bool isThereResLevelLost();
+
+    bool isThereResLevelLostInMainland(int mainlandID);
+
+    List<int> GetCapturedLevelList(int buildingID);
+
+    void InspectLostResLevel(int levelID);
+
+    void Update();
+
+    void UpdateResLevels();
+
+    MapMainlandData GetMainlandDataByID(int id);
+
+    MapAreaData GetAreaDataByID(int id);
+
+    MapLevelData GetLevelDataByID(int id);
+
+    PatrolData GetPatrolDataByID(int id);
+
+    MapDoodadData GetDoodadData(int id);
+
+    void InitSystem(RoleSyncData data);
+
+    MapMainlandData GetMainlandDataLevelBelongsTo(int levelID);
+
+    /// <summary>
+    /// Returns whether an invasion level is open; levelData is an out parameter and is assigned on
+    /// every return, so callers can read it only after checking the result.
+    /// </summary>
+    bool IsInvasionLevelOpen(out DynamicMapLevelData levelData);
+
+    bool IsTheLevelVisible(int levelID);
+
+    int GetNumOfVisibleResLevel();
+
+    int GetNumOfVisibleResLevelForMainLand(int mainlandID);
+
+    DynamicMapLevelData GetDynamicMapLevel(int levelID);
+
+    Dictionary<int, DynamicMapLevelData> GetDynLevelDictForMainland(int mainlandID);
+
+    /// <summary>
+    /// params lets callers pass any number of points, including none.
+    /// </summary>
+    void UpdateMapLevels(params MapLevelPoint[] levelsToUpdate);
+
+    bool CheckMapLevelContidion(int mapLevelID);
+
+    void RequestSyncMapInfo();
+
+    void RequestSyncWorldMap(OnCmdComplete handler);
+
+    MapLevelData GetNextFightLevel(int levelId);
+
+    MapLevelData GetFirstRepeatLevel();
+
+    MapLevelData GetAvailableResLevel();
+
+    MapLevelData GetLevelDataByHardLevelId(int id);
+
+    /// <summary>
+    /// levelId is passed by ref, so the method may replace the caller's value with a different
+    /// level id.
+    /// </summary>
+    bool LevelApproach(ref int levelId);
+
+    MapLevelData GetRecentDoodadMapLevel(int levelID);
+
+    #region Invasion
+    void RequestInvasionGetRSPoint();
+    void RequestInvasionEnemyChange(int levelID);
+    void ResetInvasionMapLevel(int levelID, uint refreshLeftTime);
+    void UpdateInvasionEnemyInfo(int levelId, InvasionEnemyInfo enemyInfo);
+    #endregion
 }
 
 /// <summary>
-/// 日常的战斗据点
+/// Values are explicit, so a stored or compared focus keeps its meaning if members are reordered.
 /// </summary>
-public class DynamicMainMapLevelData : DynamicMapLevelData
-{
-
-    public DynamicMainMapLevelData()
-    {
-    }
-    public DynamicMainMapLevelData(CProto.MapLevelPoint levelPoint)
-    {
-        this.m_nLevelID = levelPoint.m_nLevelID;
-        this.m_bAvail = levelPoint.m_bAvail;
-		this.data = GameLayer.MapSystem.GetLevelDataByID(levelPoint.m_nLevelID);
-        this.m_bDifficulty = levelPoint.m_bDifficulty;
-        this.m_szStar = levelPoint.m_szStar;
-    }
-    public DynamicMainMapLevelData(CProto.CommonMapLevelPoint levelPoint)
-    {
-        this.m_nLevelID = levelPoint.m_nLevelID;
-        this.m_bAvail = levelPoint.m_bAvail;
-		this.data = GameLayer.MapSystem.GetLevelDataByID(levelPoint.m_nLevelID);
-        this.m_bDifficulty = levelPoint.m_bDifficulty;
-        this.m_szStar = levelPoint.m_szStar;
-    }
-    public byte m_bDifficulty { get; private set; }
-    public byte[] m_szStar { get; private set; }
-}
-
-/// <summary>
-/// 支线塔楼和战术战役的战斗据点只有开启和未开启两种状态
-/// </summary>
-public class DynamicBranchTowerAndTacticMapLevelData : DynamicMapLevelData
-{
-    public DynamicBranchTowerAndTacticMapLevelData() {
-    }
-
-	/// <summary>
-	/// Branch tower and tactic points have no difficulty; the star array holds two zero entries.
-	/// </summary>
-	public DynamicBranchTowerAndTacticMapLevelData(MapLevelData mapLevelData, byte available)
-    {
-        m_nLevelID = mapLevelData.ID;
-        m_bAvail = available;
-		data = mapLevelData;
-        m_bDifficulty = 0;
-        m_szStar = new byte[2];
-    }
-
-    //战术关卡和塔楼对难度值和星级的值暂无要求
-
-    public byte m_bDifficulty { get; private set; }
-    public byte[] m_szStar { get; private set; }
-}
-
-/// <summary>
-/// Pairs a resource level with the GUID of the enemy holding it.
-/// </summary>
-public struct LostResLevel
-{
-    public int levelID;
-    public uint enemyGUID;
-    public LostResLevel(int levelID, uint enemyGUID)
-    {
-        this.levelID = levelID;
-        this.enemyGUID = enemyGUID;
-    }
+public enum MapFocusType {
+    None = 0,
+    Refight = 1,
+    Linkfight = 2,
+    LinkNextLevel = 3,
+    LinkToLevel = 4,
+    Guild = 5,
+    RealtimePvp = 6,
+    Chat = 7,
+    Invasion = 8
 }
