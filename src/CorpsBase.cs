@@ -46,15 +46,23 @@ public class CorpsBase : UIBoxBase
             {
                 UIManager.ClearStack();
                 OnClose();
-                if (MainUI.Instance)
-                {
-                    MainUI.Instance.ShowCorps();
-                }
-                else if (MapUI.Instance)
-                {
-                    MapUI.Instance.ShowCorps();
-                }
+                ShowCorpsScreen();
             }
+        }
+    }
+
+    /// <summary>
+    /// Opens the corps screen from whichever main UI exists, the camp's or the map's.
+    /// </summary>
+    protected static void ShowCorpsScreen()
+    {
+        if (MainUI.Instance)
+        {
+            MainUI.Instance.ShowCorps();
+        }
+        else if(MapUI.Instance)
+        {
+            MapUI.Instance.ShowCorps();
         }
     }
 
@@ -67,14 +75,7 @@ public class CorpsBase : UIBoxBase
         {
             UIManager.ClearStack();
             OnClose();
-            if (MainUI.Instance)
-            {
-                MainUI.Instance.ShowCorps();
-            }
-            else if(MapUI.Instance)
-            {
-                MapUI.Instance.ShowCorps();
-            }
+            ShowCorpsScreen();
         });
     }
     void OnJoinReject()

@@ -322,14 +322,7 @@ public class CorpsManageUI : CorpsBase
             {
                 UIManager.ClearStack();
                 base.OnClose();
-                if (MainUI.Instance)
-                {
-                    MainUI.Instance.ShowCorps();
-                }
-                else if (MapUI.Instance)
-                {
-                    MapUI.Instance.ShowCorps();
-                }
+                ShowCorpsScreen();
             });
         }
     }
@@ -342,14 +335,7 @@ public class CorpsManageUI : CorpsBase
             {
                 UIManager.ClearStack();
                 base.OnClose();
-                if (MainUI.Instance)
-                {
-                    MainUI.Instance.ShowCorps();
-                }
-                else if (MapUI.Instance)
-                {
-                    MapUI.Instance.ShowCorps();
-                }
+                ShowCorpsScreen();
             });
     }
 
