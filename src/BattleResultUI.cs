@@ -232,7 +232,8 @@ public class BattleResultUI : UIBoxBase
             int aExp = merExp;
 
             int oldLevel = actorList[i].data.Level;
-            RoleLvlExpData roleLvlExpData = GameLayer.MercenarySystem.GetRoleLvlExpData(oldLevel);
+            // A hero past the table's last level is measured against that level.
+            RoleLvlExpData roleLvlExpData = GameLayer.MercenarySystem.GetRoleLvlExpData(oldLevel) ?? GameLayer.MercenarySystem.GetRoleLvlExpData(oldLevel - 1);
             RoleLvlExpData nextLvlExpData;
             int curExp = actorList[i].data.Exp + aExp;
             float toValue;
@@ -252,11 +253,11 @@ public class BattleResultUI : UIBoxBase
             // amount actually used.
             while(true) {
                 nextLvlExpData = GameLayer.MercenarySystem.GetRoleLvlExpData(oldLevel);
-                if(curExp >= nextLvlExpData.exp) {
+                if(nextLvlExpData == null || curExp >= nextLvlExpData.exp) {
                     oldLevel++;
                     if(nextLvlExpData == null) {
                         oldLevel--;
-                        toValue = curExp / (float)nextLvlExpData.exp;
+                        toValue = 1;
                         break;
                     } else if(oldLevel > maxlevel) {
                         oldLevel--;

@@ -194,6 +194,31 @@ namespace Game.Tests
 				Assert.True(UIManager.currentPopupUI.GetComponentInChildren<BattleResultPresentationImp>()._winPanel.activeInHierarchy);
 				Assert.Empty(game.Exceptions);
 			}
+			// Heroes at the experience table's last level, which the win's leadership lifts past their cap,
+			// and one already past it: they show the level above the table with a full bar.
+			using (var game = new GameSession(role =>
+			{
+				role["attributes"]["PLAYERATT_LEADERSHIP"] = 20;
+				role["attributes"]["PLAYERATT_LEADERSHIPEXP"] = 1995;
+				foreach (var mer in role["mercenaries"].AsArray())
+				{
+					mer["m_awRoleAttr"]["LIFEATT_LEVEL"] = 20;
+					mer["m_awRoleAttr"]["LIFEATT_EXP"] = 995;
+				}
+				role["mercenaries"][1]["m_awRoleAttr"]["LIFEATT_LEVEL"] = 21;
+			}))
+			{
+				game.Boot();
+				OpenMap(game);
+				ClickLevel(2);
+				Popup<LevelInfoUI>(game)._battleButtonGo.SendMessage("OnClick");
+				Lineup(game, 3);
+				Fight(game, () => UIManager.currentPopupUI is BattleResultUI);
+				var result = (BattleResultUI)UIManager.currentPopupUI;
+				Frames(game, () => result.GetComponentInChildren<BattleResultPresentationImp>()._winWidgetsRoot.gameObject.activeInHierarchy, 100);
+				Assert.All(result.heroCells.Take(3), cell => JobsMercenaryTests.Shows("21", cell.CountLabel));
+				Assert.Empty(game.Exceptions);
+			}
 		}
 
 		[Fact]
