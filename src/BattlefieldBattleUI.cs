@@ -19,10 +19,9 @@ public class BattlefieldBattleUI : UIBoxBase
     private void RefreshActivityData()
     {
         _actionPointLabel.text = GlobalConf.GetValue(CONSTANT.GLOBAL_CONFIG_BATTLE_FIELD_COST).ToString();
-        // Both arguments are the reset maximum; the remaining count is not passed.
         _activityTimesLabel.text = Localization.Format(
                                     "battlefield_play_remainTimes_desc",
-                                    GameLayer.BattleFieldSystem.GetBattleFieldResetNumMax(),
+                                    GameLayer.BattleFieldSystem.resetLeftNum,
                                     GameLayer.BattleFieldSystem.GetBattleFieldResetNumMax());
     }
 

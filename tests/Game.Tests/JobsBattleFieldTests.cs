@@ -111,11 +111,17 @@ namespace Game.Tests
 		[Fact]
 		public void StartingNeedsTheActionPointCost()
 		{
-			using (var game = new GameSession(role => role["attributes"]["PLAYERATT_ACTIONPOINT"] = 5))
+			using (var game = new GameSession(role =>
+			{
+				role["attributes"]["PLAYERATT_ACTIONPOINT"] = 5;
+				role["role"]["m_stBattleFieldData"] = new JsonObject { ["m_nResetNum"] = 1 };
+			}))
 			{
 				game.Boot();
 				OpenBattleZone(game);
 				game.StepUntil(() => Popup<BattlefieldBattleUI>() != null, 5);
+				// One of the day's resets is used: the screen shows the resets left of the day's maximum.
+				JobsMercenaryTests.Shows("Resets a day: 1/2", Popup<BattlefieldBattleUI>()._activityTimesLabel);
 				Popup<BattlefieldBattleUI>().OnBattleStart();
 				UIConfirmBox box = UIManager.Inst.warningUIRoot.GetComponentInChildren<UIConfirmBox>();
 				Assert.True(box.showing);
