@@ -19,7 +19,12 @@ namespace _Skill
 
             // The Rage setter clamps to 0..RageMax, so any overshoot is dropped and a negative
             // param can drain rage no lower than 0.
-            target.rageManager.Rage += effectData.param[0];
+            float val = effectData.param[0];
+            float adjVal = 0.0f;
+            GameLayer.SkillSystem.AddEffectLevelVal(context.SkillLvl, effectData.levelAddType,
+                effectData.levelAddVal, ref adjVal,
+                ref val);
+            target.rageManager.Rage += (int)val;
             target.ShowNumerialInfo(NumerialInfo.Type.IncRage);
             target.UpdateRage();
             return 0.0f;

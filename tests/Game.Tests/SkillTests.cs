@@ -46,6 +46,11 @@ namespace Game.Tests
 			Assert.True(e1.Use(1, p0));
 			Assert.Equal(new float[] { 800 - 57, 900 - 68 }, new[] { p1.battleAtt.HP, p2.battleAtt.HP });
 			Assert.Equal(2, e1.rageManager.Rage);
+			// A rage gain adds its per-level bonus above the first level, as its tooltip shows: 1 + 2·1.
+			var gain = new Assets.GameLogic.Data.SkillEffectData { levelAddVal = 1 };
+			gain.param[0] = 1;
+			GameLayer.SkillSystem.dicSkillEffects[11].Process(new SkillContext { SkillLvl = 3 }, gain, e1);
+			Assert.Equal(5, e1.rageManager.Rage);
 		}
 
 		[Fact]
