@@ -233,13 +233,6 @@ namespace _PVEPeriod
             yield return execute;
             CMD_PVEPERIOD_SYNCSC response = execute.Result.scCMD_PVEPERIOD_SYNC;
 
-            // The handler runs before the response fields are copied in, so it still sees the
-            // values from before the sync.
-            if (handler != null)
-            {
-                handler();
-            }
-
             BQNextTime = response.m_nBQNextTime;
             HCNextTime = response.m_nHCNextTime;
             dayOfWeek = response.m_nDayOfWeek;
@@ -257,6 +250,11 @@ namespace _PVEPeriod
             postHonorChallengePlayData = GetPlayData(response.m_nPostHonorChallengePlayID);
 
             FireInfoChangedEvent();
+
+            if (handler != null)
+            {
+                handler();
+            }
         }
 
         public IEnumerator<IAsync> RefreshPlay()
