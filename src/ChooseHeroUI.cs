@@ -159,9 +159,10 @@ public class ChooseHeroUI : UIBoxBase
         heroCell.selected = false;
         heroCell.IconSprite.color = Color.white;
 
-        // Deactivated, not destroyed, so the cell can be reused.
-        cell.gameObject.SetActive(false);
+        // Deactivated, not destroyed, so the cell can be reused. The grid is found first, as an
+        // inactive object finds no parent.
         UIGrid grid = cell.transform.GetComponentInParent<UIGrid>();
+        cell.gameObject.SetActive(false);
         grid.Reposition();
         if (grid == onStageHeroGrid)
         {
