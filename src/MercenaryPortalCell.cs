@@ -68,6 +68,13 @@ public class MercenaryPortalCell : MonoBehaviour
 
         _prompt.Enable(GameLayer.MercenarySystem.MercenaryNotification(_merID));
         _notOWnRoot.SetActive(false);
+        // A cell last reset for a hero the player did not own is shown as owned again.
+        _ownRoot.SetActive(true);
+        _heroCell.CountLabel.enabled = _heroCell.MerQualitySprite.enabled = true;
+        _infoRoot.GetComponent<UIGrayer>().Recover();
+        UIGrayer heroGray = _heroCell.GetComponent<UIGrayer>();
+        if (heroGray)
+            heroGray.Recover();
     }
 
     void ResetInfo(MercenaryData merData)
@@ -105,6 +112,7 @@ public class MercenaryPortalCell : MonoBehaviour
         // 30/30 shows it and 29/30 does not.
         _recruitPrompt.SetActive(medalAmount >= merData.BaseData.medalQuantity);
         _ownRoot.SetActive(false);
+        _notOWnRoot.SetActive(true);
         UIGrayer gray = _infoRoot.GetComponent<UIGrayer>();
         gray.Gray();
 
