@@ -181,6 +181,7 @@ public class ProjectileControl : Projectile {
 		
 		// A zero destroyTime means a lifetime of 1 second, matching the curve duration.
 		if ((destroyTime > 0 && _timeElapse > destroyTime) || (destroyTime == 0 && _timeElapse > 1.0f)) {
+				OnCollisionWithTarget();
 				GameObject.DestroyImmediate(this.transform.gameObject);
 		}
 	}
