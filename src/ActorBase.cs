@@ -34,10 +34,10 @@ public class ActorBase
         var baseData = GameLayer.MercenarySystem.GetBaseData(baseId);
         var attrData = GameLayer.MercenarySystem.GetAttrData(baseId, 0);
 
-        // Tries levels 0, 1, 2 and onward until attribute data is found; this never ends if the id
-        // has no attribute data at any level.
+        // Tries levels 0, 1, 2 and onward, up to the leadership level that caps a mercenary's
+        // level, until attribute data is found.
         var lv = 0;
-        while (attrData == null)
+        while (attrData == null && lv < GameLayer.RoleSystem.leaderShip)
         {
             attrData = GameLayer.MercenarySystem.GetAttrData(baseId, ++lv);
         }
