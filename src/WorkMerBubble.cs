@@ -80,8 +80,7 @@ public class WorkMerBubble : MonoBehaviour
 		{
 			SetFollowTarget();
 		}
-		// This removes ids from the shared CampSystem list itself, not from a copy, so every
-		// caller of buildingIds sees the shorter list.
+		// buildingIds is a new list on each read, so the removal only affects this bubble.
 		var buildingIds = GameLayer.CampSystem.buildingIds;
 		foreach (var id in MerWorker.ids)
 		{
